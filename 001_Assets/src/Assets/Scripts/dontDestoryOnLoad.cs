@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class dontDestoryOnLoad : MonoBehaviour
+{
+	void Awake()
+	{
+		DontDestroyOnLoad(gameObject);
+	}
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class rayCastDetectFallStartEnd : MonoBehaviour {
+
+	shoppingCart	shoppingCartScript;
+	
+}

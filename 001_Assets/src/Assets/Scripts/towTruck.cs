@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class towTruck : MonoBehaviour
+{
+	void OnTriggerEnter (Collider other)
+	{
+		animation.Play();
+		collider.enabled = false;
+		enabled = false;
+	}
+}

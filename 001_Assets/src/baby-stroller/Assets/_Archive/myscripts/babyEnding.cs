@@ -1,0 +1,4 @@
+using UnityEngine;
+public class babyEnding : MonoBehaviour {
+	public Rigidbody[] myRigibodies;
+}

@@ -1,0 +1,19 @@
+using UnityEngine;
+
+public class levelAutoDestruct : MonoBehaviour {
+	
+	public commandCenter commanCenterScript;
+	public float roadBlockToDestruct;
+	
+	public levelSettings levelSettingsScript;
+
+	void FixedUpdate () {
+	
+		if (commanCenterScript.currentRoadBlockNum == roadBlockToDestruct) {
+
+			Destroy(gameObject);
+
+		}		
+		
+	}
+}
