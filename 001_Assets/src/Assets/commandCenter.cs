@@ -273,7 +273,7 @@ public class commandCenter : MonoBehaviour {
 			}
 
 			//Pre spawn 1st road
-			if(activeLevel != 18 && gameManagerScript.gameMode == gameManager.GameMode.main)
+			if(activeLevel != 18 && gameManagerScript.gameMode == 0)
 				preloadNextLevel(true);
 			
 			GameObject currentLevelObj = Instantiate(levels[activeLevel]) as GameObject;
@@ -340,7 +340,7 @@ public class commandCenter : MonoBehaviour {
 			currentLevelScript.SpawnRoadInitial();
 		}
 		
-		public void DeductHealth(Vector3 hitPos, bool showIcon, bool isBlackBalloon){
+		public void DeductHealth(Vector3 hitPos, bool showIcon, bool isBlackBalloon=false){
 			if(gameManagerScript.GetHealth() > 0){
 				
 				
@@ -517,7 +517,7 @@ public class commandCenter : MonoBehaviour {
 					}
 				}
 				
-				if(gameManagerScript.gameMode == gameManager.GameMode.endless) {
+				if(gameManagerScript.gameMode == 1) {
 					if(!shoppingCartScript.UI_ingameScript.endlessRunnderCheck.activeSelf) {
 						if(gameManagerScript.currentLevelTime > gameManagerScript.levelLongestTime[gameManagerScript.playerLevel]) {
 							gameManagerScript.SetLevelLongestTime(gameManagerScript.GetPlayerLevel(), gameManagerScript.currentLevelTime, true, true);
@@ -544,7 +544,7 @@ public class commandCenter : MonoBehaviour {
 			}
 		}
 		
-		public void PlaySoundEffects(AudioClip clipToPlay, float thePitch ){
+		public void PlaySoundEffects(AudioClip clipToPlay, float thePitch=1f ){
 		
 			int tempAudioIndex = nextAudioIndex;
 			

@@ -342,7 +342,7 @@ public class randomNumPool : MonoBehaviour {
 		return theAnswer;
 	}
 	
-	public float GetRandomNormalized(float fromValue, float toValue){
+	public float GetRandomNormalized(float fromValue, float toValue=1f){
 		// for example fromValue is 0.7, toValue is  1.5 we need to return a random 0.7f, 0.8f,..., 1.5f
 		fromValue *= 10f;
 		toValue *= 10f;

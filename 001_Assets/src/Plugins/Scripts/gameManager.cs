@@ -415,7 +415,7 @@ public class gameManager : MonoBehaviour {
 		SpecialDetected("levelLongestTime"+theIndex);
 		return 1;
 	}
-	public void SetLevelLongestTime(int theIndex, int theTime, bool vertify, bool postRequired){
+	public void SetLevelLongestTime(int theIndex, int theTime, bool vertify=true, bool postRequired=true){
 		if(vertify){
 			if(VertifyComplex(levelLongestTime[theIndex],levelLongestTimeTwin[theIndex])){
 				if(hasSpecial){//evil doer already touched the web player, can't let him continue
@@ -497,7 +497,7 @@ public class gameManager : MonoBehaviour {
 		SpecialDetected("playerLevel");
 		return 1;
 	}
-	public void SetPlayerLevel(int theNum, bool vertify){
+	public void SetPlayerLevel(int theNum, bool vertify=true){
 		if(vertify&&!VertifyComplex(playerLevel,playerLevelTwin)){
 			SpecialDetected("playerLevel");
 		}
@@ -520,7 +520,7 @@ public class gameManager : MonoBehaviour {
 		SpecialDetected();
 		return 1;
 	}
-	public void SetLevelRoadNum(int theNum, bool vertify){
+	public void SetLevelRoadNum(int theNum, bool vertify=true){
 		if(vertify&&!VertifySimple(levelRoadNum,levelRoadNumTwin)){
 			SpecialDetected();
 		}
@@ -626,7 +626,7 @@ public class gameManager : MonoBehaviour {
 		SpecialDetected();
 		return 0;
 	}
-	public void SetHealth(int newHealth, bool verify){
+	public void SetHealth(int newHealth, bool verify=true){
 		if(verify){
 			if(VertifySimple(health,healthTwin)){
 				health=newHealth;

@@ -6,7 +6,7 @@ public partial class RandomEmitterToggle : UnityEngine.MonoBehaviour
         stopTimeMin = 10;
         stopTimeMax = 10;
     }
-    public override void Start()
+    public void Start()
     {
         isReallyOn = this.particleEmitter.emit;
         this.particleEmitter.emit = false;
@@ -19,7 +19,7 @@ public partial class RandomEmitterToggle : UnityEngine.MonoBehaviour
             this.renderer.material = secondMaterial;
     }
 
-    public override void FixedUpdate()
+    public void FixedUpdate()
     {
         if (UnityEngine.Time.time > startTime)
             this.particleEmitter.emit = isReallyOn;
@@ -27,7 +27,7 @@ public partial class RandomEmitterToggle : UnityEngine.MonoBehaviour
             this.particleEmitter.emit = false;
     }
 
-    public override void Main()
+    public void Main()
     {
     }
 }

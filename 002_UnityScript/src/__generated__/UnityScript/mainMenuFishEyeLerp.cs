@@ -1,14 +1,14 @@
 [global::System.Serializable]
 public partial class mainMenuFishEyeLerp : UnityEngine.MonoBehaviour
 {
-    public override void Start()
+    public void Start()
     {
         fishEyeScript.strengthX = 0;
         fishEyeScript.strengthY = 0;
         startTime = UnityEngine.Time.time;
     }
 
-    public override void Update()
+    public void Update()
     {
         float t = (UnityEngine.Time.time - startTime) * 0.5f;
         if (t <= 1)
@@ -22,7 +22,7 @@ public partial class mainMenuFishEyeLerp : UnityEngine.MonoBehaviour
         }
     }
 
-    public override void Main()
+    public void Main()
     {
     }
 }

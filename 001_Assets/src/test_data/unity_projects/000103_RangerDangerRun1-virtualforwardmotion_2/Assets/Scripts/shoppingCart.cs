@@ -604,7 +604,7 @@ public class shoppingCart : MonoBehaviour {
 			commandCenterScript.cameraScript.SetDeathReaction (type);
 			
 			commandCenterScript.shoppingCartScript.UI_ingameScript.EmergencyStopOut (true);
-			commandCenterScript.gameManagerScript.SetRemainingLifes(commandCenterScript.gameManagerScript.remainingLives - 1);
+			commandCenterScript.gameManagerScript.SetRemainingLifes(commandCenterScript.gameManagerScript.remainingLives - 1, true);
 
 			if (commandCenterScript.gameManagerScript.GetRemainingLifes() == 0) {	
 				LogCurrentLevelTime ();
@@ -1236,7 +1236,7 @@ public class shoppingCart : MonoBehaviour {
                     default:
                         break;
                 }
-				commandCenterScript.gameManagerScript.SetCheckpoint (0);
+				commandCenterScript.gameManagerScript.SetCheckpoint (0, true);
 
 				UI_ingameScript.SetupTimeline (false);
 
@@ -1252,7 +1252,7 @@ public class shoppingCart : MonoBehaviour {
 					if (currentTimer > commandCenterScript.gameManagerScript.GetLevelLongestTime(currentLevel)) {
 						commandCenterScript.gameManagerScript.SetLevelLongestTime(currentLevel, currentTimer);
 					}
-					commandCenterScript.gameManagerScript.SetLevelCompleteTime(currentLevel, currentTimer);
+					commandCenterScript.gameManagerScript.SetLevelCompleteTime(currentLevel, currentTimer, true, true);
 
 
 				// display window if not first time completing level, but exceeding previous best time 
@@ -1274,7 +1274,7 @@ public class shoppingCart : MonoBehaviour {
 
 				// increase level attempts just before going to next level
 				if (commandCenterScript.gameManagerScript.GetLevelCompleteTime(currentRoadBlockScript.levelSettingsScript.levelNum) == 0) {
-					commandCenterScript.gameManagerScript.SetLevelAttempts(currentRoadBlockScript.levelSettingsScript.levelNum, commandCenterScript.gameManagerScript.levelAttempts[currentRoadBlockScript.levelSettingsScript.levelNum]+1);
+					commandCenterScript.gameManagerScript.SetLevelAttempts(currentRoadBlockScript.levelSettingsScript.levelNum, commandCenterScript.gameManagerScript.levelAttempts[currentRoadBlockScript.levelSettingsScript.levelNum]+1, true);
 				}
 
 				PlayerPrefs.Save ();

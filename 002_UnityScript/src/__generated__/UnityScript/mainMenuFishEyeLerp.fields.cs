@@ -1,0 +1,5 @@
+public partial class mainMenuFishEyeLerp : UnityEngine.MonoBehaviour
+{
+    public FishEye fishEyeScript;
+    private float startTime;
+}

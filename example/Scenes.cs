@@ -1,0 +1,12 @@
+// The scene builders, one per scene the game loads; each builds the scene's objects as Unity's scene holds them.
+using UnityEngine;
+
+namespace RunawayBaby
+{
+	public static class Scenes
+	{
+		public static void RegisterAll()
+		{
+		}
+	}
+}
