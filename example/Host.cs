@@ -30,6 +30,9 @@ namespace RunawayBaby
 			return go;
 		}
 
+		/// <summary>Makes the object a prefab asset (as in Unity's project, not the scene): the game Instantiates live copies of it.</summary>
+		public static GameObject Prefab(GameObject go) { return Engine.MakeAsset(go); }
+
 		public static T Add<T>(GameObject go) where T : Component { return go.AddComponent<T>(); }
 
 		/// <summary>A touchable 3D button on the UI layer: a box collider and a kinematic rigidbody whose drag is its code.</summary>

@@ -71,6 +71,15 @@ namespace UnityEngine
 			DoPendingLoad();
 		}
 
+		/// <summary>Makes an object a prefab asset: it stays out of the world (no messages, physics or Find) and
+		/// survives scene loads; Instantiate makes live copies of it.</summary>
+		public static GameObject MakeAsset(GameObject go)
+		{
+			go.isAsset = true;
+			go.keepOnLoad = true;
+			return go;
+		}
+
 		internal static bool building;
 		internal static readonly List<GameObject> pendingRefresh = new List<GameObject>();
 
@@ -105,7 +114,7 @@ namespace UnityEngine
 			Time.OnLevelLoaded();
 			if (sceneBuilders.TryGetValue(name, out Action builder)) Build(builder);
 			else Print("[engine] scene '" + name + "' has no builder: it is empty");
-			foreach (GameObject go in objects.ToArray()) if (go.keepOnLoad) go.SendMessage("OnLevelWasLoaded", 0);
+			foreach (GameObject go in objects.ToArray()) if (go.keepOnLoad && go.activeInHierarchy) go.SendMessage("OnLevelWasLoaded", 0);
 		}
 
 		internal static void Register(GameObject go) { objects.Add(go); }
@@ -114,7 +123,7 @@ namespace UnityEngine
 		public static Transform[] Roots()
 		{
 			List<Transform> roots = new List<Transform>();
-			foreach (GameObject go in objects) if (!go.destroyed && go.transform.parent == null) roots.Add(go.transform);
+			foreach (GameObject go in objects) if (!go.destroyed && !go.isAsset && go.transform.parent == null) roots.Add(go.transform);
 			return roots.ToArray();
 		}
 

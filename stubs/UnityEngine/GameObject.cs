@@ -36,7 +36,9 @@ namespace UnityEngine
 		public GameObject gameObject { get { return this; } }
 
 		public bool activeSelf { get { return isActive; } }
-		public bool activeInHierarchy { get { return isActive && !destroyed && (myTransform.parent == null || myTransform.parent.gameObject.activeInHierarchy); } }
+		// A prefab asset is no part of the world: it never wakes, updates, collides or is found; its copies are.
+		internal bool isAsset;
+		public bool activeInHierarchy { get { return isActive && !destroyed && !isAsset && (myTransform.parent == null || myTransform.parent.gameObject.activeInHierarchy); } }
 		public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
 
 		internal bool activeRaw { get { return isActive; } set { isActive = value; } }

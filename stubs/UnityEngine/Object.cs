@@ -51,7 +51,7 @@ namespace UnityEngine
 		public static void DontDestroyOnLoad(Object target)
 		{
 			GameObject go = target is Component c ? c.gameObject : target as GameObject;
-			if (go != null) go.transform.root.gameObject.keepOnLoad = true;
+			if (go != null && !go.isAsset) go.transform.root.gameObject.keepOnLoad = true;
 		}
 
 		public static T FindObjectOfType<T>() where T : Component
