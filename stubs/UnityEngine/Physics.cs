@@ -318,19 +318,21 @@ namespace UnityEngine
 
 			Dictionary<(int, int), (Collider, Collider, bool)> now = new Dictionary<(int, int), (Collider, Collider, bool)>();
 			List<(Collider a, Collider b, Vector3 normal, float depth, Vector3 point)> contacts = new List<(Collider, Collider, Vector3, float, Vector3)>();
-			for (int i = 0; i < colliders.Count; i++)
+			List<Collider> withBody = colliders.FindAll(c => owner[c] != null);
+			foreach (Collider a in withBody)
 			{
-				Collider a = colliders[i];
 				Rigidbody ra = owner[a];
-				for (int j = i + 1; j < colliders.Count; j++)
+				Shape sa = shapes[a];
+				foreach (Collider b in colliders)
 				{
-					Collider b = colliders[j];
+					if (a == (object)b) continue;
 					Rigidbody rb = owner[b];
-					if (ra == null && rb == null) continue;
-					if (ra != null && ra == rb) continue;
+					if (rb != null && (ra == rb || b.instanceId < a.instanceId)) continue;
 					bool trigger = a.isTrigger || b.isTrigger;
-					if (!trigger && !((ra != null && !ra.isKinematic) || (rb != null && !rb.isKinematic))) continue;
-					if (!Overlap(shapes[a], shapes[b], contactSkin, out Vector3 normal, out float depth, out Vector3 point)) continue;
+					if (!trigger && ra.isKinematic && (rb == null || rb.isKinematic)) continue;
+					Shape sb = shapes[b];
+					if ((sa.center - sb.center).sqrMagnitude > (sa.bound + sb.bound + contactSkin) * (sa.bound + sb.bound + contactSkin)) continue;
+					if (!Overlap(sa, sb, contactSkin, out Vector3 normal, out float depth, out Vector3 point)) continue;
 					var key = a.instanceId < b.instanceId ? (a.instanceId, b.instanceId) : (b.instanceId, a.instanceId);
 					now[key] = (a, b, trigger);
 					if (!trigger) contacts.Add((a, b, normal, depth, point));
