@@ -112,7 +112,20 @@ namespace UnityEngine
 		{
 			c.ownerObject = this;
 			components.Add(c);
-			if (c is MonoBehaviour mb) Engine.RegisterBehaviour(mb);
+			if (c is MonoBehaviour mb) { Engine.RegisterBehaviour(mb); EmptySerializedCollections(mb); }
+		}
+
+		// As Unity's serializer does: a script's serialized arrays and lists are empty, never null.
+		static void EmptySerializedCollections(MonoBehaviour mb)
+		{
+			for (Type t = mb.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+				foreach (System.Reflection.FieldInfo f in t.GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly))
+				{
+					if (f.IsInitOnly || f.IsNotSerialized || (!f.IsPublic && !Attribute.IsDefined(f, typeof(SerializeField))) || f.GetValue(mb) != null) continue;
+					Type ft = f.FieldType;
+					if (ft.IsArray && ft.GetArrayRank() == 1) f.SetValue(mb, Array.CreateInstance(ft.GetElementType(), 0));
+					else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(mb, Activator.CreateInstance(ft));
+				}
 		}
 
 		public T GetComponent<T>() where T : Component { return (T)GetComponent(typeof(T)); }
