@@ -15,8 +15,9 @@ public class TEST4 : MonoBehaviour {
 			abc.Add(newGameObject);
 		}
 
+		GameObject swapped = abc[2];
 		abc[2] = abc[abc.Count - 1];
-		abc[abc.Count - 1] = abc[2];
+		abc[abc.Count - 1] = swapped;
 	}
 	
 	// Update is called once per frame
