@@ -16,6 +16,20 @@ namespace UnityEngine
 		public WrapMode wrapMode;
 		public AnimationClip() { }
 		public AnimationClip(string name, float length) { this.name = name; this.length = length; }
+		internal readonly List<AnimationEvent> eventList = new List<AnimationEvent>();
+		public AnimationEvent[] events { get { return eventList.ToArray(); } set { eventList.Clear(); if (value != null) eventList.AddRange(value); } }
+		public void AddEvent(AnimationEvent evt) { eventList.Add(evt); }
+	}
+
+	/// <summary>A call a clip makes when its playing time passes <see cref="time"/>: the function is sent to the animated object.</summary>
+	public class AnimationEvent
+	{
+		public string functionName;
+		public float time;
+		public string stringParameter;
+		public float floatParameter;
+		public int intParameter;
+		public Object objectReferenceParameter;
 	}
 
 	public class AnimationState
@@ -126,11 +140,13 @@ namespace UnityEngine
 		{
 			if (!autoPlayDone) { autoPlayDone = true; if (playAutomatically && clip != null && !isPlaying) Play(); }
 			bool anyPlaying = false;
-			foreach (AnimationState s in states)
+			foreach (AnimationState s in states.ToArray())
 			{
 				if (!s.enabled) continue;
+				float before = s.time;
 				s.time += dt * s.speed;
 				WrapMode mode = s.wrapMode != WrapMode.Default ? s.wrapMode : wrapMode != WrapMode.Default ? wrapMode : s.clip != null ? s.clip.wrapMode : WrapMode.Default;
+				if (s.time > before) FireEvents(s, before, s.time, mode == WrapMode.Loop || mode == WrapMode.PingPong);
 				if (mode == WrapMode.Loop || mode == WrapMode.PingPong) { anyPlaying = true; continue; }
 				if (mode == WrapMode.ClampForever) { if (s.time > s.length) s.time = s.length; anyPlaying = true; continue; }
 				if ((s.speed >= 0f && s.time >= s.length) || (s.speed < 0f && s.time <= 0f)) { s.enabled = false; s.time = 0f; }
@@ -138,6 +154,23 @@ namespace UnityEngine
 			}
 			if (!anyPlaying)
 				foreach (AnimationState s in states) if (s.queued) { Start(s); break; }
+		}
+
+		// The clip's events whose time lies in (from, to], or at 0 when the clip starts; a looping clip wraps.
+		void FireEvents(AnimationState s, float from, float to, bool loops)
+		{
+			if (s.clip == null || s.clip.eventList.Count == 0) return;
+			float len = s.length;
+			if (loops && len > 0f && Mathf.Floor(to / len) > Mathf.Floor(from / len))
+			{
+				FireEvents(s, from % len, len, false);
+				FireEvents(s, -1e-6f, to % len, false);
+				return;
+			}
+			if (loops && len > 0f) { float turns = Mathf.Floor(from / len) * len; from -= turns; to -= turns; }
+			foreach (AnimationEvent e in s.clip.eventList.ToArray())
+				if ((e.time > from || (from == 0f && e.time == 0f)) && e.time <= to && ownerObject != null && !destroyed)
+					ownerObject.SendMessage(e.functionName, e.stringParameter ?? (object)null);
 		}
 
 		internal static void AdvanceAll(float dt)
