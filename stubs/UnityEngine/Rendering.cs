@@ -169,6 +169,9 @@ namespace UnityEngine
 		public float brightness = 1f;
 	}
 
+	// The camera's flare layer: lets the camera show lens flares while enabled.
+	public class FlareLayer : Behaviour { }
+
 	public class Projector : Behaviour
 	{
 		public float nearClipPlane = 0.1f;
