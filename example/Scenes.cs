@@ -9,6 +9,7 @@ namespace RunawayBaby
 		{
 			Engine.RegisterScene("play", PlayScene.Build);
 			Engine.RegisterScene("animation3", EndingScene.Build);
+			LateLevels.Register();
 		}
 	}
 }

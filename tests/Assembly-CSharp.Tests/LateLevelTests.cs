@@ -11,6 +11,33 @@ namespace RunawayBaby.Tests
 		public LateLevelTests() { Engine.frameTime = 1f / 30f; }
 		public void Dispose() { Engine.frameTime = 1f / 60f; }
 
+		// The cart rolls on until it is this far along the road it is on (or the time is up).
+		static void RideTo(shoppingCart cart, float z, float seconds = 20f)
+		{
+			for (int i = 0; i < seconds * 30 && cart.transform.position.z < z; i++) Engine.Step();
+		}
+
+		[Fact]
+		public void WalledInRaisesTheCameraAndChangesTheTurnLimits()
+		{
+			PlayScene.Load(16, false, true);
+			shoppingCart cart = Object.FindObjectOfType<shoppingCart>();
+			camera cam = cart.commandCenterScript.cameraScript;
+			Assert.True(cart.snowDust.gameObject.activeSelf);
+			Assert.True(cart.trailSnow.gameObject.activeSelf);
+
+			RideTo(cart, 25f);
+			Assert.Equal(110, cart.turnLimit);
+			Assert.Equal(110, cart.hitWallLimit);
+			RideTo(cart, 45f);
+			Assert.Equal(50, cart.turnLimit);
+			Transform target = cart.currentRoadBlockScript.transform.Find("chn_lookPathTarget");
+			Vector3 away = (target.position - cart.transform.position).normalized;
+			Assert.True(Vector3.Dot(target.forward, away) > 0.99f);
+			Host.Wait(1f);
+			Assert.Equal(cam.cameraVeryHighPos, cam.cameraTarget.localPosition);
+		}
+
 		[Fact]
 		public void EndingCountsUpTheTotalTimeThenShowsTheRecordsThenTheMainMenu()
 		{
