@@ -17,6 +17,7 @@ namespace RunawayBaby
 			switch (level.levelNum)
 			{
 				case 16: Chn(level); break;
+				case 18: End(level, cc); break;
 			}
 		}
 
@@ -34,6 +35,42 @@ namespace RunawayBaby
 			return r;
 		}
 
+		static void Event(Animation anim, string clip, string function, float time)
+		{
+			anim.GetClip(clip).AddEvent(new AnimationEvent { functionName = function, time = time });
+		}
+
+		/// <summary>Ragdoll bones: kinematic rigidbodies with disabled colliders, under the parent.</summary>
+		static Rigidbody[] Bones(string name, Transform parent, int count)
+		{
+			Rigidbody[] bones = new Rigidbody[count];
+			for (int i = 0; i < count; i++)
+			{
+				GameObject bone = Host.Obj(name + i, parent, new Vector3(0f, 0.2f * i, 0f));
+				bones[i] = bone.AddComponent<Rigidbody>();
+				bones[i].isKinematic = true;
+				bone.AddComponent<SphereCollider>().enabled = false;
+			}
+			return bones;
+		}
+
+		/// <summary>A level's tutorial panels (instuctions on the level prefab): one panel each and the shared "continue" button.</summary>
+		static instuctions Instructions(levelSettings level, int panels)
+		{
+			instuctions ins = level.gameObject.AddComponent<instuctions>();
+			ins.instructionPanelContainer = Host.Obj("instructionPanels", level.transform, new Vector3(0f, 0f, Prefabs.UIDepth));
+			ins.instructionPanel = new Transform[panels];
+			for (int i = 0; i < panels; i++)
+			{
+				ins.instructionPanel[i] = Host.Obj("instruction" + i, ins.instructionPanelContainer.transform, new Vector3(0f, 1f, 0f)).transform;
+				ins.instructionPanel[i].gameObject.AddComponent<MeshRenderer>();
+			}
+			GameObject go = Host.Obj("continue", ins.instructionPanelContainer.transform, new Vector3(0f, -2f, 0f), Host.UILayer);
+			go.AddComponent<BoxCollider>().size = new Vector3(2f, 1f, 1f);
+			ins.continueBtn = go.transform;
+			return ins;
+		}
+
 		/// <summary>A trigger box across the road at z, this long (z) and wide (x).</summary>
 		static GameObject Trigger(string name, road r, float z, float length = 1f, float width = 12f)
 		{
@@ -42,6 +79,67 @@ namespace RunawayBaby
 			box.isTrigger = true;
 			box.size = new Vector3(width, 4f, length);
 			return go;
+		}
+
+		// 18 HOMECOMING: the mother waits with her balloon at the end of the road; the baby grabs it and flies to her.
+		static void End(levelSettings level, commandCenter cc)
+		{
+			level.gameObject.AddComponent<level_end>();
+			Instructions(level, 1);
+
+			// the cart's baby has bones: the mother looks at its head
+			Transform baby = cc.shoppingCart.transform.Find("shoppingCartMesh/baby");
+			Transform bone = baby;
+			foreach (string b in new[] { "Armature_000", "Hips", "Spine", "Chest", "Neck", "Head" }) bone = bone.Find(b) ?? Host.Obj(b, bone, new Vector3(0f, 0.1f, 0f)).transform;
+
+			// the baby on the balloon (misc pool type 19)
+			GameObject babyEnd = Host.Obj("babyEnding");
+			Host.Anim(babyEnd, 1f, "grabBalloon", "looseGrip", "fall", "flyUp", "caught");
+			babyEnd.AddComponent<babyEnding>().myRigibodies = Bones("babyBone", babyEnd.transform, 4);
+			babyEnd.SetActive(false);
+			cc.miscPrefab[19] = Engine.MakeAsset(babyEnd);
+
+			StartRoad(level, "road_00_start_end", r =>
+			{
+				GameObject mother = Host.Obj("mother", r.transform, new Vector3(3f, 0f, 52f));
+				Rigidbody body = mother.AddComponent<Rigidbody>();
+				body.isKinematic = true;
+				Animation motherAnim = Host.Anim(mother, 2f, "wave", "catchAction", "runTowardBaby", "readyToCatch");
+				motherAnim.clip = motherAnim.GetClip("wave");
+				motherAnim.wrapMode = WrapMode.Once;
+				motherEnding me = mother.AddComponent<motherEnding>();
+				me.roadScript = r;
+				me.motherHead = Host.Obj("motherHead", mother.transform, new Vector3(0f, 1.7f, 0f)).transform;
+				me.myRigidbodies = Bones("motherBone", mother.transform, 4);
+				me.hitCollider = Host.Obj("hitCollider", mother.transform);
+				me.hitCollider.AddComponent<BoxCollider>().isTrigger = true;
+				me.balloonStringPivot = Host.Obj("balloonStringPivot", mother.transform, new Vector3(0f, 1.5f, 0f)).transform;
+				me.balloonString = Host.Obj("balloonString", r.transform).transform;
+
+				GameObject balloonGo = Host.Obj("motherBalloon", r.transform, new Vector3(0f, 1f, 40f));
+				BoxCollider grab = balloonGo.AddComponent<BoxCollider>();
+				grab.isTrigger = true;
+				grab.size = new Vector3(3f, 3f, 1f);
+				Host.Audio(balloonGo, "holdOn", 0.2f);
+				Animation fly = Host.Anim(balloonGo, 3f, "balloonFly", "balloonAtDistination", "balloonBabyDrop");
+				fly.clip = fly.GetClip("balloonFly");
+				Event(fly, "balloonFly", "EventBalloonAtDistination", 3f);
+				Event(fly, "balloonBabyDrop", "EventMotherCatchAction", 1f);
+				Event(fly, "balloonBabyDrop", "EventBabyToCaught", 2f);
+				Event(fly, "balloonBabyDrop", "EventBabyFlyUp", 2.5f);
+				motherBalloon mb = balloonGo.AddComponent<motherBalloon>();
+				mb.roadScript = r;
+				mb.motherEndingScript = me;
+				me.motherBalloonScript = mb;
+				mb.myBalloon = Host.Obj("balloon", balloonGo.transform, new Vector3(0f, 3f, 0f));
+				mb.myBalloon.AddComponent<SphereCollider>();
+				me.balloon = mb.myBalloon.transform;
+				me.balloonPivot = balloonGo.transform;
+				me.balloonLookAtTarget = mb.myBalloon.transform;
+				mb.targetForBaby = Host.Obj("targetForBaby", mb.myBalloon.transform, new Vector3(0f, -1f, 0f)).transform;
+				mb.targetForCamera = Host.Obj("targetForCamera", r.transform, new Vector3(0f, 4f, 30f)).transform;
+				mb.targetForBabyDrop = Host.Obj("targetForBabyDrop", mother.transform, new Vector3(0f, 1.2f, 0.5f)).transform;
+			});
 		}
 
 		// 16 WALLED-IN: snow dust and trail from the start, the camera going very high, narrow parts with other turn limits.

@@ -38,6 +38,58 @@ namespace RunawayBaby.Tests
 			Assert.Equal(cam.cameraVeryHighPos, cam.cameraTarget.localPosition);
 		}
 
+		// Level 18 until the baby holds the mother's balloon and the "hold on" instruction is read (continue tapped).
+		static motherBalloon GrabTheBalloon(out shoppingCart cart, out gameManager gm)
+		{
+			gm = PlayScene.Load(18, false, true);
+			cart = Object.FindObjectOfType<shoppingCart>();
+			motherBalloon balloon = Object.FindObjectOfType<motherBalloon>();
+			RideTo(cart, 40f);
+			Host.Wait(5f);
+			Assert.Equal(0f, Time.timeScale);
+			Host.Tap(Object.FindObjectOfType<instuctions>().continueBtn.gameObject);
+			Assert.Equal(1f, Time.timeScale);
+			return balloon;
+		}
+
+		[Fact]
+		public void HomecomingBabyHoldsOnUntilTheMotherIsReadyAndIsCaught()
+		{
+			motherBalloon balloon = GrabTheBalloon(out shoppingCart cart, out gameManager gm);
+			Animation mother = balloon.motherEndingScript.animation;
+			for (int i = 0; i < 60 && !mother.IsPlaying("readyToCatch"); i++)
+			{
+				Host.Tap(new Vector2(Screen.width * 0.5f, Screen.height * 0.5f));
+				Host.Wait(0.1f);
+			}
+			Assert.True(mother.IsPlaying("readyToCatch"));
+			Assert.Contains("holdOn", Engine.soundsPlayed);
+			int time = gm.GetCurrentLevelTime();
+
+			Host.Wait(4f);
+			Assert.Contains("levelChange", Engine.soundsPlayed);
+			Assert.False(cart.isDead);
+			Assert.InRange(gm.GetLevelCompleteTime(18), time, time + 4);
+			Assert.Equal(gm.GetLevelCompleteTime(18), PlayerPrefs.GetInt("levelCompleteTime18"));
+			Host.Wait(7f);
+			Assert.Equal("animation3", Application.loadedLevelName);
+		}
+
+		[Fact]
+		public void HomecomingLettingGoBeforeTheMotherIsReadyKillsTheBaby()
+		{
+			motherBalloon balloon = GrabTheBalloon(out shoppingCart cart, out gameManager gm);
+			int lives = gm.GetRemainingLifes();
+			Host.Wait(2f);
+			Assert.True(cart.isDead);
+			Assert.False(balloon.motherEndingScript.animation.IsPlaying("readyToCatch"));
+			Assert.Equal(lives - 1, gm.GetRemainingLifes());
+			Assert.Equal(0, gm.GetLevelCompleteTime(18));
+			Host.Wait(3f);
+			Assert.True(cart.commandCenterScript.infoMenuScript.crashPanelScript.gameObject.activeSelf);
+			Assert.Equal("play", Application.loadedLevelName);
+		}
+
 		[Fact]
 		public void EndingCountsUpTheTotalTimeThenShowsTheRecordsThenTheMainMenu()
 		{
