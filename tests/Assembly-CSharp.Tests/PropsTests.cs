@@ -14,6 +14,134 @@ namespace RunawayBaby.Tests
 			return cam;
 		}
 
+		static Quaternion Yaw(Transform t) { return Quaternion.Euler(0f, t.eulerAngles.y, 0f); }
+
+		[Fact]
+		public void BillboardsLightsAndEmittersDoTheirOneThing()
+		{
+			GameObject cam = null, tree = null, exact = null, deco = null, shadow = null, bell = null, blackBox = null, ghost = null, follower = null, target = null, kept = null;
+			road roadScript = null;
+			Light flashing = null;
+			RandomEmitterToggle toggle = null;
+			Material first = new Material { name = "first" }, second = new Material { name = "second" };
+			Engine.Build(() =>
+			{
+				cam = MainCamera();
+				cam.transform.position = new Vector3(0f, 0f, -10f);
+				GameObject roadGo = Host.Obj("road");
+				roadGo.AddComponent<MeshRenderer>();
+				roadScript = roadGo.AddComponent<road>();
+				roadScript.isActivated = true;
+				tree = Host.Obj("tree", Host.Obj("decoPoint", roadGo.transform).transform, new Vector3(2f, 0f, 10f));
+				tree.AddComponent<MeshRenderer>();
+				tree.AddComponent<treeLookAtCamera>();
+				exact = Host.Obj("treeExact", null, new Vector3(-3f, 1f, 10f));
+				exact.AddComponent<treeLookAtExact>().myRenderer = exact.AddComponent<MeshRenderer>();
+				deco = Host.Obj("deco", null, new Vector3(1f, 2f, 5f));
+				deco.AddComponent<decoLookAtCamera>().target = cam.transform;
+				GameObject car = Host.Obj("car");
+				car.transform.rotation = Quaternion.Euler(10f, 30f, 5f);
+				shadow = Host.Obj("carShadow", car.transform);
+				shadow.AddComponent<carShadow>();
+
+				GameObject lamp = Host.Obj("lamp");
+				flashing = lamp.AddComponent<Light>();
+				lamp.AddComponent<lightsFlashing>();
+				GameObject smoke = Host.Obj("smoke");
+				smoke.AddComponent<ParticleEmitter>().emit = true;
+				smoke.AddComponent<MeshRenderer>();
+				toggle = smoke.AddComponent<RandomEmitterToggle>();
+				toggle.startTimeMin = 1f; toggle.startTimeMax = 2f;
+				toggle.stopTimeMin = 4f; toggle.stopTimeMax = 5f;
+				toggle.firstMaterial = first; toggle.secondMaterial = second;
+
+				// the candy cane bell hangs four levels under its road; knocked off, it falls freely
+				bell = Host.Obj("bell", Host.Obj("c", Host.Obj("b", Host.Obj("a", roadGo.transform).transform).transform).transform, new Vector3(0.5f, -1f, 0f));
+				candyCaneBell cb = bell.AddComponent<candyCaneBell>();
+				bell.AddComponent<BoxCollider>();
+				cb.powerUpCol = Host.Obj("powerUp", bell.transform).AddComponent<CapsuleCollider>();
+				cb.powerUpCol.enabled = false;
+				bell.AddComponent<Rigidbody>().useGravity = false;
+
+				GameObject jump = Host.Obj("specialJump", null, new Vector3(0f, -20f, 0f));
+				jump.AddComponent<BoxCollider>().isTrigger = true;
+				specialJump sj = jump.AddComponent<specialJump>();
+				sj.roadScript = roadScript; sj.isOnTrigger = true; sj.jumpHeightSpecial = 90000;
+				GameObject boxTrigger = Host.Obj("blackBoxTrigger", null, new Vector3(0f, -20f, 0f));
+				boxTrigger.AddComponent<BoxCollider>().isTrigger = true;
+				blackBox = Host.Obj("blackBox");
+				blackBox.SetActive(false);
+				boxTrigger.AddComponent<blackBoxTrigger>().blackBox = blackBox;
+
+				ghost = Host.Obj("ghost");
+				ghostMaterialFadeIn fade = ghost.AddComponent<ghostMaterialFadeIn>();
+				fade.ghostMeshRenderer = ghost.AddComponent<MeshRenderer>();
+				fade.colorStart = new Color(1f, 1f, 1f, 0f);
+				fade.colorFinal = new Color(1f, 1f, 1f, 1f);
+
+				target = Host.Obj("blob", null, new Vector3(1f, 2f, 3f));
+				target.transform.rotation = Quaternion.Euler(20f, 45f, 0f);
+				follower = Host.Obj("blobShadow");
+				blogShadowMaineMenu bs = follower.AddComponent<blogShadowMaineMenu>();
+				bs.myTransform = follower.transform;
+				bs.blogShadowTarget = target.transform;
+				kept = Host.Obj("keep");
+				kept.AddComponent<dontDestoryOnLoad>();
+			});
+
+			Engine.Step();
+			Assert.False(toggle.particleEmitter.emit);
+			Assert.Contains(toggle.renderer.material, new[] { first, second });
+			cam.transform.rotation = Quaternion.Euler(0f, 10f, 0f);
+			Host.Wait(0.5f);
+			Assert.Equal(cam.transform.rotation, tree.transform.rotation);
+			Vector3 toCam = cam.transform.position - exact.transform.position;
+			toCam.y = 0f;
+			Assert.True(Vector3.Dot(exact.transform.forward, toCam.normalized) > 0.999f);
+			Assert.True(Vector3.Dot(deco.transform.forward, (new Vector3(0f, 2f, -10f) - deco.transform.position).normalized) > 0.999f);
+			Assert.True(Quaternion.Angle(Quaternion.Euler(0f, 30f, 0f), shadow.transform.rotation) < 0.01f);
+			Assert.Equal(target.transform.position, follower.transform.position);
+			Assert.True(Quaternion.Angle(Quaternion.Euler(0f, 45f, 0f), follower.transform.rotation) < 0.01f);
+
+			// the bell was knocked off; its road block comes round again
+			bell.transform.localPosition = new Vector3(3f, -2f, 1f);
+			roadScript.roadBlock = 4;
+			Engine.Frames(2);
+			Assert.Equal(Vector3.zero, bell.transform.localPosition);
+			Assert.True(bell.rigidbody.isKinematic);
+			Assert.True(bell.GetComponentInChildren<CapsuleCollider>().enabled);
+			Assert.False(bell.GetComponent<BoxCollider>().enabled);
+
+			// a baby rolls through the jump and black-box triggers
+			GameObject baby = Host.Obj("baby", null, new Vector3(0f, -20f, 0f));
+			baby.tag = "baby";
+			baby.AddComponent<BoxCollider>();
+			baby.AddComponent<Rigidbody>().isKinematic = true;
+			Engine.Frames(2);
+			Assert.Equal(90000, roadScript.jumpHeightNormal);
+			Assert.True(blackBox.activeSelf);
+			Assert.Null(Object.FindObjectOfType<blackBoxTrigger>());
+
+			float low = 10f, high = 0f;
+			bool emitted = false;
+			for (int i = 0; i < 330; i++)
+			{
+				Engine.Step();
+				low = Mathf.Min(low, flashing.intensity);
+				high = Mathf.Max(high, flashing.intensity);
+				emitted |= toggle.particleEmitter.emit;
+			}
+			Assert.True(low <= 0.2f && high > 3f, low + ".." + high);
+			Assert.True(emitted);
+			Assert.False(toggle.particleEmitter.emit);
+			float alpha = ghost.renderer.material.color.a;
+			Assert.InRange(alpha, 0.5f, 0.99f);
+
+			Engine.LoadScene("next");
+			Assert.False(kept == null);
+			Assert.True(tree == null);
+		}
+
 		[Fact]
 		public void DebugScriptsShowAndPrintWhatTheyMeasure()
 		{
