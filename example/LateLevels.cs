@@ -16,6 +16,7 @@ namespace RunawayBaby
 		{
 			switch (level.levelNum)
 			{
+				case 13: Wonderland(level, cc); break;
 				case 16: Chn(level); break;
 				case 18: End(level, cc); break;
 			}
@@ -71,6 +72,14 @@ namespace RunawayBaby
 			return ins;
 		}
 
+		/// <summary>Adds a prefab to one of commandCenter's pool prefab arrays; returns its type number.</summary>
+		static int AddToPool(ref GameObject[] pool, GameObject prefab)
+		{
+			System.Array.Resize(ref pool, pool.Length + 1);
+			pool[pool.Length - 1] = Engine.MakeAsset(prefab);
+			return pool.Length - 1;
+		}
+
 		/// <summary>A trigger box across the road at z, this long (z) and wide (x).</summary>
 		static GameObject Trigger(string name, road r, float z, float length = 1f, float width = 12f)
 		{
@@ -79,6 +88,29 @@ namespace RunawayBaby
 			box.isTrigger = true;
 			box.size = new Vector3(width, 4f, length);
 			return go;
+		}
+
+		// 13 WONDERLAND: snow dust and trail on the cart; snowballs fall from the sky onto the road (static pool).
+		static void Wonderland(levelSettings level, commandCenter cc)
+		{
+			level.gameObject.AddComponent<level_vac>().snowPuff = Host.Obj("snowPuff", level.transform).AddComponent<ParticleEmitter>();
+			GameObject ball = Host.Obj("snowballFalling", null, Vector3.zero, 25);
+			ball.AddComponent<SphereCollider>().radius = 0.8f;
+			ball.AddComponent<Rigidbody>();
+			snowballFalling sf = ball.AddComponent<snowballFalling>();
+			sf.snowballMesh = Host.Obj("snowballMesh", ball.transform);
+			sf.myRenderer = sf.snowballMesh.AddComponent<MeshRenderer>();
+			sf.myShadow = Host.Obj("shadow", ball.transform).transform;
+			sf.snowPuff = Host.Obj("snowPuff", ball.transform).AddComponent<ParticleEmitter>();
+			sf.snowPuff.emit = false;
+			ball.SetActive(false);
+			level.staticTypeToUse = new[] { AddToPool(ref cc.staticObjPrefab, ball) };
+			level.staticOffset = new[] { -0.5f, 0f, 0.5f };
+			GameObject snowRoad = PlayScene.Road("road_00_vac_snowballs");
+			road r = snowRoad.GetComponent<road>();
+			r.hasStaticObjs = true;
+			r.maxStaticObjs = 2;
+			level.roads = new[] { level.roads[0], snowRoad };
 		}
 
 		// 18 HOMECOMING: the mother waits with her balloon at the end of the road; the baby grabs it and flies to her.

@@ -18,6 +18,20 @@ namespace RunawayBaby.Tests
 		}
 
 		[Fact]
+		public void WonderlandSnowballsFallOnTheRoadAndCostHealth()
+		{
+			gameManager gm = PlayScene.Load(13, false, true);
+			shoppingCart cart = Object.FindObjectOfType<shoppingCart>();
+			Assert.True(cart.snowDust.gameObject.activeSelf);
+			Assert.True(cart.trailSnow.gameObject.activeSelf);
+			int health = gm.GetHealth();
+			for (int i = 0; i < 900 && gm.GetHealth() == health; i++) Engine.Step();
+			Assert.Equal(health - 1, gm.GetHealth());
+			Assert.Contains("metalHit2", Engine.soundsPlayed);
+			Assert.False(cart.isDead);
+		}
+
+		[Fact]
 		public void WalledInRaisesTheCameraAndChangesTheTurnLimits()
 		{
 			PlayScene.Load(16, false, true);
