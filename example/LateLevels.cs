@@ -17,6 +17,7 @@ namespace RunawayBaby
 			switch (level.levelNum)
 			{
 				case 13: Wonderland(level, cc); break;
+				case 14: LastResort(level, cc); break;
 				case 16: Chn(level); break;
 				case 18: End(level, cc); break;
 			}
@@ -111,6 +112,101 @@ namespace RunawayBaby
 			r.hasStaticObjs = true;
 			r.maxStaticObjs = 2;
 			level.roads = new[] { level.roads[0], snowRoad };
+		}
+
+		// 14 LAST RESORT: skiers race down the roads (moving pool), ski lifts carry their riders above (static pool),
+		// and the abominable snowman waits at the end of the level.
+		static void LastResort(levelSettings level, commandCenter cc)
+		{
+			level.gameObject.AddComponent<level_vac>().snowPuff = Host.Obj("snowPuff", level.transform).AddComponent<ParticleEmitter>();
+			cc.shoppingCart.layer = 14; // the cart (power_sled), which the skiers' hit detectors look for
+
+			GameObject sk = Host.Obj("skier", null, Vector3.zero, 21);
+			sk.AddComponent<CapsuleCollider>().center = new Vector3(0f, 1f, 0f);
+			sk.AddComponent<Rigidbody>();
+			Host.Anim(sk, 1f, "ski");
+			skier s = sk.AddComponent<skier>();
+			s.skierNoBones = Host.Obj("skierNoBones", sk.transform).AddComponent<MeshRenderer>();
+			s.skierBones = Host.Obj("skierBones", sk.transform);
+			s.skierRenderer = Host.Obj("skierMesh", sk.transform).AddComponent<SkinnedMeshRenderer>();
+			s.myRigidbodies = Bones("skierBone", s.skierBones.transform, 11);
+			s.skies = new Transform[2];
+			s.skiesRenderer = new MeshRenderer[2];
+			for (int i = 0; i < 2; i++)
+			{
+				GameObject ski = Host.Obj("ski" + i, sk.transform, new Vector3(i == 0 ? -0.24f : 0.24f, 0.05f, 0f));
+				ski.AddComponent<BoxCollider>().size = new Vector3(0.1f, 0.05f, 1.5f);
+				ski.AddComponent<Rigidbody>().isKinematic = true;
+				s.skiesRenderer[i] = ski.AddComponent<MeshRenderer>();
+				s.skies[i] = ski.transform;
+			}
+			s.hingeJointCom = new HingeJoint[2];
+			s.moveHelper = Host.Obj("moveHelper", sk.transform, new Vector3(0f, 0f, 5f)).transform;
+			s.hitDetector = Host.Obj("hitDetector", sk.transform, new Vector3(0f, 1f, 0f), 21);
+			BoxCollider hit = s.hitDetector.AddComponent<BoxCollider>();
+			hit.isTrigger = true;
+			hit.size = new Vector3(1f, 2f, 1f);
+			s.hitDetector.AddComponent<skierHitDetector>().skierScript = s;
+			GameObject pre = Host.Obj("preActiveDetector", sk.transform, new Vector3(0f, 1.2f, 0f));
+			pre.AddComponent<BoxCollider>().isTrigger = true;
+			s.preActiveDetectorSkierScript = pre.AddComponent<preActiveDetectorSkier>();
+			s.preActiveDetectorSkierScript.skierScript = s;
+			pre.SetActive(false);
+			sk.SetActive(false);
+			level.carTypeToUse = new[] { AddToPool(ref cc.movingObjPrefab, sk) };
+			level.carOffset = new[] { -0.5f, 0f, 0.5f };
+
+			GameObject lift = Host.Obj("skiLift", null, Vector3.zero, 25);
+			lift.AddComponent<BoxCollider>().isTrigger = true;
+			lift.AddComponent<Rigidbody>().isKinematic = true;
+			lift.AddComponent<MeshRenderer>();
+			skiLift sl = lift.AddComponent<skiLift>();
+			sl.personOnLift = new Transform[3];
+			sl.personOnLiftHip = new Rigidbody[3];
+			sl.personPos = new[] { new Vector3(-0.4f, -1f, 0f), new Vector3(0f, -1f, 0f), new Vector3(0.4f, -1f, 0f) };
+			for (int i = 0; i < 3; i++)
+			{
+				Transform rider = Host.Obj("rider" + i, lift.transform, sl.personPos[0]).transform;
+				GameObject ragdoll = Host.Obj("ragdoll", rider);
+				sl.personOnLiftHip[i] = Host.Obj("hip", ragdoll.transform).AddComponent<Rigidbody>();
+				ragdoll.SetActive(false);
+				rider.gameObject.SetActive(false);
+				sl.personOnLift[i] = rider;
+			}
+			sl.skierFoot = new[] { Host.Obj("footL", sl.personOnLift[0]).transform, Host.Obj("footR", sl.personOnLift[0]).transform };
+			sl.skierSkies = new[] { Host.Obj("skiL", sl.personOnLift[0]).transform, Host.Obj("skiR", sl.personOnLift[0]).transform };
+			sl.skeletonRigidbodies = Bones("skeletonBone", sl.personOnLift[2], 3);
+			lift.SetActive(false);
+			level.staticTypeToUse = new[] { AddToPool(ref cc.staticObjPrefab, lift) };
+			level.staticOffset = new[] { 0f, 0f };
+
+			GameObject skiRoad = PlayScene.Road("road_00_vac_ski");
+			road r = skiRoad.GetComponent<road>();
+			r.hasMovingObj = true;
+			r.hasStaticObjs = true;
+			r.maxStaticObjs = 1;
+			level.roads = new[] { level.roads[0], skiRoad };
+
+			// the level's last road: the snowman jumps out of the snow in front of the cart
+			GameObject endRoad = PlayScene.Road("road_00_levelEnd_vac", 0, PlayScene.RoadLength, true);
+			if (endRoad.transform.Find("abominableStart") == null)
+			{
+				road er = endRoad.GetComponent<road>();
+				GameObject snowman = Host.Obj("abominableStart", endRoad.transform, new Vector3(0f, 1.5f, 40f));
+				BoxCollider grab = snowman.AddComponent<BoxCollider>();
+				grab.isTrigger = true;
+				grab.size = new Vector3(8f, 2f, 2f); // clear of the road's floor
+				snowman.AddComponent<Rigidbody>().isKinematic = true;
+				Host.Audio(snowman, "roar", 1.5f);
+				Animation jump = Host.Anim(snowman, 1.5f, "jumpOut", "hitEdit");
+				jump.clip = jump.GetClip("jumpOut");
+				Event(jump, "jumpOut", "EventHitGround", 1f);
+				abominableStart a = snowman.AddComponent<abominableStart>();
+				a.roadScript = er;
+				a.snowDust = Host.Obj("snowDust", snowman.transform).transform;
+				a.snowHit = Host.Audio(snowman, "snowHit");
+			}
+			level.roadFixed[2] = endRoad;
 		}
 
 		// 18 HOMECOMING: the mother waits with her balloon at the end of the road; the baby grabs it and flies to her.

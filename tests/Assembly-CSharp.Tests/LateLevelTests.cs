@@ -31,6 +31,50 @@ namespace RunawayBaby.Tests
 			Assert.False(cart.isDead);
 		}
 
+		static T Active<T>() where T : Component
+		{
+			foreach (GameObject go in Host.AllObjects()) if (go.activeInHierarchy && go.GetComponent<T>() != null) return go.GetComponent<T>();
+			return null;
+		}
+
+		[Fact]
+		public void LastResortSkiersCrashIntoTheCartAndLiftsCarryTheirRiders()
+		{
+			gameManager gm = PlayScene.Load(14, false, true);
+			shoppingCart cart = Object.FindObjectOfType<shoppingCart>();
+			Assert.True(cart.snowDust.gameObject.activeSelf);
+			RideTo(cart, 40f);
+			skiLift lift = Active<skiLift>();
+			Transform rider = System.Array.Find(lift.personOnLift, p => p.gameObject.activeSelf);
+			Vector3 liftAt = lift.transform.position, riderAt = rider.position;
+			Host.Wait(0.5f);
+			Assert.True(lift.transform.position.z - liftAt.z > 3f);
+			Assert.Equal(lift.transform.position - liftAt, rider.position - riderAt);
+
+			int health = gm.GetHealth();
+			for (int i = 0; i < 900 && gm.GetHealth() == health; i++) Engine.Step();
+			Assert.Equal(health - 1, gm.GetHealth());
+			Assert.Contains(Engine.soundsPlayed, s => s.StartsWith("manScream"));
+			Assert.False(cart.isDead);
+		}
+
+		[Fact]
+		public void LastResortEndsWithLiftsFallingAndTheSnowmansAmbush()
+		{
+			PlayScene.Load(14, false, true);
+			shoppingCart cart = Object.FindObjectOfType<shoppingCart>();
+			for (int i = 0; i < 1200 && !cart.currentRoadBlockScript.isLevelChangeRoad; i++) Engine.Step();
+			Host.Wait(0.5f);
+			skiLift fallen = null;
+			foreach (GameObject go in Host.AllObjects()) if (go.activeInHierarchy && go.GetComponent<skiLift>() != null && go.GetComponent<skiLift>().isDead) fallen = go.GetComponent<skiLift>();
+			Assert.False(fallen.rigidbody.isKinematic);
+			Assert.Contains(fallen.personOnLift, p => p.gameObject.activeSelf && p.parent == null);
+			Assert.False(cart.isDead);
+			Host.Wait(2f);
+			Assert.True(cart.isDead);
+			Assert.Contains("roar", Engine.soundsPlayed);
+		}
+
 		[Fact]
 		public void WalledInRaisesTheCameraAndChangesTheTurnLimits()
 		{
