@@ -142,6 +142,69 @@ namespace RunawayBaby.Tests
 			Assert.True(tree == null);
 		}
 
+		static GameObject Zone(string name, road r, float from, float to)
+		{
+			GameObject go = Host.Obj(name, r.transform, new Vector3(0f, 1f, (from + to) * 0.5f));
+			BoxCollider box = go.AddComponent<BoxCollider>();
+			box.isTrigger = true;
+			box.size = new Vector3(12f, 4f, to - from);
+			return go;
+		}
+
+		static void RideTo(shoppingCart cart, float z)
+		{
+			for (int i = 0; i < 900 && cart.transform.position.z < z; i++) Engine.Step();
+		}
+
+		[Fact]
+		public void SlopeTriggersChangeThePushDownSpeedAndTheCamera()
+		{
+			// a road of level 16 with a downhill, the restore after it and an uphill; the cart on its own layer
+			PlayScene.levelHooks["propsTest"] = (level, cc) =>
+			{
+				if (level.levelNum != 16) return;
+				cc.shoppingCart.layer = 15;
+				GameObject go = PlayScene.Road("road_00_props_slopes");
+				road r = go.GetComponent<road>();
+				if (go.transform.Find("pushDown") == null)
+				{
+					downHill down = Zone("pushDown", r, 2f, 18f).AddComponent<downHill>();
+					down.roadScript = r; down.myFunction = "pushDown";
+					downHill restore = Zone("restore", r, 24f, 40f).AddComponent<downHill>();
+					restore.roadScript = r; restore.myFunction = "restore";
+					uphill up = Zone("uphill", r, 46f, 54f).AddComponent<uphill>();
+					up.roadScript = r; up.climbAmount = 2f;
+				}
+				level.roads = new[] { level.roads[0], go };
+			};
+			try
+			{
+				Engine.frameTime = 1f / 30f;
+				PlayScene.Load(16, false, true);
+				shoppingCart cart = Object.FindObjectOfType<shoppingCart>();
+				inputManager im = cart.inputManagerScript;
+				camera cam = cart.commandCenterScript.cameraScript;
+				float normal = im.normalCartPushDownSpeed;
+
+				RideTo(cart, 80f);
+				Assert.Equal(-im.cartForwardSpeed * 3f, im.cartPushDownSpeed);
+				Assert.Equal(new Vector3(0f, 6f, -4.5f), cam.cameraTarget.localPosition);
+				Assert.False(cart.currentRoadBlockScript.transform.Find("pushDown").gameObject.activeSelf);
+				RideTo(cart, 101f);
+				Assert.Equal(normal, im.cartPushDownSpeed);
+				Assert.Equal(cam.cameraHighPos, cam.cameraTarget.localPosition);
+				RideTo(cart, 108f);
+				Assert.Equal(-normal * 2f, im.cartPushDownSpeed);
+				RideTo(cart, 118f);
+				Assert.Equal(normal, im.cartPushDownSpeed);
+			}
+			finally
+			{
+				PlayScene.levelHooks.Remove("propsTest");
+				Engine.frameTime = 1f / 60f;
+			}
+		}
+
 		[Fact]
 		public void DebugScriptsShowAndPrintWhatTheyMeasure()
 		{
