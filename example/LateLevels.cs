@@ -18,6 +18,7 @@ namespace RunawayBaby
 			{
 				case 13: Wonderland(level, cc); break;
 				case 14: LastResort(level, cc); break;
+				case 15: Abm(level, cc); break;
 				case 16: Chn(level); break;
 				case 18: End(level, cc); break;
 			}
@@ -67,9 +68,7 @@ namespace RunawayBaby
 				ins.instructionPanel[i] = Host.Obj("instruction" + i, ins.instructionPanelContainer.transform, new Vector3(0f, 1f, 0f)).transform;
 				ins.instructionPanel[i].gameObject.AddComponent<MeshRenderer>();
 			}
-			GameObject go = Host.Obj("continue", ins.instructionPanelContainer.transform, new Vector3(0f, -2f, 0f), Host.UILayer);
-			go.AddComponent<BoxCollider>().size = new Vector3(2f, 1f, 1f);
-			ins.continueBtn = go.transform;
+			ins.continueBtn = Host.Button("continue", ins.instructionPanelContainer.transform, 10, new Vector3(0f, -2f, 0f)).transform;
 			return ins;
 		}
 
@@ -81,13 +80,14 @@ namespace RunawayBaby
 			return pool.Length - 1;
 		}
 
-		/// <summary>A trigger box across the road at z, this long (z) and wide (x).</summary>
+		/// <summary>A trigger box across the road at z, this long (z) and wide (x), low on the road: the cart's body rolls
+		/// through it, its wall detector above passes over (the stand-in has no layer collision matrix).</summary>
 		static GameObject Trigger(string name, road r, float z, float length = 1f, float width = 12f)
 		{
-			GameObject go = Host.Obj(name, r.transform, new Vector3(0f, 1f, z));
+			GameObject go = Host.Obj(name, r.transform, new Vector3(0f, -0.2f, z));
 			BoxCollider box = go.AddComponent<BoxCollider>();
 			box.isTrigger = true;
-			box.size = new Vector3(width, 4f, length);
+			box.size = new Vector3(width, 1.4f, length);
 			return go;
 		}
 
@@ -267,6 +267,149 @@ namespace RunawayBaby
 				mb.targetForBaby = Host.Obj("targetForBaby", mb.myBalloon.transform, new Vector3(0f, -1f, 0f)).transform;
 				mb.targetForCamera = Host.Obj("targetForCamera", r.transform, new Vector3(0f, 4f, 30f)).transform;
 				mb.targetForBabyDrop = Host.Obj("targetForBabyDrop", mother.transform, new Vector3(0f, 1.2f, 0.5f)).transform;
+			});
+		}
+
+		/// <summary>The snow roads' ground is deep: the snowman and his snowballs press down into it as they run.</summary>
+		static void ThickFloor(GameObject road)
+		{
+			BoxCollider floor = road.transform.Find("floor").GetComponent<BoxCollider>();
+			floor.size = new Vector3(floor.size.x, 4f, floor.size.z);
+			floor.center = new Vector3(0f, -1.5f, 0f);
+		}
+
+		static GameObject Explosion(string name)
+		{
+			GameObject go = Host.Obj(name);
+			go.AddComponent<Detonator>();
+			go.SetActive(false);
+			return Engine.MakeAsset(go);
+		}
+
+		/// <summary>A box falling from the sky that the player taps (layer 20, light): dynamite (big) or health (small).</summary>
+		static GameObject PowerUpBox(string name, float scale)
+		{
+			GameObject go = Host.Obj(name, null, Vector3.zero, 20);
+			go.transform.localScale = Vector3.one * scale;
+			go.AddComponent<BoxCollider>();
+			go.AddComponent<Rigidbody>().mass = 0.3f;
+			powerUpBox box = go.AddComponent<powerUpBox>();
+			box.myRenderer = go.AddComponent<MeshRenderer>();
+			box.myTouchCollider = Host.Obj("touch", go.transform, Vector3.zero, 20).AddComponent<SphereCollider>();
+			box.myTouchCollider.radius = 1.5f;
+			box.myTouchCollider.isTrigger = true;
+			box.blogShadow = Host.Obj("blobShadow", go.transform).transform;
+			box.snowPuff = Host.Obj("snowPuff", go.transform).AddComponent<ParticleEmitter>();
+			box.snowPuff.emit = false;
+			go.SetActive(false);
+			return Engine.MakeAsset(go);
+		}
+
+		// 15 ABOMINABLE: the camera turns round, the snowman chases the cart throwing snowballs; dynamite in the cart is
+		// thrown by tapping him, boxes from the sky give dynamite or health.
+		static void Abm(levelSettings level, commandCenter cc)
+		{
+			level_abm la = level.gameObject.AddComponent<level_abm>();
+			la.levelSettingsScript = level;
+			la.snowPuff = Host.Obj("snowPuff", level.transform).AddComponent<ParticleEmitter>();
+			Host.Audio(level.gameObject, "dynamiteBeep", 0.2f);
+			Instructions(level, 1);
+			la.dynamiteInCartContainer = Host.Obj("dynamiteInCart", level.transform);
+			la.dynamiteSpawnPoint = new Transform[11];
+			for (int i = 0; i <= 10; i++) la.dynamiteSpawnPoint[i] = Host.Obj(i.ToString(), la.dynamiteInCartContainer.transform, new Vector3(-0.3f + 0.06f * i, 0.8f, -0.5f)).transform;
+			la.dynamiteInCartContainer.SetActive(false);
+
+			GameObject life = Host.Obj("lifeDisplay");
+			Host.Obj("lifeBar", life.transform).transform.localScale = new Vector3(0f, 1f, 1f);
+			la.lifeDisplay = Engine.MakeAsset(life);
+
+			// the snowball he throws (moving pool)
+			GameObject ball = Host.Obj("snowball", null, Vector3.zero, 25);
+			ball.AddComponent<SphereCollider>().radius = 0.7f;
+			Rigidbody ballBody = ball.AddComponent<Rigidbody>();
+			ballBody.useGravity = false;
+			snowball sb = ball.AddComponent<snowball>();
+			sb.snowballMesh = Host.Obj("snowballMesh", ball.transform).transform;
+			sb.snowballMesh.gameObject.AddComponent<MeshRenderer>();
+			sb.snowPuff = Host.Obj("snowPuff", ball.transform).AddComponent<ParticleEmitter>();
+			sb.snowPuff.emit = false;
+			sb.myBlobShadow = Host.Obj("blobShadow", ball.transform);
+			sb.moveHelper = Host.Obj("moveHelper", ball.transform, Vector3.forward).transform;
+			ball.SetActive(false);
+			level.carTypeToUse = new[] { AddToPool(ref cc.movingObjPrefab, ball) };
+
+			// the snowman: heavy, on layer 25, his running clip grabs and throws a snowball
+			GameObject man = Host.Obj("abominableSnowman", null, Vector3.zero, 25);
+			CapsuleCollider body = man.AddComponent<CapsuleCollider>();
+			body.direction = 0;
+			body.radius = 2f;
+			body.height = 10f;
+			body.center = new Vector3(0f, 2f, 0f);
+			Rigidbody manBody = man.AddComponent<Rigidbody>();
+			manBody.mass = 100f;
+			manBody.constraints = RigidbodyConstraints.FreezeRotation;
+			Animation run = Host.Anim(man, 1f, "run", "chestPunchEdit");
+			run.clip = run.GetClip("run");
+			run.wrapMode = WrapMode.Loop;
+			Event(run, "run", "EventGrabSnowball", 0.3f);
+			Event(run, "run", "EventThrowSnowball", 0.8f);
+			abominableSnowman asm = man.AddComponent<abominableSnowman>();
+			asm.snowball = ball;
+			asm.myRenderer = Host.Obj("snowmanMesh", man.transform).AddComponent<SkinnedMeshRenderer>();
+			asm.handLeft = Host.Obj("handLeft", man.transform, new Vector3(-1.5f, 3.5f, 1.5f)).transform;
+			asm.handRight = Host.Obj("handRight", man.transform, new Vector3(1.5f, 3.5f, 1.5f)).transform;
+			asm.moveHelper = Host.Obj("moveHelper", man.transform, Vector3.forward).transform;
+			asm.mySnowball = Host.Obj("snowballInHand", man.transform).transform;
+			GameObject touch = Host.Obj("touchArea", man.transform, new Vector3(0f, 2f, 0f), 20);
+			BoxCollider touchBox = touch.AddComponent<BoxCollider>();
+			touchBox.isTrigger = true;
+			touchBox.size = new Vector3(10f, 6f, 4f);
+			la.abominableSnowman = Engine.MakeAsset(man);
+
+			// the misc pools it uses: explosions 0 and 15, dynamite box 10, thrown dynamite 11, dynamite in the cart 12, health box 20
+			cc.miscPrefab[0] = Explosion("explosionSmall");
+			cc.miscPrefab[15] = Explosion("explosionBig");
+			cc.miscPrefab[10] = PowerUpBox("dynamiteBox", 1f);
+			cc.miscPrefab[20] = PowerUpBox("healthBox", 0.5f);
+			GameObject thrown = Host.Obj("dynamite");
+			thrown.AddComponent<CapsuleCollider>().radius = 0.3f;
+			thrown.AddComponent<Rigidbody>();
+			thrown.AddComponent<MeshRenderer>();
+			thrown.AddComponent<dynamite>().myBlobShadow = Host.Obj("blobShadow", thrown.transform).transform;
+			thrown.SetActive(false);
+			cc.miscPrefab[11] = Engine.MakeAsset(thrown);
+			GameObject inCart = Host.Obj("dynamiteInCart");
+			inCart.AddComponent<MeshRenderer>();
+			inCart.AddComponent<dynamiteInCart>().enabled = false;
+			inCart.SetActive(false);
+			cc.miscPrefab[12] = Engine.MakeAsset(inCart);
+
+			// the ammo display over the HUD
+			babyIK ik = cc.shoppingCartScript.babyIKScript;
+			GameObject display = Host.Obj("dynamiteDisplay");
+			Host.Anim(display, 1f, "dynamiteDisplayIn", "rayGunDisplayDestroy").clip = display.animation.GetClip("dynamiteDisplayIn");
+			rayGunDisplay rd = display.AddComponent<rayGunDisplay>();
+			rd.rayGunDisplayBar = Host.Obj("bar", display.transform).transform;
+			rd.rayGunDisplayTxt = Host.Text("txt", display.transform);
+			ik.dynamiteDisplay = Engine.MakeAsset(display);
+
+			GameObject tree = Host.Obj("abm_tree");
+			tree.AddComponent<MeshRenderer>();
+			tree.AddComponent<abm_tree>();
+			tree.SetActive(false);
+			level.staticTypeToUse = new[] { AddToPool(ref cc.staticObjPrefab, tree) };
+
+			GameObject abmRoad = PlayScene.Road("road_00_abm");
+			ThickFloor(abmRoad);
+			level.roads = new[] { level.roads[0], abmRoad };
+			StartRoad(level, "road_00_start_abm", r =>
+			{
+				ThickFloor(r.gameObject);
+				abm_rotationTrigger turn = Trigger("abm_rotationTrigger", r, 8f).AddComponent<abm_rotationTrigger>();
+				turn.roadScript = r;
+				turn.rotationType = 0;
+				GameObject tutorial = Trigger("instructionsTrigger", r, 20f);
+				tutorial.AddComponent<instructionsTrigger>().instructionIndex = 0;
 			});
 		}
 

@@ -75,6 +75,59 @@ namespace RunawayBaby.Tests
 			Assert.Contains("roar", Engine.soundsPlayed);
 		}
 
+		static void TapInWorld(Vector3 world)
+		{
+			Vector3 p = Camera.main.WorldToScreenPoint(world);
+			Host.Tap(new Vector2(p.x, p.y));
+		}
+
+		[Fact]
+		public void AbominableChasesWithSnowballsAndTheCartsDynamiteHurtsHim()
+		{
+			gameManager gm = PlayScene.Load(15, false, true);
+			shoppingCart cart = Object.FindObjectOfType<shoppingCart>();
+			camera cam = cart.commandCenterScript.cameraScript;
+			level_abm level = Object.FindObjectOfType<level_abm>();
+			RideTo(cart, 15f);
+			for (int i = 0; i < 600 && Time.timeScale != 0f; i++) Engine.Step();
+			Host.Wait(3f);
+			Host.Tap(Object.FindObjectOfType<instuctions>().continueBtn.gameObject);
+			Host.Wait(2f);
+			Assert.Equal(cam.cameraReversePos, cam.cameraTarget.localPosition);
+			Assert.Equal(10, level.dynamiteLeft);
+			abominableSnowman man = Object.FindObjectOfType<abominableSnowman>();
+			Assert.True(cart.trailSnow.gameObject.activeSelf);
+
+			// he throws snowballs at the cart; the player taps him to throw the cart's dynamite back
+			bool thrown = false;
+			for (int i = 0; i < 30 && (gm.checkpoint == 0 || !thrown); i++)
+			{
+				if (gm.checkpoint == 0) TapInWorld(man.transform.TransformPoint(0f, 2f, 0f));
+				for (int f = 0; f < 30; f++)
+				{
+					Engine.Step();
+					thrown |= Active<snowball>() != null;
+				}
+			}
+			Assert.True(thrown);
+			Assert.Equal(1f / level.hitToKillAbominable, man.lifeDisplayBar.localScale.x);
+			Assert.True(level.dynamiteLeft < 10);
+			Assert.Contains(Engine.soundsPlayed, s => s.StartsWith("explosion"));
+
+			int left = level.dynamiteLeft;
+			for (int i = 0; i < 120 && level.dynamiteLeft == left; i++)
+			{
+				foreach (GameObject go in Host.AllObjects())
+				{
+					if (!go.activeInHierarchy || go.name != "dynamiteBox" || Mathf.Abs(go.transform.position.y - cart.transform.position.y) > 12f) continue;
+					Vector3 p = Camera.main.WorldToScreenPoint(go.transform.position);
+					if (p.z > 0f && p.x > 0f && p.x < Screen.width && p.y > 0f && p.y < Screen.height) { TapInWorld(go.transform.position); break; }
+				}
+				Host.Wait(0.25f);
+			}
+			Assert.Equal(left + 2, level.dynamiteLeft);
+		}
+
 		[Fact]
 		public void WalledInRaisesTheCameraAndChangesTheTurnLimits()
 		{
@@ -87,11 +140,16 @@ namespace RunawayBaby.Tests
 			RideTo(cart, 25f);
 			Assert.Equal(110, cart.turnLimit);
 			Assert.Equal(110, cart.hitWallLimit);
+			RideTo(cart, 35f);
+			Assert.Equal(80, cart.turnLimit);
+			Assert.Equal(70, cart.hitWallLimit);
 			RideTo(cart, 45f);
 			Assert.Equal(50, cart.turnLimit);
 			Transform target = cart.currentRoadBlockScript.transform.Find("chn_lookPathTarget");
 			Vector3 away = (target.position - cart.transform.position).normalized;
 			Assert.True(Vector3.Dot(target.forward, away) > 0.99f);
+			RideTo(cart, 52f);
+			Assert.Equal(80, cart.turnLimit);
 			Host.Wait(1f);
 			Assert.Equal(cam.cameraVeryHighPos, cam.cameraTarget.localPosition);
 		}
