@@ -20,6 +20,7 @@ namespace RunawayBaby
 				case 14: LastResort(level, cc); break;
 				case 15: Abm(level, cc); break;
 				case 16: Chn(level); break;
+				case 17: Div(level, cc); break;
 				case 18: End(level, cc); break;
 			}
 		}
@@ -207,6 +208,79 @@ namespace RunawayBaby
 				a.snowHit = Host.Audio(snowman, "snowHit");
 			}
 			level.roadFixed[2] = endRoad;
+		}
+
+		/// <summary>A shaft of DEATH DROP (an asset, made once per world): a road going straight down, its path targets
+		/// facing down every 10 m, four walls round it (layer 8), the next road 60 m below.</summary>
+		static road Shaft(string name, bool isLevelChangeRoad = false)
+		{
+			shafts.RemoveAll(asset => asset == null);
+			foreach (GameObject asset in shafts) if (asset.name == name) return asset.GetComponent<road>();
+			GameObject go = Host.Obj(name, null, new Vector3(0f, PlayScene.WorldY, 0f));
+			go.AddComponent<MeshRenderer>();
+			road r = go.AddComponent<road>();
+			r.isLevelChangeRoad = isLevelChangeRoad;
+			r.nextRoadConnectionPoint = new Vector3(0f, -PlayScene.RoadLength, 0f);
+			r.myColliders = new GameObject[4];
+			for (int side = 0; side < 4; side++)
+			{
+				Vector3 at = side == 0 ? Vector3.left : side == 1 ? Vector3.right : side == 2 ? Vector3.back : Vector3.forward;
+				GameObject wall = Host.Obj("wall" + side, go.transform, at * 6.5f + Vector3.down * PlayScene.RoadLength * 0.5f, 8);
+				wall.AddComponent<BoxCollider>().size = side < 2 ? new Vector3(1f, PlayScene.RoadLength, 14f) : new Vector3(14f, PlayScene.RoadLength, 1f);
+				r.myColliders[side] = wall;
+			}
+			r.myRenderers = new Renderer[] { Host.Obj("look", go.transform).AddComponent<MeshRenderer>() };
+			int targets = PlayScene.RoadLength / 10 + 1;
+			r.pathTargets = new Transform[targets];
+			for (int i = 0; i < targets; i++)
+			{
+				r.pathTargets[i] = Host.Obj("target_00_" + i, go.transform, Vector3.down * 10f * i).transform;
+				r.pathTargets[i].localRotation = Quaternion.Euler(90f, 0f, 0f);
+			}
+			go.SetActive(false);
+			shafts.Add(Engine.MakeAsset(go));
+			return r;
+		}
+		static readonly System.Collections.Generic.List<GameObject> shafts = new System.Collections.Generic.List<GameObject>();
+
+		// 17 DEATH DROP: the roads are shafts the cart falls down, tilting away from the walls.
+		static void Div(levelSettings level, commandCenter cc)
+		{
+			level.gameObject.AddComponent<level_div>().levelSettingsScript = level;
+			GameObject shaft = Shaft("road_00_div").gameObject;
+			level.roads = new[] { shaft, shaft };
+			road end = Shaft("road_00_div_end", true);
+			if (end.specialLevelGO == null)
+			{
+				// the firemen holding the cloth at the bottom of the last shaft, 40 m down
+				GameObject clothGo = Host.Obj("end_cloth", end.transform, Vector3.down * 40f);
+				end_cloth cloth = clothGo.AddComponent<end_cloth>();
+				cloth.catchPos = new AnimationClip("catchPos", 1f);
+				cloth.catcher = new GameObject[5];
+				cloth.catcherHead = new Transform[5];
+				cloth.catcherCollider = new GameObject[5];
+				Rigidbody[][] parts = new Rigidbody[5][];
+				for (int i = 0; i < 5; i++)
+				{
+					float angle = i * 72f;
+					cloth.catcher[i] = Host.Obj("catcher" + i, clothGo.transform, Quaternion.Euler(0f, angle, 0f) * Vector3.forward * 4f);
+					cloth.catcher[i].AddComponent<Animation>().playAutomatically = false;
+					parts[i] = Bones("catcherBone", cloth.catcher[i].transform, 3);
+					cloth.catcherHead[i] = parts[i][2].transform;
+					cloth.catcherCollider[i] = Host.Obj("catcherCollider", cloth.catcher[i].transform);
+					cloth.catcherCollider[i].AddComponent<BoxCollider>();
+				}
+				cloth.catcher0 = parts[0]; cloth.catcher1 = parts[1]; cloth.catcher2 = parts[2]; cloth.catcher3 = parts[3]; cloth.catcher4 = parts[4];
+				end.specialLevelGO = clothGo;
+				GameObject catchZone = Host.Obj("div_endTrigger", end.transform, Vector3.down * 40f);
+				BoxCollider net = catchZone.AddComponent<BoxCollider>();
+				net.isTrigger = true;
+				net.size = new Vector3(6f, 2f, 6f);
+				div_endTrigger catching = catchZone.AddComponent<div_endTrigger>();
+				catching.roadScript = end;
+				catching.isCloth = true;
+			}
+			level.roadFixed = new[] { Shaft("road_00_div_restart").gameObject, Shaft("road_00_div_start").gameObject, end.gameObject };
 		}
 
 		// 18 HOMECOMING: the mother waits with her balloon at the end of the road; the baby grabs it and flies to her.

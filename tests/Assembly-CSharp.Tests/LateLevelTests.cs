@@ -129,6 +129,41 @@ namespace RunawayBaby.Tests
 		}
 
 		[Fact]
+		public void DeathDropFallsDownTheShaftsAndTheClothCatchesTheCart()
+		{
+			PlayScene.Load(17, false, true);
+			shoppingCart cart = Object.FindObjectOfType<shoppingCart>();
+			camera cam = cart.commandCenterScript.cameraScript;
+			Assert.Equal(2, cart.inputManagerScript.controlMode);
+			Assert.Equal(cam.cameraFallingPos, cam.cameraCurrentPos);
+			Assert.NotNull(cart.shoppingCartMesh.GetComponent<divDetector>());
+			float top = cart.transform.position.y;
+			for (int i = 0; i < 1500 && cart.inputManagerScript.controlMode == 2 && !cart.isDead; i++) Engine.Step();
+			Engine.Step();
+			Assert.False(cart.isDead);
+			Assert.True(cart.transform.position.y < top - 300f);
+			Assert.Equal(0, cart.inputManagerScript.controlMode);
+			Assert.True(cart.wallDetectorScript.gameObject.activeSelf);
+			Assert.Null(cart.shoppingCartMesh.GetComponent<divDetector>());
+			Assert.Contains("jump", Engine.soundsPlayed);
+		}
+
+		[Fact]
+		public void DeathDropTiltingAwayFromTheClothFallsToDeath()
+		{
+			PlayScene.Load(17, false, true);
+			shoppingCart cart = Object.FindObjectOfType<shoppingCart>();
+			for (int i = 0; i < 600 && !cart.inputManagerScript.canStartMoving; i++) Engine.Step();
+			Input.acceleration = new Vector3(0.8f, 0f, 0f);
+			Host.Wait(1f);
+			Input.acceleration = Vector3.zero;
+			Assert.InRange(cart.transform.eulerAngles.z, 10f, cart.inputManagerScript.divTurnLimit + 0.5f);
+			for (int i = 0; i < 1500 && !cart.isDead; i++) Engine.Step();
+			Assert.True(cart.isDead);
+			Assert.Equal(2, cart.inputManagerScript.controlMode);
+		}
+
+		[Fact]
 		public void WalledInRaisesTheCameraAndChangesTheTurnLimits()
 		{
 			PlayScene.Load(16, false, true);
