@@ -64,6 +64,7 @@ namespace RunawayBaby
 			mainCam.transform.parent = camRig.transform;
 			mainCam.transform.localPosition = Vector3.zero;
 			mainCam.transform.localRotation = Quaternion.Euler(9, 0, 0);
+			mainCam.AddComponent<FlareLayer>().enabled = false;
 
 			// Shopping cart
 			GameObject cart = Host.Obj("shoppingCart", null, new Vector3(0, WorldY, 2));
@@ -348,7 +349,11 @@ namespace RunawayBaby
 		// ---------- Levels and roads ----------
 
 		/// <summary>A level prefab (an asset) as a blank placeholder: levelSettings with its roads (shared blank roads),
-		/// its fixed roads (restart road, start road, level change road at <see cref="RoadsPerLevel"/>) and no obstacles.</summary>
+		/// its fixed roads (restart road, start road, level change road at <see cref="RoadsPerLevel"/>; level 18 ends on a
+		/// last road instead) and no obstacles; levels 7, 10 and 12 carry the AudioSource their levelSettings plays.
+		/// Level-specific parts are the hooks' work (<see cref="levelHooks"/>): the level's own component that the
+		/// generic code reads (level_res 4, level_fun 5, level_a51 9, level_trn 12, level_abm 15), level 5's
+		/// level change road (specialLevelGO), level 7's roads (dia_animation) and the obstacles and their pools.</summary>
 		public static levelSettings LevelPrefab(int n)
 		{
 			GameObject go = Host.Obj("level" + n);
@@ -356,8 +361,17 @@ namespace RunawayBaby
 			ls.levelNum = n;
 			ls.levelName = "level" + n;
 			ls.roads = new[] { Road("road_00_interval"), Road("road_00_a"), Road("road_00_b") };
-			ls.roadFixed = new[] { Road("road_00_restart"), Road("road_00_start"), Road("road_00_levelEnd", 0, RoadLength, true) };
-			ls.roadFixedActivationNum = new[] { 0, 1, RoadsPerLevel };
+			if (n < 18)
+			{
+				ls.roadFixed = new[] { Road("road_00_restart"), Road("road_00_start"), Road("road_00_levelEnd", 0, RoadLength, true) };
+				ls.roadFixedActivationNum = new[] { 0, 1, RoadsPerLevel };
+			}
+			else
+			{
+				ls.roadFixed = new[] { Road("road_00_restart"), Road("road_00_start"), Road("road_00_finish"), Road("road_00_last") };
+				ls.roadFixedActivationNum = new[] { 0, 1, RoadsPerLevel, 999 };
+			}
+			if (n == 7 || n == 10 || n == 12) Host.Audio(go, n == 7 ? "diaSiren" : n == 10 ? "egyDoor" : "train");
 			ls.transFrom0 = new GameObject[0];
 			ls.transFrom10 = new GameObject[0];
 			ls.transFrom20 = new GameObject[0];
