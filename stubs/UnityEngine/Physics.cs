@@ -319,11 +319,13 @@ namespace UnityEngine
 			Dictionary<(int, int), (Collider, Collider, bool)> now = new Dictionary<(int, int), (Collider, Collider, bool)>();
 			List<(Collider a, Collider b, Vector3 normal, float depth, Vector3 point)> contacts = new List<(Collider, Collider, Vector3, float, Vector3)>();
 			List<Collider> withBody = colliders.FindAll(c => owner[c] != null);
+			// A kinematic solid collider meets only triggers and moving bodies: the others it skips anyway.
+			List<Collider> lively = colliders.FindAll(c => c.isTrigger || owner[c] != null && !owner[c].isKinematic);
 			foreach (Collider a in withBody)
 			{
 				Rigidbody ra = owner[a];
 				Shape sa = shapes[a];
-				foreach (Collider b in colliders)
+				foreach (Collider b in !a.isTrigger && ra.isKinematic ? lively : colliders)
 				{
 					if (a == (object)b) continue;
 					Rigidbody rb = owner[b];
