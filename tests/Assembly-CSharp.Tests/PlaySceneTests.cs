@@ -39,6 +39,69 @@ namespace RunawayBaby.Tests
 			return cart.position.z - z;
 		}
 
+		// A finger held on a point for a while, then lifted.
+		static void Hold(Vector2 point, float seconds)
+		{
+			int frames = Mathf.RoundToInt(seconds / Engine.frameTime);
+			Input.QueueTouches(new Touch(0, point, TouchPhase.Began, Vector2.zero));
+			for (int i = 0; i < frames; i++) Input.QueueTouches(new Touch(0, point, TouchPhase.Stationary, Vector2.zero));
+			Input.QueueTouches(new Touch(0, point, TouchPhase.Ended, Vector2.zero));
+			Engine.Frames(frames + 2);
+		}
+
+		static int BalloonsOnBaby()
+		{
+			return Host.Find("balloonRotPivot").GetComponentsInChildren<balloonOnBaby>().Length;
+		}
+
+		static Vector2 ScreenCenter { get { return new Vector2(Screen.width * 0.5f, Screen.height * 0.5f); } }
+
+		[Fact]
+		public void TiltSteersSwipingUpJumpsForABalloonTheCartLandsAndTheCameraFollows()
+		{
+			StartLevel(1);
+			Transform cameraRig = Host.Find("cameraContainer").transform;
+			Host.Wait(1f);
+			Assert.InRange(cart.position.z - cameraRig.position.z, 4f, 12f);
+			float x = cart.position.x;
+			Input.acceleration = new Vector3(0.4f, 0f, 0f);
+			Host.Wait(0.3f);
+			Input.acceleration = new Vector3(-0.4f, 0f, 0f);
+			Host.Wait(0.3f);
+			Input.acceleration = Vector3.zero;
+			Assert.True(cart.position.x > x + 1f, "tilting right moves the cart right");
+
+			Assert.Equal(5, BalloonsOnBaby());
+			float groundY = cart.position.y;
+			Host.Swipe(ScreenCenter, ScreenCenter + new Vector2(0f, 200f));
+			Assert.Contains("jump", Engine.soundsPlayed);
+			Assert.Equal(4, BalloonsOnBaby());
+			Host.Wait(0.2f);
+			Assert.True(cart.position.y > groundY + 0.3f, "the cart is in the air");
+			Engine.soundsPlayed.Clear();
+			Host.Wait(1.5f);
+			Assert.Contains("metalHit0", Engine.soundsPlayed);
+			Assert.InRange(cart.position.y, groundY - 0.1f, groundY + 0.1f);
+			Assert.InRange(cart.position.z - cameraRig.position.z, 4f, 12f);
+
+			Host.Swipe(ScreenCenter, ScreenCenter + new Vector2(0f, 200f));
+			Assert.Equal(3, BalloonsOnBaby());
+		}
+
+		[Theory]
+		[InlineData("rightBtnArea", 1f)]
+		[InlineData("leftBtnArea", -1f)]
+		public void InButtonModeTheLeftAndRightButtonsSteer(string button, float side)
+		{
+			PlayerPrefs.SetInt("controlMode", 1);
+			StartLevel(1);
+			Host.Wait(0.5f);
+			float x = cart.position.x;
+			Hold(Host.ScreenPoint(Host.Find(button)), 0.4f);
+			Host.Wait(0.5f);
+			Assert.True((cart.position.x - x) * side > 1f, "the cart moves to the button's side");
+		}
+
 		[Fact]
 		public void LevelStartsOnItsRoadsRunsUpRecyclesRoadsTicksTheTimeAndChangesLevelWhenItsRoadsEnd()
 		{
