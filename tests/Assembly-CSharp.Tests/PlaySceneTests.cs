@@ -103,6 +103,38 @@ namespace RunawayBaby.Tests
 		}
 
 		[Fact]
+		public void ThePauseButtonStopsTheGameAndDropsThePausePanelInAndTheMusicIconSwitchesTheMusic()
+		{
+			StartLevel(1);
+			gameManager gm = Host.Find("_gameManager").GetComponent<gameManager>();
+			GameObject icon = Host.Find("musicIcon");
+			AudioSource music = icon.GetComponent<AudioSource>();
+			Assert.True(music.isPlaying);
+			Assert.Equal(2, gm.playerSound);
+			Host.Tap(icon);
+			Assert.False(music.isPlaying);
+			Assert.True(Host.Find("musicOff").activeSelf);
+			Assert.False(Host.Find("musicOn").activeSelf);
+			Assert.Equal(1, gm.playerSound);
+			Host.Tap(icon);
+			Assert.True(music.isPlaying);
+			Assert.True(Host.Find("musicOn").activeSelf);
+			Assert.Equal(2, gm.playerSound);
+
+			GameObject stop = Host.Find("emergencyStopBtn");
+			info_pausePanel panel = Host.Find("info_pausePanel").GetComponent<info_pausePanel>();
+			Assert.NotEqual(panel.onScreenPos.y, panel.transform.position.y, 1);
+			Host.Tap(stop);
+			Host.Wait(2f);
+			Assert.True(panel.gameObject.activeSelf);
+			Assert.Equal(panel.onScreenPos.y, panel.transform.position.y, 2);
+			Assert.Equal("emergencyStopOn", stop.renderer.sharedMaterial.name);
+			float z = cart.position.z;
+			Host.Wait(1f);
+			Assert.Equal(z, cart.position.z);
+		}
+
+		[Fact]
 		public void LevelStartsOnItsRoadsRunsUpRecyclesRoadsTicksTheTimeAndChangesLevelWhenItsRoadsEnd()
 		{
 			PlayScene.Load(1, false, true);
