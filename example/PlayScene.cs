@@ -463,14 +463,14 @@ namespace RunawayBaby
 			ui.endlessRunnderCheck.SetActive(false);
 
 			ui.timeCircle = Host.Obj("timeCircle", hud.transform).transform;
-			ui.timeCirclePosHelper = Host.Obj("timeCirclePosHelper", ui.timeCircle, new Vector3(0.6f, -0.3f, 0)).transform;
+			ui.timeCirclePosHelper = Host.Obj("timeCirclePosHelper", ui.timeCircle, new Vector3(0.6f, 0.3f, 0)).transform;
 			ui.timeDisplay = Host.Text("timeDisplay", ui.timeCircle);
 			ui.timeDisplay.characterSize = 0.03f;
 
 			GameObject head = Host.Obj("babyHead");
 			head.AddComponent<MeshRenderer>();
 			Host.Obj("babyHeadOffScreen", head.transform, new Vector3(-0.5f, 0, 0));
-			Host.Obj("babyHeadOnScreen", head.transform, new Vector3(0.3f, 0.3f, 0));
+			Host.Obj("babyHeadOnScreen", head.transform, new Vector3(0.3f, -0.3f, 0));
 			ui.babyHeadPrefab = Engine.MakeAsset(head);
 
 			GameObject stop = Host.Button("emergencyStopBtn", hud.transform, 88, Vector3.zero, 0.6f);

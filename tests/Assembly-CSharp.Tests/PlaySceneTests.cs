@@ -134,6 +134,49 @@ namespace RunawayBaby.Tests
 			Assert.Equal(z, cart.position.z);
 		}
 
+		static bool OnScreen(GameObject go)
+		{
+			Vector2 p = Host.ScreenPoint(go);
+			return go.activeInHierarchy && p.x >= 0f && p.x <= Screen.width && p.y >= 0f && p.y <= Screen.height;
+		}
+
+		[Fact]
+		public void TheHudShowsTheLivesLeftAsBabyHeadsAndMovesTheTimelinePinAlongTheLevel()
+		{
+			StartLevel(1);
+			Host.Wait(0.5f);
+			GameObject hud = Host.Find("UI_ingame");
+			int heads = 0;
+			foreach (Transform t in hud.transform) if (t.name.StartsWith("babyHead") && OnScreen(t.gameObject)) heads++;
+			Assert.Equal(2, heads);
+			Transform pin = Host.Find("pushPin").transform, line = Host.Find("line").transform;
+			Assert.True(OnScreen(pin.gameObject));
+			Assert.InRange(pin.localPosition.x / line.localScale.x, 0f, 0.05f);
+			float startZ = cart.position.z;
+			Until(() => cart.position.z > startZ + 2.5f * PlayScene.RoadLength, 20f);
+			Assert.InRange(pin.localPosition.x / line.localScale.x, 2f / PlayScene.RoadsPerLevel, 2.5f / PlayScene.RoadsPerLevel);
+		}
+
+		[Fact]
+		public void InEndlessModeTheHudShowsTheTimeToBeatAndTicksItOffWhenBeaten()
+		{
+			gameManager gm = null;
+			Engine.Build(() => gm = Prefabs.GameManager(true));
+			gm.SetLevelLongestTime(1, 3, true, false);
+			StartLevel(1, true);
+			Host.Wait(1f);
+			Assert.False(Host.Find("timelineContainer").activeInHierarchy);
+			TextMesh toBeat = Host.Find("timeToBeat").GetComponent<TextMesh>();
+			Assert.True(OnScreen(toBeat.gameObject));
+			Assert.Equal("3", toBeat.text);
+			GameObject check = Host.Find("endlessRunnerCheck");
+			Assert.False(check.activeSelf);
+			Host.Wait(4f);
+			Assert.True(check.activeInHierarchy);
+			Assert.False(toBeat.gameObject.activeSelf);
+			Assert.Contains("levelChange", Engine.soundsPlayed);
+		}
+
 		[Fact]
 		public void LevelStartsOnItsRoadsRunsUpRecyclesRoadsTicksTheTimeAndChangesLevelWhenItsRoadsEnd()
 		{
