@@ -399,7 +399,7 @@ namespace RunawayBaby
 		static readonly Dictionary<string, GameObject> roadAssets = new Dictionary<string, GameObject>();
 
 		/// <summary>A road block prefab (an asset, made once per world): a straight blank road along z with its floor
-		/// (layer 8), side walls (its colliders), a renderer and path targets "target_SS_i" every 10 m. The name
+		/// and side walls (layer 8; no extra colliders in myColliders), a renderer and path targets "target_SS_i" every 10 m. The name
 		/// carries the slope at [5,2] ("road_00_..."). Level-specific roads: build one and add obstacles to it.</summary>
 		public static GameObject Road(string name, int slope = 0, int length = RoadLength, bool isLevelChangeRoad = false)
 		{
@@ -413,13 +413,12 @@ namespace RunawayBaby
 			r.nextRoadConnectionPoint = new Vector3(0, 0, length);
 			GameObject floor = Host.Obj("floor", go.transform, new Vector3(0, -0.5f, length * 0.5f), 8);
 			floor.AddComponent<BoxCollider>().size = new Vector3(12, 1, length);
-			r.myColliders = new GameObject[2];
 			for (int side = 0; side < 2; side++)
 			{
 				GameObject wall = Host.Obj(side == 0 ? "wallLeft" : "wallRight", go.transform, new Vector3(side == 0 ? -6.5f : 6.5f, 1, length * 0.5f), 8);
 				wall.AddComponent<BoxCollider>().size = new Vector3(1, 3, length);
-				r.myColliders[side] = wall;
 			}
+			r.myColliders = new GameObject[0];
 			GameObject look = Host.Obj("look", go.transform);
 			r.myRenderers = new Renderer[] { look.AddComponent<MeshRenderer>() };
 			int targets = length / 10 + 1;
