@@ -211,5 +211,52 @@ namespace RunawayBaby.Tests
 			Assert.Equal("1", Host.Find("levelTxt").GetComponent<TextMesh>().text);
 			Assert.Equal(2, PlayerPrefs.GetInt("playerLevel"));
 		}
+
+		// Each level starts under its own sky and ground textures and behind its own brick wall (or none).
+		[Theory]
+		[InlineData(1, "groundNormal0", "city", "brickWall0")]
+		[InlineData(3, "groundNormal0", "city", "brickWall2")]
+		[InlineData(5, "groundForest0", "rock_forest", "brickWall1")]
+		[InlineData(13, "groundNormal0", "snow", "brickWall0")]
+		[InlineData(16, "groundChn0", "a51_china", "brickWall2")]
+		[InlineData(17, "groundNormal0", "black", null)]
+		public void ALevelStartsUnderItsOwnSkyAndBehindItsOwnBrickWall(int level, string ground, string texture, string wall)
+		{
+			PlayScene.Load(level, false, true);
+			Assert.Equal(texture, Host.Find(ground).GetComponent<Renderer>().sharedMaterial.mainTexture.name);
+			Assert.Equal(wall != null, Host.Find("brickWall").activeSelf);
+			for (int i = 0; i < 3; i++) Assert.Equal(wall == "brickWall" + i, Host.Find("brickWall" + i).activeInHierarchy);
+		}
+
+		[Fact]
+		public void InEndlessModeTheLevelGoesOnPastItsLastRoad()
+		{
+			StartLevel(1, true);
+			float startZ = cart.position.z;
+			Until(() => cart.position.z > startZ + (PlayScene.RoadsPerLevel + 2) * PlayScene.RoadLength, 40f);
+			Assert.False(Host.Find("timeReportContainer").activeSelf);
+			Assert.Equal(1, PlayerPrefs.GetInt("playerLevel"));
+			Assert.Equal(1f, Time.timeScale);
+		}
+
+		[Fact]
+		public void WithNoBalloonLeftASwipeUpCannotJump()
+		{
+			StartLevel(1);
+			for (int i = 5; i > 0; i--)
+			{
+				Host.Swipe(ScreenCenter, ScreenCenter + new Vector2(0f, 200f));
+				Host.Wait(1.5f);
+			}
+			Assert.Equal(0, BalloonsOnBaby());
+			float groundY = cart.position.y;
+			Engine.soundsPlayed.Clear();
+			Host.Swipe(ScreenCenter, ScreenCenter + new Vector2(0f, 200f));
+			Assert.Contains("cannotDo", Engine.soundsPlayed);
+			Assert.DoesNotContain("jump", Engine.soundsPlayed);
+			Host.Wait(0.3f);
+			Assert.True(cart.position.y < groundY + 0.3f, "no jump, a small hop at most");
+			Assert.True(Moved(0.5f) > 5f, "the cart rolls on");
+		}
 	}
 }
