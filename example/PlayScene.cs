@@ -91,11 +91,9 @@ namespace RunawayBaby
 
 			GameObject mesh = Host.Obj("shoppingCartMesh", cart.transform);
 			mesh.AddComponent<MeshRenderer>();
-			Rigidbody meshBody = mesh.AddComponent<Rigidbody>();
-			meshBody.isKinematic = true;
+			mesh.AddComponent<Rigidbody>().isKinematic = true;
 			mesh.AddComponent<BoxCollider>().enabled = false;
 			sc.myHingeJoint = mesh.AddComponent<HingeJoint>();
-			sc.myHingeJoint.connectedBody = cartBody;
 			sc.shoppingCartMesh = mesh.transform;
 			sc.wheels = new Transform[4];
 			for (int i = 0; i < 4; i++)
@@ -114,7 +112,6 @@ namespace RunawayBaby
 
 			GameObject baby = Host.Obj("baby", mesh.transform, new Vector3(0, 0.8f, 0));
 			sc.babyAnimator = baby.AddComponent<Animator>();
-			sc.babyRagdoll = baby;
 			babyIK ik = baby.AddComponent<babyIK>();
 			ik.enabled = false;
 			ik.shoppingCartScript = sc;
@@ -162,7 +159,7 @@ namespace RunawayBaby
 			{
 				GameObject part = i == 0 ? deadBaby : Host.Obj("deadBabyPart" + i, deadBaby.transform);
 				sc.deadBabyRigidbody[i] = part.AddComponent<Rigidbody>();
-				if (i > 0) { sc.deadBabyJoint[i - 1] = part.AddComponent<CharacterJoint>(); sc.deadBabyJoint[i - 1].connectedBody = sc.deadBabyRigidbody[0]; }
+				if (i > 0) sc.deadBabyJoint[i - 1] = part.AddComponent<CharacterJoint>();
 			}
 			sc.deadBaby = deadBaby.transform;
 			deadBaby.SetActive(false);
@@ -190,7 +187,6 @@ namespace RunawayBaby
 			wd.shoppingCartScript = sc;
 			wd.shoppingCart = cart.transform;
 			sc.wallDetectorScript = wd;
-			sc.throughWallCheck = Host.Obj("throughWallCheck", cart.transform);
 
 			// Managers
 			GameObject rmObj = Host.Obj("_roadManager");
@@ -214,7 +210,6 @@ namespace RunawayBaby
 
 			// Camera rig following the cart
 			camera cam = camRig.AddComponent<camera>();
-			cam.cameraNormalPos = new Vector3(0, 3, -7);
 			cam.cameraHighPos = new Vector3(0, 4, -8);
 			cam.cameraReversePos = new Vector3(0, 3, 8);
 			cam.cameraVeryHighPos = new Vector3(0, 12, -10);
@@ -285,7 +280,6 @@ namespace RunawayBaby
 			cc.rayGunOutOfAmmoClip = new AudioClip("rayGunOutOfAmmo", 0.5f);
 			cc.levelChangeClip = new AudioClip("levelChange", 1f);
 			cc.cameraFlashClip = new AudioClip("cameraFlash", 0.5f);
-			cc.powerUpMaterials = new[] { new Material(), new Material(), new Material(), new Material(), new Material(), new Material() };
 
 			// Pools: containers and blank prefabs of each type
 			cc.movingObjContainer = Host.Obj("movingObjContainer").transform;
@@ -384,10 +378,8 @@ namespace RunawayBaby
 			ls.peopleOffset = new float[0];
 			ls.crossingTypeToUse = new int[0];
 			ls.miscTypeToUse = new int[0];
-			ls.randomCarTypePool = new int[0];
 			ls.startingRoadBlockAmount = 4;
 			ls.roadBlockActivateDistance = 2;
-			ls.cameraPos = "high";
 			ls.roadsPoolAmount = 3;
 			ls.transFrom0PoolAmount = 2;
 			ls.transFrom10PoolAmount = 2;
@@ -449,7 +441,6 @@ namespace RunawayBaby
 			ui.UICamera = cc.CameraUI;
 
 			ui.timelineContainer = Host.Obj("timelineContainer", hud.transform).transform;
-			ui.origin = Host.Obj("origin", ui.timelineContainer).transform;
 			ui.line = Host.Obj("line", ui.timelineContainer).transform;
 			ui.lineRed = Host.Obj("lineRed", ui.timelineContainer).transform;
 			ui.pushPin = Host.Obj("pushPin", ui.timelineContainer).transform;
