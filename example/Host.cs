@@ -54,6 +54,13 @@ namespace RunawayBaby
 			return clip;
 		}
 
+		/// <summary>An animation event: when the clip's time passes this time (its end if negative), the function is sent to the object.</summary>
+		public static void Event(Animation animation, string clip, string function, float time = -1f)
+		{
+			AnimationClip c = animation.GetClip(clip);
+			c.AddEvent(new AnimationEvent { functionName = function, time = time < 0f ? c.length : time });
+		}
+
 		/// <summary>An Animation holding blank clips of these names (the first is the default clip).</summary>
 		public static Animation Anim(GameObject go, float length, params string[] clips)
 		{

@@ -181,7 +181,9 @@ namespace RunawayBaby
 
 			// crash panel: the lives left, then the death panel, replay and the extra-life offer
 			GameObject cp = Panel("info_crashPanel", root.transform);
-			Host.Anim(cp, 1.5f, "crashPanelIn");
+			Animation cpa = Host.Anim(cp, 1.5f, "crashPanelIn");
+			Host.Event(cpa, "crashPanelIn", "EventMoveTimelineOffScreen", 0.5f);
+			Host.Event(cpa, "crashPanelIn", "EventTurnCrashPanelOff");
 			info_crashPanel c = im.crashPanelScript = cp.AddComponent<info_crashPanel>();
 			c.infoMenuScript = im;
 			c.remainingLives = Host.Text("remainingLives", cp.transform);

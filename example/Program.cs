@@ -1,16 +1,87 @@
-// The start: runs the game from its main menu and takes the player's input.
+// The start: runs the game from its main menu (the free version) and takes the player's input, one command a line,
+// from the arguments or standard input: tap NAME | wait SECONDS | frames N | tilt X Y Z | show.
+// After each command it prints what the player sees or keeps: scene, panels on screen, texts, saved prefs, URLs, sounds.
 using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
 using UnityEngine;
 
 namespace RunawayBaby
 {
 	public static class Program
 	{
+		static readonly Dictionary<string, string> shown = new Dictionary<string, string>();
+		static int urls, sounds;
+
 		public static int Main(string[] args)
 		{
-			Host.Start("mainMenu");
-			Engine.Seconds(1f);
+			string prefs = args.Length > 1 && args[0] == "--prefs" ? args[1] : null;
+			IEnumerable<string> commands = prefs != null ? args.Skip(2) : args;
+			if (!commands.Any()) commands = ReadLines(Console.In);
+			Engine.printLog = false;
+			Host.Start("mainMenu", prefs);
+			foreach (string line in commands)
+			{
+				string[] w = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
+				if (w.Length == 0) continue;
+				Console.WriteLine("> " + line.Trim());
+				switch (w[0])
+				{
+					case "tap":
+						GameObject target = Host.AllObjects().FirstOrDefault(go => go.name == w[1] && go.activeInHierarchy) ?? Host.Find(w[1]);
+						if (target == null) Console.WriteLine("  no object " + w[1]); else Host.Tap(target);
+						break;
+					case "wait": Host.Wait(F(w[1])); break;
+					case "frames": Engine.Frames(int.Parse(w[1])); break;
+					case "tilt": Input.acceleration = new Vector3(F(w[1]), F(w[2]), F(w[3])); Engine.Step(); break;
+					case "show": shown.Clear(); break; // everything again
+					default: Console.WriteLine("  commands: tap NAME | wait SECONDS | frames N | tilt X Y Z | show"); break;
+				}
+				Print();
+				if (Engine.quitRequested) { Console.WriteLine("  the game quit"); break; }
+			}
 			return 0;
+		}
+
+		static IEnumerable<string> ReadLines(TextReader reader) { string l; while ((l = reader.ReadLine()) != null) yield return l; }
+		static float F(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
+
+		static bool OnScreen(GameObject go)
+		{
+			if (!go.activeInHierarchy || go.transform.lossyScale.x < 0.01f) return false;
+			Vector3 v = Host.UICamera().WorldToViewportPoint(go.transform.position);
+			return v.z > 0f && v.x >= 0f && v.x <= 1f && v.y >= 0f && v.y <= 1f;
+		}
+
+		// Prints the scene and panels on screen, then what changed since the last print: texts, saved prefs, URLs, sounds.
+		static void Print()
+		{
+			List<GameObject> all = Host.AllObjects();
+			Console.WriteLine("  scene: " + Application.loadedLevelName + (Time.timeScale == 0f ? " (paused)" : ""));
+			Console.WriteLine("  panels: " + string.Join(", ", all.Where(go => OnScreen(go) && go.GetComponents<MonoBehaviour>().Any(IsPanel)).Select(go => go.name)));
+			Console.WriteLine("  buttons: " + string.Join(", ", all.Where(go => go.layer == Host.UILayer && go.collider != null && go.collider.enabled && OnScreen(go)).Select(go => go.name)));
+			var now = new Dictionary<string, string>();
+			foreach (GameObject go in all)
+				if (go.GetComponent<TextMesh>() != null && go.GetComponent<TextMesh>().text != "" && OnScreen(go)) now["text " + go.name] = go.GetComponent<TextMesh>().text.Replace("\n", " ");
+			if (File.Exists(PlayerPrefs.path))
+				foreach (var kv in System.Text.Json.JsonSerializer.Deserialize<Dictionary<string, object>>(File.ReadAllText(PlayerPrefs.path)))
+					now["saved " + kv.Key] = kv.Value.ToString();
+			if (shown.Count == 0) Console.WriteLine("  saved: " + now.Keys.Count(k => k.StartsWith("saved ")) + " prefs");
+			foreach (var kv in now)
+				if (shown.Count == 0 ? !kv.Key.StartsWith("saved ") : !shown.TryGetValue(kv.Key, out string old) || old != kv.Value) Console.WriteLine("  " + kv.Key + ": " + kv.Value);
+			foreach (var kv in now) shown[kv.Key] = kv.Value;
+			foreach (string u in Engine.openedUrls.Skip(urls)) Console.WriteLine("  opened: " + u);
+			urls = Engine.openedUrls.Count;
+			if (Engine.soundsPlayed.Count > sounds) Console.WriteLine("  sounds: " + string.Join(", ", Engine.soundsPlayed.Skip(sounds)));
+			sounds = Engine.soundsPlayed.Count;
+		}
+
+		static bool IsPanel(MonoBehaviour mb)
+		{
+			string n = mb.GetType().Name;
+			return n.StartsWith("info_") && n != "info_backBtn" || n.EndsWith("Panel") || n == "leaderBoardSelect";
 		}
 	}
 }
