@@ -7,6 +7,7 @@ namespace RunawayBaby
 	{
 		public static void RegisterAll()
 		{
+			Engine.RegisterScene("splashScreen", SplashScene.Build);
 			Engine.RegisterScene("mainMenu", MainMenuScene.Build);
 		}
 	}

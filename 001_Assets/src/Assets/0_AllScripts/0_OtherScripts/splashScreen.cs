@@ -14,6 +14,6 @@ public class splashScreen : MonoBehaviour
 	{
 		yield return new WaitForSeconds(0.1f);
 		
-		Application.LoadLevel ("MainMenu");
+		Application.LoadLevel ("mainMenu");
 	}
 }
