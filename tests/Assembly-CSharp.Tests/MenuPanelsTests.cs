@@ -21,13 +21,22 @@ namespace RunawayBaby.Tests
 			PlayerPrefs.path = prefsFile;
 		}
 
-		// The example's start, waited until the menu buttons take touches.
-		void MainMenuReady(string scene = "mainMenu")
+		// The example's start (or a pro build's), waited until the menu buttons take touches.
+		void MainMenuReady(string scene = "mainMenu", bool pro = false)
 		{
-			Host.Start(scene, prefsFile);
+			if (!pro) Host.Start(scene, prefsFile);
+			else { Scenes.RegisterAll(); Engine.Build(() => Prefabs.GameManager(true)); Engine.LoadScene(scene); }
 			Engine.printLog = false;
 			for (int i = 0; i < 40 && (Host.Find("inputManager_mainMenu") == null || input.mainMenuStatus != 1); i++) Host.Wait(0.5f);
 			Assert.Equal(1, input.mainMenuStatus);
+			Host.Wait(1.2f); // the quit button comes a second later
+		}
+
+		// Frames pass until the condition holds (at most the given seconds).
+		static bool WaitFor(System.Func<bool> done, float seconds = 6f)
+		{
+			for (int i = 0; i < seconds * 60 && !done(); i++) Engine.Step();
+			return done();
 		}
 
 		static bool Shown(string name)
@@ -66,6 +75,49 @@ namespace RunawayBaby.Tests
 			Assert.Equal(1, input.mainMenuStatus);
 			Assert.Single(Host.AllObjects(), go => go.name == "_gameManager");
 			Assert.Single(Host.AllObjects(), go => go.name == "infoMenu");
+		}
+	
+		[Theory]
+		[InlineData(0, 0, "animation0")]
+		[InlineData(1, 0, "play")]
+		[InlineData(1, 80, "map")]
+		public void PlayGoesToTheIntroTheTrafficLightOrTheMap(int introPlayed, int level1Time, string scene)
+		{
+			EarlierSession(old => { PlayerPrefs.SetInt("introAnimationPlayed", introPlayed); old.SetLevelCompleteTime(1, level1Time, true, false); });
+			MainMenuReady();
+			Host.Tap(Host.Find("playBtn"));
+			Assert.True(WaitFor(() => Engine.levelsLoaded.Contains(scene)));
+			Assert.Equal(scene == "play", Host.Find("info_trafficLight").activeSelf);
+		}
+
+		[Theory]
+		[InlineData("helpBtn", "info_helpPanel", 0)]
+		[InlineData("creditBtn", "creditPanel", 0)]
+		[InlineData("timerBtn", "timePanel", 0)]
+		[InlineData("timerBtn", "timePanelEndlessRunner", 1)]
+		[InlineData("quitBtn", "info_endGameWarning", 0)]
+		public void EachMenuButtonBringsItsPanel(string button, string panel, int gameMode)
+		{
+			MainMenuReady();
+			gm.gameMode = gameMode; // as the map leaves it after endless play
+			Host.Tap(Host.Find(button));
+			Assert.True(WaitFor(() => Shown(panel)));
+			Assert.Equal(0, input.mainMenuStatus);
+		}
+
+		[Theory]
+		[InlineData(false, "RUNAWAY BABY, with you.", "Get the PRO version", "com.example.RunawayBaby")]
+		[InlineData(true, "RUNAWAY BABY PRO, with you.", "Get the FREE version", "com.example.RunawayBabyPro")]
+		public void ShareSendsTheTextOfTheVersionAndTheStoreButtonOpensItsPage(bool pro, string subject, string other, string store)
+		{
+			MainMenuReady(pro: pro);
+			Host.Tap(Host.Find("shareBtn"));
+			Host.Wait(0.5f);
+			Assert.Contains(AndroidJavaObject.calls, c => c.Contains("EXTRA_SUBJECT") && c.EndsWith(subject + ")"));
+			Assert.Contains(AndroidJavaObject.calls, c => c.Contains("EXTRA_TEXT") && c.Contains(other));
+			Assert.Contains("com.unity3d.player.UnityPlayer.currentActivity.startActivity(android.content.Intent)", AndroidJavaObject.calls);
+			Host.Tap(Host.Find("rateBtn"));
+			Assert.Equal("market://details?id=" + store, Assert.Single(Engine.openedUrls));
 		}
 	}
 }
