@@ -119,5 +119,69 @@ namespace RunawayBaby.Tests
 			Host.Tap(Host.Find("rateBtn"));
 			Assert.Equal("market://details?id=" + store, Assert.Single(Engine.openedUrls));
 		}
+	
+		static Vector2 At(string name) { return Host.ScreenPoint(Host.Find(name)); }
+
+		// Opens the settings panel from the menu and waits till it takes touches.
+		void OpenSettings()
+		{
+			MainMenuReady();
+			Host.Tap(Host.Find("settingsBtn"));
+			Assert.True(WaitFor(() => Shown("info_backBtn") && Mathf.Abs(Host.Find("info_settingsPanel").transform.position.y) < 0.02f));
+		}
+
+		// What the prefs file holds (what was saved).
+		int Saved(string key)
+		{
+			var saved = System.Text.Json.JsonSerializer.Deserialize<System.Collections.Generic.Dictionary<string, System.Text.Json.JsonElement>>(System.IO.File.ReadAllText(prefsFile));
+			return saved[key].GetInt32();
+		}
+
+		[Fact]
+		public void SettingsSlidersChangeAndSaveSoundSensitivityAndControlMode()
+		{
+			OpenSettings();
+			float unit = 1f / Host.Find("infoMenu").GetComponent<infoMenu>().touchWorldUnits; // pixels per world unit
+			Host.Swipe(At("soundBtn"), At("soundBtn") - new Vector2(4f * unit, 0f));
+			Assert.Equal(0f, AudioListener.volume);
+			Assert.True(Host.Find("noSoundIcon").activeSelf);
+			Host.Swipe(At("sensitivityBtn"), At("sensitivityBtn") + new Vector2(2f * unit, 0f));
+			Host.Swipe(At("controlModeBtn"), At("controlModeBtn") + new Vector2(2f * unit, 0f));
+			Assert.True(Host.Find("txtModeBtn").activeSelf);
+			Assert.Contains("slider", Engine.soundsPlayed);
+			Host.Tap(Host.Find("getProBtn"));
+			Assert.Equal("market://details?id=com.example.RunawayBabyPro", Assert.Single(Engine.openedUrls));
+			Assert.Equal(2, Saved("playerSound")); // not saved before the panel closes
+			Host.Tap(Host.Find("info_backBtn"));
+			Assert.True(WaitFor(() => input.mainMenuStatus == 1));
+			Assert.Equal(0, Saved("playerSound"));
+			Assert.Equal(5, Saved("tiltSensitivity"));
+			Assert.Equal(1, Saved("controlMode"));
+		}
+
+		[Theory]
+		[InlineData("resetYesBtn")]
+		[InlineData("resetNoBtn")]
+		public void ResetPanelYesWipesTheProgressAndReloadsNoReturnsToSettings(string answer)
+		{
+			EarlierSession(old => old.SetLevelCompleteTime(1, 80, true, false));
+			OpenSettings();
+			Host.Tap(Host.Find("resetBtn"));
+			Assert.True(WaitFor(() => Shown("info_resetPanel") && Host.Find("info_resetPanel").transform.localScale.x > 0.99f));
+			Assert.False(Host.Find("info_settingsPanel").activeSelf);
+			Host.Tap(Host.Find(answer));
+			if (answer == "resetYesBtn")
+			{
+				Assert.True(WaitFor(() => Engine.levelsLoaded.Count == 2));
+				Assert.Equal("mainMenu", Application.loadedLevelName);
+				Assert.Equal(0, gm.GetLevelCompleteTime(1));
+				Assert.Equal(0, Saved("levelCompleteTime1"));
+			}
+			else
+			{
+				Assert.True(WaitFor(() => Shown("info_settingsPanel") && !Shown("info_resetPanel")));
+				Assert.Equal(80, Saved("levelCompleteTime1"));
+			}
+		}
 	}
 }
