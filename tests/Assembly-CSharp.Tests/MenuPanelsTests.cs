@@ -183,5 +183,49 @@ namespace RunawayBaby.Tests
 				Assert.Equal(80, Saved("levelCompleteTime1"));
 			}
 		}
+	
+		[Fact]
+		public void CreditLinksOpenAndBackClosesThePanel()
+		{
+			MainMenuReady();
+			Host.Tap(Host.Find("creditBtn"));
+			Assert.True(WaitFor(() => Shown("creditPanel") && Shown("info_backBtn")));
+			foreach (string link in new[] { "facebookBtn", "twitterBtn", "youTubeBtn", "websiteBtn", "emailBtn" })
+			{
+				Host.Tap(Host.Find(link));
+				Host.Wait(0.5f);
+			}
+			Assert.Equal(new[] { gm.linkToFacebook, gm.linkToTwitter, gm.linkToYouTube, gm.linkToGalteRixWebsite,
+				"mailto:contact@studio.example?subject=Runaway Baby (Free Version Android v1.0)" }, Engine.openedUrls);
+			Host.Tap(Host.Find("info_backBtn"));
+			Assert.True(WaitFor(() => !Host.Find("creditPanel").activeSelf && input.mainMenuStatus == 1));
+		}
+
+		[Fact]
+		public void HelpPanelComesInScrollsAndGoesBack()
+		{
+			MainMenuReady();
+			Host.Tap(Host.Find("helpBtn"));
+			Transform help = Host.Find("info_helpPanel").transform;
+			Assert.True(WaitFor(() => Shown("info_backBtn") && Mathf.Abs(help.position.y) < 0.02f));
+			Host.Swipe(new Vector2(100f, 100f), new Vector2(100f, 300f));
+			Assert.True(help.position.y > 1f);
+			Host.Tap(Host.Find("info_backBtn"));
+			Assert.True(WaitFor(() => !help.gameObject.activeSelf && input.mainMenuStatus == 1));
+		}
+
+		[Theory]
+		[InlineData("endGameYesBtn", true)]
+		[InlineData("endGameNoBtn", false)]
+		public void QuitWarningYesQuitsNoBringsTheMenuBack(string answer, bool quits)
+		{
+			MainMenuReady();
+			Host.Tap(Host.Find("quitBtn"));
+			Assert.True(WaitFor(() => Host.Find("info_endGameWarning").transform.localScale.x > 0.99f));
+			Host.Tap(Host.Find(answer));
+			Assert.True(WaitFor(() => !Host.Find("info_endGameWarning").activeSelf));
+			Assert.Equal(quits, Engine.quitRequested);
+			Assert.Equal(!quits, input.mainMenuStatus == 1 && Shown("playBtn"));
+		}
 	}
 }
