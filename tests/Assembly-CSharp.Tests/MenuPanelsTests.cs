@@ -227,5 +227,84 @@ namespace RunawayBaby.Tests
 			Assert.Equal(quits, Engine.quitRequested);
 			Assert.Equal(!quits, input.mainMenuStatus == 1 && Shown("playBtn"));
 		}
+	
+		static string Text(string name) { return Host.Find(name).GetComponent<TextMesh>().text; }
+
+		// Opens the records panel from the menu's timer and waits till it and its switch take touches.
+		void OpenRecords()
+		{
+			Host.Tap(Host.Find("timerBtn"));
+			Assert.True(WaitFor(() => Shown("info_backBtn") && Host.Find("timePanelSwitch").collider.enabled));
+		}
+
+		[Theory]
+		[InlineData(false, "-", "345", "-", "2100")]
+		[InlineData(true, "75", "420", "700", "2800")]
+		public void RecordsShowEachLevelsTimesAndTotalsTheSwitchFlipsAndGooglePlayOpensTheBoards(bool pro, string story7, string storyTotal, string endless7, string endlessTotal)
+		{
+			EarlierSession(old => { for (int i = 1; i <= 7; i++) { old.SetLevelCompleteTime(i, 40 + 5 * i, true, false); old.SetLevelLongestTime(i, 100 * i, true, false); } });
+			MainMenuReady(pro: pro);
+			OpenRecords();
+			Assert.True(Shown("timePanel") && !Shown("timePanelEndlessRunner"));
+			Assert.Equal(new[] { "45", "70", story7, "-", storyTotal }, new[] { Text("timePanelLevel1"), Text("timePanelLevel6"), Text("timePanelLevel7"), Text("timePanelLevel18"), Text("timePanelTotal") });
+			Host.Tap(Host.Find("timePanelSwitch"));
+			Assert.True(WaitFor(() => Shown("timePanelEndlessRunner") && Shown("info_backBtn")));
+			Assert.False(Shown("timePanel"));
+			Assert.Equal(new[] { "100", endless7, endlessTotal }, new[] { Text("timePanelEndlessRunnerLevel1"), Text("timePanelEndlessRunnerLevel7"), Text("timePanelEndlessRunnerTotal") });
+			Host.Tap(Host.Find("googlePlayBtnEndless"));
+			Assert.True(WaitFor(() => Shown("leaderBoardSelect") && !Shown("timePanelEndlessRunner")));
+		}
+
+		// Opens the leaderboard select from the story records.
+		void OpenBoards()
+		{
+			OpenRecords();
+			Host.Tap(Host.Find("googlePlayBtn"));
+			Assert.True(WaitFor(() => Host.Find("boards").activeInHierarchy && Host.Find("boards").transform.localScale.x > 0.99f));
+		}
+
+		// The sign-in panel asks first; yes once it is fully in.
+		void SignInPanelYes()
+		{
+			signInPanel sign = Host.Find("signInPanel").GetComponent<signInPanel>();
+			Assert.True(WaitFor(() => Host.Find("bluePanel").activeInHierarchy && Host.Find("bluePanel").transform.localScale.x > sign.onScreenSize.x - 0.01f));
+			Host.Tap(Host.Find("blueYesBtn"));
+		}
+
+		[Fact]
+		public void ChoosingABoardSignsInPostsTheUnpostedTimesAndShowsTheBoard()
+		{
+			EarlierSession(old => old.SetLevelCompleteTime(1, 80, true, true));
+			MainMenuReady();
+			OpenBoards();
+			Host.Tap(Host.Find("boardLevel1"));
+			SignInPanelYes();
+			Assert.True(WaitFor(() => GooglePlayGames.PlayGamesPlatform.lastLeaderboardShown == gm.GetStringID("AjEro4IkgCQIAEM0tC04")));
+			Assert.True(WaitFor(() => Shown("leaderBoardSelect") && !Shown("signInPanel")));
+			Assert.Equal(80, Social.scores[gm.GetStringID("AjEro4IkgCQIAEM0tC04")]);
+			Assert.Equal(1f, Time.timeScale);
+			Assert.DoesNotContain('1', gm.saveTheBabyUpdate);
+		}
+
+		[Theory]
+		[InlineData("boardLevel2", true, false, "connection  failed!")]
+		[InlineData("boardLevel2", false, true, "CANNOT  POST  TIME!")]
+		[InlineData("boardLevel7", false, false, "Pro-Version requried!")]
+		public void AFailedSignInAnotherPlayerOrAProBoardBringsTheWarning(string board, bool signInFails, bool otherPlayer, string warning)
+		{
+			EarlierSession(old => { if (otherPlayer) PlayerPrefs.SetString("vtfsje", old.EncodeString("another-player")); });
+			MainMenuReady();
+			Social.localPlayer.signInSucceeds = !signInFails;
+			OpenBoards();
+			Host.Tap(Host.Find(board));
+			if (board != "boardLevel7")
+			{
+				SignInPanelYes();
+			}
+			Assert.True(WaitFor(() => Shown("wanningMessagePanel")));
+			Assert.Equal(warning, Text("messageTop"));
+			Assert.Equal(board == "boardLevel7", Host.Find("getProVersionBtn").activeSelf);
+			Assert.NotEqual(gm.GetStringID("QjEro4IkgCQIAEM0tC51"), GooglePlayGames.PlayGamesPlatform.lastLeaderboardShown);
+		}
 	}
 }
