@@ -14,8 +14,22 @@ namespace UnityEngine
 		public float length = 1f;
 		public float frameRate = 30f;
 		public WrapMode wrapMode;
+		internal readonly List<AnimationEvent> events = new List<AnimationEvent>();
 		public AnimationClip() { }
 		public AnimationClip(string name, float length) { this.name = name; this.length = length; }
+		public void AddEvent(AnimationEvent evt) { events.Add(evt); }
+	}
+
+	/// <summary>A call a clip makes at a time of its own (as Unity's animation events): a message sent to the animation's object.</summary>
+	public sealed class AnimationEvent
+	{
+		public string functionName;
+		public float time;
+		public string stringParameter;
+		public float floatParameter;
+		public int intParameter;
+		public Object objectReferenceParameter;
+		public AnimationEvent() { }
 	}
 
 	public class AnimationState
@@ -126,10 +140,13 @@ namespace UnityEngine
 		{
 			if (!autoPlayDone) { autoPlayDone = true; if (playAutomatically && clip != null && !isPlaying) Play(); }
 			bool anyPlaying = false;
+			List<AnimationEvent> fired = new List<AnimationEvent>();
 			foreach (AnimationState s in states)
 			{
 				if (!s.enabled) continue;
+				float before = s.time;
 				s.time += dt * s.speed;
+				if (s.clip != null) CollectEvents(s.clip, before, s.time, fired);
 				WrapMode mode = s.wrapMode != WrapMode.Default ? s.wrapMode : wrapMode != WrapMode.Default ? wrapMode : s.clip != null ? s.clip.wrapMode : WrapMode.Default;
 				if (mode == WrapMode.Loop || mode == WrapMode.PingPong) { anyPlaying = true; continue; }
 				if (mode == WrapMode.ClampForever) { if (s.time > s.length) s.time = s.length; anyPlaying = true; continue; }
@@ -138,6 +155,22 @@ namespace UnityEngine
 			}
 			if (!anyPlaying)
 				foreach (AnimationState s in states) if (s.queued) { Start(s); break; }
+			foreach (AnimationEvent e in fired)
+			{
+				if (ownerObject == null || destroyed) break;
+				object arg = e.objectReferenceParameter != null ? e.objectReferenceParameter : e.stringParameter != null ? e.stringParameter : e.floatParameter != 0f ? e.floatParameter : (object)e.intParameter;
+				ownerObject.SendMessage(e.functionName, arg);
+			}
+		}
+
+		// The events whose time the state passed in (before, after], counting each loop of the clip (forward play).
+		static void CollectEvents(AnimationClip clip, float before, float after, List<AnimationEvent> fired)
+		{
+			if (clip.events.Count == 0 || after <= before) return;
+			float len = clip.length > 0f ? clip.length : 1f;
+			foreach (AnimationEvent e in clip.events)
+				for (float t = e.time + Mathf.Floor(before / len) * len; t <= after; t += len)
+					if (t > before || (before == 0f && t == 0f)) fired.Add(e);
 		}
 
 		internal static void AdvanceAll(float dt)

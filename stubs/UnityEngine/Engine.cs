@@ -153,6 +153,7 @@ namespace UnityEngine
 			RunInvokes();
 			RunRoutines();
 			Animation.AdvanceAll(Time.deltaTime);
+			ParticleEmitter.AdvanceAll(Time.deltaTime);
 			Each("OnAnimatorIK", typeof(Animator));
 			Each("LateUpdate");
 			guiLabels.Clear();

@@ -177,14 +177,47 @@ namespace UnityEngine
 		public float aspectRatio = 1f;
 	}
 
+	// Legacy particles: while emit is on, minEmission..maxEmission a second are born (their mean); each lives
+	// minEnergy..maxEnergy seconds (their mean). An autodestruct ParticleAnimator destroys the object once the
+	// emitter had particles and none is left.
 	public class ParticleEmitter : Component
 	{
 		public bool enabled = true;
 		public bool emit = true;
-		public int particleCount { get; private set; }
-		public void Emit(int count) { particleCount += count; }
-		public void Emit() { particleCount++; }
-		public void ClearParticles() { particleCount = 0; }
+		public float minEnergy = 3f, maxEnergy = 3f;
+		public float minEmission = 50f, maxEmission = 50f;
+		List<float> lives = new List<float>();
+		float toEmit;
+		bool hadParticles;
+		static readonly List<ParticleEmitter> all = new List<ParticleEmitter>();
+
+		public ParticleEmitter() { all.Add(this); }
+
+		public int particleCount { get { return lives.Count; } }
+		public void Emit(int count) { for (int i = 0; i < count; i++) lives.Add((minEnergy + maxEnergy) * 0.5f); if (count > 0) hadParticles = true; }
+		public void Emit() { Emit(1); }
+		public void ClearParticles() { lives.Clear(); }
+
+		void Advance(float dt)
+		{
+			for (int i = lives.Count - 1; i >= 0; i--) { lives[i] -= dt; if (lives[i] <= 0f) lives.RemoveAt(i); }
+			if (emit && enabled)
+			{
+				toEmit += (minEmission + maxEmission) * 0.5f * dt;
+				int n = (int)toEmit;
+				toEmit -= n;
+				Emit(n);
+			}
+			ParticleAnimator animator = GetComponent<ParticleAnimator>();
+			if (animator != null && animator.autodestruct && hadParticles && lives.Count == 0) { hadParticles = false; Object.Destroy(gameObject); }
+		}
+
+		internal static void AdvanceAll(float dt)
+		{
+			all.RemoveAll(e => e.destroyed);
+			foreach (ParticleEmitter e in all.ToArray())
+				if (e.ownerObject != null && e.ownerObject.activeInHierarchy) e.Advance(dt);
+		}
 	}
 
 	public class ParticleAnimator : Component
