@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine (UnityEngine): legacy Animation, Animator and audio as state that runs in
-// time. Clips carry no curves (missing art); their length is set by the host, 1 second by default.
+// time. Clips carry no curves (missing art) but those the host sets (SetCurve: transform position and scale); their length is set by the host, 1 second by default.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -18,6 +18,64 @@ namespace UnityEngine
 		public AnimationClip() { }
 		public AnimationClip(string name, float length) { this.name = name; this.length = length; }
 		public void AddEvent(AnimationEvent evt) { events.Add(evt); }
+
+		readonly List<(string path, System.Type type, string property, AnimationCurve curve)> curves = new List<(string, System.Type, string, AnimationCurve)>();
+		/// <summary>Animates a property of the object at relativePath ("" the object itself): Transform localPosition.x/y/z, localScale.x/y/z.</summary>
+		public void SetCurve(string relativePath, System.Type type, string propertyName, AnimationCurve curve) { curves.Add((relativePath, type, propertyName, curve)); }
+		internal bool hasCurves { get { return curves.Count > 0; } }
+
+		/// <summary>Puts the clip's curves at this time on the object's tree.</summary>
+		internal void SampleOn(GameObject go, float time)
+		{
+			foreach (var c in curves)
+			{
+				Transform t = c.path == "" ? go.transform : go.transform.Find(c.path);
+				if (t == null || c.type != typeof(Transform)) continue;
+				string[] parts = c.property.Split('.');
+				if (parts.Length != 2) continue;
+				int axis = parts[1] == "x" ? 0 : parts[1] == "y" ? 1 : 2;
+				float v = c.curve.Evaluate(time);
+				if (parts[0] == "localPosition") { Vector3 p = t.localPosition; p[axis] = v; t.localPosition = p; }
+				else if (parts[0] == "localScale") { Vector3 p = t.localScale; p[axis] = v; t.localScale = p; }
+			}
+		}
+	}
+
+	public struct Keyframe
+	{
+		public float time, value, inTangent, outTangent;
+		public Keyframe(float time, float value) : this(time, value, 0f, 0f) { }
+		public Keyframe(float time, float value, float inTangent, float outTangent) { this.time = time; this.value = value; this.inTangent = inTangent; this.outTangent = outTangent; }
+	}
+
+	/// <summary>Keys joined by cubic Hermite pieces with the keys' tangents, held flat past the ends.</summary>
+	public class AnimationCurve
+	{
+		public Keyframe[] keys;
+		public AnimationCurve(params Keyframe[] keys) { this.keys = keys; }
+		public int length { get { return keys.Length; } }
+
+		public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
+		{
+			float slope = timeEnd == timeStart ? 0f : (valueEnd - valueStart) / (timeEnd - timeStart);
+			return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, slope), new Keyframe(timeEnd, valueEnd, slope, 0f));
+		}
+
+		public float Evaluate(float time)
+		{
+			if (keys == null || keys.Length == 0) return 0f;
+			if (time <= keys[0].time) return keys[0].value;
+			for (int i = 1; i < keys.Length; i++)
+			{
+				Keyframe a = keys[i - 1], b = keys[i];
+				if (time > b.time) continue;
+				float dt = b.time - a.time;
+				if (dt <= 0f) return b.value;
+				float u = (time - a.time) / dt, u2 = u * u, u3 = u2 * u;
+				return (2f * u3 - 3f * u2 + 1f) * a.value + (u3 - 2f * u2 + u) * dt * a.outTangent + (-2f * u3 + 3f * u2) * b.value + (u3 - u2) * dt * b.inTangent;
+			}
+			return keys[keys.Length - 1].value;
+		}
 	}
 
 	/// <summary>A call a clip makes at a time of its own (as Unity's animation events): a message sent to the animation's object.</summary>
@@ -148,6 +206,7 @@ namespace UnityEngine
 				s.time += dt * s.speed;
 				if (s.clip != null) CollectEvents(s.clip, before, s.time, fired);
 				WrapMode mode = s.wrapMode != WrapMode.Default ? s.wrapMode : wrapMode != WrapMode.Default ? wrapMode : s.clip != null ? s.clip.wrapMode : WrapMode.Default;
+				if (s.clip != null && s.clip.hasCurves) s.clip.SampleOn(ownerObject, mode == WrapMode.Loop && s.length > 0f ? s.time % s.length : Mathf.Min(s.time, s.length));
 				if (mode == WrapMode.Loop || mode == WrapMode.PingPong) { anyPlaying = true; continue; }
 				if (mode == WrapMode.ClampForever) { if (s.time > s.length) s.time = s.length; anyPlaying = true; continue; }
 				if ((s.speed >= 0f && s.time >= s.length) || (s.speed < 0f && s.time <= 0f)) { s.enabled = false; s.time = 0f; }

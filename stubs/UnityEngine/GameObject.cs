@@ -181,6 +181,7 @@ namespace UnityEngine
 		{
 			Animation anim = GetComponent<Animation>();
 			if (anim != null) anim.Sample(animation, time);
+			if (animation != null) animation.SampleOn(this, time);
 		}
 
 		public static GameObject Find(string name)
