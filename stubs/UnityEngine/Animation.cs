@@ -20,7 +20,7 @@ namespace UnityEngine
 		public void AddEvent(AnimationEvent evt) { events.Add(evt); }
 
 		readonly List<(string path, System.Type type, string property, AnimationCurve curve)> curves = new List<(string, System.Type, string, AnimationCurve)>();
-		/// <summary>Animates a property of the object at relativePath ("" the object itself): Transform localPosition.x/y/z, localScale.x/y/z.</summary>
+		/// <summary>Animates a property of the object at relativePath ("" the object itself): Transform localPosition.x/y/z, localScale.x/y/z; GameObject m_IsActive.</summary>
 		public void SetCurve(string relativePath, System.Type type, string propertyName, AnimationCurve curve) { curves.Add((relativePath, type, propertyName, curve)); }
 		internal bool hasCurves { get { return curves.Count > 0; } }
 
@@ -30,6 +30,7 @@ namespace UnityEngine
 			foreach (var c in curves)
 			{
 				Transform t = c.path == "" ? go.transform : go.transform.Find(c.path);
+				if (t != null && c.type == typeof(GameObject) && c.property == "m_IsActive") { t.gameObject.SetActive(c.curve.Evaluate(time) > 0.5f); continue; }
 				if (t == null || c.type != typeof(Transform)) continue;
 				string[] parts = c.property.Split('.');
 				if (parts.Length != 2) continue;
