@@ -233,7 +233,7 @@ namespace RunawayBaby
 
 			// road select on the map
 			GameObject rs = Panel("info_roadSelect", root.transform);
-			Host.Anim(rs, 1f, "roadSelectIn");
+			Host.Anim(rs, 1f, "roadSelectIn").clip.AddEvent(new AnimationEvent { functionName = "EventStartMapAni", time = 0.8f });
 			im.roadSelectScript = rs.AddComponent<info_roadSelect>();
 			im.roadSelectScript.infoMenuScript = im;
 			rs.SetActive(false);

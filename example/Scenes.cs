@@ -7,6 +7,8 @@ namespace RunawayBaby
 	{
 		public static void RegisterAll()
 		{
+			Engine.RegisterScene("animation0", IntroScene.Build);
+			Engine.RegisterScene("map", MapScene.Build);
 		}
 	}
 }
