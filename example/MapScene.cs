@@ -117,8 +117,8 @@ namespace RunawayBaby
 			// locks: the level tile turns to the locked picture; the pro lock's baby turns to the pro picture with its store button
 			ui.lockBtn = Host.Button("lockBtn", t, 2, Vector3.zero, 2f);
 			ui.lockProBtn = Host.Button("lockProBtn", t, 7, Vector3.zero, 2f);
-			ui.lockedLevelPic = Art("lockedLevelPic", t, new Vector3(0f, 0f, -0.2f));
-			ui.proVersionPic = Art("proVersionPic", t, new Vector3(0f, 0f, -0.2f));
+			ui.lockedLevelPic = Art("lockedLevelPic", t, new Vector3(0f, 0f, -1.5f));
+			ui.proVersionPic = Art("proVersionPic", t, new Vector3(0f, 0f, -1.5f));
 			Host.Button("proPurchaseBtn", ui.proVersionPic.transform, 8, new Vector3(0f, -1f, -0.1f));
 			ui.lockedLevelPic.SetActive(false);
 			ui.proVersionPic.SetActive(false);
