@@ -18,7 +18,7 @@ namespace RunawayBaby
 		public static void Build()
 		{
 			introManager manager = Host.Obj("introManager").AddComponent<introManager>();
-			manager.gameManagerPrefab = Engine.MakeAsset(Prefabs.GameManager().gameObject);
+			manager.gameManagerPrefab = MapScene.GameManagerAsset();
 
 			GameObject ui = Host.Obj("CameraUI");
 			Camera cameraUI = ui.AddComponent<Camera>();
@@ -38,7 +38,7 @@ namespace RunawayBaby
 				clip.clip.AddEvent(new AnimationEvent { functionName = e.call, time = e.time, floatParameter = e.call == "EventPlayFootstep" ? 0.6f : 0f });
 			intro_animationEvent ev = story.AddComponent<intro_animationEvent>();
 			ev.introAnimation = clip;
-			ev.infoMenuPrefab = Engine.MakeAsset(Prefabs.InfoMenu().gameObject);
+			ev.infoMenuPrefab = MapScene.InfoMenuAsset();
 			ev.cameraUI = cameraUI;
 			ev.cameraGO = cam;
 			ev.cameraPoint2 = Host.Obj("cameraPoint2", null, new Vector3(30f, 2f, 0f)).transform;

@@ -21,8 +21,8 @@ namespace RunawayBaby
 
 			GameObject center = Host.Obj("commandCenterMap");
 			commandCenterMap cc = center.AddComponent<commandCenterMap>();
-			cc.gameManagerPrefab = Engine.MakeAsset(Prefabs.GameManager().gameObject);
-			cc.infoMenuPrefab = Engine.MakeAsset(Prefabs.InfoMenu().gameObject);
+			cc.gameManagerPrefab = GameManagerAsset();
+			cc.infoMenuPrefab = InfoMenuAsset();
 			cc.cameraMain = cameraMain;
 			cc.cameraUI = cameraUI;
 			cc.skyBox = Host.Obj("skyBox").transform;
@@ -77,6 +77,12 @@ namespace RunawayBaby
 
 			for (int i = 0; i < 3; i++) Art("tree" + i, null, new Vector3(i * 200f + 20f, 0f, RoadZ + 30f)).AddComponent<treeLookAtCamera_map>();
 		}
+
+		static GameObject gameManagerAsset, infoMenuAsset;
+
+		/// <summary>The _gameManager and infoMenu prefabs that the scenes hold, for when they start without them (made once per world).</summary>
+		internal static GameObject GameManagerAsset() { return gameManagerAsset != null ? gameManagerAsset : (gameManagerAsset = Engine.MakeAsset(Prefabs.GameManager().gameObject)); }
+		internal static GameObject InfoMenuAsset() { return infoMenuAsset != null ? infoMenuAsset : (infoMenuAsset = Engine.MakeAsset(Prefabs.InfoMenu().gameObject)); }
 
 		/// <summary>The clip's x runs down the road: level n at n seconds.</summary>
 		static void AlongRoad(AnimationClip clip)
