@@ -54,7 +54,6 @@ namespace UnityEngine
 			openedUrls.Clear(); soundsPlayed.Clear(); levelsLoaded.Clear(); guiLabels.Clear(); log.Clear(); quitRequested = false;
 			Application.loadedLevelName = "";
 			Time.Reset();
-			Screen.Restart();
 			Input.Clear();
 			Physics.Reset();
 			Social.Reset();

@@ -107,21 +107,11 @@ namespace UnityEngine
 		public static int sleepTimeout = SleepTimeout.SystemSetting;
 		public static bool fullScreen = true;
 
-		static int nativeWidth, nativeHeight;
-		static bool resized;
-
 		public static void SetResolution(int width, int height, bool fullscreen)
 		{
-			if (!resized) { nativeWidth = Screen.width; nativeHeight = Screen.height; resized = true; }
 			Screen.width = width;
 			Screen.height = height;
 			fullScreen = fullscreen;
-		}
-
-		// A restart of the app brings back the device's own resolution.
-		internal static void Restart()
-		{
-			if (resized) { width = nativeWidth; height = nativeHeight; resized = false; }
 		}
 	}
 
