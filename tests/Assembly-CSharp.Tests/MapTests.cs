@@ -152,6 +152,7 @@ namespace RunawayBaby.Tests
 			Assert.True(Host.Find("trn_trainEngine").animation.isPlaying);
 			Host.Wait(2f);
 			Assert.Contains("trainHorn", Engine.soundsPlayed);
+			Assert.True(Host.Find("trainSound").audio.isPlaying);
 			Arrow("arrowLeft", "level  11");
 			Assert.False(Host.Find("trainSound").audio.isPlaying);
 			Arrow("arrowLeft", "level  10");
