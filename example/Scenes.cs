@@ -9,6 +9,8 @@ namespace RunawayBaby
 		{
 			Engine.RegisterScene("splashScreen", SplashScene.Build);
 			Engine.RegisterScene("mainMenu", MainMenuScene.Build);
+			Engine.RegisterScene("animation0", IntroScene.Build);
+			Engine.RegisterScene("map", MapScene.Build);
 		}
 	}
 }
