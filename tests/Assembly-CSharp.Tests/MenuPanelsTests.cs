@@ -137,26 +137,28 @@ namespace RunawayBaby.Tests
 			return saved[key].GetInt32();
 		}
 
-		[Fact]
-		public void SettingsSlidersChangeAndSaveSoundSensitivityAndControlMode()
+		// The sensitivity slider sets the sensitivity of the control mode in use; the mode slider flips the mode.
+		[Theory]
+		[InlineData(0, "tiltSensitivity", "btnSensitivity", "txtModeBtn")]
+		[InlineData(1, "btnSensitivity", "tiltSensitivity", "txtModeTilt")]
+		public void SettingsSlidersChangeAndSaveSoundSensitivityAndControlMode(int mode, string sensitivity, string otherSensitivity, string modeText)
 		{
+			EarlierSession(old => PlayerPrefs.SetInt("controlMode", mode));
 			OpenSettings();
 			float unit = 1f / Host.Find("infoMenu").GetComponent<infoMenu>().touchWorldUnits; // pixels per world unit
 			Host.Swipe(At("soundBtn"), At("soundBtn") - new Vector2(4f * unit, 0f));
 			Assert.Equal(0f, AudioListener.volume);
 			Assert.True(Host.Find("noSoundIcon").activeSelf);
 			Host.Swipe(At("sensitivityBtn"), At("sensitivityBtn") + new Vector2(2f * unit, 0f));
-			Host.Swipe(At("controlModeBtn"), At("controlModeBtn") + new Vector2(2f * unit, 0f));
-			Assert.True(Host.Find("txtModeBtn").activeSelf);
+			Host.Swipe(At("controlModeBtn"), At("controlModeBtn") + new Vector2((mode == 0 ? 2f : -2f) * unit, 0f));
+			Assert.True(Host.Find(modeText).activeSelf);
 			Assert.Contains("slider", Engine.soundsPlayed);
 			Host.Tap(Host.Find("getProBtn"));
 			Assert.Equal("market://details?id=com.example.RunawayBabyPro", Assert.Single(Engine.openedUrls));
 			Assert.Equal(2, Saved("playerSound")); // not saved before the panel closes
 			Host.Tap(Host.Find("info_backBtn"));
 			Assert.True(WaitFor(() => input.mainMenuStatus == 1));
-			Assert.Equal(0, Saved("playerSound"));
-			Assert.Equal(5, Saved("tiltSensitivity"));
-			Assert.Equal(1, Saved("controlMode"));
+			Assert.Equal(new[] { 0, 5, 3, 1 - mode }, new[] { Saved("playerSound"), Saved(sensitivity), Saved(otherSensitivity), Saved("controlMode") });
 		}
 
 		[Theory]
@@ -301,10 +303,22 @@ namespace RunawayBaby.Tests
 			{
 				SignInPanelYes();
 			}
-			Assert.True(WaitFor(() => Shown("wanningMessagePanel")));
+			wanningMessagePanel warn = Host.Find("wanningMessagePanel").GetComponent<wanningMessagePanel>();
+			Assert.True(WaitFor(() => warn.gameObject.activeSelf && warn.transform.localScale.x > warn.onScreenSize.x - 0.01f));
 			Assert.Equal(warning, Text("messageTop"));
 			Assert.Equal(board == "boardLevel7", Host.Find("getProVersionBtn").activeSelf);
 			Assert.NotEqual(gm.GetStringID("QjEro4IkgCQIAEM0tC51"), GooglePlayGames.PlayGamesPlatform.lastLeaderboardShown);
+			if (board == "boardLevel7") // get the pro version, then back to the boards
+			{
+				Host.Tap(Host.Find("getProVersionBtn"));
+				Assert.Equal(gm.linkToProPurchase, Assert.Single(Engine.openedUrls));
+				Assert.True(WaitFor(() => Shown("leaderBoardSelect") && !Shown("wanningMessagePanel")));
+			}
+			else // a touch anywhere returns to the records
+			{
+				Host.Tap(new Vector2(100f, 100f));
+				Assert.True(WaitFor(() => Shown("timePanel") && !Shown("wanningMessagePanel")));
+			}
 		}
 	}
 }
