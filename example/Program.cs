@@ -1,6 +1,7 @@
 // The start: runs the game from its main menu (the free version) and takes the player's input, one command a line,
 // from the arguments or standard input: tap NAME | wait SECONDS | frames N | tilt X Y Z | show.
-// After each command it prints what the player sees or keeps: scene, panels on screen, texts, saved prefs, URLs, sounds.
+// After each command it prints what the player sees or keeps: scene, panels and buttons on screen, texts, saved prefs,
+// scores posted, the leaderboard shown, URLs opened, sounds played.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -68,6 +69,8 @@ namespace RunawayBaby
 			if (File.Exists(PlayerPrefs.path))
 				foreach (var kv in System.Text.Json.JsonSerializer.Deserialize<Dictionary<string, object>>(File.ReadAllText(PlayerPrefs.path)))
 					now["saved " + kv.Key] = kv.Value.ToString();
+			foreach (var kv in Social.scores) now["posted to board " + kv.Key] = kv.Value.ToString();
+			if (GooglePlayGames.PlayGamesPlatform.lastLeaderboardShown != null) now["board shown"] = GooglePlayGames.PlayGamesPlatform.lastLeaderboardShown;
 			if (shown.Count == 0) Console.WriteLine("  saved: " + now.Keys.Count(k => k.StartsWith("saved ")) + " prefs");
 			foreach (var kv in now)
 				if (shown.Count == 0 ? !kv.Key.StartsWith("saved ") : !shown.TryGetValue(kv.Key, out string old) || old != kv.Value) Console.WriteLine("  " + kv.Key + ": " + kv.Value);
