@@ -45,27 +45,34 @@ namespace RunawayBaby.Tests
 			return go != null && go.activeInHierarchy && go.transform.lossyScale.x > 0.01f;
 		}
 
-		[Fact]
-		public void SplashLoadsTheMainMenuWhoseFirstVisitPlaysTheIntroAndMusic()
+		// The music plays only in sound mode 2 (music on).
+		[Theory]
+		[InlineData(2, true)]
+		[InlineData(1, false)]
+		public void SplashLoadsTheMainMenuWhoseFirstVisitPlaysTheIntroAndMusic(int playerSound, bool music)
 		{
+			EarlierSession(old => PlayerPrefs.SetInt("playerSound", playerSound));
 			MainMenuReady("splashScreen");
 			Assert.Equal("mainMenu", Application.loadedLevelName);
 			Assert.False(Host.Find("galteRixLogo").activeSelf);
 			Assert.True(Shown("wobbler") && Shown("playBtn") && Shown("settingsBtn") && Shown("helpBtn"));
-			Assert.Contains("mainMenuMusic", Engine.soundsPlayed);
+			Assert.Equal(music, Engine.soundsPlayed.Contains("mainMenuMusic"));
 			Assert.Equal(0.5f, Camera.main.GetComponent<FishEye>().strengthX, 2);
 			Host.Wait(10f);
 			Assert.False(Host.Find("music").activeSelf);
 		}
 
-		[Fact]
-		public void ALaterVisitOpensTheDoorPanelAndTheBadgeShowsTheHighestLevel()
+		// The badge: the highest level completed, its name and time; all 18 (pro) shows the total time alone.
+		[Theory]
+		[InlineData(false, 2, "2", "DOWNTOWN", "95")]
+		[InlineData(true, 18, null, null, "3735")]
+		public void ALaterVisitOpensTheDoorPanelAndTheBadgeShowsTheHighestLevel(bool pro, int levels, string level, string name, string time)
 		{
-			EarlierSession(old => { old.SetLevelCompleteTime(1, 80, true, false); old.SetLevelCompleteTime(2, 95, true, false); });
-			MainMenuReady();
-			Assert.Equal("2", Host.Find("badgeLevel").GetComponent<TextMesh>().text);
-			Assert.Equal("DOWNTOWN", Host.Find("badgeName").GetComponent<TextMesh>().text);
-			Assert.Equal("95", Host.Find("badgeTime").GetComponent<TextMesh>().text);
+			EarlierSession(old => { for (int i = 1; i <= levels; i++) old.SetLevelCompleteTime(i, 65 + 15 * i, true, false); });
+			MainMenuReady(pro: pro);
+			Assert.Equal(level, Shown("badgeLevel") ? Text("badgeLevel") : null);
+			Assert.Equal(name, Shown("badgeName") ? Text("badgeName") : null);
+			Assert.Equal(time, Text("badgeTime"));
 
 			Application.LoadLevel("mainMenu");
 			Engine.Frames(2);
@@ -265,12 +272,23 @@ namespace RunawayBaby.Tests
 			Assert.True(WaitFor(() => Host.Find("boards").activeInHierarchy && Host.Find("boards").transform.localScale.x > 0.99f));
 		}
 
-		// The sign-in panel asks first; yes once it is fully in.
-		void SignInPanelYes()
+		// The sign-in panel asks first; yes (or no) once it is fully in.
+		void SignInPanelAnswer(string answer = "blueYesBtn")
 		{
 			signInPanel sign = Host.Find("signInPanel").GetComponent<signInPanel>();
 			Assert.True(WaitFor(() => Host.Find("bluePanel").activeInHierarchy && Host.Find("bluePanel").transform.localScale.x > sign.onScreenSize.x - 0.01f));
-			Host.Tap(Host.Find("blueYesBtn"));
+			Host.Tap(Host.Find(answer));
+		}
+
+		[Fact]
+		public void SignInPanelNoReturnsToTheRecordsWithoutSigningIn()
+		{
+			MainMenuReady();
+			OpenBoards();
+			Host.Tap(Host.Find("boardLevel1"));
+			SignInPanelAnswer("blueNoBtn");
+			Assert.True(WaitFor(() => Shown("timePanel") && !Shown("signInPanel")));
+			Assert.False(Social.localUser.authenticated);
 		}
 
 		[Fact]
@@ -280,7 +298,7 @@ namespace RunawayBaby.Tests
 			MainMenuReady();
 			OpenBoards();
 			Host.Tap(Host.Find("boardLevel1"));
-			SignInPanelYes();
+			SignInPanelAnswer();
 			Assert.True(WaitFor(() => GooglePlayGames.PlayGamesPlatform.lastLeaderboardShown == gm.GetStringID("AjEro4IkgCQIAEM0tC04")));
 			Assert.True(WaitFor(() => Shown("leaderBoardSelect") && !Shown("signInPanel")));
 			Assert.Equal(80, Social.scores[gm.GetStringID("AjEro4IkgCQIAEM0tC04")]);
@@ -301,7 +319,7 @@ namespace RunawayBaby.Tests
 			Host.Tap(Host.Find(board));
 			if (board != "boardLevel7")
 			{
-				SignInPanelYes();
+				SignInPanelAnswer();
 			}
 			wanningMessagePanel warn = Host.Find("wanningMessagePanel").GetComponent<wanningMessagePanel>();
 			Assert.True(WaitFor(() => warn.gameObject.activeSelf && warn.transform.localScale.x > warn.onScreenSize.x - 0.01f));
