@@ -219,6 +219,9 @@ namespace RunawayBaby.Tests
 			Assert.True(WaitFor(() => Shown("info_backBtn") && Mathf.Abs(help.position.y) < 0.02f));
 			Host.Swipe(new Vector2(100f, 100f), new Vector2(100f, 300f));
 			Assert.True(help.position.y > 1f);
+			Host.Swipe(new Vector2(100f, 400f), new Vector2(100f, 20f)); // past the top: it springs back
+			Assert.True(help.position.y < -0.5f);
+			Assert.True(WaitFor(() => Mathf.Abs(help.position.y) < 0.05f, 2f));
 			Host.Tap(Host.Find("info_backBtn"));
 			Assert.True(WaitFor(() => !help.gameObject.activeSelf && input.mainMenuStatus == 1));
 		}
@@ -280,15 +283,25 @@ namespace RunawayBaby.Tests
 			Host.Tap(Host.Find(answer));
 		}
 
+		// The back button has grown in: the panel that called it takes touches.
+		static bool BackButtonIn() { return Host.Find("info_backBtn").activeSelf && Host.Find("info_backBtn").GetComponent<info_backBtn>().status == 3; }
+
+		// Back from the boards, no to the sign-in: the records again; back from the records: the menu.
 		[Fact]
-		public void SignInPanelNoReturnsToTheRecordsWithoutSigningIn()
+		public void BackFromTheBoardsOrNoToSignInReturnsToTheRecordsAndBackToTheMenu()
 		{
 			MainMenuReady();
 			OpenBoards();
+			Host.Tap(Host.Find("info_backBtn"));
+			Assert.True(WaitFor(() => Shown("timePanel") && !Shown("leaderBoardSelect") && BackButtonIn()));
+			Host.Tap(Host.Find("googlePlayBtn"));
+			Assert.True(WaitFor(() => Host.Find("boards").activeInHierarchy && Host.Find("boards").transform.localScale.x > 0.99f));
 			Host.Tap(Host.Find("boardLevel1"));
 			SignInPanelAnswer("blueNoBtn");
-			Assert.True(WaitFor(() => Shown("timePanel") && !Shown("signInPanel")));
+			Assert.True(WaitFor(() => Shown("timePanel") && !Shown("signInPanel") && BackButtonIn()));
 			Assert.False(Social.localUser.authenticated);
+			Host.Tap(Host.Find("info_backBtn"));
+			Assert.True(WaitFor(() => input.mainMenuStatus == 1 && !Shown("timePanel") && !Shown("timePanelSwitch")));
 		}
 
 		[Fact]
