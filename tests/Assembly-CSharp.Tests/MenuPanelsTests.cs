@@ -45,27 +45,34 @@ namespace RunawayBaby.Tests
 			return go != null && go.activeInHierarchy && go.transform.lossyScale.x > 0.01f;
 		}
 
-		[Fact]
-		public void SplashLoadsTheMainMenuWhoseFirstVisitPlaysTheIntroAndMusic()
+		// The music plays only in sound mode 2 (music on).
+		[Theory]
+		[InlineData(2, true)]
+		[InlineData(1, false)]
+		public void SplashLoadsTheMainMenuWhoseFirstVisitPlaysTheIntroAndMusic(int playerSound, bool music)
 		{
+			EarlierSession(old => PlayerPrefs.SetInt("playerSound", playerSound));
 			MainMenuReady("splashScreen");
 			Assert.Equal("mainMenu", Application.loadedLevelName);
 			Assert.False(Host.Find("galteRixLogo").activeSelf);
 			Assert.True(Shown("wobbler") && Shown("playBtn") && Shown("settingsBtn") && Shown("helpBtn"));
-			Assert.Contains("mainMenuMusic", Engine.soundsPlayed);
+			Assert.Equal(music, Engine.soundsPlayed.Contains("mainMenuMusic"));
 			Assert.Equal(0.5f, Camera.main.GetComponent<FishEye>().strengthX, 2);
 			Host.Wait(10f);
 			Assert.False(Host.Find("music").activeSelf);
 		}
 
-		[Fact]
-		public void ALaterVisitOpensTheDoorPanelAndTheBadgeShowsTheHighestLevel()
+		// The badge: the highest level completed, its name and time; all 18 (pro) shows the total time alone.
+		[Theory]
+		[InlineData(false, 2, "2", "DOWNTOWN", "95")]
+		[InlineData(true, 18, null, null, "3735")]
+		public void ALaterVisitOpensTheDoorPanelAndTheBadgeShowsTheHighestLevel(bool pro, int levels, string level, string name, string time)
 		{
-			EarlierSession(old => { old.SetLevelCompleteTime(1, 80, true, false); old.SetLevelCompleteTime(2, 95, true, false); });
-			MainMenuReady();
-			Assert.Equal("2", Host.Find("badgeLevel").GetComponent<TextMesh>().text);
-			Assert.Equal("DOWNTOWN", Host.Find("badgeName").GetComponent<TextMesh>().text);
-			Assert.Equal("95", Host.Find("badgeTime").GetComponent<TextMesh>().text);
+			EarlierSession(old => { for (int i = 1; i <= levels; i++) old.SetLevelCompleteTime(i, 65 + 15 * i, true, false); });
+			MainMenuReady(pro: pro);
+			Assert.Equal(level, Shown("badgeLevel") ? Text("badgeLevel") : null);
+			Assert.Equal(name, Shown("badgeName") ? Text("badgeName") : null);
+			Assert.Equal(time, Text("badgeTime"));
 
 			Application.LoadLevel("mainMenu");
 			Engine.Frames(2);
@@ -137,26 +144,28 @@ namespace RunawayBaby.Tests
 			return saved[key].GetInt32();
 		}
 
-		[Fact]
-		public void SettingsSlidersChangeAndSaveSoundSensitivityAndControlMode()
+		// The sensitivity slider sets the sensitivity of the control mode in use; the mode slider flips the mode.
+		[Theory]
+		[InlineData(0, "tiltSensitivity", "btnSensitivity", "txtModeBtn")]
+		[InlineData(1, "btnSensitivity", "tiltSensitivity", "txtModeTilt")]
+		public void SettingsSlidersChangeAndSaveSoundSensitivityAndControlMode(int mode, string sensitivity, string otherSensitivity, string modeText)
 		{
+			EarlierSession(old => PlayerPrefs.SetInt("controlMode", mode));
 			OpenSettings();
 			float unit = 1f / Host.Find("infoMenu").GetComponent<infoMenu>().touchWorldUnits; // pixels per world unit
 			Host.Swipe(At("soundBtn"), At("soundBtn") - new Vector2(4f * unit, 0f));
 			Assert.Equal(0f, AudioListener.volume);
 			Assert.True(Host.Find("noSoundIcon").activeSelf);
 			Host.Swipe(At("sensitivityBtn"), At("sensitivityBtn") + new Vector2(2f * unit, 0f));
-			Host.Swipe(At("controlModeBtn"), At("controlModeBtn") + new Vector2(2f * unit, 0f));
-			Assert.True(Host.Find("txtModeBtn").activeSelf);
+			Host.Swipe(At("controlModeBtn"), At("controlModeBtn") + new Vector2((mode == 0 ? 2f : -2f) * unit, 0f));
+			Assert.True(Host.Find(modeText).activeSelf);
 			Assert.Contains("slider", Engine.soundsPlayed);
 			Host.Tap(Host.Find("getProBtn"));
 			Assert.Equal("market://details?id=com.example.RunawayBabyPro", Assert.Single(Engine.openedUrls));
 			Assert.Equal(2, Saved("playerSound")); // not saved before the panel closes
 			Host.Tap(Host.Find("info_backBtn"));
 			Assert.True(WaitFor(() => input.mainMenuStatus == 1));
-			Assert.Equal(0, Saved("playerSound"));
-			Assert.Equal(5, Saved("tiltSensitivity"));
-			Assert.Equal(1, Saved("controlMode"));
+			Assert.Equal(new[] { 0, 5, 3, 1 - mode }, new[] { Saved("playerSound"), Saved(sensitivity), Saved(otherSensitivity), Saved("controlMode") });
 		}
 
 		[Theory]
@@ -210,6 +219,9 @@ namespace RunawayBaby.Tests
 			Assert.True(WaitFor(() => Shown("info_backBtn") && Mathf.Abs(help.position.y) < 0.02f));
 			Host.Swipe(new Vector2(100f, 100f), new Vector2(100f, 300f));
 			Assert.True(help.position.y > 1f);
+			Host.Swipe(new Vector2(100f, 400f), new Vector2(100f, 20f)); // past the top: it springs back
+			Assert.True(help.position.y < -0.5f);
+			Assert.True(WaitFor(() => Mathf.Abs(help.position.y) < 0.05f, 2f));
 			Host.Tap(Host.Find("info_backBtn"));
 			Assert.True(WaitFor(() => !help.gameObject.activeSelf && input.mainMenuStatus == 1));
 		}
@@ -263,12 +275,33 @@ namespace RunawayBaby.Tests
 			Assert.True(WaitFor(() => Host.Find("boards").activeInHierarchy && Host.Find("boards").transform.localScale.x > 0.99f));
 		}
 
-		// The sign-in panel asks first; yes once it is fully in.
-		void SignInPanelYes()
+		// The sign-in panel asks first; yes (or no) once it is fully in.
+		void SignInPanelAnswer(string answer = "blueYesBtn")
 		{
 			signInPanel sign = Host.Find("signInPanel").GetComponent<signInPanel>();
 			Assert.True(WaitFor(() => Host.Find("bluePanel").activeInHierarchy && Host.Find("bluePanel").transform.localScale.x > sign.onScreenSize.x - 0.01f));
-			Host.Tap(Host.Find("blueYesBtn"));
+			Host.Tap(Host.Find(answer));
+		}
+
+		// The back button has grown in: the panel that called it takes touches.
+		static bool BackButtonIn() { return Host.Find("info_backBtn").activeSelf && Host.Find("info_backBtn").GetComponent<info_backBtn>().status == 3; }
+
+		// Back from the boards, no to the sign-in: the records again; back from the records: the menu.
+		[Fact]
+		public void BackFromTheBoardsOrNoToSignInReturnsToTheRecordsAndBackToTheMenu()
+		{
+			MainMenuReady();
+			OpenBoards();
+			Host.Tap(Host.Find("info_backBtn"));
+			Assert.True(WaitFor(() => Shown("timePanel") && !Shown("leaderBoardSelect") && BackButtonIn()));
+			Host.Tap(Host.Find("googlePlayBtn"));
+			Assert.True(WaitFor(() => Host.Find("boards").activeInHierarchy && Host.Find("boards").transform.localScale.x > 0.99f));
+			Host.Tap(Host.Find("boardLevel1"));
+			SignInPanelAnswer("blueNoBtn");
+			Assert.True(WaitFor(() => Shown("timePanel") && !Shown("signInPanel") && BackButtonIn()));
+			Assert.False(Social.localUser.authenticated);
+			Host.Tap(Host.Find("info_backBtn"));
+			Assert.True(WaitFor(() => input.mainMenuStatus == 1 && !Shown("timePanel") && !Shown("timePanelSwitch")));
 		}
 
 		[Fact]
@@ -278,7 +311,7 @@ namespace RunawayBaby.Tests
 			MainMenuReady();
 			OpenBoards();
 			Host.Tap(Host.Find("boardLevel1"));
-			SignInPanelYes();
+			SignInPanelAnswer();
 			Assert.True(WaitFor(() => GooglePlayGames.PlayGamesPlatform.lastLeaderboardShown == gm.GetStringID("AjEro4IkgCQIAEM0tC04")));
 			Assert.True(WaitFor(() => Shown("leaderBoardSelect") && !Shown("signInPanel")));
 			Assert.Equal(80, Social.scores[gm.GetStringID("AjEro4IkgCQIAEM0tC04")]);
@@ -299,12 +332,24 @@ namespace RunawayBaby.Tests
 			Host.Tap(Host.Find(board));
 			if (board != "boardLevel7")
 			{
-				SignInPanelYes();
+				SignInPanelAnswer();
 			}
-			Assert.True(WaitFor(() => Shown("wanningMessagePanel")));
+			wanningMessagePanel warn = Host.Find("wanningMessagePanel").GetComponent<wanningMessagePanel>();
+			Assert.True(WaitFor(() => warn.gameObject.activeSelf && warn.transform.localScale.x > warn.onScreenSize.x - 0.01f));
 			Assert.Equal(warning, Text("messageTop"));
 			Assert.Equal(board == "boardLevel7", Host.Find("getProVersionBtn").activeSelf);
 			Assert.NotEqual(gm.GetStringID("QjEro4IkgCQIAEM0tC51"), GooglePlayGames.PlayGamesPlatform.lastLeaderboardShown);
+			if (board == "boardLevel7") // get the pro version, then back to the boards
+			{
+				Host.Tap(Host.Find("getProVersionBtn"));
+				Assert.Equal(gm.linkToProPurchase, Assert.Single(Engine.openedUrls));
+				Assert.True(WaitFor(() => Shown("leaderBoardSelect") && !Shown("wanningMessagePanel")));
+			}
+			else // a touch anywhere returns to the records
+			{
+				Host.Tap(new Vector2(100f, 100f));
+				Assert.True(WaitFor(() => Shown("timePanel") && !Shown("wanningMessagePanel")));
+			}
 		}
 	}
 }
