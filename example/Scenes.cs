@@ -7,6 +7,10 @@ namespace RunawayBaby
 	{
 		public static void RegisterAll()
 		{
+			Engine.RegisterScene("splashScreen", SplashScene.Build);
+			Engine.RegisterScene("mainMenu", MainMenuScene.Build);
+			Engine.RegisterScene("animation0", IntroScene.Build);
+			Engine.RegisterScene("map", MapScene.Build);
 			Engine.RegisterScene("play", PlayScene.Build);
 		}
 	}

@@ -59,6 +59,7 @@ namespace UnityEngine
 			Social.Reset();
 			AndroidJavaObject.calls.Clear();
 			AudioListener.volume = 1f;
+			Screen.Reset();
 		}
 
 		public static void RegisterScene(string name, Action builder) { sceneBuilders[name] = builder; }
@@ -153,6 +154,7 @@ namespace UnityEngine
 			RunInvokes();
 			RunRoutines();
 			Animation.AdvanceAll(Time.deltaTime);
+			ParticleEmitter.AdvanceAll(Time.deltaTime);
 			Each("OnAnimatorIK", typeof(Animator));
 			Each("LateUpdate");
 			guiLabels.Clear();
