@@ -104,10 +104,10 @@ namespace RunawayBaby
 			}
 			sc.tireMarksTrail = new TrailRenderer[2];
 			for (int i = 0; i < 2; i++) sc.tireMarksTrail[i] = Host.Obj("tireMarks" + i, cart.transform).AddComponent<TrailRenderer>();
-			sc.sparksEmitter = Host.Obj("sparks", cart.transform).AddComponent<ParticleEmitter>();
-			sc.trailSnow = Host.Obj("trailSnow", cart.transform).AddComponent<ParticleEmitter>();
+			sc.sparksEmitter = Emitter("sparks", cart.transform);
+			sc.trailSnow = Emitter("trailSnow", cart.transform);
 			sc.trailSnow.gameObject.SetActive(false);
-			sc.snowDust = Host.Obj("snowDust", cart.transform).AddComponent<ParticleEmitter>();
+			sc.snowDust = Emitter("snowDust", cart.transform);
 			sc.snowDust.gameObject.SetActive(false);
 
 			GameObject baby = Host.Obj("baby", mesh.transform, new Vector3(0, 0.8f, 0));
@@ -166,7 +166,7 @@ namespace RunawayBaby
 			sc.brokenCart = Host.Obj("brokenCart").transform;
 			sc.brokenCart.gameObject.SetActive(false);
 			sc.deadSmoke = Host.Obj("deadSmoke").transform;
-			sc.deadSmokeWhite = Host.Obj("deadSmokeWhite", sc.deadSmoke).AddComponent<ParticleEmitter>();
+			sc.deadSmokeWhite = Emitter("deadSmokeWhite", sc.deadSmoke);
 			sc.deadSmoke.gameObject.SetActive(false);
 			sc.deadCarShadow = Host.Obj("deadCarShadow").transform;
 			sc.deadCarShadow.gameObject.SetActive(false);
@@ -221,7 +221,7 @@ namespace RunawayBaby
 			cam.underWater.gameObject.AddComponent<MeshRenderer>();
 			cam.underWater.gameObject.SetActive(false);
 			cam.underWaterBubblesForBaby = Host.Obj("underWaterBubbles").transform;
-			cam.waterSplash = Host.Obj("waterSplash").AddComponent<ParticleEmitter>();
+			cam.waterSplash = Emitter("waterSplash", null);
 			cam.undeWaterRays = Host.Obj("underWaterRays");
 			cam.undeWaterRays.SetActive(false);
 			cam.underWaterSpawmMat = new Material();
@@ -560,6 +560,14 @@ namespace RunawayBaby
 			Renderer[] list = new Renderer[count];
 			for (int i = 0; i < count; i++) list[i] = Host.Obj(name + i, parent.transform).AddComponent<MeshRenderer>();
 			return list;
+		}
+
+		/// <summary>A legacy emitter that emits only when told (Emit, or emit turned on).</summary>
+		static ParticleEmitter Emitter(string name, Transform parent)
+		{
+			ParticleEmitter e = Host.Obj(name, parent).AddComponent<ParticleEmitter>();
+			e.emit = false;
+			return e;
 		}
 
 		static AudioClip[] Clips(params string[] names)
