@@ -57,6 +57,41 @@ namespace RunawayBaby.Tests
 		static Vector2 ScreenCenter { get { return new Vector2(Screen.width * 0.5f, Screen.height * 0.5f); } }
 
 		[Fact]
+		public void LevelStartsOnItsRoadsRunsUpRecyclesRoadsTicksTheTimeAndChangesLevelWhenItsRoadsEnd()
+		{
+			PlayScene.Load(1, false, true);
+			TextMesh time = Host.Find("timeDisplay").GetComponent<TextMesh>();
+			Assert.Equal(4, ActiveRoads().Count);
+			Assert.Equal("0", time.text);
+
+			cart = Host.Find("shoppingCart").transform;
+			float startZ = cart.position.z;
+			Until(() => cart.position.z > startZ + 0.01f, 10f);
+			float runUp = Moved(0.2f);
+			Host.Wait(1f);
+			float cruise = Moved(0.2f);
+			Assert.True(runUp < cruise * 0.7f, runUp + " then " + cruise);
+
+			int shown = int.Parse(time.text);
+			for (int s = 1; s <= 3; s++)
+			{
+				Host.Wait(1f);
+				Assert.Equal(shown + s, int.Parse(time.text));
+			}
+
+			Until(() => cart.position.z > startZ + 3 * PlayScene.RoadLength, 20f);
+			List<Transform> roads = ActiveRoads();
+			Assert.InRange(roads.Count, 3, 5);
+			foreach (Transform r in roads) Assert.True(r.position.z > cart.position.z - 2 * PlayScene.RoadLength, "a road left behind stays");
+			Assert.Contains(roads, r => r.position.z > cart.position.z + PlayScene.RoadLength);
+
+			GameObject card = Host.Find("timeReportContainer");
+			Until(() => card.activeSelf, 30f);
+			Assert.Equal("1", Host.Find("levelTxt").GetComponent<TextMesh>().text);
+			Assert.Equal(2, PlayerPrefs.GetInt("playerLevel"));
+		}
+
+		[Fact]
 		public void TiltSteersSwipingUpJumpsForABalloonTheCartLandsAndTheCameraFollows()
 		{
 			StartLevel(1);
@@ -175,41 +210,6 @@ namespace RunawayBaby.Tests
 			Assert.True(check.activeInHierarchy);
 			Assert.False(toBeat.gameObject.activeSelf);
 			Assert.Contains("levelChange", Engine.soundsPlayed);
-		}
-
-		[Fact]
-		public void LevelStartsOnItsRoadsRunsUpRecyclesRoadsTicksTheTimeAndChangesLevelWhenItsRoadsEnd()
-		{
-			PlayScene.Load(1, false, true);
-			TextMesh time = Host.Find("timeDisplay").GetComponent<TextMesh>();
-			Assert.Equal(4, ActiveRoads().Count);
-			Assert.Equal("0", time.text);
-
-			cart = Host.Find("shoppingCart").transform;
-			float startZ = cart.position.z;
-			Until(() => cart.position.z > startZ + 0.01f, 10f);
-			float runUp = Moved(0.2f);
-			Host.Wait(1f);
-			float cruise = Moved(0.2f);
-			Assert.True(runUp < cruise * 0.7f, runUp + " then " + cruise);
-
-			int shown = int.Parse(time.text);
-			for (int s = 1; s <= 3; s++)
-			{
-				Host.Wait(1f);
-				Assert.Equal(shown + s, int.Parse(time.text));
-			}
-
-			Until(() => cart.position.z > startZ + 3 * PlayScene.RoadLength, 20f);
-			List<Transform> roads = ActiveRoads();
-			Assert.InRange(roads.Count, 3, 5);
-			foreach (Transform r in roads) Assert.True(r.position.z > cart.position.z - 2 * PlayScene.RoadLength, "a road left behind stays");
-			Assert.Contains(roads, r => r.position.z > cart.position.z + PlayScene.RoadLength);
-
-			GameObject card = Host.Find("timeReportContainer");
-			Until(() => card.activeSelf, 30f);
-			Assert.Equal("1", Host.Find("levelTxt").GetComponent<TextMesh>().text);
-			Assert.Equal(2, PlayerPrefs.GetInt("playerLevel"));
 		}
 
 		// Each level starts under its own sky and ground textures and behind its own brick wall (or none).
