@@ -258,5 +258,20 @@ namespace RunawayBaby.Tests
 			Assert.True(cart.position.y < groundY + 0.3f, "no jump, a small hop at most");
 			Assert.True(Moved(0.5f) > 5f, "the cart rolls on");
 		}
+
+		// Pressed against a wall by the tilt, the cart runs along it on either side instead of turning into it.
+		[Theory]
+		[InlineData(1f)]
+		[InlineData(-1f)]
+		public void TiltedIntoAWallTheCartRunsAlongItInsteadOfTurningIntoIt(float side)
+		{
+			StartLevel(1);
+			Host.Wait(1f);
+			Input.acceleration = new Vector3(0.15f * side, 0f, 0f);
+			Until(() => side * cart.position.x > 5f, 5f);
+			Host.Wait(1f);
+			Assert.InRange(Mathf.DeltaAngle(0f, cart.eulerAngles.y), -10f, 10f);
+			Assert.True(side * cart.position.x > 4.5f, "the cart stays at the wall");
+		}
 	}
 }

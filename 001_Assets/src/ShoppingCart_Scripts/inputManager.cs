@@ -331,7 +331,7 @@ public class inputManager : MonoBehaviour {
 								shoppingCartTrans.Rotate(0, cartTurnSpeed*accelerometerPos.x*Time.deltaTime, 0);
 							}
 						} else if (accelerometerPos.x>0.1f) {
-							if (shoppingCartScript.isTouchingWall==true && shoppingCartScript.sideOfWallHit<0) {
+							if (shoppingCartScript.isTouchingWall==true && shoppingCartScript.sideOfWallHit>0) {
 							} else {
 								shoppingCartTrans.Rotate(0, cartTurnSpeed*accelerometerPos.x*Time.deltaTime, 0);
 							}
