@@ -27,7 +27,8 @@ namespace RunawayBaby
 		public const int RoadsPerLevel = 6;
 
 		/// <summary>What the map does before a level starts: the gameManager (kept across scenes, made if missing) gets the
-		/// player level and the mode, then "play" loads.</summary>
+		/// player level and the mode, then "play" loads (through the kept infoMenu's cover and traffic light, if there is one,
+		/// as after the map's go button; else at once, as when the player opens the scene itself).</summary>
 		public static gameManager Load(int level, bool endless = false, bool isPro = false)
 		{
 			pro = isPro;
@@ -37,7 +38,18 @@ namespace RunawayBaby
 			if (gm == null) Engine.Build(() => gm = Prefabs.GameManager(isPro));
 			gm.SetPlayerLevel(level);
 			gm.gameMode = endless ? 1 : 0;
-			Engine.LoadScene("play");
+			GameObject menu = GameObject.Find("infoMenu");
+			if (menu == null)
+			{
+				Engine.LoadScene("play");
+				Engine.Step();
+				return gm;
+			}
+			infoMenu im = menu.GetComponent<infoMenu>();
+			int loads = Engine.levelsLoaded.Count;
+			im.bgPlaneScript.FadeIn();
+			im.trafficLightScript.TrafficLightIn(false);
+			for (int i = 0; i < 600 && Engine.levelsLoaded.Count == loads; i++) Engine.Step();
 			Engine.Step();
 			return gm;
 		}
@@ -52,8 +64,8 @@ namespace RunawayBaby
 			inputManager im = imObj.AddComponent<inputManager>();
 			GameObject ccObj = Host.Obj("_commandCenter");
 			commandCenter cc = ccObj.AddComponent<commandCenter>();
-			cc.gameManagerPrefab = Engine.MakeAsset(Prefabs.GameManager(isPro).gameObject);
-			cc.infoMenuPrefab = InfoMenuPrefab();
+			cc.gameManagerPrefab = Asset("_gameManager" + (isPro ? "Pro" : ""), () => Prefabs.GameManager(isPro).gameObject);
+			cc.infoMenuPrefab = Asset("infoMenu", () => Prefabs.InfoMenu().gameObject);
 			cc.roadList = new List<GameObject>();
 
 			// Cameras
@@ -300,26 +312,31 @@ namespace RunawayBaby
 			cc.barrierPrefab = Blank("barrier");
 			cc.animatedIconsPrefab = new GameObject[5];
 			string[] icons = { "iconBird", "iconYes", "iconIndemination", "iconFull", "iconPow" };
-			for (int i = 0; i < icons.Length; i++)
-			{
-				GameObject icon = Host.Obj(icons[i]);
-				GameObject face = Host.Obj(icons[i] + "Anim", icon.transform);
-				face.AddComponent<MeshRenderer>();
-				Host.Anim(face, 1f, icons[i]).clip = face.animation.GetClip(icons[i]);
-				face.AddComponent<pointSystem>();
-				icon.SetActive(false);
-				cc.animatedIconsPrefab[i] = Engine.MakeAsset(icon);
-			}
+			foreach (string name in icons)
+				cc.animatedIconsPrefab[Array.IndexOf(icons, name)] = Asset(name, () =>
+				{
+					GameObject icon = Host.Obj(name);
+					GameObject face = Host.Obj(name + "Anim", icon.transform);
+					face.AddComponent<MeshRenderer>();
+					Host.Anim(face, 1f, name).clip = face.animation.GetClip(name);
+					face.AddComponent<pointSystem>();
+					icon.SetActive(false);
+					return icon;
+				});
 			cc.balloonOnBabyPrefab = new GameObject[6];
 			cc.balloonOnBabyScript = new balloonOnBaby[12];
 			cc.balloonOnBabyTarget = new Transform[12];
 			for (int i = 0; i < 6; i++)
 			{
-				GameObject balloon = Host.Obj("balloonOnBaby" + i);
-				balloon.AddComponent<MeshRenderer>();
-				balloon.AddComponent<balloonOnBaby>();
-				balloon.SetActive(false);
-				cc.balloonOnBabyPrefab[i] = Engine.MakeAsset(balloon);
+				string name = "balloonOnBaby" + i;
+				cc.balloonOnBabyPrefab[i] = Asset(name, () =>
+				{
+					GameObject balloon = Host.Obj(name);
+					balloon.AddComponent<MeshRenderer>();
+					balloon.AddComponent<balloonOnBaby>();
+					balloon.SetActive(false);
+					return balloon;
+				});
 			}
 			for (int i = 0; i < cc.balloonOnBabyTarget.Length; i++)
 				cc.balloonOnBabyTarget[i] = Host.Obj("balloonTarget" + i, sc.balloonRotPivot, new Vector3((i % 3 - 1) * 0.3f, 0.2f * i, 0)).transform;
@@ -388,15 +405,18 @@ namespace RunawayBaby
 			return ls;
 		}
 
-		static readonly Dictionary<string, GameObject> roadAssets = new Dictionary<string, GameObject>();
 
 		/// <summary>A road block prefab (an asset, made once per world): a straight blank road along z with its floor
 		/// and side walls (layer 8; no extra colliders in myColliders), a renderer and path targets "target_SS_i" every 10 m. The name
-		/// carries the slope at [5,2] ("road_00_..."). Level-specific roads: build one and add obstacles to it.</summary>
+		/// carries the slope at [5,2] ("road_00_..."). The name is the key: every level shares the placeholder roads,
+		/// so a level's own road gets its own name (e.g. "road_00_res_hole") and its obstacles added to it.</summary>
 		public static GameObject Road(string name, int slope = 0, int length = RoadLength, bool isLevelChangeRoad = false)
 		{
-			GameObject cached;
-			if (roadAssets.TryGetValue(name, out cached) && cached != null) return cached;
+			return Asset("road " + name, () => BuildRoad(name, slope, length, isLevelChangeRoad));
+		}
+
+		static GameObject BuildRoad(string name, int slope, int length, bool isLevelChangeRoad)
+		{
 			GameObject go = Host.Obj(name, null, new Vector3(0, WorldY, 0));
 			go.AddComponent<MeshRenderer>();
 			road r = go.AddComponent<road>();
@@ -425,8 +445,6 @@ namespace RunawayBaby
 			r.signObjs = new Transform[0];
 			r.differentSideObjs = new GameObject[0];
 			go.SetActive(false);
-			Engine.MakeAsset(go);
-			roadAssets[name] = go;
 			return go;
 		}
 
@@ -457,11 +475,14 @@ namespace RunawayBaby
 			ui.timeDisplay = Host.Text("timeDisplay", ui.timeCircle);
 			ui.timeDisplay.characterSize = 0.03f;
 
-			GameObject head = Host.Obj("babyHead");
-			head.AddComponent<MeshRenderer>();
-			Host.Obj("babyHeadOffScreen", head.transform, new Vector3(-0.5f, 0, 0));
-			Host.Obj("babyHeadOnScreen", head.transform, new Vector3(0.3f, -0.3f, 0));
-			ui.babyHeadPrefab = Engine.MakeAsset(head);
+			ui.babyHeadPrefab = Asset("babyHead", () =>
+			{
+				GameObject head = Host.Obj("babyHead");
+				head.AddComponent<MeshRenderer>();
+				Host.Obj("babyHeadOffScreen", head.transform, new Vector3(-0.5f, 0, 0));
+				Host.Obj("babyHeadOnScreen", head.transform, new Vector3(0.3f, -0.3f, 0));
+				return head;
+			});
 
 			GameObject stop = Host.Button("emergencyStopBtn", hud.transform, 88, Vector3.zero, 0.6f);
 			stop.AddComponent<MeshRenderer>();
@@ -577,12 +598,28 @@ namespace RunawayBaby
 			return clips;
 		}
 
-		/// <summary>A blank inactive prefab (an asset).</summary>
+		/// <summary>A blank inactive prefab (an asset, made once per world).</summary>
 		public static GameObject Blank(string name)
 		{
-			GameObject go = Host.Obj(name);
-			go.SetActive(false);
-			return Engine.MakeAsset(go);
+			return Asset(name, () =>
+			{
+				GameObject go = Host.Obj(name);
+				go.SetActive(false);
+				return go;
+			});
+		}
+
+		static readonly Dictionary<string, GameObject> assets = new Dictionary<string, GameObject>();
+
+		/// <summary>A prefab asset made once per world (Engine.Reset empties it) under its key, so that reloading the
+		/// scene does not pile up copies of the assets that survive every load.</summary>
+		static GameObject Asset(string key, Func<GameObject> build)
+		{
+			GameObject cached;
+			if (assets.TryGetValue(key, out cached) && cached != null) return cached;
+			GameObject go = Engine.MakeAsset(build());
+			assets[key] = go;
+			return go;
 		}
 
 		static GameObject[] Blanks(string name, int count)
@@ -590,11 +627,6 @@ namespace RunawayBaby
 			GameObject[] list = new GameObject[count];
 			for (int i = 0; i < count; i++) list[i] = Blank(name + i);
 			return list;
-		}
-
-		static GameObject InfoMenuPrefab()
-		{
-			return Engine.MakeAsset(Prefabs.InfoMenu().gameObject);
 		}
 	}
 }
