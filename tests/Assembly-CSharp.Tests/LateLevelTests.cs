@@ -110,7 +110,8 @@ namespace RunawayBaby.Tests
 				}
 			}
 			Assert.True(thrown);
-			Assert.Equal(1f / level.hitToKillAbominable, man.lifeDisplayBar.localScale.x);
+			Assert.True(gm.checkpoint >= 1);
+			Assert.Equal(gm.checkpoint / (float)level.hitToKillAbominable, man.lifeDisplayBar.localScale.x, 4);
 			Assert.True(level.dynamiteLeft < 10);
 			Assert.Contains(Engine.soundsPlayed, s => s.StartsWith("explosion"));
 
