@@ -275,6 +275,55 @@ namespace RunawayBaby.Tests
 			Assert.Equal(3f, path.backwardTarget[0].localPosition.x, 3);
 		}
 
+		// pedestrian and carGhost have lost their spawners: set up by their own public calls as a spawner would, they go along their road
+		[Fact]
+		public void LeftoverWalkerAndGhostCarGoAlongTheirRoad()
+		{
+			road r = null;
+			pedestrian walker = null;
+			carGhost ghost = null;
+			Engine.Build(() =>
+			{
+				MainCamera();
+				GameObject roadGo = Host.Obj("road");
+				roadGo.AddComponent<MeshRenderer>();
+				r = roadGo.AddComponent<road>();
+				r.pathTargets = new Transform[5];
+				for (int i = 0; i < 5; i++) r.pathTargets[i] = Host.Obj("target" + i, roadGo.transform, new Vector3(0f, 0f, 10f * i)).transform;
+				walker = Host.Obj("pedestrian").AddComponent<pedestrian>();
+				walker.currentRoadBlockScript = r;
+				walker.isWalker = true;
+				walker.useLegacyAnimation = true;
+				walker.directionIsForward = true;
+				walker.sideOfRoad = 1;
+				walker.peopleOffset = new Vector2(4f, 0f);
+				GameObject car = Host.Obj("carGhost", null, new Vector3(-2f, 0f, 0f));
+				car.AddComponent<Rigidbody>().isKinematic = true;
+				ghost = car.AddComponent<carGhost>();
+				ghost.carSpeed = 10f;
+				ghost.currentRoadBlock = roadGo;
+				ghost.currentRoadBlockScript = r;
+				ghost.direction = "forward";
+				ghost.carOffset = -2f;
+				ghost.brakelights = new[] { Host.Obj("brakelight", car.transform) };
+				ghost.frontlights = new[] { Host.Obj("frontlight", car.transform) };
+			});
+			Engine.Step();
+			walker.RebootPerson(r.transform);
+			ghost.Setup();
+			Assert.False(ghost.frontlights[0].activeSelf);
+			Assert.Equal(new Vector3(4f, 0f, 0f), walker.transform.position);
+			Host.Wait(4f);
+			Assert.True(walker.transform.position.z > 5f);
+			Assert.Equal(4f, walker.transform.position.x, 2);
+			Assert.True(ghost.transform.position.z > 30f);
+			Assert.NotNull(GameObject.Find("rabbit"));
+			r.gameObject.SetActive(false);
+			Engine.Frames(2);
+			Assert.False(ghost.gameObject.activeSelf);
+			Assert.Null(GameObject.Find("rabbit"));
+		}
+
 		[Fact]
 		public void SetupSceneMakesTheGameManagerAndGoesToTheMainMenu()
 		{
