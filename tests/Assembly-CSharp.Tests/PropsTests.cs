@@ -275,6 +275,41 @@ namespace RunawayBaby.Tests
 			Assert.Equal(3f, path.backwardTarget[0].localPosition.x, 3);
 		}
 
+		[Fact]
+		public void OuterTreesTurnToTheCameraOnceTheBabyIsDead()
+		{
+			// a tree by the last road of level 14, where the snowman's ambush waits
+			PlayScene.levelHooks["propsOuterTree"] = (level, cc) =>
+			{
+				if (level.levelNum != 14) return;
+				GameObject end = PlayScene.Road("road_00_levelEnd_vac", 0, PlayScene.RoadLength, true);
+				if (end.transform.Find("deco") != null) return;
+				GameObject tree = Host.Obj("outerTree", Host.Obj("deco", end.transform).transform, new Vector3(4f, 0f, 46f));
+				tree.AddComponent<MeshRenderer>();
+				tree.AddComponent<treeLookAtCameraOuter>();
+			};
+			try
+			{
+				Engine.frameTime = 1f / 30f;
+				PlayScene.Load(14, false, true);
+				shoppingCart cart = Object.FindObjectOfType<shoppingCart>();
+				for (int i = 0; i < 1200 && !cart.currentRoadBlockScript.isLevelChangeRoad; i++) Engine.Step();
+				Transform tree = cart.currentRoadBlockScript.transform.Find("deco/outerTree");
+				Quaternion standing = tree.rotation;
+				for (int i = 0; i < 120 && !cart.isDead; i++) Engine.Step();
+				Assert.Equal(standing, tree.rotation);
+				Host.Wait(0.5f);
+				Assert.True(cart.isDead);
+				Assert.True(Quaternion.Angle(Camera.main.transform.rotation, tree.rotation) < 5f);
+				Assert.True(Quaternion.Angle(standing, tree.rotation) > 1f);
+			}
+			finally
+			{
+				PlayScene.levelHooks.Remove("propsOuterTree");
+				Engine.frameTime = 1f / 60f;
+			}
+		}
+
 		// pedestrian and carGhost have lost their spawners: set up by their own public calls as a spawner would, they go along their road
 		[Fact]
 		public void LeftoverWalkerAndGhostCarGoAlongTheirRoad()
