@@ -196,7 +196,7 @@ namespace RunawayBaby
 				GameObject snowman = Host.Obj("abominableStart", endRoad.transform, new Vector3(0f, 1.5f, 40f));
 				BoxCollider grab = snowman.AddComponent<BoxCollider>();
 				grab.isTrigger = true;
-				grab.size = new Vector3(8f, 2f, 2f); // clear of the road's floor
+				grab.size = new Vector3(8f, 2f, 8f); // clear of the road's floor; he turns to face the cart
 				snowman.AddComponent<Rigidbody>().isKinematic = true;
 				Host.Audio(snowman, "roar", 1.5f);
 				Animation jump = Host.Anim(snowman, 1.5f, "jumpOut", "hitEdit");

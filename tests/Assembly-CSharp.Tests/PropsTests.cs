@@ -296,8 +296,11 @@ namespace RunawayBaby.Tests
 				for (int i = 0; i < 1200 && !cart.currentRoadBlockScript.isLevelChangeRoad; i++) Engine.Step();
 				Transform tree = cart.currentRoadBlockScript.transform.Find("deco/outerTree");
 				Quaternion standing = tree.rotation;
-				for (int i = 0; i < 120 && !cart.isDead; i++) Engine.Step();
-				Assert.Equal(standing, tree.rotation);
+				for (int i = 0; i < 120 && !cart.isDead; i++)
+				{
+					Assert.Equal(standing, tree.rotation);
+					Engine.Step();
+				}
 				Host.Wait(0.5f);
 				Assert.True(cart.isDead);
 				Assert.True(Quaternion.Angle(Camera.main.transform.rotation, tree.rotation) < 5f);
