@@ -1,0 +1,68 @@
+// What the play scene's jobs meet on the road, built as the level and pool prefabs hold them: balloons and
+// obstacles on a road, cars and people in the pools, the tutorial trigger. Put in through PlayScene's level hooks.
+using System;
+using UnityEngine;
+
+namespace RunawayBaby
+{
+	public static class PlayJobs
+	{
+		public const string Hook = "playjobs";
+
+		/// <summary>Level n plays on a start road and normal roads carrying what these fill in (null: the placeholder's own).</summary>
+		public static void OnRoads(int level, Action<Transform> startRoad, Action<Transform> normalRoad, Action<levelSettings, commandCenter> more = null)
+		{
+			PlayScene.levelHookLevels[Hook] = new[] { level };
+			PlayScene.levelHooks[Hook] = (ls, cc) =>
+			{
+				cc.shoppingCart.layer = 14; // PlayerShoppingCart
+				if (startRoad != null)
+				{
+					GameObject r = PlayScene.Road("road_00_jobsStart");
+					startRoad(r.transform);
+					ls.roadFixed[1] = r;
+				}
+				if (normalRoad != null)
+				{
+					GameObject r = PlayScene.Road("road_00_jobs");
+					normalRoad(r.transform);
+					ls.roads = new[] { r, r, r };
+				}
+				if (more != null) more(ls, cc);
+			};
+		}
+
+		public static void Clear()
+		{
+			PlayScene.levelHooks.Remove(Hook);
+			PlayScene.levelHookLevels.Remove(Hook);
+		}
+
+		static GameObject Item(string name, Transform road, float x, float z, int layer)
+		{
+			GameObject go = Host.Obj(name, road, new Vector3(x, 1, z), layer);
+			go.AddComponent<MeshRenderer>();
+			return go;
+		}
+
+		/// <summary>A balloon to pick up (layer 20): its name carries the colour, 0 black.</summary>
+		public static GameObject Balloon(Transform road, int color, float z)
+		{
+			GameObject go = Item("balloon_" + color, road, 0, z, 20);
+			SphereCollider c = go.AddComponent<SphereCollider>();
+			c.isTrigger = true;
+			c.radius = 0.5f;
+			return go;
+		}
+
+		/// <summary>A small obstacle the cart bounces off (layer 21).</summary>
+		public static GameObject Obstacle(Transform road, float z, float x = 0)
+		{
+			GameObject go = Item("obstacle", road, x, z, 21);
+			BoxCollider c = go.AddComponent<BoxCollider>();
+			c.isTrigger = true;
+			c.size = new Vector3(4, 1, 0.5f);
+			return go;
+		}
+	}
+}
