@@ -55,6 +55,16 @@ namespace RunawayBaby
 			return go;
 		}
 
+		/// <summary>A hard wall across the road (layer 25): hitting it kills.</summary>
+		public static GameObject Wall(Transform road, float z)
+		{
+			GameObject go = Item("wall", road, 0, z, 25);
+			BoxCollider c = go.AddComponent<BoxCollider>();
+			c.isTrigger = true;
+			c.size = new Vector3(12, 3, 0.5f);
+			return go;
+		}
+
 		/// <summary>A small obstacle the cart bounces off (layer 21).</summary>
 		public static GameObject Obstacle(Transform road, float z, float x = 0)
 		{

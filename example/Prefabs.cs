@@ -20,6 +20,7 @@ namespace RunawayBaby
 			ads.bannerIdleCheckerScript = banner;
 			gameManager gm = root.AddComponent<gameManager>();
 			gm.isProVersion = isProVersion;
+			gm.hasVideoAds = true; // the build carries the video ad networks
 			gm.adNetworkManagerScript = ads;
 			gm.levelCompleteTime = new int[19];
 			gm.levelLongestTime = new int[19];
@@ -182,6 +183,8 @@ namespace RunawayBaby
 			// crash panel: the lives left, then the death panel, replay and the extra-life offer
 			GameObject cp = Panel("info_crashPanel", root.transform);
 			Host.Anim(cp, 1.5f, "crashPanelIn");
+			cp.animation.GetClip("crashPanelIn").AddEvent(new AnimationEvent { functionName = "EventMoveTimelineOffScreen", time = 0.5f });
+			cp.animation.GetClip("crashPanelIn").AddEvent(new AnimationEvent { functionName = "EventTurnCrashPanelOff", time = 1.5f });
 			info_crashPanel c = im.crashPanelScript = cp.AddComponent<info_crashPanel>();
 			c.infoMenuScript = im;
 			c.remainingLives = Host.Text("remainingLives", cp.transform);

@@ -37,6 +37,14 @@ namespace RunawayBaby.Tests
 		/// <summary>An animated icon of the pool (in its container of the same name) is on screen.</summary>
 		protected static bool IconShown(string name) { return Host.AllObjects().Any(o => o.name == name && o.activeInHierarchy && o.transform.parent != null && o.transform.parent.name == name); }
 
+		/// <summary>A pref as saved in the prefs file (what outlasts a restart).</summary>
+		protected int Saved(string key)
+		{
+			if (!System.IO.File.Exists(prefsFile)) return 0;
+			using (var doc = System.Text.Json.JsonDocument.Parse(System.IO.File.ReadAllText(prefsFile)))
+				return doc.RootElement.TryGetProperty(key, out var v) ? v.GetInt32() : 0;
+		}
+
 		protected static int Played(string clip) { return Engine.soundsPlayed.Count(s => s == clip); }
 	}
 
@@ -73,6 +81,82 @@ namespace RunawayBaby.Tests
 			Reach(132);
 			Assert.True(cart.isDead);
 			Assert.Equal(2, gm.GetRemainingLifes());
+		}
+	
+		// The cart dies on the wall of the start road; the crash panel shows the lives left.
+		void DieOnTheWall(int livesLeft)
+		{
+			Assert.True(RunUntil(() => Engine.levelsLoaded.Count(l => l == "play") == 3 - livesLeft, 15), "the level (re)starts");
+			cart = UnityEngine.Object.FindObjectOfType<commandCenter>().shoppingCartScript;
+			Assert.True(RunUntil(() => cart.isDead, 20), "the cart hits the wall");
+			Assert.Equal(livesLeft, gm.GetRemainingLifes());
+			Assert.True(RunUntil(() => Shown("info_crashPanel"), 5), "the crash panel");
+			Assert.Equal(livesLeft.ToString(), Host.Find("remainingLives").GetComponent<TextMesh>().text);
+		}
+
+		void WallOnTheStartRoad() { PlayJobs.OnRoads(2, start => PlayJobs.Wall(start, 30), null); }
+
+		[Fact]
+		public void ADeathCostsALifeAndTheTrafficLightRestartsTheLevel()
+		{
+			WallOnTheStartRoad();
+			Play(2);
+			DieOnTheWall(2);
+			Assert.True(Saved("levelLongestTime2") > 0, "the time played is saved");
+			Assert.True(RunUntil(() => Engine.levelsLoaded.Count(l => l == "play") == 2, 10), "the level restarts");
+			Assert.False(Shown("info_crashPanel"));
+			cart = UnityEngine.Object.FindObjectOfType<commandCenter>().shoppingCartScript;
+			Assert.True(RunUntil(() => cart.inputManagerScript.canStartMoving, 15), "the cart rolls again");
+			Assert.Equal(2, gm.GetRemainingLifes());
+		}
+
+		[Theory]
+		[InlineData(true)]
+		[InlineData(false)]
+		public void WithNoLivesLeftTheDeathPanelThenReplayYesStartsANewGameNoGoesToTheMainMenu(bool yes)
+		{
+			WallOnTheStartRoad();
+			Play(2);
+			DieOnTheWall(2);
+			DieOnTheWall(1);
+			DieOnTheWall(0);
+			Assert.True(AdNetwork.bannerShown);
+			Assert.True(RunUntil(() => Shown("deathMesh"), 5), "the death panel");
+			Assert.False(Shown("info_extraLifeBaby"));
+			Assert.True(RunUntil(() => Shown("info_replay") && !Shown("info_deathPanel"), 5), "the replay panel");
+			Host.Wait(1);
+			Host.Tap(Host.Find(yes ? "replayYesBtn" : "replayNoBtn"));
+			if (yes)
+			{
+				Assert.True(RunUntil(() => Engine.levelsLoaded.Count(l => l == "play") == 4, 10), "a new game");
+				Assert.Equal(3, gm.GetRemainingLifes());
+				Assert.False(AdNetwork.bannerShown);
+			}
+			else
+			{
+				Assert.True(RunUntil(() => Application.loadedLevelName == "mainMenu", 10), "the main menu");
+				Assert.Equal(3, Engine.levelsLoaded.Count(l => l == "play"));
+			}
+		}
+
+		[Fact]
+		public void WithAVideoReadyTheExtraLifeOfferWatchedToTheEndGivesOneMoreLife()
+		{
+			WallOnTheStartRoad();
+			Play(2);
+			DieOnTheWall(2);
+			DieOnTheWall(1);
+			AdNetwork.SetVideoAvailable(true);
+			DieOnTheWall(0);
+			Assert.True(RunUntil(() => Shown("extraLifeYesBtn"), 5), "the extra life offer");
+			Host.Wait(1.5f);
+			Host.Tap(Host.Find("extraLifeYesBtn"));
+			Assert.True(RunUntil(() => AdNetwork.videoPlaying, 5), "the video plays");
+			AdNetwork.FinishVideo(true);
+			Assert.True(RunUntil(() => Shown("extraLifeBabyReward"), 2), "the reward");
+			Assert.Equal(1, gm.GetRemainingLifes());
+			Assert.True(RunUntil(() => Engine.levelsLoaded.Count(l => l == "play") == 4, 15), "play goes on");
+			Assert.False(Shown("info_deathPanel"));
 		}
 	}
 }
