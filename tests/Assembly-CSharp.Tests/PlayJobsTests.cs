@@ -158,5 +158,61 @@ namespace RunawayBaby.Tests
 			Assert.True(RunUntil(() => Engine.levelsLoaded.Count(l => l == "play") == 4, 15), "play goes on");
 			Assert.False(Shown("info_deathPanel"));
 		}
+	
+		void Pause(bool musicOff = false)
+		{
+			Play(2);
+			Host.Wait(2.5f);
+			if (musicOff) Host.Tap(Host.Find("musicIcon"));
+			Host.Tap(Host.Find("emergencyStopBtn"));
+			Assert.Equal(0f, Time.timeScale);
+			Assert.True(Shown("info_pausePanel"));
+			Host.Wait(2);
+		}
+
+		[Fact]
+		public void PauseDropsThePanelInAndStopAgainCountsThreeTwoOneAndResumes()
+		{
+			Pause();
+			float z = cart.transform.position.z;
+			Host.Tap(Host.Find("emergencyStopBtn"));
+			Assert.True(RunUntil(() => Shown("countDown3"), 2), "3");
+			Assert.True(RunUntil(() => Shown("countDown2"), 2), "2");
+			Assert.True(RunUntil(() => Shown("countDown1"), 2), "1");
+			Assert.Equal(z, cart.transform.position.z);
+			Assert.True(RunUntil(() => Time.timeScale == 1f, 2), "play resumes");
+			Assert.False(Shown("info_pausePanel"));
+			Host.Wait(1);
+			Assert.True(cart.transform.position.z > z + 5, "the cart rolls on");
+		}
+
+		[Theory]
+		[InlineData("pauseSettingsBtn", "info_settingsPanel")]
+		[InlineData("pauseHelpBtn", "info_helpPanel")]
+		[InlineData("pauseEndBtn", "info_endGameWarning")]
+		public void PauseButtonsOpenTheirPanels(string button, string panel)
+		{
+			Pause();
+			Host.Tap(Host.Find(button));
+			Assert.True(RunUntil(() => Shown(panel), 3), panel);
+			Assert.False(Shown("info_pausePanel"));
+			Assert.Equal(0f, Time.timeScale);
+		}
+
+		[Fact]
+		public void EndingTheGameSavesTheLongestTimeAndSoundAndGoesToTheMainMenu()
+		{
+			Pause(musicOff: true);
+			Assert.Equal(1, gm.playerSound);
+			Host.Tap(Host.Find("pauseEndBtn"));
+			Assert.True(RunUntil(() => Shown("info_endGameWarning"), 3));
+			Host.Wait(1);
+			int played = gm.GetCurrentLevelTime();
+			Assert.True(played > 0);
+			Host.Tap(Host.Find("endGameYesBtn"));
+			Assert.True(RunUntil(() => Application.loadedLevelName == "mainMenu", 5), "the main menu");
+			Assert.Equal(played, Saved("levelLongestTime2"));
+			Assert.Equal(1, Saved("playerSound"));
+		}
 	}
 }

@@ -141,9 +141,9 @@ public class info_endGameWarning : MonoBehaviour
 				{
 					if (Application.loadedLevelName == "play")
 					{
-						infoMenuScript.gameManagerScript.SetupNewGame();
 						bool saveRecord = false; //save data if new longest
 						int playTime = infoMenuScript.gameManagerScript.GetCurrentLevelTime();
+						infoMenuScript.gameManagerScript.SetupNewGame();
 						shoppingCart shoppingCartScript = infoMenuScript.commandCenterScript.shoppingCartScript;
 						if (infoMenuScript.gameManagerScript.GetLevelNum(shoppingCartScript.currentRoadBlockScript.levelSettingsScript) >= 7
 						    && !infoMenuScript.gameManagerScript.isProVersion)
