@@ -214,5 +214,57 @@ namespace RunawayBaby.Tests
 			Assert.Equal(played, Saved("levelLongestTime2"));
 			Assert.Equal(1, Saved("playerSound"));
 		}
+	
+		// The cart rolls to the end of the level: the time card drops in and stamps the time.
+		string FinishLevel(int level, string stamp)
+		{
+			Assert.True(RunUntil(() => Shown("timeReportContainer"), 40), "the time card of level " + level);
+			Assert.Equal(0f, Time.timeScale);
+			Assert.Equal(level.ToString(), Host.Find("levelTxt").GetComponent<TextMesh>().text);
+			Assert.True(RunUntil(() => Shown("bestTime") || Shown("okTime") || Shown("worstTime"), 5), "a stamp");
+			Assert.True(Shown(stamp), stamp);
+			Assert.True(RunUntil(() => Shown("continueBtn"), 10), "continue");
+			Host.Wait(1);
+			return Host.Find("timeTxt").GetComponent<TextMesh>().text;
+		}
+
+		void Continue()
+		{
+			Host.Tap(Host.Find("continueBtn"));
+			Assert.True(RunUntil(() => !Shown("timeReportContainer"), 3), "the card goes");
+			Assert.Equal(1f, Time.timeScale);
+			Assert.Equal("0", cart.UI_ingameScript.timeDisplay.text);
+		}
+
+		[Fact]
+		public void FinishingALevelShowsItsTimeCardSavesTheRecordsAndContinueStartsTheNext()
+		{
+			Play(2);
+			string time = FinishLevel(2, "bestTime");
+			Assert.True(int.Parse(time) > 10);
+			Assert.Equal(int.Parse(time), Saved("levelCompleteTime2"));
+			Assert.Equal(3, Saved("playerLevel"));
+			Assert.Equal(1, Saved("levelAttempts3"));
+			Continue();
+			Host.Wait(2);
+			Assert.Equal(3, cart.currentRoadBlockScript.levelSettingsScript.levelNum);
+			Assert.Equal("1", cart.UI_ingameScript.timeDisplay.text);
+		}
+	
+		[Fact]
+		public void TheNextLevelsCardInTheSameRunStampsItsOwnResult()
+		{
+			gameManager records = null;
+			Engine.Build(() => records = Prefabs.GameManager());
+			records.SetLevelCompleteTime(2, 5, true, false);
+			records.SetLevelLongestTime(2, 100, true, false);
+			Play(1);
+			FinishLevel(1, "bestTime");
+			Continue();
+			FinishLevel(2, "okTime");
+			Assert.False(Shown("bestTime"));
+			Assert.Equal(5, gm.GetLevelCompleteTime(2));
+			Assert.Equal(100, gm.GetLevelLongestTime(2));
+		}
 	}
 }

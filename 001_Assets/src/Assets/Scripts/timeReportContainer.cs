@@ -221,6 +221,7 @@ public class timeReportContainer : MonoBehaviour {
 		continueBtn.localScale = Vector3.zero;
 		
 		phase = 1;
+		isBestTime = false; isWorstTime = false;
 		
 		if(gotBestTime){
 			isBestTime = true;
