@@ -266,5 +266,22 @@ namespace RunawayBaby.Tests
 			Assert.Equal(5, gm.GetLevelCompleteTime(2));
 			Assert.Equal(100, gm.GetLevelLongestTime(2));
 		}
+	
+		[Fact]
+		public void EndlessModePassingTheLongestTimeKeepsItAndShowsTheCheckMark()
+		{
+			gameManager records = null;
+			Engine.Build(() => records = Prefabs.GameManager());
+			records.SetLevelLongestTime(2, 3, true, false);
+			Play(2, endless: true);
+			Assert.Equal("3", Host.Find("timeToBeat").GetComponent<TextMesh>().text);
+			Host.Wait(2.5f);
+			Assert.False(Shown("endlessRunnerCheck"));
+			Assert.True(RunUntil(() => Shown("endlessRunnerCheck"), 3), "the check mark");
+			Assert.False(Shown("timeToBeat"));
+			Assert.Equal(4, gm.GetLevelLongestTime(2));
+			Assert.Equal(4, PlayerPrefs.GetInt("levelLongestTime2"));
+			Assert.Equal(1, Played("levelChange"));
+		}
 	}
 }
