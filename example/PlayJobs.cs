@@ -65,6 +65,41 @@ namespace RunawayBaby
 			return go;
 		}
 
+		/// <summary>The trigger across the road that pops up tutorial panel <paramref name="index"/>.</summary>
+		public static GameObject TutorialTrigger(Transform road, float z, int index)
+		{
+			GameObject go = Host.Obj("instructionsTrigger", road, new Vector3(0, 1, z));
+			BoxCollider c = go.AddComponent<BoxCollider>();
+			c.isTrigger = true;
+			c.size = new Vector3(12, 3, 1);
+			go.AddComponent<instructionsTrigger>().instructionIndex = index;
+			return go;
+		}
+
+		/// <summary>The level's tutorial panels in front of the UI camera, with their continue button; on level 1 the
+		/// first panel holds the tilt (20) and buttons (30) choice.</summary>
+		public static instuctions Tutorials(levelSettings ls, int panels)
+		{
+			GameObject container = Host.Obj("instructionPanelContainer", ls.transform, new Vector3(0, 0, 9), Host.UILayer);
+			instuctions ins = ls.gameObject.AddComponent<instuctions>();
+			ins.instructionPanelContainer = container;
+			ins.instructionPanel = new Transform[panels];
+			for (int i = 0; i < panels; i++)
+			{
+				GameObject panel = Host.Obj("instructionPanel" + i, container.transform, Vector3.zero, Host.UILayer);
+				panel.AddComponent<MeshRenderer>();
+				Host.Obj("choiceMark", panel.transform).AddComponent<MeshRenderer>();
+				if (i == 0 && ls.levelNum == 1)
+				{
+					Host.Button("tiltChoice", panel.transform, 20, new Vector3(-2, 1, 0));
+					Host.Button("buttonsChoice", panel.transform, 30, new Vector3(2, 1, 0));
+				}
+				ins.instructionPanel[i] = panel.transform;
+			}
+			ins.continueBtn = Host.Button("continue", container.transform, 0, new Vector3(0, -3, 0)).transform;
+			return ins;
+		}
+
 		/// <summary>A small obstacle the cart bounces off (layer 21).</summary>
 		public static GameObject Obstacle(Transform road, float z, float x = 0)
 		{

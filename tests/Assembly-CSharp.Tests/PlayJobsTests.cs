@@ -283,5 +283,31 @@ namespace RunawayBaby.Tests
 			Assert.Equal(4, PlayerPrefs.GetInt("levelLongestTime2"));
 			Assert.Equal(1, Played("levelChange"));
 		}
+	
+		[Fact]
+		public void ATutorialTriggerPausesForItsPanelTheChoiceSetsTheControlsAndContinueResumes()
+		{
+			PlayJobs.OnRoads(1, start => { PlayJobs.TutorialTrigger(start, 15, 0); PlayJobs.TutorialTrigger(start, 45, 1); }, null,
+				(ls, c) => PlayJobs.Tutorials(ls, 2));
+			Play(1);
+			Assert.Equal(0, gm.controlMode);
+			Assert.True(RunUntil(() => Shown("instructionPanel0"), 5), "the first panel");
+			Assert.Equal(0f, Time.timeScale);
+			float z = cart.transform.position.z;
+			Assert.True(RunUntil(() => Shown("continue"), 3), "continue");
+			Host.Wait(1);
+			Host.Tap(Host.Find("buttonsChoice"));
+			Assert.Equal(1, gm.controlMode);
+			Host.Wait(1);
+			Assert.Equal(z, cart.transform.position.z);
+			Host.Tap(Host.Find("continue"));
+			Assert.Equal(1f, Time.timeScale);
+			Assert.True(RunUntil(() => !Shown("instructionPanel0"), 3), "the panel goes");
+			Assert.True(RunUntil(() => Shown("instructionPanel1"), 5), "the second panel");
+			Host.Wait(2);
+			Host.Tap(Host.Find("continue"));
+			Assert.True(RunUntil(() => Host.Find("instructionPanelContainer") == null, 3), "the tutorials are done");
+			Assert.True(cart.transform.position.z > 45);
+		}
 	}
 }
