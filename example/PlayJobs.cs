@@ -100,6 +100,66 @@ namespace RunawayBaby
 			return ins;
 		}
 
+		/// <summary>The white car parked at the end of level 7's first road (layer 25): the free trial ends on it.</summary>
+		public static GameObject ParkedCar(Transform road, float z)
+		{
+			GameObject go = Item("parkedCar", road, 0, z, 25);
+			BoxCollider c = go.AddComponent<BoxCollider>();
+			c.isTrigger = true;
+			c.size = new Vector3(12, 3, 1);
+			Rigidbody rb = go.AddComponent<Rigidbody>();
+			rb.isKinematic = true;
+			rb.useGravity = false;
+			Host.Anim(go, 1f, "parkedCar");
+			return go;
+		}
+
+		/// <summary>Level 7's set piece on its first road (the road's specialLevelGO): four animated pieces, then the
+		/// trial-end panel with its continue button (99), its camera target and dummy cart, and the records panel.</summary>
+		public static GameObject TrialSetPiece(Transform road, bool upsellTrigger)
+		{
+			GameObject set = Host.Obj("dia_setPiece", road);
+			for (int i = 0; i < 4; i++) Host.Anim(Host.Obj("diaPiece" + i, set.transform), 1f, "diaPiece" + i).clip = set.transform.GetChild(i).animation.GetClip("diaPiece" + i);
+
+			GameObject panel = Host.Obj("endTrialPanel", set.transform, new Vector3(0, 0, 9), Host.UILayer);
+			Host.Anim(panel, 0.5f, "trialPanelDown", "trialContinueBtnOpen", "trialContinueBtnClose", "trialPanelUP");
+			info_endTrialPanel trial = panel.AddComponent<info_endTrialPanel>();
+			trial.continueBtn = Host.Button("trialContinueBtn", panel.transform, 99, new Vector3(0, -2, 0)).transform;
+			trial.cameraTargetObj = Host.Obj("trialCameraTarget", set.transform, new Vector3(0, 5, 30)).transform;
+			trial.dummyShoppingCart = Host.Obj("dummyShoppingCart", set.transform, new Vector3(0, 0, 20)).transform;
+			trial.dummyShoppingCart.gameObject.SetActive(false);
+
+			GameObject records = Host.Obj("trialTimePanel", panel.transform, new Vector3(0, 0, 9.5f), Host.UILayer);
+			Host.Anim(records, 0.5f, "timePanelIn", "timePanelOut");
+			records.animation.GetClip("timePanelIn").AddEvent(new AnimationEvent { functionName = "EventBackBtnIn", time = 0.5f });
+			timePanel tp = records.AddComponent<timePanel>();
+			tp.levelTime = new TextMesh[19];
+			for (int i = 1; i < 19; i++) tp.levelTime[i] = Host.Text("levelTime" + i, records.transform);
+			tp.commulativeTime = Host.Text("commulativeTime", records.transform);
+			trial.timePanelContinueBtnPos = Host.Obj("timePanelContinueBtnPos", records.transform, new Vector3(0, -3, 0)).transform;
+			trial.timePanelScript = tp;
+			records.SetActive(false);
+			panel.SetActive(false);
+
+			road.GetComponent<road>().specialLevelGO = set;
+			if (upsellTrigger)
+			{
+				dia_animation dia = set.AddComponent<dia_animation>();
+				dia.myAnimation = set.transform.GetChild(0).animation;
+				dia.sideRoadAnimationObj = new[] { set.transform.GetChild(1).gameObject, set.transform.GetChild(2).gameObject, set.transform.GetChild(3).gameObject };
+				for (int side = 0; side < 2; side++)
+				{
+					GameObject t = Host.Obj(side == 0 ? "dia_trigger" : "dia_sideTrigger", road, new Vector3(side * 40, 1, 15));
+					BoxCollider c = t.AddComponent<BoxCollider>();
+					c.isTrigger = true;
+					c.size = new Vector3(12, 3, 1);
+					t.AddComponent<dia_trigger>().isForSideRoad = side == 1;
+					if (side == 0) dia.myRoadTrigger = t; else dia.mySideRoadTrigger = t;
+				}
+			}
+			return set;
+		}
+
 		/// <summary>A small obstacle the cart bounces off (layer 21).</summary>
 		public static GameObject Obstacle(Transform road, float z, float x = 0)
 		{

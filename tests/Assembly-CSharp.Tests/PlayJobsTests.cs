@@ -310,4 +310,96 @@ namespace RunawayBaby.Tests
 			Assert.True(cart.transform.position.z > 45);
 		}
 	}
+
+	public class TrialAndSpecialTests : PlayTest
+	{
+		void Level7(bool upsell) { PlayJobs.OnRoads(7, start => { PlayJobs.TrialSetPiece(start, upsell); PlayJobs.ParkedCar(start, 40); }, null); }
+
+		[Fact]
+		public void TheFreeTrialEndsOnLevel7ThenTheProPanelTheRecordsAndANewGameAtTheMainMenu()
+		{
+			Level7(false);
+			Play(7);
+			Assert.True(RunUntil(() => cart.isDead, 10), "the trial ends");
+			Assert.Equal(0, gm.GetLevelLongestTime(7));
+			Assert.True(RunUntil(() => Shown("endTrialPanel"), 6), "the trial-end panel");
+			Assert.False(Shown("info_crashPanel"));
+			Assert.True(RunUntil(() => Shown("trialContinueBtn") && !Host.Find("endTrialPanel").animation.isPlaying && Engine.soundsPlayed.Contains("levelChange"), 20), "continue");
+			Host.Tap(Host.Find("trialContinueBtn"));
+			Assert.True(RunUntil(() => Shown("proVersionPanel"), 3), "the pro panel");
+			Host.Wait(1.5f);
+			Host.Tap(Host.Find("proYesBtn"));
+			Host.Wait(1);
+			Assert.Equal(new[] { gm.linkToProPurchase }, Engine.openedUrls);
+			Host.Tap(Host.Find("proNoBtn"));
+			Assert.True(RunUntil(() => Shown("trialTimePanel"), 3), "the records panel");
+			Assert.False(Shown("proVersionPanel"));
+			Host.Wait(2);
+			Host.Tap(Host.Find("trialContinueBtn"));
+			Assert.True(RunUntil(() => Application.loadedLevelName == "mainMenu", 10), "the main menu");
+			Assert.Equal(3, gm.GetRemainingLifes());
+		}
+
+		[Fact]
+		public void TheProBuildPlaysOnPastTheTrialEnd()
+		{
+			Level7(false);
+			Play(7, pro: true);
+			Assert.True(RunUntil(() => cart.isDead, 10), "the parked car");
+			Assert.True(RunUntil(() => Shown("info_crashPanel"), 6), "the crash panel");
+			Assert.False(Shown("endTrialPanel"));
+			Assert.True(RunUntil(() => Engine.levelsLoaded.Count(l => l == "play") == 2, 10), "the level restarts");
+		
+		}
+
+		[Fact]
+		public void OnLevel7TheFreeBuildPausesForTheProUpsellAndNoPlaysOn()
+		{
+			Level7(true);
+			Play(7);
+			Assert.True(RunUntil(() => Shown("proVersionPanel"), 5), "the upsell");
+			Assert.Equal(0f, Time.timeScale);
+			float z = cart.transform.position.z;
+			Host.Wait(1.5f);
+			Host.Tap(Host.Find("proNoBtn"));
+			Assert.True(RunUntil(() => !Shown("proVersionPanel"), 3), "the upsell goes");
+			Assert.Equal(1f, Time.timeScale);
+			Assert.Empty(Engine.openedUrls);
+			Host.Wait(0.5f);
+			Assert.True(cart.transform.position.z > z);
+		}
+
+		[Theory]
+		[InlineData(false)]
+		[InlineData(true)]
+		public void AFreeBuildReachingPastLevel8IsStoppedAProBuildIsNot(bool pro)
+		{
+			gm = PlayScene.Load(8, false, pro);
+			Host.Wait(1);
+			Assert.Equal(!pro, gm.hasSpecial);
+			Assert.Equal(pro ? "play" : "special", Application.loadedLevelName);
+		}
+
+		[Fact]
+		public void ARecordChangedBehindTheGamesBackWipesTheProgressShowsTheSpecialScreenAndQuits()
+		{
+			gameManager records = null;
+			Engine.Build(() => records = Prefabs.GameManager());
+			records.SetLevelCompleteTime(1, 50, true, false);
+			PlayJobs.OnRoads(2, start => PlayJobs.Obstacle(start, 40), null);
+			Play(2);
+			Assert.Equal(50, Saved("levelCompleteTime1"));
+			Reach(20);
+			gm.health = 9; // a memory editor gives the baby more balloons
+			Assert.True(RunUntil(() => gm.special.activeSelf, 5), "caught at the next hit");
+			Assert.Equal(0f, Time.timeScale);
+			Assert.True(RunUntil(() => Application.loadedLevelName == "special", 1), "the special screen");
+			Assert.Equal(0, Saved("levelCompleteTime1"));
+			Assert.Equal(0, Saved("playerLevel"));
+			Host.Wait(2.5f);
+			Assert.False(Engine.quitRequested);
+			Host.Wait(1);
+			Assert.True(Engine.quitRequested);
+		}
+	}
 }
