@@ -59,6 +59,7 @@ namespace UnityEngine
 			Social.Reset();
 			AndroidJavaObject.calls.Clear();
 			AudioListener.volume = 1f;
+			Screen.Reset();
 		}
 
 		public static void RegisterScene(string name, Action builder) { sceneBuilders[name] = builder; }

@@ -113,6 +113,9 @@ namespace UnityEngine
 			Screen.height = height;
 			fullScreen = fullscreen;
 		}
+
+		// A fresh start is a fresh launch: the device's own screen again, not the resolution the last run set.
+		internal static void Reset() { width = 1280; height = 720; dpi = 320f; fullScreen = true; sleepTimeout = SleepTimeout.SystemSetting; }
 	}
 
 	public static class Application
