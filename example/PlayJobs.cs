@@ -160,6 +160,67 @@ namespace RunawayBaby
 			return set;
 		}
 
+		/// <summary>Level n's normal roads carry traffic: cars of the pool's type 0 in lanes at x 3 (forward) and -3 (oncoming).</summary>
+		public static void Traffic(int level, Action<Transform> road = null)
+		{
+			OnRoads(level, null, r => { r.GetComponent<road>().hasMovingObj = true; if (road != null) road(r); }, (ls, cc) =>
+			{
+				ls.carTypeToUse = new[] { 0 };
+				ls.carOffset = new[] { 3f, -3f };
+				ls.movingObjPoolAmount = 4;
+				cc.movingObjPrefab[0] = Engine.MakeAsset(Car("car"));
+			});
+		}
+
+		/// <summary>The car prefab (layer 13): a kinematic body whose box the cart hits, its renderer, the dead-car shadow
+		/// point (child 0) and shadow (child 1), brake lights, wheel collider, look helper, the pre-active detector that
+		/// keeps it off other cars, and the car detector ahead that slows it behind a car, stops it at fences and honks.</summary>
+		public static GameObject Car(string name, float speed = 8f)
+		{
+			GameObject go = Host.Obj(name, null, Vector3.zero, 13);
+			Rigidbody rb = go.AddComponent<Rigidbody>();
+			rb.isKinematic = true;
+			rb.useGravity = false;
+			BoxCollider box = go.AddComponent<BoxCollider>();
+			box.center = new Vector3(0, 0.75f, 0);
+			box.size = new Vector3(2, 1.5f, 4);
+			car c = go.AddComponent<car>();
+			c.carSpeedOriginal = speed;
+			c.myBoxCollider = box;
+			c.myRenderers = new Renderer[] { go.AddComponent<MeshRenderer>() };
+			c.hornClip = new AudioClip("horn", 0.5f);
+
+			GameObject point = Host.Obj("deadCarShadowPoint", go.transform);
+			Host.Obj("aspect", point.transform, new Vector3(2, 0.5f, 0));
+			Host.Obj("clip", point.transform, new Vector3(0.1f, 5, 0));
+			c.deadCarShadowPoint = point.transform;
+			GameObject shadow = Host.Obj("carShadow", go.transform, Vector3.zero, 18);
+			shadow.AddComponent<Projector>();
+			shadow.AddComponent<carShadow>();
+			c.myShadowNormal = shadow;
+			c.brakelights = new GameObject[2];
+			for (int i = 0; i < 2; i++) (c.brakelights[i] = Host.Obj("brakelight" + i, go.transform, new Vector3(i - 0.5f, 1, -2))).AddComponent<MeshRenderer>();
+			c.wheelCollider = Host.Obj("wheelCollider", go.transform);
+			c.wheelCollider.AddComponent<BoxCollider>().size = new Vector3(2, 0.5f, 4);
+			c.lookHelper = Host.Obj("lookHelper", go.transform, new Vector3(0, 0, -2)).transform;
+			c.radar = Host.Obj("radar", go.transform);
+
+			GameObject pre = Host.Obj("preActiveDetector", go.transform, new Vector3(0, 0.75f, 0));
+			BoxCollider preBox = pre.AddComponent<BoxCollider>();
+			preBox.isTrigger = true;
+			preBox.size = new Vector3(2, 1.5f, 5);
+			c.preActiveDetectorScript = pre.AddComponent<preActiveDetector>();
+			c.preActiveDetectorScript.carScript = c;
+
+			GameObject ahead = Host.Obj("carDetector", go.transform, new Vector3(0, 1, 5));
+			BoxCollider aheadBox = ahead.AddComponent<BoxCollider>();
+			aheadBox.isTrigger = true;
+			aheadBox.size = new Vector3(7, 2, 6);
+			ahead.AddComponent<carDetector>().carScript = c;
+			go.SetActive(false);
+			return go;
+		}
+
 		/// <summary>A small obstacle the cart bounces off (layer 21).</summary>
 		public static GameObject Obstacle(Transform road, float z, float x = 0)
 		{

@@ -1,0 +1,35 @@
+// Traffic and people on the road: cars and people from the pools, and what a hit costs.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+namespace RunawayBaby.Tests
+{
+	public class TrafficTests : PlayTest
+	{
+		static List<car> ActiveCars() { return Host.AllObjects().Where(o => o.activeInHierarchy && o.GetComponent<car>() != null).Select(o => o.GetComponent<car>()).ToList(); }
+
+		[Fact]
+		public void CarsComeFromThePoolIntoTheirLanesHonkAtTheCartAndGoBackWhenPassed()
+		{
+			PlayJobs.Traffic(2);
+			Play(2);
+			Assert.Empty(ActiveCars());
+			Assert.True(RunUntil(() => ActiveCars().Count(c => c.myRenderers[0].enabled) >= 2, 10), "cars come in sight");
+			var cars = ActiveCars().ToDictionary(c => c, c => c.transform.position);
+			Host.Wait(1);
+			foreach (var kv in cars)
+			{
+				Vector3 now = kv.Key.transform.position;
+				bool forward = kv.Value.x > 0;
+				Assert.Equal(forward ? 3f : -3f, now.x, 1);
+				Assert.True(forward ? now.z > kv.Value.z + 3 : now.z < kv.Value.z - 3, "it drives its lane");
+			}
+			Assert.True(RunUntil(() => Played("horn") > 0, 15), "an oncoming car honks");
+			Assert.True(RunUntil(() => cc.movingObjTypeVancant[0].Count > 0 && cars.Keys.Any(c => !c.gameObject.activeSelf), 20), "a passed car goes back to the pool");
+			Assert.False(cart.isDead);
+		}
+	}
+}
