@@ -161,15 +161,23 @@ namespace RunawayBaby
 		}
 
 		/// <summary>Level n's normal roads carry traffic: cars of the pool's type 0 in lanes at x 3 (forward) and -3 (oncoming).</summary>
-		public static void Traffic(int level, Action<Transform> road = null)
+		public static void Traffic(int level, Action<Transform> road = null, params float[] lanes)
 		{
 			OnRoads(level, null, r => { r.GetComponent<road>().hasMovingObj = true; if (road != null) road(r); }, (ls, cc) =>
 			{
 				ls.carTypeToUse = new[] { 0 };
-				ls.carOffset = new[] { 3f, -3f };
+				ls.carOffset = lanes.Length > 0 ? lanes : new[] { 3f, -3f };
 				ls.movingObjPoolAmount = 4;
 				cc.movingObjPrefab[0] = Engine.MakeAsset(Car("car"));
+				DeadCarShadowProjector(cc);
 			});
+		}
+
+		/// <summary>The dead-car shadow's decal projector (its child 0), sized to the wreck by the cart.</summary>
+		static void DeadCarShadowProjector(commandCenter cc)
+		{
+			Transform shadow = cc.shoppingCartScript.deadCarShadow;
+			if (shadow.childCount == 0) Host.Obj("decalProjector", shadow).AddComponent<Projector>();
 		}
 
 		/// <summary>The car prefab (layer 13): a kinematic body whose box the cart hits, its renderer, the dead-car shadow

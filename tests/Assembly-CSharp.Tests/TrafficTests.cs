@@ -31,5 +31,19 @@ namespace RunawayBaby.Tests
 			Assert.True(RunUntil(() => cc.movingObjTypeVancant[0].Count > 0 && cars.Keys.Any(c => !c.gameObject.activeSelf), 20), "a passed car goes back to the pool");
 			Assert.False(cart.isDead);
 		}
+	
+		[Fact]
+		public void HittingAnOncomingCarHeadOnWrecksItAndKillsTheBaby()
+		{
+			PlayJobs.Traffic(2, null, 0f, 0f);
+			Play(2);
+			Assert.True(RunUntil(() => cart.isDead, 20), "the cart hits a car");
+			car wreck = ActiveCars().Single(c => c.isDead && c.gameObject.layer == 19);
+			Assert.False(wreck.rigidbody.isKinematic);
+			Assert.True(Played("death0") >= 1);
+			Assert.True(Host.Find("deadCarShadow").activeSelf);
+			Assert.Equal(2, gm.GetRemainingLifes());
+			Assert.True(RunUntil(() => Shown("info_crashPanel"), 6), "the crash panel");
+		}
 	}
 }
