@@ -229,6 +229,14 @@ namespace RunawayBaby
 			return go;
 		}
 
+		/// <summary>An iron fence across a lane (layer 19): cars stop before it.</summary>
+		public static GameObject Fence(Transform road, float x, float z)
+		{
+			GameObject go = Item("ironFence", road, x, z, 19);
+			go.AddComponent<BoxCollider>().size = new Vector3(2, 2, 0.5f);
+			return go;
+		}
+
 		/// <summary>A small obstacle the cart bounces off (layer 21).</summary>
 		public static GameObject Obstacle(Transform road, float z, float x = 0)
 		{

@@ -45,5 +45,30 @@ namespace RunawayBaby.Tests
 			Assert.Equal(2, gm.GetRemainingLifes());
 			Assert.True(RunUntil(() => Shown("info_crashPanel"), 6), "the crash panel");
 		}
+	
+		[Fact]
+		public void CarsStopAtAFenceAndTheCarsBehindStopBehindThem()
+		{
+			PlayJobs.Traffic(2, road => PlayJobs.Fence(road, 3, 55), 3f, 3f);
+			Play(2);
+			var last = new Dictionary<car, Vector3>();
+			var restedAt = new List<Vector3>();
+			RunUntil(() =>
+			{
+				foreach (car c in ActiveCars())
+				{
+					Vector3 p = c.transform.position;
+					if (c.brakelights[0].activeSelf && last.TryGetValue(c, out Vector3 was) && was == p && !restedAt.Contains(p)) restedAt.Add(p);
+					last[c] = p;
+				}
+				return restedAt.Count >= 2;
+			}, 15);
+			Assert.True(restedAt.Count >= 2, "cars stand with their brake lights on");
+			foreach (Vector3 p in restedAt)
+			{
+				Assert.Equal(3f, p.x, 1);
+				Assert.InRange(p.z % 60, 0f, 55f);
+			}
+		}
 	}
 }
