@@ -229,6 +229,49 @@ namespace RunawayBaby
 			return go;
 		}
 
+		/// <summary>Level n's normal roads carry walking people of the pool's type 0 at these offsets from the path.</summary>
+		public static void People(int level, params float[] offsets)
+		{
+			OnRoads(level, null, r => r.GetComponent<road>().hasPeopleObjs = true, (ls, cc) =>
+			{
+				ls.peopleTypeToUse = new[] { 0 };
+				ls.peopleOffset = offsets;
+				ls.peopleObjPoolAmount = 4;
+				cc.peoplePrefab[0] = Engine.MakeAsset(Person("person"));
+			});
+		}
+
+		/// <summary>A walking person (layer 29): a kinematic body with the capsule the cart hits, the walk animation, the
+		/// skinned renderer, and the ragdoll's bodies (off until a hit).</summary>
+		public static GameObject Person(string name)
+		{
+			GameObject go = Host.Obj(name, null, Vector3.zero, 29);
+			Rigidbody rb = go.AddComponent<Rigidbody>();
+			rb.isKinematic = true;
+			rb.useGravity = false;
+			CapsuleCollider capsule = go.AddComponent<CapsuleCollider>();
+			capsule.isTrigger = true;
+			capsule.center = new Vector3(0, 1, 0);
+			capsule.radius = 0.4f;
+			capsule.height = 1.8f;
+			people p = go.AddComponent<people>();
+			p.myRigidbody = rb;
+			p.myAnimator = Host.Anim(go, 1f, "walk");
+			p.myAnimator.clip = p.myAnimator.GetClip("walk");
+			p.originalWalk = p.myAnimator.clip;
+			p.myRenderer = Host.Obj("body", go.transform).AddComponent<SkinnedMeshRenderer>();
+			p.myRigidbodies = new Rigidbody[3];
+			for (int i = 0; i < 3; i++)
+			{
+				GameObject bone = Host.Obj(i == 0 ? "hips" : "limb" + i, go.transform, new Vector3(0, 1 - 0.3f * i, 0));
+				bone.AddComponent<SphereCollider>().enabled = false;
+				p.myRigidbodies[i] = bone.AddComponent<Rigidbody>();
+				p.myRigidbodies[i].isKinematic = true;
+			}
+			go.SetActive(false);
+			return go;
+		}
+
 		/// <summary>An iron fence across a lane (layer 19): cars stop before it.</summary>
 		public static GameObject Fence(Transform road, float x, float z)
 		{

@@ -70,5 +70,38 @@ namespace RunawayBaby.Tests
 				Assert.InRange(p.z % 60, 0f, 55f);
 			}
 		}
+	
+		static List<people> ActivePeople() { return Host.AllObjects().Where(o => o.activeInHierarchy && o.GetComponent<people>() != null).Select(o => o.GetComponent<people>()).ToList(); }
+
+		[Fact]
+		public void PeopleWalkBesideTheRoadStartAsTheCartNearsAndGoBackToThePool()
+		{
+			PlayJobs.People(4, -2.5f, 2.5f);
+			Play(4);
+			Assert.True(RunUntil(() => ActivePeople().Any(p => p.myAnimator.isPlaying), 15), "someone starts walking as the cart nears");
+			people walker = ActivePeople().First(p => p.myAnimator.isPlaying);
+			Vector3 from = walker.transform.position;
+			Host.Wait(0.5f);
+			Assert.NotEqual(from, walker.transform.position);
+			Assert.Equal(2.5f, Mathf.Abs(walker.transform.position.x), 1);
+			Assert.True(RunUntil(() => !walker.myRenderer.enabled, 10), "passed, back to the pool");
+			Assert.NotEmpty(cc.peopleTypeVancant[0]);
+			Assert.False(walker.isDead);
+			Assert.Equal(5, gm.GetHealth());
+		}
+
+		[Fact]
+		public void HittingAPersonRagdollsThemAndCostsABalloon()
+		{
+			PlayJobs.People(4, 0f, 0f);
+			Play(4);
+			Assert.True(RunUntil(() => ActivePeople().Any(p => p.isDead), 20), "the cart hits someone");
+			people hit = ActivePeople().First(p => p.isDead);
+			Assert.False(hit.myRigidbodies[0].isKinematic);
+			Assert.True(Engine.soundsPlayed.Any(c => c.StartsWith("manScream")));
+			Assert.Equal(4, gm.GetHealth());
+			Assert.True(IconShown("iconIndemination"));
+			Assert.False(cart.isDead);
+		}
 	}
 }
