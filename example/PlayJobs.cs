@@ -272,6 +272,60 @@ namespace RunawayBaby
 			return go;
 		}
 
+		/// <summary>Level n's normal roads have crossing points (two from the left at z 45 and 50, two from the right)
+		/// where cars of the crossing pool's type 0 wait to cross.</summary>
+		public static void Crossings(int level)
+		{
+			OnRoads(level, null, r =>
+			{
+				road rs = r.GetComponent<road>();
+				rs.hasCrossingObjs = true;
+				rs.obsticleCrossingPoints = new Transform[4];
+				for (int i = 0; i < 4; i++)
+				{
+					bool fromLeft = i < 2;
+					rs.obsticleCrossingPoints[i] = Host.Obj("crossingPoint" + i, r, new Vector3(fromLeft ? -19 : 19, 0, 45 + 5 * (i % 2))).transform;
+					rs.obsticleCrossingPoints[i].localRotation = Quaternion.Euler(0, fromLeft ? 90 : -90, 0);
+				}
+			}, (ls, cc) =>
+			{
+				ls.crossingTypeToUse = new[] { 0 };
+				ls.crossingObjPoolAmount = 2;
+				cc.crossingPrefab[0] = Engine.MakeAsset(CrossingCar("crossingCar"));
+				DeadCarShadowProjector(cc);
+			});
+		}
+
+		/// <summary>A car that crosses the road (layer 13, drag 4): its box, renderer, dead-car shadow point and shadow,
+		/// wheel collider, and the radar ahead that stops it behind a car and honks at the cart.</summary>
+		public static GameObject CrossingCar(string name)
+		{
+			GameObject go = Host.Obj(name, null, Vector3.zero, 13);
+			Rigidbody rb = go.AddComponent<Rigidbody>();
+			rb.isKinematic = true;
+			rb.useGravity = false;
+			BoxCollider box = go.AddComponent<BoxCollider>();
+			box.center = new Vector3(0, 0.75f, 0);
+			box.size = new Vector3(2, 1.5f, 4);
+			go.AddComponent<MeshRenderer>();
+			obsticleCrossing oc = go.AddComponent<obsticleCrossing>();
+			oc.hornClip = new AudioClip("crossingHorn", 0.5f);
+			oc.frontBumperDistance = 2;
+			GameObject point = Host.Obj("deadCarShadowPoint", go.transform);
+			Host.Obj("aspect", point.transform, new Vector3(2, 0.5f, 0));
+			Host.Obj("clip", point.transform, new Vector3(0.1f, 5, 0));
+			Host.Obj("carShadow", go.transform, Vector3.zero, 18).AddComponent<Projector>();
+			oc.wheelCollider = Host.Obj("wheelCollider", go.transform);
+			oc.wheelCollider.AddComponent<BoxCollider>().size = new Vector3(2, 0.5f, 4);
+			GameObject radar = Host.Obj("radar", go.transform, new Vector3(0, 1, 6));
+			oc.myRadarCollider = radar.AddComponent<BoxCollider>();
+			oc.myRadarCollider.isTrigger = true;
+			oc.myRadarCollider.size = new Vector3(2, 2, 8);
+			radar.AddComponent<obsticleCrossingRadar>().obsticleCrossingScript = oc;
+			go.SetActive(false);
+			return go;
+		}
+
 		/// <summary>An iron fence across a lane (layer 19): cars stop before it.</summary>
 		public static GameObject Fence(Transform road, float x, float z)
 		{

@@ -103,5 +103,20 @@ namespace RunawayBaby.Tests
 			Assert.True(IconShown("iconIndemination"));
 			Assert.False(cart.isDead);
 		}
+	
+		[Fact]
+		public void CarsWaitingAtTheSideCrossTheRoadAsTheCartComesAndGoBackToThePoolWhenItHasPassed()
+		{
+			PlayJobs.Crossings(6);
+			Play(6);
+			Func<List<obsticleCrossing>> crossing = () => Host.AllObjects().Where(o => o.activeInHierarchy && o.GetComponent<obsticleCrossing>() != null).Select(o => o.GetComponent<obsticleCrossing>()).ToList();
+			Assert.True(RunUntil(() => crossing().Count == 2, 10), "two cars wait at the side");
+			var cars = crossing().ToDictionary(c => c, c => c.transform.position);
+			foreach (var kv in cars) Assert.Equal(19f, Mathf.Abs(kv.Value.x), 1);
+			Assert.True(RunUntil(() => cars.Keys.Any(c => Mathf.Abs(c.transform.position.x) < 18), 10), "a car drives across");
+			foreach (var kv in cars) Assert.Equal(kv.Value.z, kv.Key.transform.position.z, 1);
+			Assert.True(RunUntil(() => cars.Keys.All(c => !c.gameObject.activeSelf), 10), "back to the pool");
+			Assert.Equal(2, cc.crossingTypeVancant[0].Count);
+		}
 	}
 }
