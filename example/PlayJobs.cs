@@ -173,6 +173,35 @@ namespace RunawayBaby
 			});
 		}
 
+		/// <summary>A roundabout on the road (its specialCarPath): forward and backward targets every 7.5 m, and two-point
+		/// loops by which an oncoming car turns back at backward target 5. The forward loop ends straight on, heading as
+		/// forward target 3; forward target 1 is turned by 45 degrees.</summary>
+		public static void Roundabout(Transform r)
+		{
+			specialCarPath path = r.gameObject.AddComponent<specialCarPath>();
+			path.isRoundAbout = true;
+			path.roundAboutFwdDecidePoint = 99;
+			path.roundAboutBwdDecidePoint = 5;
+			path.forwardTarget = new Transform[9];
+			path.backwardTarget = new Transform[9];
+			for (int i = 0; i < 9; i++)
+			{
+				path.forwardTarget[i] = Host.Obj("forwardTarget" + i, r, new Vector3(0, 0, 7.5f * i)).transform;
+				path.forwardTarget[i].localRotation = Quaternion.Euler(0, i == 1 ? 45 : 0, 0);
+				path.backwardTarget[i] = Host.Obj("backwardTarget" + i, r, new Vector3(0, 0, 7.5f * i)).transform;
+				path.backwardTarget[i].localRotation = Quaternion.Euler(0, 180, 0);
+			}
+			path.forwardEnterLoop = new Transform[2];
+			path.backwardEnterLoop = new Transform[2];
+			for (int i = 0; i < 2; i++)
+			{
+				path.forwardEnterLoop[i] = Host.Obj("forwardEnterLoop" + i, r, new Vector3(0, 0, 36 - 3 * i)).transform;
+				path.backwardEnterLoop[i] = Host.Obj("backwardEnterLoop" + i, r, new Vector3(0, 0, 45 - 3 * i)).transform;
+				path.backwardEnterLoop[i].localRotation = Quaternion.Euler(0, 180, 0);
+			}
+			r.GetComponent<road>().specialCarPathScript = path;
+		}
+
 		/// <summary>The dead-car shadow's decal projector (its child 0), sized to the wreck by the cart.</summary>
 		static void DeadCarShadowProjector(commandCenter cc)
 		{

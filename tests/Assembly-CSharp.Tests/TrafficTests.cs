@@ -118,5 +118,26 @@ namespace RunawayBaby.Tests
 			Assert.True(RunUntil(() => cars.Keys.All(c => !c.gameObject.activeSelf), 10), "back to the pool");
 			Assert.Equal(2, cc.crossingTypeVancant[0].Count);
 		}
+	
+		[Fact]
+		public void ACarComingOutOfTheRoundaboutLoopStraightOnDoesNotBrake()
+		{
+			PlayJobs.Traffic(2, PlayJobs.Roundabout);
+			Play(2);
+			var before = new Dictionary<car, int>();
+			var brakedOnReentry = new List<bool>();
+			RunUntil(() =>
+			{
+				foreach (car c in ActiveCars())
+				{
+					if (before.TryGetValue(c, out int was) && was < -1 && c.targetPoint == 3 && c.directionIsForward && c.myRenderers[0].enabled)
+						brakedOnReentry.Add(c.brakelights[0].activeSelf);
+					before[c] = c.targetPoint;
+				}
+				return brakedOnReentry.Count > 0;
+			}, 60);
+			Assert.NotEmpty(brakedOnReentry);
+			Assert.DoesNotContain(true, brakedOnReentry);
+		}
 	}
 }

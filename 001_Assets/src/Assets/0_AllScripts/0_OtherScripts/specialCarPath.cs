@@ -58,7 +58,7 @@ public class specialCarPath : MonoBehaviour
 					carScript.pathTargetWorldPos = forwardTarget[carScript.targetPoint].TransformPoint(carScript.carOffset, 0, 0);
 					carScript.moveDistance = Vector3.Distance(carScript.pathTargetWorldPos, carScript.myRigidbody.position);
 					carScript.moveDirection = (carScript.pathTargetWorldPos - carScript.myRigidbody.position).normalized;
-					carScript.CheckTurnAngle(forwardTarget[forwardEnterLoop.Length-1].eulerAngles.y, forwardTarget[carScript.targetPoint].eulerAngles.y);
+					carScript.CheckTurnAngle(forwardEnterLoop[forwardEnterLoop.Length-1].eulerAngles.y, forwardTarget[carScript.targetPoint].eulerAngles.y);
 				}
 			}
 			else //NEXT ROAD
