@@ -355,6 +355,40 @@ namespace RunawayBaby
 			return go;
 		}
 
+		/// <summary>A photographer standing on the road (press): once the cart reaches path target 2 of his road he turns
+		/// to it and flashes; his hit collider (layer 29) is a child, his camera a loose body when he falls.</summary>
+		public static press Photographer(Transform road, float x, float z)
+		{
+			GameObject go = Host.Obj("photographer", road, new Vector3(x, 0, z));
+			Rigidbody rb = go.AddComponent<Rigidbody>();
+			rb.isKinematic = true;
+			rb.useGravity = false;
+			press p = go.AddComponent<press>();
+			p.currentRoadBlockScript = road.GetComponent<road>();
+			p.isLevelChange = true;
+			p.levelChangeActivatePoint = 2;
+			p.myPose = new AnimationClip("pressPose", 1f);
+			p.myRenderer = Host.Obj("body", go.transform).AddComponent<SkinnedMeshRenderer>();
+			p.myCollider = Host.Obj("hitCollider", go.transform, new Vector3(0, 1, 0), 29);
+			CapsuleCollider capsule = p.myCollider.AddComponent<CapsuleCollider>();
+			capsule.isTrigger = true;
+			capsule.radius = 0.4f;
+			capsule.height = 1.8f;
+			p.myRigidbodies = new Rigidbody[2];
+			for (int i = 0; i < 2; i++)
+			{
+				GameObject bone = Host.Obj(i == 0 ? "hips" : "chest", go.transform, new Vector3(0, 1 + 0.4f * i, 0));
+				bone.AddComponent<SphereCollider>();
+				p.myRigidbodies[i] = bone.AddComponent<Rigidbody>();
+			}
+			p.myEquipmentHand = Host.Obj("hand", go.transform, new Vector3(0.3f, 1.4f, 0.2f)).transform;
+			p.myEquipment = Host.Obj("camera", p.myEquipmentHand).transform;
+			p.myEquipment.gameObject.AddComponent<BoxCollider>().size = Vector3.one * 0.2f;
+			p.myEquipment.gameObject.AddComponent<Rigidbody>();
+			p.cameraFlash = Host.Obj("flash", p.myEquipment).AddComponent<ParticleEmitter>();
+			return p;
+		}
+
 		/// <summary>An iron fence across a lane (layer 19): cars stop before it.</summary>
 		public static GameObject Fence(Transform road, float x, float z)
 		{

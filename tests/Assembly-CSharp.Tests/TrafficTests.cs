@@ -139,5 +139,21 @@ namespace RunawayBaby.Tests
 			Assert.NotEmpty(brakedOnReentry);
 			Assert.DoesNotContain(true, brakedOnReentry);
 		}
+	
+		[Fact]
+		public void APhotographerFlashesAtTheCartAsItNearsAndAHitRagdollsHimForABalloon()
+		{
+			PlayJobs.OnRoads(2, null, road => PlayJobs.Photographer(road, 0, 40));
+			Play(2);
+			Assert.True(Reach(65));
+			Assert.Equal(0, Played("cameraFlash"));
+			Assert.True(RunUntil(() => Played("cameraFlash") > 0, 2), "a flash as the cart nears");
+			Assert.True(Reach(102));
+			press man = Host.AllObjects().Select(o => o.GetComponent<press>()).First(p => p != null && p.isDead);
+			Assert.False(man.myRigidbodies[0].isKinematic);
+			Assert.False(man.myCollider.activeSelf);
+			Assert.True(Engine.soundsPlayed.Any(c => c.StartsWith("manScream")));
+			Assert.Equal(4, gm.GetHealth());
+		}
 	}
 }
