@@ -182,9 +182,9 @@ namespace RunawayBaby
 
 			// crash panel: the lives left, then the death panel, replay and the extra-life offer
 			GameObject cp = Panel("info_crashPanel", root.transform);
-			Host.Anim(cp, 1.5f, "crashPanelIn");
-			cp.animation.GetClip("crashPanelIn").AddEvent(new AnimationEvent { functionName = "EventMoveTimelineOffScreen", time = 0.5f });
-			cp.animation.GetClip("crashPanelIn").AddEvent(new AnimationEvent { functionName = "EventTurnCrashPanelOff", time = 1.5f });
+			Animation cpa = Host.Anim(cp, 1.5f, "crashPanelIn");
+			Host.Event(cpa, "crashPanelIn", "EventMoveTimelineOffScreen", 0.5f);
+			Host.Event(cpa, "crashPanelIn", "EventTurnCrashPanelOff");
 			info_crashPanel c = im.crashPanelScript = cp.AddComponent<info_crashPanel>();
 			c.infoMenuScript = im;
 			c.remainingLives = Host.Text("remainingLives", cp.transform);
@@ -236,7 +236,7 @@ namespace RunawayBaby
 
 			// road select on the map
 			GameObject rs = Panel("info_roadSelect", root.transform);
-			Host.Anim(rs, 1f, "roadSelectIn");
+			Host.Anim(rs, 1f, "roadSelectIn").clip.AddEvent(new AnimationEvent { functionName = "EventStartMapAni", time = 0.8f });
 			im.roadSelectScript = rs.AddComponent<info_roadSelect>();
 			im.roadSelectScript.infoMenuScript = im;
 			rs.SetActive(false);
