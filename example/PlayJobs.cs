@@ -389,6 +389,17 @@ namespace RunawayBaby
 			return p;
 		}
 
+		/// <summary>A trigger across the road that moves the cars passing it over by these amounts (oncoming, forward).</summary>
+		public static GameObject LaneShift(Transform road, float z, float oncoming, float forward)
+		{
+			GameObject go = Host.Obj("pathTriggerCars", road, new Vector3(0, 1, z));
+			BoxCollider c = go.AddComponent<BoxCollider>();
+			c.isTrigger = true;
+			c.size = new Vector3(12, 3, 1);
+			go.AddComponent<pathTriggerCars>().newOffset = new[] { oncoming, forward };
+			return go;
+		}
+
 		/// <summary>An iron fence across a lane (layer 19): cars stop before it.</summary>
 		public static GameObject Fence(Transform road, float x, float z)
 		{

@@ -155,5 +155,15 @@ namespace RunawayBaby.Tests
 			Assert.True(Engine.soundsPlayed.Any(c => c.StartsWith("manScream")));
 			Assert.Equal(4, gm.GetHealth());
 		}
+	
+		[Fact]
+		public void ALaneTriggerMovesTheCarsPassingItOver()
+		{
+			PlayJobs.Traffic(2, road => PlayJobs.LaneShift(road, 30, -1, 1));
+			Play(2);
+			Assert.True(RunUntil(() => ActiveCars().Any(c => Mathf.Abs(c.transform.position.x) > 3.9f), 20), "a car moves over");
+			foreach (car c in ActiveCars().Where(c => Mathf.Abs(c.transform.position.x) > 3.1f))
+				Assert.Equal(4f, Mathf.Abs(c.carOffset));
+		}
 	}
 }
