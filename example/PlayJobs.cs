@@ -174,14 +174,14 @@ namespace RunawayBaby
 		}
 
 		/// <summary>A roundabout on the road (its specialCarPath): forward and backward targets every 7.5 m, and two-point
-		/// loops by which an oncoming car turns back at backward target 5. The forward loop ends straight on, heading as
+		/// loops by which an oncoming car turns back at backward target 3. The forward loop ends straight on, heading as
 		/// forward target 3; forward target 1 is turned by 45 degrees.</summary>
 		public static void Roundabout(Transform r)
 		{
 			specialCarPath path = r.gameObject.AddComponent<specialCarPath>();
 			path.isRoundAbout = true;
 			path.roundAboutFwdDecidePoint = 99;
-			path.roundAboutBwdDecidePoint = 5;
+			path.roundAboutBwdDecidePoint = 3;
 			path.forwardTarget = new Transform[9];
 			path.backwardTarget = new Transform[9];
 			for (int i = 0; i < 9; i++)
@@ -195,7 +195,7 @@ namespace RunawayBaby
 			path.backwardEnterLoop = new Transform[2];
 			for (int i = 0; i < 2; i++)
 			{
-				path.forwardEnterLoop[i] = Host.Obj("forwardEnterLoop" + i, r, new Vector3(0, 0, 36 - 3 * i)).transform;
+				path.forwardEnterLoop[i] = Host.Obj("forwardEnterLoop" + i, r, new Vector3(i - 5, 0, 29 - i)).transform;
 				path.backwardEnterLoop[i] = Host.Obj("backwardEnterLoop" + i, r, new Vector3(0, 0, 45 - 3 * i)).transform;
 				path.backwardEnterLoop[i].localRotation = Quaternion.Euler(0, 180, 0);
 			}
@@ -397,6 +397,61 @@ namespace RunawayBaby
 			c.isTrigger = true;
 			c.size = new Vector3(12, 3, 1);
 			go.AddComponent<pathTriggerCars>().newOffset = new[] { oncoming, forward };
+			return go;
+		}
+
+		/// <summary>Level 3's normal roads have a beach beside them (the road's specialLevelGO): seven spots, each with one
+		/// spawn point at (x, z) facing the road, where beach people of the pool's type 0 stand or lie.</summary>
+		public static void Beach(params Vector2[] spots)
+		{
+			OnRoads(3, null, r =>
+			{
+				road rs = r.GetComponent<road>();
+				rs.hasPeopleObjs = true;
+				GameObject beach = Host.Obj("beach", r);
+				for (int i = 0; i < spots.Length; i++)
+				{
+					GameObject spot = Host.Obj("spot" + i, beach.transform);
+					Transform point = Host.Obj("spawnPoint", spot.transform, new Vector3(spots[i].x, 0, spots[i].y)).transform;
+					point.localRotation = Quaternion.Euler(0, spots[i].x > 0 ? -90 : 90, 0);
+				}
+				rs.specialLevelGO = beach;
+			}, (ls, cc) =>
+			{
+				ls.peopleTypeToUse = new[] { 0 };
+				ls.peopleObjPoolAmount = 7;
+				cc.peoplePrefab[0] = Engine.MakeAsset(BeachPerson("beachPerson"));
+			});
+		}
+
+		/// <summary>A beach person (layer 29): the standing mesh and its collider, the head that turns to the cart, and the
+		/// ragdoll that replaces them on a hit.</summary>
+		public static GameObject BeachPerson(string name)
+		{
+			GameObject go = Host.Obj(name, null, Vector3.zero, 29);
+			Rigidbody rb = go.AddComponent<Rigidbody>();
+			rb.isKinematic = true;
+			rb.useGravity = false;
+			BoxCollider box = go.AddComponent<BoxCollider>();
+			box.isTrigger = true;
+			box.center = new Vector3(0, 1, 0);
+			box.size = new Vector3(0.8f, 1.8f, 0.8f);
+			beachPeople b = go.AddComponent<beachPeople>();
+			b.myRendererMesh = go.AddComponent<MeshRenderer>();
+			b.myRendererSkin = Host.Obj("skin", go.transform).AddComponent<SkinnedMeshRenderer>();
+			b.headPivot = Host.Obj("headPivot", go.transform, new Vector3(0, 1.7f, 0)).transform;
+			b.myHead = Host.Obj("head", go.transform, new Vector3(0, 1.7f, 0)).transform;
+			b.myRagdoll = Host.Obj("ragdoll", go.transform);
+			b.myPos = new AnimationClip("beachPose", 1f);
+			b.myRigidbodies = new Rigidbody[2];
+			for (int i = 0; i < 2; i++)
+			{
+				GameObject bone = Host.Obj("bone" + i, b.myRagdoll.transform, new Vector3(0, 0.5f + i, 0));
+				bone.AddComponent<SphereCollider>().enabled = false;
+				b.myRigidbodies[i] = bone.AddComponent<Rigidbody>();
+				b.myRigidbodies[i].isKinematic = true;
+			}
+			go.SetActive(false);
 			return go;
 		}
 

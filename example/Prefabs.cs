@@ -80,6 +80,7 @@ namespace RunawayBaby
 			GameObject ui = Host.Obj("CameraUI");
 			Camera cam = ui.AddComponent<Camera>();
 			cam.depth = 1f;
+			cam.cullingMask = 1 << Host.UILayer; // draws the UI layer only
 			return cam;
 		}
 

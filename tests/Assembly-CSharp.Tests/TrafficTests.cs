@@ -165,5 +165,24 @@ namespace RunawayBaby.Tests
 			foreach (car c in ActiveCars().Where(c => Mathf.Abs(c.transform.position.x) > 3.1f))
 				Assert.Equal(4f, Mathf.Abs(c.carOffset));
 		}
+	
+		[Fact]
+		public void BeachPeopleLookAtTheCartAsItPassesAHitRagdollsOneAndTheyGoBackToThePool()
+		{
+			PlayJobs.Beach(new Vector2(-4, 8), new Vector2(4, 14), new Vector2(-4, 20), new Vector2(0, 30), new Vector2(4, 38), new Vector2(-4, 44), new Vector2(4, 50));
+			Play(3);
+			Func<List<beachPeople>> beach = () => Host.AllObjects().Where(o => o.activeInHierarchy && o.GetComponent<beachPeople>() != null).Select(o => o.GetComponent<beachPeople>()).ToList();
+			Assert.True(RunUntil(() => beach().Count >= 7, 10), "the beach fills");
+			var heads = beach().ToDictionary(b => b, b => b.myHead.rotation);
+			Assert.True(RunUntil(() => heads.Any(kv => kv.Key.myHead.rotation != kv.Value), 10), "a head turns to the cart");
+			Assert.True(RunUntil(() => beach().Any(b => b.isDead), 5), "the cart hits the one in its way");
+			beachPeople hit = beach().Single(b => b.isDead);
+			Assert.True(hit.myRagdoll.activeSelf);
+			Assert.False(hit.myRigidbodies[0].isKinematic);
+			Assert.Equal(4, gm.GetHealth());
+			RunUntil(() => !hit.gameObject.activeSelf, 10); Console.WriteLine($"hit={hit.transform.position} cart={cart.transform.position} dead={cart.isDead} skin={hit.myRendererSkin.isVisible} mesh={hit.myRendererMesh.isVisible} road={cart.currentRoadBlockScript.roadBlock} hr={hit.roadScript.roadBlock}");
+			Assert.True(RunUntil(() => !hit.gameObject.activeSelf, 10), "back to the pool");
+			Assert.NotEmpty(cc.peopleTypeVancant[0]);
+		}
 	}
 }
