@@ -16,6 +16,7 @@ namespace RunawayBaby
 			PlayScene.levelHooks[Hook] = (ls, cc) =>
 			{
 				cc.shoppingCart.layer = 14; // PlayerShoppingCart
+				cc.shoppingCart.tag = "baby";
 				if (startRoad != null)
 				{
 					GameObject r = PlayScene.Road("road_00_jobsStart");
@@ -452,6 +453,33 @@ namespace RunawayBaby
 				b.myRigidbodies[i].isKinematic = true;
 			}
 			go.SetActive(false);
+			return go;
+		}
+
+		/// <summary>A tow truck by the road whose trigger across the road starts its animation once.</summary>
+		public static GameObject TowTruck(Transform road, float z)
+		{
+			GameObject go = Host.Obj("towTruck", road, new Vector3(8, 1, z));
+			BoxCollider c = go.AddComponent<BoxCollider>();
+			c.isTrigger = true;
+			c.center = new Vector3(-8, 0, 0);
+			c.size = new Vector3(12, 3, 1);
+			Host.Anim(go, 2f, "towTruckGo").clip = go.animation.GetClip("towTruckGo");
+			go.AddComponent<towTruck>();
+			return go;
+		}
+
+		/// <summary>A bystander with a trigger across the road that plays his reaction when the baby comes through.</summary>
+		public static GameObject Bystander(Transform road, float z, string reaction)
+		{
+			GameObject go = Host.Obj("bystander", road, new Vector3(-8, 0, z));
+			Host.Obj("bystanderBody", go.transform).AddComponent<SkinnedMeshRenderer>();
+			Host.Anim(go, 1f, "idle", reaction);
+			BoxCollider c = go.AddComponent<BoxCollider>();
+			c.isTrigger = true;
+			c.center = new Vector3(8, 1, 0);
+			c.size = new Vector3(12, 3, 1);
+			go.AddComponent<peopleTrigger>().animationToTrigger = reaction;
 			return go;
 		}
 

@@ -184,5 +184,20 @@ namespace RunawayBaby.Tests
 			Assert.True(RunUntil(() => !hit.gameObject.activeSelf, 10), "back to the pool");
 			Assert.NotEmpty(cc.peopleTypeVancant[0]);
 		}
+	
+		[Fact]
+		public void RoadsideTriggersStartTheTowTruckAndTheBystandersReactionAsTheCartComesThrough()
+		{
+			PlayJobs.OnRoads(2, start => { PlayJobs.TowTruck(start, 20); PlayJobs.Bystander(start, 30, "jumpAside"); }, null);
+			Play(2);
+			GameObject truck = Host.Find("towTruck"), man = Host.Find("bystander");
+			Assert.False(truck.animation.isPlaying);
+			Assert.True(Reach(23));
+			Assert.True(truck.animation.isPlaying);
+			Assert.False(truck.collider.enabled);
+			Assert.False(man.animation.IsPlaying("jumpAside"));
+			Assert.True(Reach(33));
+			Assert.True(man.animation.IsPlaying("jumpAside"));
+		}
 	}
 }
