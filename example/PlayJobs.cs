@@ -491,6 +491,16 @@ namespace RunawayBaby
 			return go;
 		}
 
+		/// <summary>Water across the road (layer 17): the cart falls in.</summary>
+		public static GameObject Water(Transform road, float z)
+		{
+			GameObject go = Host.Obj("water", road, new Vector3(0, 0, z), 17);
+			BoxCollider c = go.AddComponent<BoxCollider>();
+			c.isTrigger = true;
+			c.size = new Vector3(12, 2, 4);
+			return go;
+		}
+
 		/// <summary>A small obstacle the cart bounces off (layer 21).</summary>
 		public static GameObject Obstacle(Transform road, float z, float x = 0)
 		{

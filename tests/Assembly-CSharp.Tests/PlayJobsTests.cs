@@ -96,6 +96,26 @@ namespace RunawayBaby.Tests
 
 		void WallOnTheStartRoad() { PlayJobs.OnRoads(2, start => PlayJobs.Wall(start, 30), null); }
 
+		[Theory]
+		[InlineData(false)]
+		[InlineData(true)]
+		public void FallingOffTheRoadOrIntoWaterEveryLimbOfTheBabyFallsWithItsMirrorsDrag(bool water)
+		{
+			PlayJobs.OnRoads(2, null, road =>
+			{
+				if (water) { PlayJobs.Water(road, 20); return; }
+				road.GetComponent<road>().checkOffRoad = true;
+				road.Find("floor").GetComponent<Collider>().enabled = false;
+			});
+			Play(2);
+			Assert.True(RunUntil(() => cart.isDead, 10), "the cart falls");
+			Host.Wait(3);
+			Rigidbody[] limbs = Host.Find("deadBaby").GetComponentsInChildren<Rigidbody>();
+			Assert.Equal(limbs[4].drag, limbs[6].drag);
+			Assert.Equal(limbs[3].drag, limbs[7].drag);
+			Assert.True(limbs[7].drag > 0);
+		}
+
 		[Fact]
 		public void ADeathCostsALifeAndTheTrafficLightRestartsTheLevel()
 		{

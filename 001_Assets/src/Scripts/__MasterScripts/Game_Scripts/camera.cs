@@ -339,7 +339,7 @@ public class camera : MonoBehaviour {
 				shoppingCartScript.deadBabyRigidbody[3].drag = Mathf.MoveTowards(shoppingCartScript.deadBabyRigidbody[3].drag,2.5f, Time.deltaTime);
 				shoppingCartScript.deadBabyRigidbody[5].drag = Mathf.MoveTowards(shoppingCartScript.deadBabyRigidbody[5].drag,7f, Time.deltaTime);
 				
-				shoppingCartScript.deadBabyRigidbody[6].drag = Mathf.MoveTowards(shoppingCartScript.deadBabyRigidbody[6].drag,2.5f, Time.deltaTime);
+				shoppingCartScript.deadBabyRigidbody[7].drag = Mathf.MoveTowards(shoppingCartScript.deadBabyRigidbody[7].drag,2.5f, Time.deltaTime);
 				shoppingCartScript.deadBabyRigidbody[9].drag = Mathf.MoveTowards(shoppingCartScript.deadBabyRigidbody[9].drag,7f, Time.deltaTime);				
 				// rotate the baby when we fall off so we can see something nice
 				shoppingCartScript.deadBabyRigidbody[0].AddTorque(Vector3.left * 1000f);

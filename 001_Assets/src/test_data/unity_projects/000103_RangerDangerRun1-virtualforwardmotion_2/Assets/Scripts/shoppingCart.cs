@@ -631,7 +631,7 @@ public class shoppingCart : MonoBehaviour {
 		
 		deadBabyRigidbody[3].drag =10;
 		deadBabyRigidbody[5].drag =30;
-		deadBabyRigidbody[6].drag =10;
+		deadBabyRigidbody[7].drag =10;
 		deadBabyRigidbody[9].drag =30;
 		deadBabyRigidbody[0].AddForce (myTransform.TransformDirection ((float) randomNumPoolScript.GetRandomRange (-3, 3)*0.1f, 2, 3)*3000);
 	}
