@@ -373,6 +373,18 @@ namespace RunawayBaby.Tests
 		}
 
 		[Fact]
+		public void OnLevel7TheProBuildGetsNoUpsellItsSetPiecePlays()
+		{
+			Level7(true);
+			Play(7, pro: true);
+			Assert.True(Reach(17));
+			Assert.Equal(1f, Time.timeScale);
+			Assert.Null(Host.Find("proVersionPanel"));
+			Assert.True(Host.Find("diaPiece1").animation.isPlaying && Host.Find("diaPiece2").animation.isPlaying);
+			Assert.False(Host.Find("diaPiece0").animation.isPlaying);
+		}
+
+		[Fact]
 		public void OnLevel7TheFreeBuildPausesForTheProUpsellAndNoPlaysOn()
 		{
 			Level7(true);
