@@ -46,13 +46,14 @@ namespace RunawayBaby
 			return go;
 		}
 
-		/// <summary>A balloon to pick up (layer 20): its name carries the colour, 0 black.</summary>
+		/// <summary>A balloon to pick up (layer 20), spinning while seen: its name carries the colour, 0 black.</summary>
 		public static GameObject Balloon(Transform road, int color, float z)
 		{
 			GameObject go = Item("balloon_" + color, road, 0, z, 20);
 			SphereCollider c = go.AddComponent<SphereCollider>();
 			c.isTrigger = true;
 			c.radius = 0.5f;
+			go.AddComponent<powerUp>();
 			return go;
 		}
 

@@ -58,6 +58,8 @@ namespace RunawayBaby.Tests
 				road => { PlayJobs.Obstacle(road, 10); PlayJobs.Balloon(road, 0, 25); PlayJobs.Obstacle(road, 45); });
 			Play(2);
 			Assert.Equal(5, gm.GetHealth());
+			Host.Wait(0.1f);
+			Assert.NotEqual(Quaternion.identity, Host.Find("balloon_3").transform.rotation);
 
 			Reach(45);
 			Assert.Equal(10, gm.GetHealth());
