@@ -179,7 +179,7 @@ namespace RunawayBaby
 			sc.jumpLandingSensor = sensor;
 			sensor.SetActive(false);
 
-			GameObject wallDet = Host.Obj("wallDetector", cart.transform, new Vector3(0, 1f, 0));
+			GameObject wallDet = Host.Obj("wallDetector", cart.transform, new Vector3(0, 1f, 0), 14);
 			BoxCollider wallBox = wallDet.AddComponent<BoxCollider>();
 			wallBox.isTrigger = true;
 			wallBox.size = new Vector3(1.2f, 0.6f, 1.8f);
@@ -269,7 +269,7 @@ namespace RunawayBaby
 			sc.shoppingCartRoll.clip = cc.rollingClips[0];
 			cc.trafficLightSound = Clips("trafficLightRed", "trafficLightGreen");
 			cc.manScream = Clips("manScream0", "manScream1", "manScream2");
-			cc.monkeySound = Clips("monkey0", "monkey1");
+			cc.monkeySound = Clips("monkey0", "monkey1", "monkey2", "monkey3");
 			cc.powerUpSound = Clips("powerUpFull", "balloonBlack", "powerUp0", "powerUp1", "powerUp2");
 			cc.deathSoundClip = Clips("death0", "death1", "deathWater");
 			cc.metalHitClip = Clips("metalHit0", "metalHit1", "metalHit2", "metalHit3", "metalHit4", "metalHit5");
