@@ -14,6 +14,7 @@ namespace RunawayBaby
 		internal static void Register()
 		{
 			Hook("level12", Level12, 12);
+			Hook("level11", Level11, 11);
 		}
 
 		static void Hook(string name, Action<levelSettings, commandCenter> hook, params int[] levels)
@@ -150,6 +151,66 @@ namespace RunawayBaby
 			}
 			root.SetActive(false);
 			return Host.Prefab(root);
+		}
+
+		// ---------- Level 11 VERTIGO: the drop off a cliff and the detour jump into a left turn ----------
+
+		static void Level11(levelSettings ls, commandCenter cc)
+		{
+			// mtn_detour turns it on for a jump
+			ls.gameObject.AddComponent<level_mtn>().enabled = false;
+			ls.roadFixed = new[] { ls.roadFixed[0], ls.roadFixed[1], DropRoad(), DetourRoad(), ls.roadFixed[2] };
+			ls.roadFixedActivationNum = new[] { 0, 1, 3, 5, 7 };
+		}
+
+		/// <summary>Path targets every metre along the road's middle, the first ones on the level, the later ones this far down.</summary>
+		static Transform[] Targets(GameObject road, int count, Func<int, Vector3> position, Func<int, float> heading)
+		{
+			Transform[] targets = new Transform[count];
+			for (int i = 0; i < count; i++)
+			{
+				targets[i] = Host.Obj("target_00_" + i, road.transform, position(i)).transform;
+				targets[i].localRotation = Quaternion.Euler(0, heading(i), 0);
+			}
+			return targets;
+		}
+
+		/// <summary>A cliff 20 m down the road, the road going on 15 m below; the trigger before the edge takes the cart
+		/// on to path target 56, down there.</summary>
+		static GameObject DropRoad()
+		{
+			GameObject go = PlayScene.Road("road_00_mtn_drop");
+			road r = go.GetComponent<road>();
+			Transform floor = go.transform.Find("floor");
+			floor.localPosition = new Vector3(0, -0.5f, 10);
+			floor.GetComponent<BoxCollider>().size = new Vector3(12, 1, 20);
+			Host.Obj("floorBelow", go.transform, new Vector3(0, -15.5f, 40), 8).AddComponent<BoxCollider>().size = new Vector3(12, 1, 40);
+			r.pathTargets = Targets(go, 61, i => new Vector3(0, i <= 20 ? 0 : -15, i), i => 0);
+			r.nextRoadConnectionPoint = new Vector3(0, -15, PlayScene.RoadLength);
+			mtn_detour drop = Trigger("drop", go.transform, new Vector3(0, 1, 15)).AddComponent<mtn_detour>();
+			drop.roadScript = r;
+			drop.myFunction = 0;
+			return go;
+		}
+
+		/// <summary>A left turn at the road's end: 64 m straight on, then 60 m to the left; the cart is sent into the air
+		/// 6 m before it and must land turned into it.</summary>
+		static GameObject DetourRoad()
+		{
+			GameObject go = PlayScene.Road("road_00_mtn_detour", 0, 76);
+			road r = go.GetComponent<road>();
+			Transform left = go.transform.Find("wallLeft");
+			left.localPosition = new Vector3(-6.5f, 1, 32);
+			left.GetComponent<BoxCollider>().size = new Vector3(1, 3, 64);
+			Host.Obj("floorTurn", go.transform, new Vector3(-28, -0.5f, 70), 8).AddComponent<BoxCollider>().size = new Vector3(68, 1, 12);
+			Host.Obj("wallTurn", go.transform, new Vector3(-28, 1, 76.5f), 8).AddComponent<BoxCollider>().size = new Vector3(70, 3, 1);
+			r.pathTargets = Targets(go, 61, i => i <= 30 ? new Vector3(0, 0, i * 2) : new Vector3(-2 * (i - 30), 0, 70), i => i <= 30 ? 0 : -90);
+			r.nextRoadConnectionPoint = new Vector3(-62, 0, 70);
+			r.nextRoadRotation = -90;
+			mtn_detour jump = Trigger("detour", go.transform, new Vector3(0, 1, 58)).AddComponent<mtn_detour>();
+			jump.roadScript = r;
+			jump.myFunction = 1;
+			return go;
 		}
 
 		// ---------- shared pieces ----------

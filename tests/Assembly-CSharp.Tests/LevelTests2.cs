@@ -61,5 +61,34 @@ namespace RunawayBaby.Tests
 			Assert.True(RunUntil(() => Engine.soundsPlayed.Contains("trainHorn"), 10f));
 			Assert.False(sc.isDead);
 		}
+
+		[Fact]
+		public void Level11_TheDropSlowsTheCartPushesItDownAndTiltsTheCamera_AStraightLandingFromTheDetourJumpKills()
+		{
+			commandCenter cc = Play(11);
+			shoppingCart sc = cc.shoppingCartScript;
+			inputManager im = sc.inputManagerScript;
+			camera cam = cc.cameraScript;
+			Assert.True(RunUntil(() => im.isJumping && sc.currentRoadBlockScript.name == "road_00_mtn_drop", 15f));
+			float y = sc.transform.position.y;
+			Host.Wait(1f);
+			Assert.True(im.isJumping);
+			Assert.True(im.cartForwardSpeed < im.normalCartForwardSpeed - 2f && im.cartPushDownSpeed < im.normalCartPushDownSpeed * 2f);
+			Assert.True(cam.cameraTarget.localPosition.z > cam.cameraHighPos.z + 1f && cam.cameraMain.localEulerAngles.x > cam.cameraMainRot_highPos + 10f);
+			level_mtn mtn = All<level_mtn>().Single();
+			// landed 15 m below: the speeds, the camera and its tilt come back, and the level's drop work ends
+			Assert.True(RunUntil(() => !mtn.enabled, 3f));
+			Assert.True(sc.transform.position.y < y - 14f);
+			Assert.Equal(im.normalCartForwardSpeed, im.cartForwardSpeed);
+			Assert.Equal(im.normalCartPushDownSpeed, im.cartPushDownSpeed);
+			Assert.Equal(cam.cameraHighPos, cam.cameraTarget.localPosition);
+			Assert.Equal(cam.cameraMainRot_highPos, cam.cameraMain.localEulerAngles.x, 1);
+			// the detour: sent into the air before the left turn, the cart lands still facing ahead and crashes
+			Assert.True(RunUntil(() => im.isJumping && mtn.enabled, 15f));
+			Assert.Equal("road_00_mtn_detour", sc.currentRoadBlockScript.name);
+			Assert.True(RunUntil(() => sc.isDead, 2f));
+			// on landing, short of the turn's far wall
+			Assert.True(sc.currentRoadBlockScript.transform.InverseTransformPoint(sc.transform.position).z < 72f);
+		}
 	}
 }
