@@ -34,14 +34,22 @@ namespace RunawayBaby
 			for (int i = 0; i < 5; i++) trn.trainMaterial[i] = new Material { name = "train" + i };
 			trn.tunnelRightTurn = Host.Obj("tunnelRightTurn", ls.transform);
 			ls.roads = new[] { ls.roads[0], TrackRoad("road_00_trn_a"), TrackRoad("road_00_trn_b") };
-			ls.roadFixed = new[] { ls.roadFixed[0], ls.roadFixed[1], TunnelRoad("road_00_trn_tunnelL"), TunnelRoad("road_00_trn_tunnelR"), ls.roadFixed[2] };
-			ls.roadFixedActivationNum = new[] { 0, 1, 999, 999, 999 };
+			// checkpoints 0-2 end in either tunnel, 3 behind the hand car in the next; 4 is the chase on the last roads
+			// the road where the train comes at the hand car, long enough for the whole train
+			GameObject levelEnd = TrackRoad("road_00_trn_levelEnd", 2 * PlayScene.RoadLength);
+			levelEnd.GetComponent<road>().isLevelChangeRoad = true;
+			ls.roadFixed = new[] { ls.roadFixed[0], ls.roadFixed[1], TunnelRoad("road_00_trn_tunnelL"), TunnelRoad("road_00_trn_tunnelR"),
+				TunnelRoad("road_00_trn_tunnelToHandCar"), TunnelRoad("road_00_trn_tunnelHandCar"), TrackRoad("road_00_trn_chase"), levelEnd };
+			ls.roadFixedActivationNum = new[] { 0, 1, 999, 999, 999, 999, 999, 999 };
 			// the whole train (13 cars, 8 m apart) stands on the roads laid out ahead
 			ls.startingRoadBlockAmount = 6;
 			cc.miscPrefab[5] = Train("trainEngine", true, false);
 			cc.miscPrefab[6] = Train("trainBoxCar", false, false);
 			cc.miscPrefab[7] = Train("trainFlatCar", false, true);
-			ls.miscTypeToUse = new[] { 5, 6, 7 };
+			cc.miscPrefab[8] = HandCar();
+			cc.miscPrefab[9] = Bomb();
+			cc.miscPrefab[15] = Crash();
+			ls.miscTypeToUse = new[] { 5, 6, 7, 8, 9, 15 };
 			for (int i = 1; i <= 5; i++) cc.powerUpPrefab[i] = PowerUp("powerUp" + i);
 			cc.staticObjPrefab = Grow(cc.staticObjPrefab, 21, "staticObj");
 			cc.staticObjPrefab[20] = Monkey();
@@ -51,11 +59,11 @@ namespace RunawayBaby
 		}
 
 		/// <summary>A road with the train track beside its left wall (pathTargets every 2 m) and the cart's path down its middle.</summary>
-		static GameObject TrackRoad(string name)
+		static GameObject TrackRoad(string name, int length = PlayScene.RoadLength)
 		{
-			GameObject go = PlayScene.Road(name);
+			GameObject go = PlayScene.Road(name, 0, length);
 			road r = go.GetComponent<road>();
-			int count = PlayScene.RoadLength / 2 + 1;
+			int count = length / 2 + 1;
 			r.pathTargets = new Transform[count];
 			r.pathTargetsCart = new Transform[count];
 			for (int i = 0; i < count; i++)
@@ -81,9 +89,11 @@ namespace RunawayBaby
 
 		static GameObject Train(string name, bool isEngine, bool isFlatCar)
 		{
-			GameObject root = Host.Obj(name);
+			// a moving object (layer 13): it wrecks the hand car it runs into
+			GameObject root = Host.Obj(name, null, Vector3.zero, 13);
 			root.AddComponent<MeshRenderer>();
 			root.AddComponent<Rigidbody>().isKinematic = true;
+			root.AddComponent<BoxCollider>().size = new Vector3(3, 3, 7);
 			train t = root.AddComponent<train>();
 			t.isEngineSize = isEngine;
 			t.rearConnectionPoint = Host.Obj("rearConnectionPoint", root.transform, new Vector3(0, 0, -1)).transform;
@@ -116,6 +126,57 @@ namespace RunawayBaby
 			}
 			root.SetActive(false);
 			return Host.Prefab(root);
+		}
+
+		/// <summary>The convicts' hand car: the body (its rigidbody moves it) and its "radar" trigger with the handCar script.</summary>
+		static GameObject HandCar()
+		{
+			GameObject root = Host.Obj("handCar");
+			root.AddComponent<MeshRenderer>();
+			root.AddComponent<Rigidbody>().isKinematic = true;
+			GameObject radar = Host.Obj("radar", root.transform);
+			BoxCollider zone = radar.AddComponent<BoxCollider>();
+			zone.isTrigger = true;
+			zone.size = new Vector3(2, 2, 4);
+			handCar h = radar.AddComponent<handCar>();
+			h.lookHelper = Host.Obj("lookHelper", root.transform, new Vector3(0, 0, 2)).transform;
+			h.handle = Host.Obj("handle", root.transform, new Vector3(0, 1, 0)).transform;
+			h.handleLookTarget = Host.Obj("handleLookTarget", root.transform, new Vector3(0, 2, 1)).transform;
+			h.thrower = Host.Anim(Host.Obj("thrower", root.transform, new Vector3(0, 1, -1)), 1f, "thrower");
+			h.pumper = Host.Anim(Host.Obj("pumper", root.transform, new Vector3(0, 1, 1)), 1f, "pumper");
+			h.convictsRigidbodies = new Rigidbody[12];
+			for (int i = 0; i < 12; i++)
+			{
+				GameObject part = Host.Obj("convict" + i, root.transform, new Vector3(0, 1 + i * 0.1f, 0));
+				h.convictsRigidbodies[i] = part.AddComponent<Rigidbody>();
+				part.AddComponent<BoxCollider>().size = new Vector3(0.3f, 0.3f, 0.3f);
+			}
+			h.bomb = Host.Obj("bombPoint", root.transform, new Vector3(0, 2, 1)).transform;
+			h.squeakyWheels = Host.Audio(root, "squeakyWheels");
+			h.squeakyWheels.loop = true;
+			root.SetActive(false);
+			return Host.Prefab(root);
+		}
+
+		static GameObject Bomb()
+		{
+			GameObject go = Host.Obj("bomb");
+			go.AddComponent<MeshRenderer>();
+			go.AddComponent<Rigidbody>();
+			go.AddComponent<SphereCollider>().radius = 0.3f;
+			Host.Audio(go, "bombFuse").loop = true;
+			go.AddComponent<bomb>();
+			go.SetActive(false);
+			return Host.Prefab(go);
+		}
+
+		/// <summary>The hand car's crash explosion (the Detonator stand-in).</summary>
+		static GameObject Crash()
+		{
+			GameObject go = Host.Obj("crash");
+			go.AddComponent<Detonator>();
+			go.SetActive(false);
+			return Host.Prefab(go);
 		}
 
 		static GameObject PowerUp(string name)

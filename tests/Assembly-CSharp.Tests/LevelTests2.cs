@@ -15,12 +15,13 @@ namespace RunawayBaby.Tests
 			return Host.AllObjects().Select(go => go.GetComponent<T>()).Where(c => c != null);
 		}
 
-		static bool RunUntil(Func<bool> done, float seconds)
+		/// <summary>Lets the game run in steps until the condition holds (false if it never does within the time).</summary>
+		static bool RunUntil(Func<bool> done, float seconds, float step = 0.1f)
 		{
-			for (float t = 0; t < seconds; t += 0.1f)
+			for (float t = 0; t < seconds; t += step)
 			{
 				if (done()) return true;
-				Host.Wait(0.1f);
+				Host.Wait(step);
 			}
 			return done();
 		}
@@ -32,7 +33,7 @@ namespace RunawayBaby.Tests
 		}
 
 		[Fact]
-		public void Level12_TrainsRunBesideTheRoadWithPowerUps_FlatCarsRaiseTheJump_TunnelsTurnTheSkyBlack_MonkeysReact_TheOncomingEngineHoots()
+		public void Level12_TrainsRunBesideTheRoadWithPowerUps_FlatCarsRaiseTheJump_TunnelsTurnTheSkyBlack_MonkeysReact_AnEngineHoots_TheConvictsHandCarIsWreckedByTheLastTrain()
 		{
 			commandCenter cc = Play(12);
 			shoppingCart sc = cc.shoppingCartScript;
@@ -54,11 +55,26 @@ namespace RunawayBaby.Tests
 				flatCarJump |= sc.inputManagerScript.jumpHeightOverrideAmount == 3500;
 				monkeyReacts |= All<monkey>().Any(m => m.myAnimator.IsPlaying("reaction1Edit") || m.myAnimator.IsPlaying("reaction2Edit"));
 				return cc.gameManagerScript.GetCheckpoint() == 2;
-			}, 90f));
+			}, 90f, 0.25f));
 			Assert.True(black && skyBack && flatCarJump && monkeyReacts);
 			Assert.Contains(Engine.soundsPlayed, s => s.StartsWith("monkey"));
 			// checkpoint 2: an engine comes the other way and hoots at the cart
 			Assert.True(RunUntil(() => Engine.soundsPlayed.Contains("trainHorn"), 10f));
+			// checkpoint 3: the convicts' hand car runs on the track ahead and they throw bombs
+			handCar handCar = null;
+			Assert.True(RunUntil(() => (handCar = All<handCar>().FirstOrDefault(h => h.gameObject.activeInHierarchy)) != null, 40f, 0.25f));
+			Assert.Equal(3, cc.gameManagerScript.GetCheckpoint());
+			Assert.Contains("squeakyWheels", Engine.soundsPlayed);
+			Assert.True(RunUntil(() => All<bomb>().Any(b => b.gameObject.activeInHierarchy), 15f, 0.25f));
+			Assert.Contains("bombFuse", Engine.soundsPlayed);
+			Assert.True(handCar.transform.position.z > sc.transform.position.z);
+			// checkpoint 4: a train comes the other way down the last tunnel, wrecks the hand car and passes the cart
+			Assert.True(RunUntil(() => handCar.isDead, 60f, 0.25f));
+			Assert.Equal(4, cc.gameManagerScript.GetCheckpoint());
+			Assert.Contains("explosion0", Engine.soundsPlayed);
+			Assert.Contains(All<Detonator>(), d => d.exploded);
+			Assert.False(handCar.convictsRigidbodies[0].isKinematic);
+			Assert.True(RunUntil(() => cc.currentLevelScript.levelNum == 13, 15f, 0.25f));
 			Assert.False(sc.isDead);
 		}
 
@@ -90,5 +106,6 @@ namespace RunawayBaby.Tests
 			// on landing, short of the turn's far wall
 			Assert.True(sc.currentRoadBlockScript.transform.InverseTransformPoint(sc.transform.position).z < 72f);
 		}
+
 	}
 }
