@@ -107,5 +107,24 @@ namespace RunawayBaby.Tests
 			Assert.True(sc.currentRoadBlockScript.transform.InverseTransformPoint(sc.transform.position).z < 72f);
 		}
 
+
+		[Fact]
+		public void Level11_TurnedLeftInTheAirOverTheDetourTheCartLandsAndLives()
+		{
+			commandCenter cc = Play(11);
+			shoppingCart sc = cc.shoppingCartScript;
+			inputManager im = sc.inputManagerScript;
+			level_mtn mtn = All<level_mtn>().Single();
+			Assert.True(RunUntil(() => im.isJumping && mtn.enabled && mtn.myFunction == 1, 30f, 0.05f));
+			Input.acceleration = new Vector3(-0.3f, 0f, 0f);
+			Assert.True(RunUntil(() => mtn.hasLanded, 2f, 0.02f));
+			Input.acceleration = Vector3.zero;
+			float heading = Mathf.DeltaAngle(0f, sc.transform.eulerAngles.y);
+			Assert.False(sc.isDead);
+			Assert.True(heading < -10f && heading > -135f);
+			// the camera's tilt eases back and the detour's work ends
+			Assert.True(RunUntil(() => !mtn.enabled, 1f, 0.05f));
+			Assert.False(sc.isDead);
+		}
 	}
 }
