@@ -39,7 +39,7 @@ namespace RunawayBaby
 			GameObject levelEnd = TrackRoad("road_00_trn_levelEnd", 2 * PlayScene.RoadLength);
 			levelEnd.GetComponent<road>().isLevelChangeRoad = true;
 			ls.roadFixed = new[] { ls.roadFixed[0], ls.roadFixed[1], TunnelRoad("road_00_trn_tunnelL"), TunnelRoad("road_00_trn_tunnelR"),
-				TunnelRoad("road_00_trn_tunnelToHandCar"), TunnelRoad("road_00_trn_tunnelHandCar"), TrackRoad("road_00_trn_chase"), levelEnd };
+				TunnelRoad("road_00_trn_tunnelToHandCar"), TunnelRoad("road_00_trn_tunnelHandCar"), ChaseRoad(), levelEnd };
 			ls.roadFixedActivationNum = new[] { 0, 1, 999, 999, 999, 999, 999, 999 };
 			// the whole train (13 cars, 8 m apart) stands on the roads laid out ahead
 			ls.startingRoadBlockAmount = 6;
@@ -84,6 +84,16 @@ namespace RunawayBaby
 			Trigger("toBlack", go.transform, new Vector3(0, 1, 2)).AddComponent<trn_skyboxToBlackTrigger>().isToBlackTrigger = true;
 			Trigger("checkpoint", go.transform, new Vector3(0, 1, 30)).AddComponent<trn_trigger>().roadScript = r;
 			Trigger("toNormal", go.transform, new Vector3(0, 1, PlayScene.RoadLength - 2)).AddComponent<trn_skyboxToBlackTrigger>();
+			return go;
+		}
+
+		/// <summary>The road before the last: a detour stretch along it pushes the cart down harder the longer it stays.</summary>
+		static GameObject ChaseRoad()
+		{
+			GameObject go = TrackRoad("road_00_trn_chase");
+			GameObject zone = Trigger("detour", go.transform, new Vector3(0, 1, 25));
+			zone.GetComponent<BoxCollider>().size = new Vector3(12, 2, 30);
+			zone.AddComponent<trn_detour>().roadScript = go.GetComponent<road>();
 			return go;
 		}
 

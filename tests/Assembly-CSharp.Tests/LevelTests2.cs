@@ -33,7 +33,7 @@ namespace RunawayBaby.Tests
 		}
 
 		[Fact]
-		public void Level12_TrainsRunBesideTheRoadWithPowerUps_FlatCarsRaiseTheJump_TunnelsTurnTheSkyBlack_MonkeysReact_AnEngineHoots_TheConvictsHandCarIsWreckedByTheLastTrain()
+		public void Level12_TrainsRunBesideTheRoadWithPowerUps_FlatCarsRaiseTheJump_TunnelsTurnTheSkyBlack_MonkeysReact_AnEngineHoots_TheConvictsHandCarIsWreckedByTheLastTrain_TheDetourPushesDown()
 		{
 			commandCenter cc = Play(12);
 			shoppingCart sc = cc.shoppingCartScript;
@@ -74,7 +74,14 @@ namespace RunawayBaby.Tests
 			Assert.Contains("explosion0", Engine.soundsPlayed);
 			Assert.Contains(All<Detonator>(), d => d.exploded);
 			Assert.False(handCar.convictsRigidbodies[0].isKinematic);
-			Assert.True(RunUntil(() => cc.currentLevelScript.levelNum == 13, 15f, 0.25f));
+			// the last roads: the detour stretch pushes the cart down harder, then the level ends
+			bool pushedDown = false;
+			Assert.True(RunUntil(() =>
+			{
+				pushedDown |= sc.inputManagerScript.cartPushDownSpeed < sc.inputManagerScript.normalCartPushDownSpeed * 1.5f;
+				return cc.currentLevelScript.levelNum == 13;
+			}, 15f, 0.25f));
+			Assert.True(pushedDown);
 			Assert.False(sc.isDead);
 		}
 
