@@ -48,7 +48,8 @@ namespace RunawayBaby
 			cc.miscPrefab[7] = Train("trainFlatCar", false, true);
 			cc.miscPrefab[8] = HandCar();
 			cc.miscPrefab[9] = Bomb();
-			cc.miscPrefab[15] = Crash();
+			// misc 15 is the game's one crash explosion: level 9's UFOs may have it in place already
+			if (cc.miscPrefab[15].GetComponent<Detonator>() == null) cc.miscPrefab[15] = Crash();
 			ls.miscTypeToUse = new[] { 5, 6, 7, 8, 9, 15 };
 			for (int i = 1; i <= 5; i++) cc.powerUpPrefab[i] = PowerUp("powerUp" + i);
 			cc.staticObjPrefab = Grow(cc.staticObjPrefab, 21, "staticObj");
