@@ -51,7 +51,8 @@ namespace RunawayBaby
 			// misc 15 is the game's one crash explosion: level 9's UFOs may have it in place already
 			if (cc.miscPrefab[15].GetComponent<Detonator>() == null) cc.miscPrefab[15] = Crash();
 			ls.miscTypeToUse = new[] { 5, 6, 7, 8, 9, 15 };
-			for (int i = 1; i <= 5; i++) cc.powerUpPrefab[i] = PowerUp("powerUp" + i);
+			// the trains carry power-ups 1-5: seen and touched, so a blank one gets its renderer and collider
+			for (int i = 1; i <= 5; i++) if (cc.powerUpPrefab[i].renderer == null) cc.powerUpPrefab[i] = PowerUp("powerUp" + i);
 			cc.staticObjPrefab = Grow(cc.staticObjPrefab, 21, "staticObj");
 			cc.staticObjPrefab[20] = Monkey();
 			ls.staticTypeToUse = new[] { 20 };
