@@ -133,5 +133,31 @@ namespace RunawayBaby.Tests
 			Assert.True(RunUntil(() => !mtn.enabled, 1f, 0.05f));
 			Assert.False(sc.isDead);
 		}
+
+		[Fact]
+		public void Level12_InEndlessModeEveryTunnelLeadsToAnotherTrain_NeverToTheHandCarOrTheLevelsEnd()
+		{
+			PlayScene.Load(12, true, true);
+			commandCenter cc = GameObject.Find("_commandCenter").GetComponent<commandCenter>();
+			shoppingCart sc = cc.shoppingCartScript;
+			// the first train, then one after each tunnel
+			List<int> tunnels = new List<int>();
+			int trainRuns = 0;
+			bool counted = false;
+			Assert.True(RunUntil(() =>
+			{
+				road r = sc.currentRoadBlockScript;
+				if (r.name.Contains("tunnel") && !tunnels.Contains(r.roadBlock)) tunnels.Add(r.roadBlock);
+				int cars = All<train>().Count(t => t.gameObject.activeInHierarchy);
+				if (!counted && cars == 13) trainRuns++;
+				counted = cars > 0 && (counted || cars == 13);
+				Assert.True(cc.gameManagerScript.GetCheckpoint() <= 2);
+				return trainRuns == 3;
+			}, 120f, 0.25f));
+			Assert.Equal(2, tunnels.Count);
+			Assert.Equal(12, cc.currentLevelScript.levelNum);
+			Assert.DoesNotContain(All<handCar>(), h => h.gameObject.activeInHierarchy);
+			Assert.False(sc.isDead);
+		}
 	}
 }
