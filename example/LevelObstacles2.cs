@@ -1,4 +1,4 @@
-// Levels 12 down to 9: their own obstacles and set-pieces, put into the play scene through PlayScene's level hooks:
+// Levels 12 and 11 (issue 11 from its top; 9 and 10 are in LevelObstacles): their own obstacles and set-pieces, put into the play scene through PlayScene's level hooks:
 // the level prefab's own scripts and settings, its roads that carry set-pieces, and the pool prefabs its scripts
 // take from commandCenter. Built as the prefabs hold them: the game's components, inspector fields, layers;
 // blank placeholders for the art.
@@ -23,7 +23,8 @@ namespace RunawayBaby
 			PlayScene.levelHookLevels["levels2_" + name] = levels;
 		}
 
-		// ---------- Level 12 ON-TRACK: trains beside the road (misc 5 engine, 6 box car, 7 flat car), tunnels, monkeys (static 20) ----------
+		// ---------- Level 12 ON-TRACK: trains beside the road (misc 5 engine, 6 box car, 7 flat car), tunnels, monkeys (static 20),
+		// the convicts' hand car (misc 8) with its bombs (misc 9) and crash (misc 15) ----------
 
 		const float TrackX = -9f;
 
@@ -34,8 +35,8 @@ namespace RunawayBaby
 			for (int i = 0; i < 5; i++) trn.trainMaterial[i] = new Material { name = "train" + i };
 			trn.tunnelRightTurn = Host.Obj("tunnelRightTurn", ls.transform);
 			ls.roads = new[] { ls.roads[0], TrackRoad("road_00_trn_a"), TrackRoad("road_00_trn_b") };
-			// checkpoints 0-2 end in either tunnel, 3 behind the hand car in the next; 4 is the chase on the last roads
-			// the road where the train comes at the hand car, long enough for the whole train
+			// checkpoints 0-2 end in either tunnel, 3 behind the hand car in the next; 4 is the chase on the last roads,
+			// the last one long enough for the whole train that comes at the hand car
 			GameObject levelEnd = TrackRoad("road_00_trn_levelEnd", 2 * PlayScene.RoadLength);
 			levelEnd.GetComponent<road>().isLevelChangeRoad = true;
 			ls.roadFixed = new[] { ls.roadFixed[0], ls.roadFixed[1], TunnelRoad("road_00_trn_tunnelL"), TunnelRoad("road_00_trn_tunnelR"),

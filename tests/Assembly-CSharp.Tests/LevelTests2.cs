@@ -1,4 +1,4 @@
-// Levels 12 down to 9: their own obstacles and set-pieces, run in a play scene of that level (a pro build: these
+// Levels 12 and 11: their own obstacles and set-pieces, run in a play scene of that level (a pro build: these
 // levels lie behind the free version's trial): the cart rolls down the level's roads through the stand-in loop.
 using System;
 using System.Collections.Generic;
