@@ -81,6 +81,7 @@ namespace RunawayBaby
 			Camera cam = ui.AddComponent<Camera>();
 			cam.depth = 1f;
 			cam.cullingMask = 1 << Host.UILayer; // draws the UI layer only
+			cam.farClipPlane = 50f; // the UI close in front; the play world lies farther (PlayScene.WorldY)
 			return cam;
 		}
 
