@@ -120,7 +120,6 @@ namespace RunawayBaby
 		static void LastResort(levelSettings level, commandCenter cc)
 		{
 			level.gameObject.AddComponent<level_vac>().snowPuff = Host.Obj("snowPuff", level.transform).AddComponent<ParticleEmitter>();
-			cc.shoppingCart.layer = 14; // the cart (power_sled), which the skiers' hit detectors look for
 
 			GameObject sk = Host.Obj("skier", null, Vector3.zero, 21);
 			sk.AddComponent<CapsuleCollider>().center = new Vector3(0f, 1f, 0f);

@@ -15,8 +15,6 @@ namespace RunawayBaby
 			PlayScene.levelHookLevels[Hook] = new[] { level };
 			PlayScene.levelHooks[Hook] = (ls, cc) =>
 			{
-				cc.shoppingCart.layer = 14; // PlayerShoppingCart
-				cc.shoppingCart.tag = "baby";
 				if (startRoad != null)
 				{
 					GameObject r = PlayScene.Road("road_00_jobsStart");

@@ -79,7 +79,8 @@ namespace RunawayBaby
 			mainCam.AddComponent<FlareLayer>().enabled = false;
 
 			// Shopping cart
-			GameObject cart = Host.Obj("shoppingCart", null, new Vector3(0, WorldY, 2));
+			GameObject cart = Host.Obj("shoppingCart", null, new Vector3(0, WorldY, 2), 14);
+			cart.tag = "baby";
 			Rigidbody cartBody = cart.AddComponent<Rigidbody>();
 			cartBody.mass = 100;
 			cartBody.freezeRotation = true;
