@@ -63,9 +63,9 @@ namespace UnityEngine
 			return new Vector3(Screen.width == 0 ? 0f : s.x / Screen.width, Screen.height == 0 ? 0f : s.y / Screen.height, s.z);
 		}
 
-		internal bool Sees(Vector3 position)
+		internal bool Sees(Vector3 position, int layer = 0)
 		{
-			if (!isActiveAndEnabled || (cullingMask & (1 << 0)) == 0 && cullingMask != -1) return false;
+			if (!isActiveAndEnabled || (cullingMask & (1 << layer)) == 0) return false;
 			Vector3 v = WorldToViewportPoint(position);
 			return v.z > nearClipPlane && v.z < farClipPlane && v.x >= 0f && v.x <= 1f && v.y >= 0f && v.y <= 1f;
 		}
@@ -120,7 +120,7 @@ namespace UnityEngine
 			set { sharedMaterial = value; ownsMaterial = true; }
 		}
 
-		// Seen when enabled, active and inside the view of an active camera.
+		// Seen when enabled, active and inside the view of an active camera that draws its layer.
 		public bool isVisible
 		{
 			get
@@ -130,7 +130,7 @@ namespace UnityEngine
 				{
 					if (!go.activeInHierarchy) continue;
 					Camera c = go.GetComponent<Camera>();
-					if (c != null && c.Sees(transform.position)) return true;
+					if (c != null && c.Sees(transform.position, ownerObject.layer)) return true;
 				}
 				return false;
 			}
