@@ -79,6 +79,7 @@ namespace RunawayBaby
 			GameObject ui = Host.Obj("CameraUI");
 			Camera cam = ui.AddComponent<Camera>();
 			cam.depth = 1f;
+			cam.farClipPlane = 50f; // the UI close in front; the play world lies farther (PlayScene.WorldY)
 			return cam;
 		}
 

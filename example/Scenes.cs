@@ -8,6 +8,7 @@ namespace RunawayBaby
 		public static void RegisterAll()
 		{
 			Engine.RegisterScene("play", PlayScene.Build);
+			LevelObstacles.Register();
 		}
 	}
 }
