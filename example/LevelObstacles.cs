@@ -12,6 +12,7 @@ namespace RunawayBaby
 		public static void Register()
 		{
 			Hook("level1", Level1, 1);
+			Hook("level4", Level4, 4);
 		}
 
 		static void Hook(string name, Action<levelSettings, commandCenter> hook, params int[] levels)
@@ -78,7 +79,153 @@ namespace RunawayBaby
 			return Host.Prefab(root);
 		}
 
+		// ---------- Level 4 ZIGZAG-ITY: holes with a vehicle beside them, the train crossing ----------
+
+		static void Level4(levelSettings ls, commandCenter cc)
+		{
+			level_res res = ls.gameObject.AddComponent<level_res>();
+			res.trainSound = Host.Audio(Host.Obj("trainSound", ls.transform), "train", 3f);
+			res.trainSound.loop = true;
+			res.trainSound.volume = 0f;
+			res.bellSound = Host.Audio(Host.Obj("bellSound", ls.transform), "crossingBell", 3f);
+			res.bellSound.loop = true;
+			res.bellSound.volume = 0f;
+			ls.hasFixedIntervalRoad = true;
+			ls.intervalBeforeFixedRoad = 2;
+			ls.roads = new[] { TrainCrossingRoad(), HoleRoad("road_00_res_a"), HoleRoad("road_00_res_b") };
+			ls.roadFixedActivationNum = new[] { 0, 1, 40 };
+			// people walk the crossing's sidewalks when no train comes
+			cc.peoplePrefab = Grow(cc.peoplePrefab, 11, "people");
+			cc.peoplePrefab[10] = Person();
+			ls.peopleTypeToUse = new[] { 10 };
+			ls.peopleOffset = new[] { -5f, 5f };
+			ls.peopleObjPoolAmount = 2;
+		}
+
+		static GameObject HoleRoad(string name)
+		{
+			GameObject go = PlayScene.Road(name);
+			road r = go.GetComponent<road>();
+			GameObject holes = Host.Obj("holeObsticles", go.transform);
+			res_hole hole = holes.AddComponent<res_hole>();
+			hole.holeObsticle = new GameObject[2];
+			hole.leftPos = new Transform[2];
+			hole.rightPos = new Transform[2];
+			hole.leftSideVehicles = new GameObject[3];
+			hole.rightSideVehicles = new GameObject[3];
+			for (int side = 0; side < 2; side++)
+			{
+				float x = side == 0 ? -3f : 3f;
+				GameObject h = Host.Obj(side == 0 ? "holeLeft" : "holeRight", holes.transform, new Vector3(x, 0, 30));
+				h.AddComponent<MeshRenderer>();
+				h.SetActive(false);
+				hole.holeObsticle[side] = h;
+				Transform[] pos = side == 0 ? hole.leftPos : hole.rightPos;
+				for (int p = 0; p < 2; p++) pos[p] = Host.Obj("vehiclePos" + side + p, holes.transform, new Vector3(x, 0, 24 + p * 12)).transform;
+				GameObject[] vehicles = side == 0 ? hole.leftSideVehicles : hole.rightSideVehicles;
+				for (int v = 0; v < 3; v++)
+				{
+					GameObject car = Host.Obj("holeVehicle" + side + v, holes.transform);
+					car.AddComponent<MeshRenderer>();
+					car.AddComponent<Rigidbody>().isKinematic = true;
+					car.SetActive(false);
+					vehicles[v] = car;
+				}
+			}
+			r.specialLevelGO = holes;
+			return go;
+		}
+
+		static GameObject TrainCrossingRoad()
+		{
+			GameObject go = PlayScene.Road("road_00_res_trainCrossing");
+			road r = go.GetComponent<road>();
+			r.isFixedIntervalRoad = true;
+			GameObject crossing = Host.Obj("trainCrossing", go.transform, new Vector3(0, 0, 30));
+			res_trainCrossing tc = crossing.AddComponent<res_trainCrossing>();
+			Animation lights = Host.Anim(crossing, 2f, "crossingLights");
+			lights.clip = lights.GetClip("crossingLights");
+			tc.roadScript = r;
+			tc.trainEngineStartPoint = Host.Obj("trainEngineStartPoint", crossing.transform, new Vector3(-60, 0, 12)).transform;
+			tc.trainTarget = Host.Obj("trainTarget", crossing.transform, new Vector3(60, 0, 12)).transform;
+			tc.trainContainer = Host.Obj("trainContainer", crossing.transform);
+			tc.trains = new Transform[5];
+			tc.trainConnectionPoint = new Transform[5];
+			for (int i = 0; i < 5; i++)
+			{
+				GameObject car = Host.Obj(i == 0 ? "trainEngine" : "trainCar" + i, tc.trainContainer.transform, new Vector3(-60 - 16 * i, 0, 12));
+				car.AddComponent<MeshRenderer>();
+				tc.trains[i] = car.transform;
+			}
+			// each car hooks on behind the one in front; the first car behind the last, going round
+			for (int i = 0; i < 5; i++)
+				tc.trainConnectionPoint[i] = Host.Obj("connectionPoint" + i, tc.trains[i == 0 ? 4 : i - 1], new Vector3(-16, 0, 0)).transform;
+			tc.trainContainer.SetActive(false);
+			tc.trainMat = new[] { new Material { name = "trainRed" }, new Material { name = "trainBlue" } };
+			GameObject bar = Host.Obj("crossingBar", crossing.transform, new Vector3(-5, 1, 0));
+			bar.AddComponent<MeshRenderer>();
+			tc.crossingBar = Host.Anim(bar, 1f, "crossingBarDown");
+			tc.crossingBar.clip = tc.crossingBar.GetClip("crossingBarDown");
+			tc.crossingOnLight = new GameObject[2];
+			for (int i = 0; i < 2; i++)
+			{
+				tc.crossingOnLight[i] = Host.Obj("crossingOnLight" + i, crossing.transform, new Vector3(i == 0 ? -6 : 6, 3, 0));
+				tc.crossingOnLight[i].AddComponent<Light>();
+				tc.crossingOnLight[i].SetActive(false);
+			}
+			// the tow truck beside the crossing pulls out as the cart goes by
+			GameObject truck = Host.Obj("towTruck", crossing.transform, new Vector3(8, 0, -10));
+			truck.AddComponent<MeshRenderer>();
+			Host.Anim(truck, 2f, "towTruckPullOut").clip = truck.animation.GetClip("towTruckPullOut");
+			BoxCollider truckTrigger = truck.AddComponent<BoxCollider>();
+			truckTrigger.isTrigger = true;
+			truckTrigger.center = new Vector3(0, 1.1f, 0);
+			truckTrigger.size = new Vector3(20, 2, 1);
+			truck.AddComponent<towTruck>();
+			tc.tollTruck = truck.transform;
+			truck.SetActive(false);
+			// under the bar the camera ducks; the rails give a bump that pushes the cart down after
+			cameraDuck duck = Trigger("cameraDuck", crossing.transform, new Vector3(0, 1.1f, -6)).AddComponent<cameraDuck>();
+			duck.roadScript = r;
+			uphill rails = Trigger("rails", crossing.transform, new Vector3(0, 1.1f, 12)).AddComponent<uphill>();
+			rails.roadScript = r;
+			rails.hasMetalSound = true;
+			r.specialLevelGO = crossing;
+			return go;
+		}
+
+		static GameObject Person()
+		{
+			GameObject root = Host.Obj("pedestrian");
+			Rigidbody body = root.AddComponent<Rigidbody>();
+			body.isKinematic = true;
+			body.useGravity = false;
+			CapsuleCollider cap = root.AddComponent<CapsuleCollider>();
+			cap.isTrigger = true;
+			cap.center = new Vector3(0, 1, 0);
+			Animation anim = Host.Anim(root, 1f, "walk");
+			anim.clip = anim.GetClip("walk");
+			people p = root.AddComponent<people>();
+			p.myRigidbody = body;
+			p.myAnimator = anim;
+			p.originalWalk = anim.clip;
+			p.myRenderer = Host.Obj("pedestrianMesh", root.transform).AddComponent<SkinnedMeshRenderer>();
+			p.myRigidbodies = Ragdoll(root.transform, "pedestrianBone", 3);
+			root.SetActive(false);
+			return Host.Prefab(root);
+		}
+
 		// ---------- shared pieces ----------
+
+		/// <summary>A trigger box across the road, clear of its floor.</summary>
+		static GameObject Trigger(string name, Transform parent, Vector3 localPosition, float depth = 1f)
+		{
+			GameObject go = Host.Obj(name, parent, localPosition);
+			BoxCollider box = go.AddComponent<BoxCollider>();
+			box.isTrigger = true;
+			box.size = new Vector3(12, 2, depth);
+			return go;
+		}
 
 		/// <summary>Ragdoll bones: kinematic rigidbodies with their colliders off until the body goes limp.</summary>
 		static Rigidbody[] Ragdoll(Transform parent, string name, int count)

@@ -50,5 +50,47 @@ namespace RunawayBaby.Tests
 			// passed and out of sight: the dummy is hidden and the cut-out put away, back in the static pools
 			Assert.True(RunUntil(() => !limp.myRenderer.enabled && !broken.gameObject.activeSelf, 5f));
 		}
+
+		[Fact]
+		public void Level4_TrainCrossingStartsWithItsSound_CameraDucks_HolesHaveAVehicleBeside()
+		{
+			commandCenter cc = Play(4);
+			res_trainCrossing crossing = null;
+			Assert.True(RunUntil(() => (crossing = All<res_trainCrossing>().FirstOrDefault(t => t.crossingBar.isPlaying)) != null, 15f));
+			Host.Wait(0.2f);
+			Assert.True(crossing.trainContainer.activeSelf && crossing.crossingOnLight[0].activeSelf && crossing.animation.isPlaying);
+			Assert.Contains("train", Engine.soundsPlayed);
+			Assert.Contains("crossingBell", Engine.soundsPlayed);
+			float startX = crossing.trains[0].position.x;
+			float lowest = 99f;
+			Assert.True(RunUntil(() =>
+			{
+				lowest = Mathf.Min(lowest, cc.cameraScript.cameraTarget.localPosition.y);
+				return cc.shoppingCart.transform.position.z > crossing.transform.position.z + 20f;
+			}, 10f));
+			Assert.True(crossing.trains[0].position.x > startX + 20f);
+			Assert.True(lowest < 2.2f);
+			Assert.True(crossing.tollTruck.animation.isPlaying);
+			Assert.Contains("metalHit1", Engine.soundsPlayed);
+			res_hole hole = All<res_hole>().First(h => h.holeObsticle[1].activeSelf);
+			Assert.Single(hole.rightSideVehicles, v => v.activeSelf);
+		}
+
+		[Fact]
+		public void Level4_AHoleRoadUsedAgainKeepsNoVehicleWithoutItsHole()
+		{
+			commandCenter cc = Play(4);
+			int holeRoads = 0;
+			Assert.True(RunUntil(() =>
+			{
+				foreach (res_hole h in All<res_hole>().Where(h => h.gameObject.activeInHierarchy))
+				{
+					Assert.True(h.holeObsticle[0].activeSelf || h.leftSideVehicles.All(v => !v.activeSelf));
+					Assert.True(h.holeObsticle[1].activeSelf || h.rightSideVehicles.All(v => !v.activeSelf));
+				}
+				holeRoads = Math.Max(holeRoads, (int)cc.shoppingCart.transform.position.z / 120);
+				return holeRoads >= 13;
+			}, 90f));
+		}
 	}
 }

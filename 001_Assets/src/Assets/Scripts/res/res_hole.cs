@@ -17,12 +17,15 @@ public class res_hole : MonoBehaviour {
 			case 0: {	// no obsticle, no baddie
 				holeObsticle[0].SetActive(false);
 				holeObsticle[1].SetActive(false);
+				leftSideVehicles[lastActivatedVehicle[0]].SetActive(false);
+				rightSideVehicles[lastActivatedVehicle[1]].SetActive(false);
 				break;
 			}
 			case 1: {	// left obsticle
 				holeObsticle[0].SetActive(true);
 				holeObsticle[1].SetActive(false);
 				leftSideVehicles[lastActivatedVehicle[0]].SetActive(false);
+				rightSideVehicles[lastActivatedVehicle[1]].SetActive(false);
 				leftSideVehicles[randomCarIndex].rigidbody.position = leftPos[thePos].position;
 				leftSideVehicles[randomCarIndex].rigidbody.rotation = leftPos[thePos].rotation;
 				leftSideVehicles[randomCarIndex].SetActive(true);
@@ -32,6 +35,7 @@ public class res_hole : MonoBehaviour {
 			case 2: {	// right obsticle
 				holeObsticle[0].SetActive(false);
 				holeObsticle[1].SetActive(true);
+				leftSideVehicles[lastActivatedVehicle[0]].SetActive(false);
 				rightSideVehicles[lastActivatedVehicle[1]].SetActive(false);
 				rightSideVehicles[randomCarIndex].rigidbody.position = rightPos[thePos].position;
 				rightSideVehicles[randomCarIndex].rigidbody.rotation = rightPos[thePos].rotation;
