@@ -13,6 +13,7 @@ namespace RunawayBaby
 		{
 			Hook("level1", Level1, 1);
 			Hook("level4", Level4, 4);
+			Hook("level5", Level5, 5);
 		}
 
 		static void Hook(string name, Action<levelSettings, commandCenter> hook, params int[] levels)
@@ -191,6 +192,131 @@ namespace RunawayBaby
 			rails.roadScript = r;
 			rails.hasMetalSound = true;
 			r.specialLevelGO = crossing;
+			return go;
+		}
+
+		// ---------- Level 5 MA' NATURE: venus fly traps (static type 1), worm holes (static type 2), bigfoot, the doors ----------
+
+		static void Level5(levelSettings ls, commandCenter cc)
+		{
+			level_fun fun = ls.gameObject.AddComponent<level_fun>();
+			GameObject fly = Host.Obj("butterFly", ls.transform);
+			Host.Anim(fly, 1f, "butterflyBite").clip = fly.animation.GetClip("butterflyBite");
+			Host.Audio(fly, "butterflyBite");
+			fun.butterFly = fly.transform;
+			fun.butterflyRenderer = Host.Obj("butterflyMesh", fly.transform).AddComponent<SkinnedMeshRenderer>();
+			fun.butterflyFlapping = Host.Audio(fly, "butterflyFlapping");
+			fun.worm = Host.Obj("worm", ls.transform);
+			fun.bigFootSound = Host.Audio(Host.Obj("bigFootSound", ls.transform));
+			cc.staticObjPrefab = Grow(cc.staticObjPrefab, 3, "staticObj");
+			cc.staticObjPrefab[1] = VenusFlyTrap();
+			cc.staticObjPrefab[2] = WormHole();
+			ls.staticTypeToUse = new[] { 1, 2 };
+			ls.staticOffset = new[] { -1f, 1f };
+			ls.staticObjsPoolAmount = 3;
+			ls.hasFixedIntervalRoad = true;
+			ls.intervalBeforeFixedRoad = 2;
+			ls.roads = new[] { BigFootRoad(), WideRoad(StaticRoad("road_00_fun_a", 3)), WideRoad(StaticRoad("road_00_fun_b", 3)) };
+			ls.roadFixed = new[] { WideRoad(PlayScene.Road("road_00_fun_restart")), WideRoad(PlayScene.Road("road_00_fun_start")), WideRoad(ForestExitRoad()) };
+			ls.roadFixedActivationNum = new[] { 0, 1, 8 };
+		}
+
+		static GameObject VenusFlyTrap()
+		{
+			GameObject root = Host.Obj("venusFlyTrap");
+			Rigidbody body = root.AddComponent<Rigidbody>();
+			body.isKinematic = true;
+			body.useGravity = false;
+			venusFlyTrap venus = root.AddComponent<venusFlyTrap>();
+			GameObject mesh = Host.Obj("venusMesh", root.transform);
+			venus.myRenderer = mesh.AddComponent<SkinnedMeshRenderer>();
+			venus.myAnimator = Host.Anim(mesh, 1.5f, "swing1Edit", "biteEdit");
+			venus.myAnimator.clip = venus.myAnimator.GetClip("swing1Edit");
+			GameObject head = Host.Obj("venusHead", mesh.transform, new Vector3(0, 1, 0.8f), 29);
+			venus.biteTrigger = head.AddComponent<CapsuleCollider>();
+			venus.biteTrigger.isTrigger = true;
+			venus.biteTrigger.radius = 0.6f;
+			venus.myShadow = Host.Obj("venusShadow", root.transform);
+			GameObject radar = Host.Obj("venusRadar", root.transform, new Vector3(0, 2.5f, 0));
+			SphereCollider radarSphere = radar.AddComponent<SphereCollider>();
+			radarSphere.isTrigger = true;
+			radarSphere.radius = 2f;
+			radar.AddComponent<venusRadar>().venusFlyTrapScript = venus;
+			venus.venusRadar = radar;
+			root.SetActive(false);
+			return Host.Prefab(root);
+		}
+
+		static GameObject WormHole()
+		{
+			GameObject root = Host.Obj("wormHole", null, Vector3.zero, 29);
+			Rigidbody body = root.AddComponent<Rigidbody>();
+			body.isKinematic = true;
+			body.useGravity = false;
+			BoxCollider hole = root.AddComponent<BoxCollider>();
+			hole.isTrigger = true;
+			hole.center = new Vector3(0, 0.6f, 0);
+			hole.size = new Vector3(1.2f, 1f, 1.2f);
+			wormHole wh = root.AddComponent<wormHole>();
+			wh.myRenderer = root.AddComponent<MeshRenderer>();
+			GameObject worm = Host.Obj("worm", root.transform);
+			worm.AddComponent<SkinnedMeshRenderer>();
+			wh.wormAnimator = Host.Anim(worm, 1f, "wormOut");
+			wh.wormAnimator.clip = wh.wormAnimator.GetClip("wormOut");
+			worm.SetActive(false);
+			root.SetActive(false);
+			return Host.Prefab(root);
+		}
+
+		static GameObject BigFootRoad()
+		{
+			GameObject go = WideRoad(PlayScene.Road("road_00_fun_bigFoot"));
+			road r = go.GetComponent<road>();
+			r.isFixedIntervalRoad = true;
+			GameObject spot = Host.Obj("bigFoot", go.transform, new Vector3(-10, 0, 40));
+			bigFoot foot = spot.AddComponent<bigFoot>();
+			foot.roadScript = r;
+			foot.bigFootGO = Host.Obj("bigFootMesh", spot.transform);
+			foot.bigFootGO.AddComponent<SkinnedMeshRenderer>();
+			Host.Anim(foot.bigFootGO, 3f, "bigFootWatch").clip = foot.bigFootGO.animation.GetClip("bigFootWatch");
+			foot.monkeySound = new[] { new AudioClip("bigFootGrunt0", 1f), new AudioClip("bigFootGrunt1", 1f) };
+			r.specialLevelGO = spot;
+			return go;
+		}
+
+		/// <summary>The forest's way out: three paths (one opened each time, through a door), the other two closed.</summary>
+		static GameObject ForestExitRoad()
+		{
+			GameObject go = PlayScene.Road("road_00_fun_levelEnd", 0, PlayScene.RoadLength, true);
+			road r = go.GetComponent<road>();
+			GameObject exits = Host.Obj("forestExits", go.transform);
+			for (int i = 0; i < 3; i++)
+			{
+				GameObject path = Host.Obj("path" + i, exits.transform);
+				Host.Audio(path, "doorCreak");
+				GameObject door = Host.Obj("door", path.transform, new Vector3(0, 1.1f, 20));
+				Host.Anim(door, 1f, "doorOpen").clip = door.animation.GetClip("doorOpen");
+				BoxCollider box = door.AddComponent<BoxCollider>();
+				box.isTrigger = true;
+				box.size = new Vector3(12, 2, 1);
+				door.AddComponent<fun_door>();
+				path.SetActive(false);
+			}
+			for (int i = 0; i < 2; i++) Host.Obj("closedPath" + i, exits.transform).AddComponent<MeshRenderer>();
+			r.specialLevelGO = exits;
+			return go;
+		}
+
+		/// <summary>A forest road: the path in the middle, room to stray off it before the trees (the side walls).</summary>
+		static GameObject WideRoad(GameObject go)
+		{
+			road r = go.GetComponent<road>();
+			for (int side = 0; side < 2; side++)
+			{
+				Vector3 p = r.myColliders[side].transform.localPosition;
+				r.myColliders[side].transform.localPosition = new Vector3(side == 0 ? -12f : 12f, p.y, p.z);
+			}
+			go.transform.Find("floor").GetComponent<BoxCollider>().size = new Vector3(24, 1, PlayScene.RoadLength);
 			return go;
 		}
 

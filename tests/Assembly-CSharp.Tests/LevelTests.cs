@@ -26,6 +26,22 @@ namespace RunawayBaby.Tests
 			return done();
 		}
 
+		/// <summary>The player tilts the phone to take the cart to this side offset and keep it there, until the condition holds.</summary>
+		static bool Drive(commandCenter cc, float x, Func<bool> done, float seconds)
+		{
+			Transform cart = cc.shoppingCart.transform;
+			for (float t = 0; t < seconds && !done(); t += Time.deltaTime)
+			{
+				float heading = Mathf.DeltaAngle(0f, cart.eulerAngles.y);
+				float want = Mathf.Clamp((x - cart.position.x) * 2f, -20f, 20f);
+				float tilt = Mathf.Clamp((want - heading) / 5f, -1f, 1f);
+				Input.acceleration = new Vector3(Mathf.Abs(tilt) < 0.1f ? 0f : tilt, 0f, 0f);
+				Engine.Step();
+			}
+			Input.acceleration = Vector3.zero;
+			return done();
+		}
+
 		static commandCenter Play(int level, bool pro = false)
 		{
 			PlayScene.Load(level, false, pro);
@@ -91,6 +107,48 @@ namespace RunawayBaby.Tests
 				holeRoads = Math.Max(holeRoads, (int)cc.shoppingCart.transform.position.z / 120);
 				return holeRoads >= 13;
 			}, 90f));
+		}
+
+		[Fact]
+		public void Level5_BigfootWatches_FlyTrapsSwingAndBite_TheWormKillsAndTheCameraLooksAtIt()
+		{
+			commandCenter cc = Play(5);
+			bigFoot foot = All<bigFoot>().First(b => b.gameObject.activeInHierarchy);
+			Assert.True(RunUntil(() => foot.bigFootGO.animation.isPlaying, 10f));
+			float turnedFrom = foot.transform.eulerAngles.y;
+			venusFlyTrap swinging = null;
+			Assert.True(RunUntil(() => (swinging = All<venusFlyTrap>().FirstOrDefault(v => v.myAnimator.IsPlaying("swing1Edit"))) != null, 10f));
+			Assert.NotEqual(turnedFrom, foot.transform.eulerAngles.y);
+			Assert.Contains(Engine.soundsPlayed, s => s.StartsWith("bigFootGrunt"));
+			venusFlyTrap biting = null;
+			Assert.True(RunUntil(() => (biting = All<venusFlyTrap>().FirstOrDefault(v => v.myAnimator.IsPlaying("biteEdit"))) != null, 10f));
+			Assert.True(cc.gameManagerScript.health < 5);
+			Assert.Contains("metalHit4", Engine.soundsPlayed);
+			Assert.True(RunUntil(() => cc.shoppingCartScript.isDead, 20f));
+			wormHole hole = All<wormHole>().Single(w => w.wormAnimator.gameObject.activeSelf);
+			Assert.True(hole.wormAnimator.isPlaying);
+			Host.Wait(3f);
+			Transform cam = Camera.main.transform;
+			Assert.True(Vector3.Angle(cam.forward, hole.wormAnimator.transform.position - cam.position) < 20f);
+		}
+
+		[Fact]
+		public void Level5_OffThePathTheButterflyBites_BackOnItTheCartReachesTheDoorThatOpens()
+		{
+			commandCenter cc = Play(5);
+			level_fun fun = cc.currentLevelScript.GetComponent<level_fun>();
+			Assert.True(RunUntil(() => Time.timeScale == 1f, 10f));
+			Assert.True(Drive(cc, -9f, () => cc.gameManagerScript.health < 5, 8f));
+			Assert.True(Mathf.Abs(cc.shoppingCartScript.relativePosFromTarget.x) > 6f);
+			Assert.True(fun.butterFly.gameObject.activeSelf && fun.butterFly.animation.isPlaying);
+			Assert.Contains("butterflyBite", Engine.soundsPlayed);
+			// back on the path, beside the fly traps and worm holes in its middle
+			int health = cc.gameManagerScript.health;
+			fun_door door = null;
+			Assert.True(Drive(cc, -4f, () => (door = All<fun_door>().FirstOrDefault(d => d.animation.isPlaying)) != null, 30f));
+			Assert.Contains("doorCreak", Engine.soundsPlayed);
+			Assert.Equal(health, cc.gameManagerScript.health);
+			Assert.False(fun.butterFly.gameObject.activeSelf);
 		}
 	}
 }
