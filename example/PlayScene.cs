@@ -64,6 +64,7 @@ namespace RunawayBaby
 			mainCam.transform.parent = camRig.transform;
 			mainCam.transform.localPosition = Vector3.zero;
 			mainCam.transform.localRotation = Quaternion.Euler(9, 0, 0);
+			mainCam.AddComponent<FlareLayer>().enabled = false;
 
 			// Shopping cart
 			GameObject cart = Host.Obj("shoppingCart", null, new Vector3(0, WorldY, 2));
@@ -348,7 +349,11 @@ namespace RunawayBaby
 		// ---------- Levels and roads ----------
 
 		/// <summary>A level prefab (an asset) as a blank placeholder: levelSettings with its roads (shared blank roads),
-		/// its fixed roads (restart road, start road, level change road at <see cref="RoadsPerLevel"/>) and no obstacles.</summary>
+		/// its fixed roads (restart road, start road, level change road at <see cref="RoadsPerLevel"/>; level 18 ends on a
+		/// last road instead) and no obstacles; levels 7, 10 and 12 carry the AudioSource their levelSettings plays.
+		/// Level-specific parts are the hooks' work (<see cref="levelHooks"/>): the level's own component that the
+		/// generic code reads (level_res 4, level_fun 5, level_a51 9, level_trn 12, level_abm 15), level 5's
+		/// level change road (specialLevelGO), level 7's roads (dia_animation) and the obstacles and their pools.</summary>
 		public static levelSettings LevelPrefab(int n)
 		{
 			GameObject go = Host.Obj("level" + n);
@@ -356,8 +361,17 @@ namespace RunawayBaby
 			ls.levelNum = n;
 			ls.levelName = "level" + n;
 			ls.roads = new[] { Road("road_00_interval"), Road("road_00_a"), Road("road_00_b") };
-			ls.roadFixed = new[] { Road("road_00_restart"), Road("road_00_start"), Road("road_00_levelEnd", 0, RoadLength, true) };
-			ls.roadFixedActivationNum = new[] { 0, 1, RoadsPerLevel };
+			if (n < 18)
+			{
+				ls.roadFixed = new[] { Road("road_00_restart"), Road("road_00_start"), Road("road_00_levelEnd", 0, RoadLength, true) };
+				ls.roadFixedActivationNum = new[] { 0, 1, RoadsPerLevel };
+			}
+			else
+			{
+				ls.roadFixed = new[] { Road("road_00_restart"), Road("road_00_start"), Road("road_00_finish"), Road("road_00_last") };
+				ls.roadFixedActivationNum = new[] { 0, 1, RoadsPerLevel, 999 };
+			}
+			if (n == 7 || n == 10 || n == 12) Host.Audio(go, n == 7 ? "diaSiren" : n == 10 ? "egyDoor" : "train");
 			ls.transFrom0 = new GameObject[0];
 			ls.transFrom10 = new GameObject[0];
 			ls.transFrom20 = new GameObject[0];
@@ -385,7 +399,7 @@ namespace RunawayBaby
 		static readonly Dictionary<string, GameObject> roadAssets = new Dictionary<string, GameObject>();
 
 		/// <summary>A road block prefab (an asset, made once per world): a straight blank road along z with its floor
-		/// (layer 8), side walls (its colliders), a renderer and path targets "target_SS_i" every 10 m. The name
+		/// and side walls (layer 8; no extra colliders in myColliders), a renderer and path targets "target_SS_i" every 10 m. The name
 		/// carries the slope at [5,2] ("road_00_..."). Level-specific roads: build one and add obstacles to it.</summary>
 		public static GameObject Road(string name, int slope = 0, int length = RoadLength, bool isLevelChangeRoad = false)
 		{
@@ -399,13 +413,12 @@ namespace RunawayBaby
 			r.nextRoadConnectionPoint = new Vector3(0, 0, length);
 			GameObject floor = Host.Obj("floor", go.transform, new Vector3(0, -0.5f, length * 0.5f), 8);
 			floor.AddComponent<BoxCollider>().size = new Vector3(12, 1, length);
-			r.myColliders = new GameObject[2];
 			for (int side = 0; side < 2; side++)
 			{
 				GameObject wall = Host.Obj(side == 0 ? "wallLeft" : "wallRight", go.transform, new Vector3(side == 0 ? -6.5f : 6.5f, 1, length * 0.5f), 8);
 				wall.AddComponent<BoxCollider>().size = new Vector3(1, 3, length);
-				r.myColliders[side] = wall;
 			}
+			r.myColliders = new GameObject[0];
 			GameObject look = Host.Obj("look", go.transform);
 			r.myRenderers = new Renderer[] { look.AddComponent<MeshRenderer>() };
 			int targets = length / 10 + 1;
@@ -449,14 +462,14 @@ namespace RunawayBaby
 			ui.endlessRunnderCheck.SetActive(false);
 
 			ui.timeCircle = Host.Obj("timeCircle", hud.transform).transform;
-			ui.timeCirclePosHelper = Host.Obj("timeCirclePosHelper", ui.timeCircle, new Vector3(0.6f, -0.3f, 0)).transform;
+			ui.timeCirclePosHelper = Host.Obj("timeCirclePosHelper", ui.timeCircle, new Vector3(0.6f, 0.3f, 0)).transform;
 			ui.timeDisplay = Host.Text("timeDisplay", ui.timeCircle);
 			ui.timeDisplay.characterSize = 0.03f;
 
 			GameObject head = Host.Obj("babyHead");
 			head.AddComponent<MeshRenderer>();
 			Host.Obj("babyHeadOffScreen", head.transform, new Vector3(-0.5f, 0, 0));
-			Host.Obj("babyHeadOnScreen", head.transform, new Vector3(0.3f, 0.3f, 0));
+			Host.Obj("babyHeadOnScreen", head.transform, new Vector3(0.3f, -0.3f, 0));
 			ui.babyHeadPrefab = Engine.MakeAsset(head);
 
 			GameObject stop = Host.Button("emergencyStopBtn", hud.transform, 88, Vector3.zero, 0.6f);
