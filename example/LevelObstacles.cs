@@ -310,11 +310,10 @@ namespace RunawayBaby
 		/// <summary>A forest road: the path in the middle, room to stray off it before the trees (the side walls).</summary>
 		static GameObject WideRoad(GameObject go)
 		{
-			road r = go.GetComponent<road>();
 			for (int side = 0; side < 2; side++)
 			{
-				Vector3 p = r.myColliders[side].transform.localPosition;
-				r.myColliders[side].transform.localPosition = new Vector3(side == 0 ? -12f : 12f, p.y, p.z);
+				Transform wall = go.transform.Find(side == 0 ? "wallLeft" : "wallRight");
+				wall.localPosition = new Vector3(side == 0 ? -12f : 12f, wall.localPosition.y, wall.localPosition.z);
 			}
 			go.transform.Find("floor").GetComponent<BoxCollider>().size = new Vector3(24, 1, PlayScene.RoadLength);
 			return go;
