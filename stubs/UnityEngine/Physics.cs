@@ -375,7 +375,7 @@ namespace UnityEngine
 
 		static void SendTo(Collider c, string message, object arg)
 		{
-			if (c.ownerObject == null) return;
+			if (c.ownerObject == null || !c.gameObject.activeInHierarchy) return;
 			c.gameObject.SendMessage(message, arg);
 			Rigidbody rb = c.attachedRigidbody;
 			if (rb != null && rb.gameObject != c.gameObject) rb.gameObject.SendMessage(message, arg);
