@@ -54,13 +54,14 @@ namespace RunawayBaby.Tests
 			commandCenter cc = Play(1);
 			crashDummy raised = null, limp = null;
 			car_cutout broken = null;
-			Assert.True(RunUntil(() =>
+			Assert.True(RunUntil(() => Time.timeScale == 1f, 10f));
+			Assert.True(Drive(cc, -5f, () =>
 			{
 				raised = raised ?? All<crashDummy>().FirstOrDefault(d => !d.isDead && (d.myAnimator.IsPlaying("block1") || d.myAnimator.IsPlaying("block2")));
 				limp = limp ?? All<crashDummy>().FirstOrDefault(d => d.isDead && !d.myRigidBodies[0].isKinematic);
 				broken = broken ?? All<car_cutout>().FirstOrDefault(c => !c.myRigidbodies[0].isKinematic);
 				return raised != null && limp != null && broken != null;
-			}, 20f));
+			}, 30f));
 			Assert.Contains("manScream0", Engine.soundsPlayed);
 			Assert.True(cc.gameManagerScript.health < 5);
 			// passed and out of sight: the dummy is hidden and the cut-out put away, back in the static pools
