@@ -14,6 +14,7 @@ namespace RunawayBaby
 			Hook("level1", Level1, 1);
 			Hook("level4", Level4, 4);
 			Hook("level5", Level5, 5);
+			Hook("level7", Level7, 7);
 		}
 
 		static void Hook(string name, Action<levelSettings, commandCenter> hook, params int[] levels)
@@ -30,10 +31,9 @@ namespace RunawayBaby
 			cc.staticObjPrefab[23] = CrashDummy();
 			cc.staticObjPrefab[24] = TruckCutout();
 			ls.staticTypeToUse = new[] { 23, 24 };
-			ls.staticOffset = new[] { -0.5f, 0.5f };
+			ls.staticOffset = new[] { -5f, 5f };
 			ls.staticObjsPoolAmount = 3;
 			ls.roads = new[] { ls.roads[0], StaticRoad("road_00_crash_a", 5), StaticRoad("road_00_crash_b", 5) };
-			ls.roadFixedActivationNum = new[] { 0, 1, 10 };
 		}
 
 		static GameObject CrashDummy()
@@ -65,7 +65,7 @@ namespace RunawayBaby
 			BoxCollider box = root.AddComponent<BoxCollider>();
 			box.isTrigger = true;
 			box.center = new Vector3(0, 1.5f, 0);
-			box.size = new Vector3(3, 3, 0.5f);
+			box.size = new Vector3(1.6f, 3, 0.5f);
 			car_cutout cutout = root.AddComponent<car_cutout>();
 			cutout.myRigidbodies = new Rigidbody[4];
 			cutout.myRenderer = new Renderer[4];
@@ -317,6 +317,72 @@ namespace RunawayBaby
 			}
 			go.transform.Find("floor").GetComponent<BoxCollider>().size = new Vector3(24, 1, PlayScene.RoadLength);
 			return go;
+		}
+
+		// ---------- Level 7 ROCK 'N' ROLL: road and side-road set-pieces with their explosions ----------
+
+		static void Level7(levelSettings ls, commandCenter cc)
+		{
+			AudioSource siren = Host.Audio(ls.gameObject, "diaSiren", 4f);
+			siren.loop = false;
+			cc.miscPrefab[1] = Explosion("explosionDia");
+			ls.miscTypeToUse = new[] { 1 };
+			ls.roads = new[] { ls.roads[0], DiaRoad("road_00_dia_a", true), DiaRoad("road_00_dia_b", false) };
+			ls.roadFixed = new[] { ls.roadFixed[0], DiaStartRoad(), ls.roadFixed[2] };
+			ls.roadFixedActivationNum = new[] { 0, 1, 12 };
+		}
+
+		/// <summary>The level's first road: its set-piece starts at the trigger (where the free version's trial ends).</summary>
+		static GameObject DiaStartRoad()
+		{
+			GameObject go = PlayScene.Road("road_00_dia_start");
+			road r = go.GetComponent<road>();
+			GameObject piece = Host.Obj("diaStartSetPiece", go.transform);
+			for (int i = 0; i < 4; i++)
+			{
+				GameObject part = Host.Obj("diaStartPart" + i, piece.transform, new Vector3(i % 2 == 0 ? -9 : 9, 0, 30 + i * 5));
+				part.AddComponent<MeshRenderer>();
+				Host.Anim(part, 2f, "diaStart" + i).clip = part.animation.GetClip("diaStart" + i);
+			}
+			r.specialLevelGO = piece;
+			Trigger("diaTrigger", go.transform, new Vector3(0, 1.1f, 20)).AddComponent<dia_trigger>();
+			return go;
+		}
+
+		static GameObject DiaRoad(string name, bool hasExplosion)
+		{
+			GameObject go = PlayScene.Road(name);
+			road r = go.GetComponent<road>();
+			GameObject piece = Host.Obj("diaSetPiece", go.transform);
+			dia_animation dia = piece.AddComponent<dia_animation>();
+			dia.hasExplosion = hasExplosion;
+			GameObject building = Host.Obj("building", piece.transform, new Vector3(-10, 0, 45));
+			building.AddComponent<MeshRenderer>();
+			dia.myAnimation = Host.Anim(building, 2f, "buildingFalls");
+			dia.myAnimation.clip = dia.myAnimation.GetClip("buildingFalls");
+			dia.buildingAnimation = dia.myAnimation;
+			dia.sideRoadAnimationObj = new GameObject[3];
+			for (int i = 0; i < 3; i++)
+			{
+				GameObject side = Host.Obj("sideRoadPiece" + i, piece.transform, new Vector3(12, 0, 20 + i * 10));
+				side.AddComponent<MeshRenderer>();
+				Host.Anim(side, 2f, "sideRoad" + i).clip = side.animation.GetClip("sideRoad" + i);
+				side.SetActive(false);
+				dia.sideRoadAnimationObj[i] = side;
+			}
+			r.specialLevelGO = piece;
+			Trigger("diaRoadTrigger", go.transform, new Vector3(0, 1.1f, 20)).AddComponent<dia_trigger>();
+			Trigger("diaSideRoadTrigger", go.transform, new Vector3(0, 1.1f, 5)).AddComponent<dia_trigger>().isForSideRoad = true;
+			return go;
+		}
+
+		/// <summary>A pooled explosion (misc pool): the Detonator stand-in, put away again when it is over.</summary>
+		static GameObject Explosion(string name)
+		{
+			GameObject go = Host.Obj(name);
+			go.AddComponent<Detonator>();
+			go.SetActive(false);
+			return Host.Prefab(go);
 		}
 
 		static GameObject Person()

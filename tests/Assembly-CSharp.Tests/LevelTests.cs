@@ -151,5 +151,38 @@ namespace RunawayBaby.Tests
 			Assert.Equal(health, cc.gameManagerScript.health);
 			Assert.False(fun.butterFly.gameObject.activeSelf);
 		}
+
+		[Fact]
+		public void Level7_ProRoadAndSideRoadSetPiecesPlayWithTheirExplosionsThatGoBackToThePool()
+		{
+			commandCenter cc = Play(7, pro: true);
+			dia_animation road = null, side = null;
+			Assert.True(RunUntil(() =>
+			{
+				road = road ?? All<dia_animation>().FirstOrDefault(d => d.hasExplosion && d.myAnimation.isPlaying);
+				side = side ?? All<dia_animation>().FirstOrDefault(d => d.sideRoadAnimationObj.Any(o => o.activeSelf && o.animation.isPlaying));
+				return road != null && side != null;
+			}, 20f));
+			Detonator boom = All<Detonator>().First(d => d.gameObject.activeSelf && d.exploded);
+			Assert.Contains(Engine.soundsPlayed, s => s.StartsWith("explosion"));
+			Assert.Contains("diaSiren", Engine.soundsPlayed);
+			Assert.True(RunUntil(() => !boom.gameObject.activeSelf, 8f));
+			Assert.Contains(boom.transform.GetSiblingIndex(), cc.miscObjTypeVancant[1]);
+		}
+
+		[Fact]
+		public void Level7_InTheFreeVersionTheFirstTriggerPausesTheGameAndBringsTheProPanel()
+		{
+			commandCenter cc = Play(7);
+			Assert.True(RunUntil(() => Time.timeScale == 1f, 10f));
+			Assert.True(RunUntil(() => Time.timeScale == 0f, 5f));
+			Assert.True(cc.infoMenuScript.proVersionPanelScript.gameObject.activeSelf);
+			road start = cc.shoppingCartScript.currentRoadBlockScript;
+			Assert.Equal(1, start.levelRoadNum);
+			for (int i = 0; i < 4; i++) Assert.True(start.specialLevelGO.transform.GetChild(i).animation.isPlaying);
+			float z = cc.shoppingCart.transform.position.z;
+			Host.Wait(2f);
+			Assert.Equal(z, cc.shoppingCart.transform.position.z);
+		}
 	}
 }
