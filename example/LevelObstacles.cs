@@ -15,6 +15,7 @@ namespace RunawayBaby
 			Hook("level4", Level4, 4);
 			Hook("level5", Level5, 5);
 			Hook("level7", Level7, 7);
+			Hook("level8", Level8, 8);
 		}
 
 		static void Hook(string name, Action<levelSettings, commandCenter> hook, params int[] levels)
@@ -373,6 +374,39 @@ namespace RunawayBaby
 			r.specialLevelGO = piece;
 			Trigger("diaRoadTrigger", go.transform, new Vector3(0, 1.1f, 20)).AddComponent<dia_trigger>();
 			Trigger("diaSideRoadTrigger", go.transform, new Vector3(0, 1.1f, 5)).AddComponent<dia_trigger>().isForSideRoad = true;
+			return go;
+		}
+
+		// ---------- Level 8 TEETERING: bridges whose parts fall or are blown off as the cart comes ----------
+
+		static void Level8(levelSettings ls, commandCenter cc)
+		{
+			cc.miscPrefab[0] = Explosion("explosionSpray");
+			ls.roads = new[] { ls.roads[0], BridgeRoad("road_00_bri_blownOff", 2), BridgeRoad("road_00_bri_falling", 0) };
+		}
+
+		static GameObject BridgeRoad(string name, int type)
+		{
+			GameObject go = PlayScene.Road(name);
+			bri_animation bridge = go.AddComponent<bri_animation>();
+			bridge.myRoadType = type;
+			bridge.activateTrigger = Trigger("briTrigger", go.transform, new Vector3(0, 1.1f, 10));
+			bridge.activateTrigger.AddComponent<bri_trigger>();
+			// the deck: in one piece hinged at an end (type 0), or two halves blown off (type 2); placed by Reboot
+			GameObject parts = Host.Obj("bridgeParts", go.transform);
+			int count = type == 2 ? 2 : 1;
+			bridge.myRigidbodies = new Rigidbody[count];
+			for (int i = 0; i < count; i++)
+			{
+				GameObject part = Host.Obj("bridgeDeck" + i, parts.transform);
+				part.AddComponent<MeshRenderer>();
+				BoxCollider deck = part.AddComponent<BoxCollider>();
+				deck.center = type == 2 ? new Vector3(i == 0 ? -3 : 3, -0.5f, 10) : new Vector3(0, -0.5f, 28.5f);
+				deck.size = type == 2 ? new Vector3(6, 1, 20) : new Vector3(12, 1, 57);
+				bridge.myRigidbodies[i] = part.AddComponent<Rigidbody>();
+				bridge.myRigidbodies[i].isKinematic = true;
+				part.AddComponent<bri_fallingObj>();
+			}
 			return go;
 		}
 

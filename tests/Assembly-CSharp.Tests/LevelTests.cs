@@ -184,5 +184,20 @@ namespace RunawayBaby.Tests
 			Host.Wait(2f);
 			Assert.Equal(z, cc.shoppingCart.transform.position.z);
 		}
+
+		[Fact]
+		public void Level8_BridgeDecksFallOrAreBlownOffAsTheCartComes()
+		{
+			Play(8, pro: true);
+			bri_animation fallen = null, blown = null;
+			Assert.True(RunUntil(() =>
+			{
+				fallen = fallen ?? All<bri_animation>().FirstOrDefault(b => b.myRoadType == 0 && b.myRigidbodies[0].transform.localPosition.y < -3f);
+				blown = blown ?? All<bri_animation>().FirstOrDefault(b => b.myRoadType == 2 && b.myRigidbodies.Any(r => !r.isKinematic && (r.transform.localPosition - Vector3.forward * 21.5f).magnitude > 3f));
+				return fallen != null && blown != null;
+			}, 25f));
+			Assert.False(fallen.activateTrigger.activeSelf);
+			Assert.Contains("metalHit1", Engine.soundsPlayed);
+		}
 	}
 }
