@@ -16,6 +16,7 @@ namespace RunawayBaby
 			Hook("level5", Level5, 5);
 			Hook("level7", Level7, 7);
 			Hook("level8", Level8, 8);
+			Hook("level10", Level10, 10);
 		}
 
 		static void Hook(string name, Action<levelSettings, commandCenter> hook, params int[] levels)
@@ -324,8 +325,6 @@ namespace RunawayBaby
 
 		static void Level7(levelSettings ls, commandCenter cc)
 		{
-			AudioSource siren = Host.Audio(ls.gameObject, "diaSiren", 4f);
-			siren.loop = false;
 			cc.miscPrefab[1] = Explosion("explosionDia");
 			ls.miscTypeToUse = new[] { 1 };
 			ls.roads = new[] { ls.roads[0], DiaRoad("road_00_dia_a", true), DiaRoad("road_00_dia_b", false) };
@@ -408,6 +407,123 @@ namespace RunawayBaby
 				part.AddComponent<bri_fallingObj>();
 			}
 			return go;
+		}
+
+		// ---------- Level 10 REST-IN-PEACE: sinking roads, rising columns, tomb doors, skeletons and bone piles ----------
+
+		static void Level10(levelSettings ls, commandCenter cc)
+		{
+			ls.audio.clip = new AudioClip("egyDoor", 4f); // stone grinding, as long as stones move
+			cc.peoplePrefab = Grow(cc.peoplePrefab, 12, "people");
+			cc.peoplePrefab[11] = Skeleton();
+			ls.peopleTypeToUse = new[] { 11 };
+			ls.peopleOffset = new[] { -1.5f, 1.5f };
+			ls.peopleObjPoolAmount = 3;
+			ls.roads = new[] { ls.roads[0], SinkingRoad(), ColumnsRoad() };
+		}
+
+		static GameObject SinkingRoad()
+		{
+			GameObject go = PlayScene.Road("road_00_egy_sinking");
+			road r = go.GetComponent<road>();
+			egy_road egy = go.AddComponent<egy_road>();
+			egy.myFunction = 0;
+			egy.startPos = new Vector3(0, 3, 0);
+			GameObject slab = Host.Obj("sinkingSlab", go.transform, egy.startPos);
+			slab.AddComponent<MeshRenderer>();
+			egy.roadMesh = new[] { slab.transform };
+			egy.columnCollider = new GameObject[0];
+			egy.isOpenningDoor = new bool[2];
+			egy_trigger trigger = Trigger("egyTrigger", go.transform, new Vector3(0, 1.1f, 5)).AddComponent<egy_trigger>();
+			trigger.roadScript = r;
+			trigger.egyRoadScript = egy;
+			trigger.bricks = new Rigidbody[0];
+			egy.egy_triggerScript = trigger;
+			SkeletonSpots(r, 40f, egy.startPos.y);
+			return go;
+		}
+
+		static GameObject ColumnsRoad()
+		{
+			GameObject go = PlayScene.Road("road_00_egy_columns");
+			road r = go.GetComponent<road>();
+			egy_road egy = go.AddComponent<egy_road>();
+			egy.myFunction = 1;
+			egy.roadMesh = new Transform[6];
+			egy.columnCollider = new GameObject[6];
+			for (int i = 0; i < 6; i++)
+			{
+				Vector3 at = new Vector3(i % 3 * 4 - 4, 0, i < 3 ? 25 : 45);
+				GameObject column = Host.Obj("column" + i, go.transform, at);
+				column.AddComponent<MeshRenderer>();
+				egy.roadMesh[i] = column.transform;
+				egy.columnCollider[i] = Host.Obj("columnCollider" + i, go.transform, at + Vector3.up * 8, 8);
+				egy.columnCollider[i].AddComponent<BoxCollider>().size = new Vector3(2, 16, 2);
+			}
+			egy.isOpenningDoor = new bool[2];
+			egy_trigger rise = Trigger("egyTrigger", go.transform, new Vector3(0, 1.1f, 5)).AddComponent<egy_trigger>();
+			rise.roadScript = r;
+			rise.egyRoadScript = egy;
+			rise.bricks = new Rigidbody[0];
+			egy.egy_triggerScript = rise;
+			// the tomb's entrance: its doors open as the cart comes
+			GameObject entrance = Host.Obj("tombEntrance", go.transform, new Vector3(0, 0, 55));
+			egy_entrance doors = entrance.AddComponent<egy_entrance>();
+			doors.doors = new Animation[2];
+			for (int i = 0; i < 2; i++)
+			{
+				GameObject door = Host.Obj(i == 0 ? "doorLeft" : "doorRight", entrance.transform, new Vector3(i == 0 ? -3 : 3, 0, 0));
+				door.AddComponent<MeshRenderer>();
+				doors.doors[i] = Host.Anim(door, 1.5f, "tombDoorOpen");
+				doors.doors[i].clip = doors.doors[i].GetClip("tombDoorOpen");
+			}
+			egy_trigger open = Trigger("entranceTrigger", go.transform, new Vector3(0, 1.1f, 35)).AddComponent<egy_trigger>();
+			open.triggerType = 1;
+			open.roadScript = r;
+			open.egy_entranceScript = doors;
+			// a pile of bones in the cart's way
+			GameObject pile = Host.Obj("bonePile", go.transform, new Vector3(0, 0, 15));
+			BoxCollider pileBox = pile.AddComponent<BoxCollider>();
+			pileBox.isTrigger = true;
+			pileBox.center = new Vector3(0, 0.6f, 0);
+			pileBox.size = new Vector3(2, 1, 2);
+			skeletonDead bones = pile.AddComponent<skeletonDead>();
+			bones.roadScript = r;
+			bones.hitSound = new AudioClip("bonesScatter", 0.5f);
+			bones.myRigidbodies = Ragdoll(pile.transform, "bone", 3);
+			SkeletonSpots(r, 0f, 0f);
+			return go;
+		}
+
+		/// <summary>Where the road's skeletons stand (the people spawn points of levels 10 and 12), facing the coming cart.</summary>
+		static void SkeletonSpots(road r, float z, float y)
+		{
+			r.hasPeopleObjs = true;
+			r.specialLevelGO = r.specialLevelGO ?? Host.Obj("skeletonSpots", r.transform);
+			for (int i = 0; i < 2; i++)
+				Host.Obj("skeletonSpot" + i, r.specialLevelGO.transform, new Vector3(0, y, z + 10 + i * 10)).transform.localRotation = Quaternion.Euler(0, 180, 0);
+		}
+
+		static GameObject Skeleton()
+		{
+			GameObject root = Host.Obj("skeleton");
+			Rigidbody body = root.AddComponent<Rigidbody>();
+			body.isKinematic = true;
+			body.useGravity = false;
+			skeleton s = root.AddComponent<skeleton>();
+			s.myRigidbody = body;
+			s.myAnimator = Host.Anim(root, 1f, "waiting", "crumble", "swordUp", "swing");
+			s.ani_waiting = s.myAnimator.GetClip("waiting");
+			s.ani_crumble = s.myAnimator.GetClip("crumble");
+			s.myAnimator.clip = s.ani_waiting;
+			s.myRenderer = Host.Obj("skeletonMesh", root.transform).AddComponent<SkinnedMeshRenderer>();
+			s.mySwordRenderer = Host.Obj("sword", root.transform).AddComponent<MeshRenderer>();
+			s.swingClip = new AudioClip("swordSwing", 0.5f);
+			s.myCollisionCollider = Host.Obj("skeletonCollision", root.transform, new Vector3(0, 1, 0)).AddComponent<CapsuleCollider>();
+			s.myCollisionCollider.isTrigger = true;
+			s.myRigidBodies = Ragdoll(root.transform, "skeletonBone", 3);
+			root.SetActive(false);
+			return Host.Prefab(root);
 		}
 
 		/// <summary>A pooled explosion (misc pool): the Detonator stand-in, put away again when it is over.</summary>

@@ -199,5 +199,37 @@ namespace RunawayBaby.Tests
 			Assert.False(fallen.activateTrigger.activeSelf);
 			Assert.Contains("metalHit1", Engine.soundsPlayed);
 		}
+
+		[Fact]
+		public void Level10_ColumnsRiseDoorsOpenBonesScatter_SkeletonsSwingAtTheCart()
+		{
+			commandCenter cc = Play(10, pro: true);
+			egy_road columns = null;
+			Assert.True(RunUntil(() => (columns = All<egy_road>().FirstOrDefault(e => e.myFunction == 1 && e.isMoving)) != null, 15f));
+			Assert.Contains("egyDoor", Engine.soundsPlayed);
+			egy_entrance entrance = columns.GetComponentInChildren<egy_entrance>();
+			skeletonDead bones = columns.GetComponentInChildren<skeletonDead>();
+			Assert.True(RunUntil(() => entrance.doors[0].isPlaying && entrance.doors[1].isPlaying, 5f));
+			Assert.All(columns.roadMesh.Where(c => c.gameObject.activeSelf), c => Assert.True(c.localPosition.y > 10f));
+			Assert.False(bones.myRigidbodies[0].isKinematic);
+			Assert.Contains("bonesScatter", Engine.soundsPlayed);
+			Assert.True(RunUntil(() => All<skeleton>().Any(k => k.myAnimator.IsPlaying("swing")), 10f));
+			Assert.Contains("swordSwing", Engine.soundsPlayed);
+			Assert.True(cc.gameManagerScript.health < 5);
+		}
+
+		[Fact]
+		public void Level10_TheSinkingRoadStopsAndItsGrindingEndsOnceItIsDown()
+		{
+			commandCenter cc = Play(10, pro: true);
+			egy_road sinking = null;
+			Assert.True(RunUntil(() => (sinking = All<egy_road>().FirstOrDefault(e => e.myFunction == 0 && e.isMoving)) != null, 20f));
+			AudioSource grinding = sinking.roadScript.levelSettingsScript.audio;
+			Assert.True(grinding.isPlaying);
+			Assert.True(RunUntil(() => sinking.roadMesh[0].localPosition.y < 0.01f, 3f));
+			Host.Wait(0.2f);
+			Assert.False(sinking.isMoving);
+			Assert.False(grinding.isPlaying);
+		}
 	}
 }

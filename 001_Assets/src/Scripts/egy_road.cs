@@ -34,7 +34,7 @@ public class egy_road : MonoBehaviour
 						}
 					}
 				}
-				if(Vector3.Distance(roadMesh[0].position, Vector3.zero) < 0.01f){
+				if(Vector3.Distance(roadMesh[0].localPosition, Vector3.zero) < 0.01f){
 					roadScript.levelSettingsScript.audio.Stop();
 					isMoving = false;
 				}
