@@ -16,6 +16,7 @@ namespace RunawayBaby
 			Hook("level5", Level5, 5);
 			Hook("level7", Level7, 7);
 			Hook("level8", Level8, 8);
+			Hook("level9", Level9, 9);
 			Hook("level10", Level10, 10);
 		}
 
@@ -526,6 +527,130 @@ namespace RunawayBaby
 			return Host.Prefab(root);
 		}
 
+		// ---------- Level 9 BEYOND: UFOs (misc 13), the mother UFO (14), drones (4), their rays, flames and explosions; the ray gun ----------
+
+		static void Level9(levelSettings ls, commandCenter cc)
+		{
+			ls.gameObject.AddComponent<level_a51>();
+			cc.miscPrefab[0] = Explosion("explosionSpray");
+			cc.miscPrefab[2] = Flame();
+			cc.miscPrefab[4] = Drone();
+			cc.miscPrefab[13] = Ufo();
+			cc.miscPrefab[14] = MotherUfo();
+			cc.miscPrefab[15] = Explosion("explosionUfo");
+			ls.roadFixed = new[] { ls.roadFixed[0], ls.roadFixed[1], UfoArrivalRoad(), ls.roadFixed[2] };
+			ls.roadFixedActivationNum = new[] { 0, 1, 3, 99 }; // the level ends when the mother UFO falls
+			ls.startingRoadBlockAmount = 7; // the UFOs fly over the roads ahead, as far as roadList[5]
+			// the baby's ray gun and its ammo display (shown from level 9 on)
+			babyIK ik = cc.shoppingCartScript.babyIKScript;
+			ik.rayGunAmmoFull = 10;
+			cc.powerUpSound = Sounds(cc.powerUpSound, "rayGunPickUp", 5);
+			cc.explosionClip = Sounds(cc.explosionClip, "explosionBig", 2);
+			if (cc.shoppingCartScript.rayGun.GetComponent<Animation>() == null)
+				Host.Anim(cc.shoppingCartScript.rayGun, 0.5f, "rayGunIn").clip = cc.shoppingCartScript.rayGun.animation.GetClip("rayGunIn");
+			GameObject display = Host.Obj("rayGunDisplay", null, Vector3.zero, Host.UILayer);
+			Host.Anim(display, 0.5f, "rayGunDisplayIn", "rayGunDisplayDestroy").clip = display.animation.GetClip("rayGunDisplayIn");
+			rayGunDisplay shown = display.AddComponent<rayGunDisplay>();
+			shown.rayGunDisplayBar = Host.Obj("rayGunDisplayBar", display.transform).transform;
+			shown.rayGunDisplayTxt = Host.Text("rayGunDisplayTxt", display.transform);
+			ik.rayGunDisplay = Host.Prefab(display);
+		}
+
+		/// <summary>The road where the UFOs arrive, with the ray gun lying on it.</summary>
+		static GameObject UfoArrivalRoad()
+		{
+			GameObject go = PlayScene.Road("road_00_a51_ufoArrival");
+			road r = go.GetComponent<road>();
+			Trigger("spawnUFOTrigger", go.transform, new Vector3(0, 1.1f, 5)).AddComponent<spawnUFOTrigger>().roadScript = r;
+			GameObject gun = Host.Obj("rayGunPickup", go.transform, new Vector3(0, 1f, 25), 20);
+			gun.tag = "rayGun";
+			gun.AddComponent<MeshRenderer>();
+			BoxCollider box = gun.AddComponent<BoxCollider>();
+			box.isTrigger = true;
+			box.size = new Vector3(12, 1.5f, 1);
+			return go;
+		}
+
+		static GameObject Ufo()
+		{
+			GameObject root = Host.Obj("ufo", null, Vector3.zero, 13);
+			Rigidbody body = root.AddComponent<Rigidbody>();
+			body.isKinematic = true;
+			body.useGravity = false;
+			body.drag = 7;
+			ufo u = root.AddComponent<ufo>();
+			u.myCollider = root.AddComponent<SphereCollider>();
+			u.myCollider.isTrigger = true;
+			Host.Audio(root, "ufoRay");
+			u.ufoMesh = Host.Obj("ufoMesh", root.transform).transform;
+			u.ufoMesh.gameObject.AddComponent<MeshRenderer>();
+			u.rayRenderer = Host.Obj("ufoRay", root.transform).AddComponent<LineRenderer>();
+			u.lifeDisplay = Host.Obj("lifeDisplay", root.transform, Vector3.up * 3).transform;
+			u.lifeDisplayBar = Host.Obj("lifeDisplayBar", u.lifeDisplay).transform;
+			root.SetActive(false);
+			return Host.Prefab(root);
+		}
+
+		static GameObject MotherUfo()
+		{
+			GameObject root = Host.Obj("motherUFO", null, Vector3.zero, 13);
+			Rigidbody body = root.AddComponent<Rigidbody>();
+			body.isKinematic = true;
+			body.useGravity = false;
+			body.drag = 7;
+			SphereCollider sphere = root.AddComponent<SphereCollider>();
+			sphere.isTrigger = true;
+			sphere.radius = 12f;
+			motherUFO m = root.AddComponent<motherUFO>();
+			Host.Audio(root, "motherUfoRay");
+			m.ufoMesh = Host.Obj("motherUfoMesh", root.transform).transform;
+			m.ufoMesh.gameObject.AddComponent<MeshRenderer>();
+			m.shootPoint = Host.Obj("shootPoint", root.transform, Vector3.down * 3).transform;
+			m.rayRenderer = Host.Obj("motherUfoRay", root.transform).AddComponent<LineRenderer>();
+			m.dyingFlame = Host.Obj("dyingFlame", root.transform);
+			m.dyingFlame.SetActive(false);
+			m.lifeDisplay = Host.Obj("lifeDisplay", root.transform, Vector3.up * 8).transform;
+			m.lifeDisplayBar = Host.Obj("lifeDisplayBar", m.lifeDisplay).transform;
+			root.SetActive(false);
+			return Host.Prefab(root);
+		}
+
+		static GameObject Drone()
+		{
+			GameObject root = Host.Obj("drone", null, Vector3.zero, 13);
+			Rigidbody body = root.AddComponent<Rigidbody>();
+			body.isKinematic = true;
+			body.useGravity = false;
+			body.drag = 8;
+			root.AddComponent<SphereCollider>().isTrigger = true;
+			drone d = root.AddComponent<drone>();
+			GameObject mesh = Host.Obj("droneMesh", root.transform);
+			mesh.AddComponent<MeshRenderer>();
+			Host.Anim(mesh, 1f, "droneLand").clip = mesh.animation.GetClip("droneLand");
+			d.droneMesh = mesh.transform;
+			GameObject radar = Host.Obj("droneRadar", root.transform);
+			radar.AddComponent<SphereCollider>().isTrigger = true;
+			radar.AddComponent<droneRadar>().droneScript = d;
+			root.SetActive(false);
+			return Host.Prefab(root);
+		}
+
+		/// <summary>A flame left burning on the road where a ray hit: it costs a balloon (layer 9 hazard).</summary>
+		static GameObject Flame()
+		{
+			GameObject root = Host.Obj("flame", null, Vector3.zero, 9);
+			Rigidbody body = root.AddComponent<Rigidbody>();
+			body.isKinematic = true;
+			body.useGravity = false;
+			BoxCollider box = root.AddComponent<BoxCollider>();
+			box.isTrigger = true;
+			box.center = new Vector3(0, 0.8f, 0);
+			box.size = new Vector3(2, 1.4f, 2);
+			root.AddComponent<MeshRenderer>();
+			root.SetActive(false);
+			return Host.Prefab(root);
+		}
+
 		/// <summary>A pooled explosion (misc pool): the Detonator stand-in, put away again when it is over.</summary>
 		static GameObject Explosion(string name)
 		{
@@ -590,6 +715,16 @@ namespace RunawayBaby
 			r.hasStaticObjs = true;
 			r.maxStaticObjs = maxStaticObjs;
 			return go;
+		}
+
+		/// <summary>The scene's sound list with this clip at this index (when the list is shorter).</summary>
+		static AudioClip[] Sounds(AudioClip[] clips, string name, int index)
+		{
+			if (clips.Length > index) return clips;
+			AudioClip[] more = new AudioClip[index + 1];
+			Array.Copy(clips, more, clips.Length);
+			for (int i = clips.Length; i <= index; i++) more[i] = new AudioClip(name, 1f);
+			return more;
 		}
 
 		/// <summary>A pool prefab array grown to this length, new slots blank.</summary>

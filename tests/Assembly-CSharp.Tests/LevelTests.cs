@@ -231,5 +231,30 @@ namespace RunawayBaby.Tests
 			Assert.False(sinking.isMoving);
 			Assert.False(grinding.isPlaying);
 		}
+
+		[Fact]
+		public void Level9_UfosArriveAndShoot_TheRayGunTapsCostAmmoAndBringAUfoDown()
+		{
+			commandCenter cc = Play(9, pro: true);
+			babyIK ik = cc.shoppingCartScript.babyIKScript;
+			Assert.True(RunUntil(() => All<ufo>().Count(u => u.gameObject.activeSelf) == 3, 20f));
+			Assert.True(RunUntil(() => cc.shoppingCartScript.rayGun.activeSelf, 5f));
+			Assert.Equal("100%", ik.rayGunDisplayTxt.text);
+			Assert.Contains("rayGunPickUp", Engine.soundsPlayed);
+			ufo target = null;
+			Assert.True(RunUntil(() => (target = All<ufo>().FirstOrDefault(u => u.gameObject.activeSelf && u.ufoMesh.renderer.isVisible)) != null, 10f));
+			for (int shot = 1; shot <= 5; shot++)
+			{
+				Host.Tap(Host.ScreenPoint(target.gameObject, Camera.main));
+				Host.Wait(0.1f);
+			}
+			Assert.Equal("50%", ik.rayGunDisplayTxt.text);
+			Assert.Equal(1, cc.gameManagerScript.GetCheckpoint());
+			Assert.Contains(All<Detonator>(), d => d.gameObject.activeSelf && d.name == "explosionUfo");
+			Assert.Equal(3, All<ufo>().Count(u => u.gameObject.activeSelf));
+			ufo shooting = null;
+			Assert.True(RunUntil(() => (shooting = All<ufo>().FirstOrDefault(u => u.rayRenderer.enabled)) != null, 20f));
+			Assert.Contains(shooting.targetRoadBlockScript.flameSpawnedList, f => f.activeSelf && f.name == "flame");
+		}
 	}
 }
