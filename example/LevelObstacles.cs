@@ -573,7 +573,7 @@ namespace RunawayBaby
 
 		static GameObject Ufo()
 		{
-			GameObject root = Host.Obj("ufo", null, Vector3.zero, 13);
+			GameObject root = Host.Obj("ufo", null, Vector3.zero, 19);
 			Rigidbody body = root.AddComponent<Rigidbody>();
 			body.isKinematic = true;
 			body.useGravity = false;
@@ -593,7 +593,7 @@ namespace RunawayBaby
 
 		static GameObject MotherUfo()
 		{
-			GameObject root = Host.Obj("motherUFO", null, Vector3.zero, 13);
+			GameObject root = Host.Obj("motherUFO", null, Vector3.zero, 19);
 			Rigidbody body = root.AddComponent<Rigidbody>();
 			body.isKinematic = true;
 			body.useGravity = false;

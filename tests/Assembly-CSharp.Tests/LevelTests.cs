@@ -42,9 +42,9 @@ namespace RunawayBaby.Tests
 			return done();
 		}
 
-		static commandCenter Play(int level, bool pro = false)
+		static commandCenter Play(int level, bool pro = false, bool endless = false)
 		{
-			PlayScene.Load(level, false, pro);
+			PlayScene.Load(level, endless, pro);
 			return GameObject.Find("_commandCenter").GetComponent<commandCenter>();
 		}
 
@@ -255,6 +255,18 @@ namespace RunawayBaby.Tests
 			ufo shooting = null;
 			Assert.True(RunUntil(() => (shooting = All<ufo>().FirstOrDefault(u => u.rayRenderer.enabled)) != null, 20f));
 			Assert.Contains(shooting.targetRoadBlockScript.flameSpawnedList, f => f.activeSelf && f.name == "flame");
+		}
+
+		[Fact]
+		public void Level9_EndlessUfosSendDronesThatTheRayGunShootsDown()
+		{
+			commandCenter cc = Play(9, endless: true, pro: true);
+			Assert.True(RunUntil(() => cc.shoppingCartScript.rayGun.activeSelf, 25f));
+			drone target = null;
+			Assert.True(RunUntil(() => (target = All<drone>().FirstOrDefault(d => d.gameObject.activeSelf && d.droneMesh.renderer.isVisible)) != null, 40f));
+			Host.Tap(Host.ScreenPoint(target.gameObject, Camera.main));
+			Assert.False(target.gameObject.activeSelf);
+			Assert.Equal("90%", cc.shoppingCartScript.babyIKScript.rayGunDisplayTxt.text);
 		}
 	}
 }

@@ -226,7 +226,7 @@ public class inputManager : MonoBehaviour {
 																}
 																break;
 															case 8:
-																drone droneScript=hitInfo.collider.transform.parent.GetComponent<drone>();
+																drone droneScript=hitInfo.collider.GetComponent<drone>();
 																droneScript.DisableDrone(true);
 																break;
 															case 9:
