@@ -18,6 +18,7 @@ namespace RunawayBaby
 			Hook("level8", Level8, 8);
 			Hook("level9", Level9, 9);
 			Hook("level10", Level10, 10);
+			Hook("level11", Level11, 11);
 		}
 
 		static void Hook(string name, Action<levelSettings, commandCenter> hook, params int[] levels)
@@ -649,6 +650,37 @@ namespace RunawayBaby
 			root.AddComponent<MeshRenderer>();
 			root.SetActive(false);
 			return Host.Prefab(root);
+		}
+
+		// ---------- Level 11 VERTIGO: the drop and the detour jump off the mountain roads ----------
+
+		static void Level11(levelSettings ls, commandCenter cc)
+		{
+			ls.gameObject.AddComponent<level_mtn>().enabled = false; // woken by the detours
+			if (cc.cameraScript.cameraMain == null) cc.cameraScript.cameraMain = Camera.main.transform;
+			ls.roadFixed = new[] { ls.roadFixed[0], ls.roadFixed[1], CliffRoad("road_00_mtn_drop", 0), CliffRoad("road_00_mtn_detour", 1), ls.roadFixed[2] };
+			ls.roadFixedActivationNum = new[] { 0, 1, 2, 4, 12 };
+		}
+
+		/// <summary>A mountain road whose path winds down (61 path targets) where the cart drops off its edge, the trigger at the edge.</summary>
+		static GameObject CliffRoad(string name, int function)
+		{
+			const int length = 120, drop = 20;
+			GameObject go = PlayScene.Road(name, 0, length);
+			road r = go.GetComponent<road>();
+			r.pathTargets = new Transform[61];
+			for (int i = 0; i < r.pathTargets.Length; i++)
+				r.pathTargets[i] = Host.Obj("target_00_" + i, go.transform, new Vector3(0, i * 2 < 40 ? 0 : -drop, i * 2)).transform;
+			Transform floor = go.transform.Find("floor");
+			floor.localPosition = new Vector3(0, -0.5f, 20);
+			floor.GetComponent<BoxCollider>().size = new Vector3(12, 1, 40);
+			GameObject below = Host.Obj("floorBelow", go.transform, new Vector3(0, -drop - 0.5f, 80), 8);
+			below.AddComponent<BoxCollider>().size = new Vector3(100, 1, 80);
+			r.nextRoadConnectionPoint = new Vector3(0, -drop, length);
+			mtn_detour detour = Trigger("mtnDetour", go.transform, new Vector3(0, 1.1f, 36), 2f).AddComponent<mtn_detour>();
+			detour.roadScript = r;
+			detour.myFunction = function;
+			return go;
 		}
 
 		/// <summary>A pooled explosion (misc pool): the Detonator stand-in, put away again when it is over.</summary>

@@ -268,5 +268,34 @@ namespace RunawayBaby.Tests
 			Assert.False(target.gameObject.activeSelf);
 			Assert.Equal("90%", cc.shoppingCartScript.babyIKScript.rayGunDisplayTxt.text);
 		}
+
+		[Fact]
+		public void Level11_TheDropSlowsTheCartPushesItDownAndTiltsTheCameraUntilItLands()
+		{
+			commandCenter cc = Play(11, pro: true);
+			inputManager im = cc.shoppingCartScript.inputManagerScript;
+			level_mtn mtn = cc.currentLevelScript.GetComponent<level_mtn>();
+			Assert.True(RunUntil(() => mtn.enabled && im.isJumping, 20f));
+			Assert.True(RunUntil(() => cc.cameraScript.cameraMain.localEulerAngles.x > 20f, 2f));
+			Assert.True(im.cartForwardSpeed < im.normalCartForwardSpeed && im.cartPushDownSpeed < im.normalCartPushDownSpeed * 2f);
+			Assert.True(RunUntil(() => !mtn.enabled, 5f));
+			Assert.Equal(im.normalCartForwardSpeed, im.cartForwardSpeed);
+			Assert.Equal(im.normalCartPushDownSpeed, im.cartPushDownSpeed);
+			Assert.InRange(cc.cameraScript.cameraMain.localEulerAngles.x, 8.5f, 9.5f);
+			Assert.False(cc.shoppingCartScript.isDead);
+		}
+
+		[Fact]
+		public void Level11_LandingTheDetourJumpTurnedAwayFromThePathKills()
+		{
+			commandCenter cc = Play(11, pro: true);
+			level_mtn mtn = cc.currentLevelScript.GetComponent<level_mtn>();
+			Assert.True(RunUntil(() => mtn.enabled && mtn.myFunction == 1, 30f));
+			Input.acceleration = new Vector3(-1f, 0f, 0f); // the player turns hard in the air, across the path
+			Host.Wait(0.7f);
+			Input.acceleration = Vector3.zero;
+			Assert.True(RunUntil(() => !mtn.enabled || cc.shoppingCartScript.isDead, 5f));
+			Assert.True(cc.shoppingCartScript.isDead);
+		}
 	}
 }
