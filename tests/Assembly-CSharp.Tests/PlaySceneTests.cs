@@ -57,6 +57,41 @@ namespace RunawayBaby.Tests
 		static Vector2 ScreenCenter { get { return new Vector2(Screen.width * 0.5f, Screen.height * 0.5f); } }
 
 		[Fact]
+		public void LevelStartsOnItsRoadsRunsUpRecyclesRoadsTicksTheTimeAndChangesLevelWhenItsRoadsEnd()
+		{
+			PlayScene.Load(1, false, true);
+			TextMesh time = Host.Find("timeDisplay").GetComponent<TextMesh>();
+			Assert.Equal(4, ActiveRoads().Count);
+			Assert.Equal("0", time.text);
+
+			cart = Host.Find("shoppingCart").transform;
+			float startZ = cart.position.z;
+			Until(() => cart.position.z > startZ + 0.01f, 10f);
+			float runUp = Moved(0.2f);
+			Host.Wait(1f);
+			float cruise = Moved(0.2f);
+			Assert.True(runUp < cruise * 0.7f, runUp + " then " + cruise);
+
+			int shown = int.Parse(time.text);
+			for (int s = 1; s <= 3; s++)
+			{
+				Host.Wait(1f);
+				Assert.Equal(shown + s, int.Parse(time.text));
+			}
+
+			Until(() => cart.position.z > startZ + 3 * PlayScene.RoadLength, 20f);
+			List<Transform> roads = ActiveRoads();
+			Assert.InRange(roads.Count, 3, 5);
+			foreach (Transform r in roads) Assert.True(r.position.z > cart.position.z - 2 * PlayScene.RoadLength, "a road left behind stays");
+			Assert.Contains(roads, r => r.position.z > cart.position.z + PlayScene.RoadLength);
+
+			GameObject card = Host.Find("timeReportContainer");
+			Until(() => card.activeSelf, 30f);
+			Assert.Equal("1", Host.Find("levelTxt").GetComponent<TextMesh>().text);
+			Assert.Equal(2, PlayerPrefs.GetInt("playerLevel"));
+		}
+
+		[Fact]
 		public void TiltSteersSwipingUpJumpsForABalloonTheCartLandsAndTheCameraFollows()
 		{
 			StartLevel(1);
@@ -177,39 +212,66 @@ namespace RunawayBaby.Tests
 			Assert.Contains("levelChange", Engine.soundsPlayed);
 		}
 
-		[Fact]
-		public void LevelStartsOnItsRoadsRunsUpRecyclesRoadsTicksTheTimeAndChangesLevelWhenItsRoadsEnd()
+		// Each level starts under its own sky and ground textures and behind its own brick wall (or none).
+		[Theory]
+		[InlineData(1, "groundNormal0", "city", "brickWall0")]
+		[InlineData(3, "groundNormal0", "city", "brickWall2")]
+		[InlineData(5, "groundForest0", "rock_forest", "brickWall1")]
+		[InlineData(13, "groundNormal0", "snow", "brickWall0")]
+		[InlineData(16, "groundChn0", "a51_china", "brickWall2")]
+		[InlineData(17, "groundNormal0", "black", null)]
+		public void ALevelStartsUnderItsOwnSkyAndBehindItsOwnBrickWall(int level, string ground, string texture, string wall)
 		{
-			PlayScene.Load(1, false, true);
-			TextMesh time = Host.Find("timeDisplay").GetComponent<TextMesh>();
-			Assert.Equal(4, ActiveRoads().Count);
-			Assert.Equal("0", time.text);
+			PlayScene.Load(level, false, true);
+			Assert.Equal(texture, Host.Find(ground).GetComponent<Renderer>().sharedMaterial.mainTexture.name);
+			Assert.Equal(wall != null, Host.Find("brickWall").activeSelf);
+			for (int i = 0; i < 3; i++) Assert.Equal(wall == "brickWall" + i, Host.Find("brickWall" + i).activeInHierarchy);
+		}
 
-			cart = Host.Find("shoppingCart").transform;
+		[Fact]
+		public void InEndlessModeTheLevelGoesOnPastItsLastRoad()
+		{
+			StartLevel(1, true);
 			float startZ = cart.position.z;
-			Until(() => cart.position.z > startZ + 0.01f, 10f);
-			float runUp = Moved(0.2f);
-			Host.Wait(1f);
-			float cruise = Moved(0.2f);
-			Assert.True(runUp < cruise * 0.7f, runUp + " then " + cruise);
+			Until(() => cart.position.z > startZ + (PlayScene.RoadsPerLevel + 2) * PlayScene.RoadLength, 40f);
+			Assert.False(Host.Find("timeReportContainer").activeSelf);
+			Assert.Equal(1, PlayerPrefs.GetInt("playerLevel"));
+			Assert.Equal(1f, Time.timeScale);
+		}
 
-			int shown = int.Parse(time.text);
-			for (int s = 1; s <= 3; s++)
+		[Fact]
+		public void WithNoBalloonLeftASwipeUpCannotJump()
+		{
+			StartLevel(1);
+			for (int i = 5; i > 0; i--)
 			{
-				Host.Wait(1f);
-				Assert.Equal(shown + s, int.Parse(time.text));
+				Host.Swipe(ScreenCenter, ScreenCenter + new Vector2(0f, 200f));
+				Host.Wait(1.5f);
 			}
+			Assert.Equal(0, BalloonsOnBaby());
+			float groundY = cart.position.y;
+			Engine.soundsPlayed.Clear();
+			Host.Swipe(ScreenCenter, ScreenCenter + new Vector2(0f, 200f));
+			Assert.Contains("cannotDo", Engine.soundsPlayed);
+			Assert.DoesNotContain("jump", Engine.soundsPlayed);
+			Host.Wait(0.3f);
+			Assert.True(cart.position.y < groundY + 0.3f, "no jump, a small hop at most");
+			Assert.True(Moved(0.5f) > 5f, "the cart rolls on");
+		}
 
-			Until(() => cart.position.z > startZ + 3 * PlayScene.RoadLength, 20f);
-			List<Transform> roads = ActiveRoads();
-			Assert.InRange(roads.Count, 3, 5);
-			foreach (Transform r in roads) Assert.True(r.position.z > cart.position.z - 2 * PlayScene.RoadLength, "a road left behind stays");
-			Assert.Contains(roads, r => r.position.z > cart.position.z + PlayScene.RoadLength);
-
-			GameObject card = Host.Find("timeReportContainer");
-			Until(() => card.activeSelf, 30f);
-			Assert.Equal("1", Host.Find("levelTxt").GetComponent<TextMesh>().text);
-			Assert.Equal(2, PlayerPrefs.GetInt("playerLevel"));
+		// Pressed against a wall by the tilt, the cart runs along it on either side instead of turning into it.
+		[Theory]
+		[InlineData(1f)]
+		[InlineData(-1f)]
+		public void TiltedIntoAWallTheCartRunsAlongItInsteadOfTurningIntoIt(float side)
+		{
+			StartLevel(1);
+			Host.Wait(1f);
+			Input.acceleration = new Vector3(0.15f * side, 0f, 0f);
+			Until(() => side * cart.position.x > 5f, 5f);
+			Host.Wait(1f);
+			Assert.InRange(Mathf.DeltaAngle(0f, cart.eulerAngles.y), -10f, 10f);
+			Assert.True(side * cart.position.x > 4.5f, "the cart stays at the wall");
 		}
 	}
 }
