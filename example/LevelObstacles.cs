@@ -19,6 +19,7 @@ namespace RunawayBaby
 			Hook("level9", Level9, 9);
 			Hook("level10", Level10, 10);
 			Hook("level11", Level11, 11);
+			Hook("level12", Level12, 12);
 		}
 
 		static void Hook(string name, Action<levelSettings, commandCenter> hook, params int[] levels)
@@ -680,6 +681,104 @@ namespace RunawayBaby
 			mtn_detour detour = Trigger("mtnDetour", go.transform, new Vector3(0, 1.1f, 36), 2f).AddComponent<mtn_detour>();
 			detour.roadScript = r;
 			detour.myFunction = function;
+			return go;
+		}
+
+		// ---------- Level 12 ON-TRACK: trains (misc 5 engine, 6 box car, 7 flat car) on the cart's track, the tunnels ----------
+
+		static void Level12(levelSettings ls, commandCenter cc)
+		{
+			level_trn trn = ls.gameObject.AddComponent<level_trn>();
+			trn.trainMaterial = new Material[6];
+			for (int i = 0; i < 6; i++) trn.trainMaterial[i] = new Material { name = i < 3 ? "trainPaint" + i : "trainTunnel" + i };
+			trn.tunnelRightTurn = Host.Obj("tunnelRightTurn", ls.transform);
+			if (Camera.main.GetComponent<FlareLayer>() == null) Camera.main.gameObject.AddComponent<FlareLayer>();
+			cc.miscPrefab[5] = TrainCar("trainEngine", true, false);
+			cc.miscPrefab[6] = TrainCar("trainBoxCar", false, false);
+			cc.miscPrefab[7] = TrainCar("trainFlatCar", false, true);
+			ls.miscTypeToUse = new[] { 5, 6, 7 };
+			// the cars carry balloons (power-ups 1-5)
+			for (int i = 1; i <= 5; i++)
+				if (cc.powerUpPrefab[i].GetComponent<Renderer>() == null) cc.powerUpPrefab[i] = Balloon(i);
+			// the track: path targets close enough for a car's length (a train hooks its cars on 4 targets apart)
+			ls.roads = new[] { Track("road_00_trn_interval"), Track("road_00_trn_a"), Track("road_00_trn_b") };
+			ls.roadFixed = new[] { Track("road_00_trn_restart"), Track("road_00_trn_start"), TunnelRoad("road_00_trn_tunnelL"), TunnelRoad("road_00_trn_tunnelR"), Track("road_00_trn_levelEnd", true) };
+			ls.roadFixedActivationNum = new[] { 0, 1, 4, 99, 99 };
+			ls.startingRoadBlockAmount = 7;
+		}
+
+		static GameObject TrainCar(string name, bool engine, bool flat)
+		{
+			GameObject root = Host.Obj(name, null, Vector3.zero, 16);
+			Rigidbody body = root.AddComponent<Rigidbody>();
+			body.isKinematic = true;
+			body.useGravity = false;
+			root.AddComponent<MeshRenderer>();
+			BoxCollider box = root.AddComponent<BoxCollider>();
+			box.isTrigger = true;
+			box.center = new Vector3(0, 1.5f, 0);
+			box.size = new Vector3(3, 3, 14);
+			train t = root.AddComponent<train>();
+			t.isEngineSize = engine;
+			t.rearConnectionPoint = Host.Obj("rearConnectionPoint", root.transform, new Vector3(0, 0, -8)).transform;
+			t.myLight = Host.Obj("trainLight", root.transform, new Vector3(0, 2, 7));
+			t.myLight.AddComponent<Light>();
+			t.shadowOutside = Host.Obj("shadowOutside", root.transform);
+			t.shadowInTunnel = Host.Obj("shadowInTunnel", root.transform);
+			t.powerUpTarget = Host.Obj("powerUpTarget", root.transform, new Vector3(0, 3.5f, 0)).transform;
+			t.meetingDistanceOnRoad = new float[3];
+			if (flat)
+			{
+				GameObject jump = Host.Obj("flatCarJump", root.transform, new Vector3(0, 1.1f, 0));
+				BoxCollider deck = jump.AddComponent<BoxCollider>();
+				deck.isTrigger = true;
+				deck.size = new Vector3(3, 2, 12);
+				t.trainFlatCarJumpScript = jump.AddComponent<trainFlatCarJump>();
+				t.trainFlatCarJumpScript.trainScript = t;
+			}
+			if (engine)
+			{
+				GameObject horn = Host.Obj("hornTrigger", root.transform, new Vector3(0, 1.1f, 40));
+				BoxCollider ahead = horn.AddComponent<BoxCollider>();
+				ahead.isTrigger = true;
+				ahead.size = new Vector3(12, 2, 60);
+				trainEngineHorn h = horn.AddComponent<trainEngineHorn>();
+				h.tranScript = t;
+				h.hornClip = new AudioClip("trainHorn", 2f);
+			}
+			root.SetActive(false);
+			return Host.Prefab(root);
+		}
+
+		/// <summary>A level 12 road: path targets every 4 m.</summary>
+		static GameObject Track(string name, bool isLevelChangeRoad = false)
+		{
+			GameObject go = PlayScene.Road(name, 0, PlayScene.RoadLength, isLevelChangeRoad);
+			road r = go.GetComponent<road>();
+			if (r.pathTargets.Length > 7) return go;
+			foreach (Transform t in r.pathTargets) UnityEngine.Object.DestroyImmediate(t.gameObject);
+			r.pathTargets = new Transform[PlayScene.RoadLength / 4 + 1];
+			for (int i = 0; i < r.pathTargets.Length; i++) r.pathTargets[i] = Host.Obj("target_00_" + i, go.transform, new Vector3(0, 0, i * 4)).transform;
+			return go;
+		}
+
+		/// <summary>A balloon power-up (named for its colour, as wallDetector reads it) where a blank stands in the pool.</summary>
+		static GameObject Balloon(int colour)
+		{
+			GameObject go = Host.Obj("balloon_" + colour, null, Vector3.zero, 20);
+			go.AddComponent<MeshRenderer>();
+			go.AddComponent<SphereCollider>().isTrigger = true;
+			go.AddComponent<Rigidbody>().isKinematic = true;
+			go.SetActive(false);
+			return Host.Prefab(go);
+		}
+
+		/// <summary>A tunnel road: the sky goes black inside and comes back at its end.</summary>
+		static GameObject TunnelRoad(string name)
+		{
+			GameObject go = Track(name);
+			Trigger("skyToBlack", go.transform, new Vector3(0, 1.1f, 5)).AddComponent<trn_skyboxToBlackTrigger>().isToBlackTrigger = true;
+			Trigger("skyToNormal", go.transform, new Vector3(0, 1.1f, 55)).AddComponent<trn_skyboxToBlackTrigger>();
 			return go;
 		}
 

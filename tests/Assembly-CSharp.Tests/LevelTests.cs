@@ -297,5 +297,25 @@ namespace RunawayBaby.Tests
 			Assert.True(RunUntil(() => !mtn.enabled || cc.shoppingCartScript.isDead, 5f));
 			Assert.True(cc.shoppingCartScript.isDead);
 		}
+
+		[Fact]
+		public void Level12_TrainsRunAheadOnTheTrackWithBalloons_TheTunnelTurnsTheSkyBlack_PassedCarsGoBackToThePool()
+		{
+			commandCenter cc = Play(12, pro: true);
+			train caboose = null;
+			Assert.True(RunUntil(() => (caboose = All<train>().FirstOrDefault(t => t.gameObject.activeSelf && t.trainNum == 13)) != null, 12f));
+			Assert.True(RunUntil(() => All<train>().Any(t => t.gameObject.activeSelf && t.trainNum == 1), 10f));
+			train engine = All<train>().First(t => t.gameObject.activeSelf && t.trainNum == 1);
+			Assert.All(All<train>().Where(t => t.gameObject.activeSelf && t.trainNum > 1), t => Assert.True(t.myPowerUp.gameObject.activeSelf && t.myPowerUp.position == t.powerUpTarget.position));
+			float z = engine.transform.position.z;
+			Host.Wait(1f);
+			Assert.InRange(engine.transform.position.z - z, 8f, 12f);
+			Assert.True(RunUntil(() => cc.skyboxScript.normalMat.mainTexture == cc.skyboxScript.black, 15f));
+			Assert.True(RunUntil(() => cc.currentLevelScript.audio.isPlaying, 5f));
+			Assert.Equal("train", cc.currentLevelScript.audio.clip.name);
+			Assert.True(RunUntil(() => cc.skyboxScript.normalMat.mainTexture != cc.skyboxScript.black, 5f));
+			Assert.True(RunUntil(() => !caboose.gameObject.activeSelf, 15f));
+			Assert.Contains(caboose.transform.GetSiblingIndex(), cc.miscObjTypeVancant[6]);
+		}
 	}
 }
