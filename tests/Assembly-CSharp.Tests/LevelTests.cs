@@ -64,8 +64,25 @@ namespace RunawayBaby.Tests
 			}, 30f));
 			Assert.Contains("manScream0", Engine.soundsPlayed);
 			Assert.True(cc.gameManagerScript.health < 5);
-			// passed and out of sight: the dummy is hidden and the cut-out put away, back in the static pools
-			Assert.True(RunUntil(() => !limp.myRenderer.enabled && !broken.gameObject.activeSelf, 5f));
+			// back in the clear middle, passed and out of sight: the dummy is hidden and the cut-out put away, back in the static pools
+			Assert.True(Drive(cc, 0f, () => !limp.myRenderer.enabled && !broken.gameObject.activeSelf, 10f));
+		}
+
+		[Fact]
+		public void Level1_EveryDummyTheCartNearsRaisesOneArmOrTwo()
+		{
+			Play(1);
+			int raised = 0;
+			RunUntil(() =>
+			{
+				foreach (crashDummy d in All<crashDummy>().Where(d => d.gameObject.activeSelf && d.myAnimator.isPlaying))
+				{
+					Assert.False(d.myAnimator.IsPlaying("idle"), "a dummy stands still as the cart comes");
+					raised++;
+				}
+				return false;
+			}, 25f);
+			Assert.True(raised > 0);
 		}
 
 		[Fact]

@@ -52,7 +52,7 @@ public class crashDummy : MonoBehaviour {
 		myRenderer.enabled = true;
 		myAnimator.enabled = true;
 		gameObject.SampleAnimation (animation.clip, 0);
-		reactionType = shoppingCartScript.randomNumPoolScript.GetRandomRange(1,3);
+		reactionType = shoppingCartScript.randomNumPoolScript.GetRandomRange(1,2);
 		reationDistance = shoppingCartScript.randomNumPoolScript.GetRandomRange(2,4);
 
 		myCollisionCollider.enabled = true;
