@@ -33,12 +33,12 @@ namespace RunawayBaby
 		static void Level1(levelSettings ls, commandCenter cc)
 		{
 			cc.staticObjPrefab = Grow(cc.staticObjPrefab, 25, "staticObj");
-			cc.staticObjPrefab[23] = CrashDummy();
-			cc.staticObjPrefab[24] = TruckCutout();
+			cc.staticObjPrefab[23] = Once("crashDummy", CrashDummy);
+			cc.staticObjPrefab[24] = Once("truckCutout", TruckCutout);
 			ls.staticTypeToUse = new[] { 23, 24 };
 			ls.staticOffset = new[] { -5f, 5f };
 			ls.staticObjsPoolAmount = 3;
-			ls.roads = new[] { ls.roads[0], StaticRoad("road_00_crash_a", 5), StaticRoad("road_00_crash_b", 5) };
+			if (OnPlaceholders(ls.roads)) ls.roads = new[] { ls.roads[0], StaticRoad("road_00_crash_a", 5), StaticRoad("road_00_crash_b", 5) };
 		}
 
 		static GameObject CrashDummy()
@@ -98,14 +98,17 @@ namespace RunawayBaby
 			res.bellSound.volume = 0f;
 			ls.hasFixedIntervalRoad = true;
 			ls.intervalBeforeFixedRoad = 2;
-			ls.roads = new[] { TrainCrossingRoad(), HoleRoad("road_00_res_a"), HoleRoad("road_00_res_b") };
+			if (OnPlaceholders(ls.roads)) ls.roads = new[] { Once("trainCrossingRoad", TrainCrossingRoad), Once("holeRoadA", () => HoleRoad("road_00_res_a")), Once("holeRoadB", () => HoleRoad("road_00_res_b")) };
 			ls.roadFixedActivationNum = new[] { 0, 1, 40 };
 			// people walk the crossing's sidewalks when no train comes
 			cc.peoplePrefab = Grow(cc.peoplePrefab, 11, "people");
-			cc.peoplePrefab[10] = Person();
-			ls.peopleTypeToUse = new[] { 10 };
-			ls.peopleOffset = new[] { -5f, 5f };
-			ls.peopleObjPoolAmount = 2;
+			cc.peoplePrefab[10] = Once("pedestrian", Person);
+			if (ls.peopleTypeToUse.Length == 0)
+			{
+				ls.peopleTypeToUse = new[] { 10 };
+				ls.peopleOffset = new[] { -5f, 5f };
+				ls.peopleObjPoolAmount = 2;
+			}
 		}
 
 		static GameObject HoleRoad(string name)
@@ -214,15 +217,15 @@ namespace RunawayBaby
 			fun.worm = Host.Obj("worm", ls.transform);
 			fun.bigFootSound = Host.Audio(Host.Obj("bigFootSound", ls.transform));
 			cc.staticObjPrefab = Grow(cc.staticObjPrefab, 3, "staticObj");
-			cc.staticObjPrefab[1] = VenusFlyTrap();
-			cc.staticObjPrefab[2] = WormHole();
+			cc.staticObjPrefab[1] = Once("venusFlyTrap", VenusFlyTrap);
+			cc.staticObjPrefab[2] = Once("wormHole", WormHole);
 			ls.staticTypeToUse = new[] { 1, 2 };
 			ls.staticOffset = new[] { -1f, 1f };
 			ls.staticObjsPoolAmount = 3;
 			ls.hasFixedIntervalRoad = true;
 			ls.intervalBeforeFixedRoad = 2;
-			ls.roads = new[] { BigFootRoad(), WideRoad(StaticRoad("road_00_fun_a", 3)), WideRoad(StaticRoad("road_00_fun_b", 3)) };
-			ls.roadFixed = new[] { WideRoad(PlayScene.Road("road_00_fun_restart")), WideRoad(PlayScene.Road("road_00_fun_start")), WideRoad(ForestExitRoad()) };
+			if (OnPlaceholders(ls.roads)) ls.roads = new[] { Once("bigFootRoad", BigFootRoad), WideRoad(StaticRoad("road_00_fun_a", 3)), WideRoad(StaticRoad("road_00_fun_b", 3)) };
+			if (OnPlaceholders(ls.roadFixed)) ls.roadFixed = new[] { WideRoad(PlayScene.Road("road_00_fun_restart")), WideRoad(PlayScene.Road("road_00_fun_start")), Once("forestExitRoad", () => WideRoad(ForestExitRoad())) };
 			ls.roadFixedActivationNum = new[] { 0, 1, 8 };
 		}
 
@@ -328,10 +331,10 @@ namespace RunawayBaby
 
 		static void Level7(levelSettings ls, commandCenter cc)
 		{
-			cc.miscPrefab[1] = Explosion("explosionDia");
+			cc.miscPrefab[1] = Once("explosionDia", () => Explosion("explosionDia"));
 			ls.miscTypeToUse = new[] { 1 };
-			ls.roads = new[] { ls.roads[0], DiaRoad("road_00_dia_a", true), DiaRoad("road_00_dia_b", false) };
-			ls.roadFixed = new[] { ls.roadFixed[0], DiaStartRoad(), ls.roadFixed[2] };
+			if (OnPlaceholders(ls.roads)) ls.roads = new[] { ls.roads[0], Once("diaRoadA", () => DiaRoad("road_00_dia_a", true)), Once("diaRoadB", () => DiaRoad("road_00_dia_b", false)) };
+			if (OnPlaceholders(ls.roadFixed)) ls.roadFixed = new[] { ls.roadFixed[0], Once("diaStartRoad", DiaStartRoad), ls.roadFixed[2] };
 			ls.roadFixedActivationNum = new[] { 0, 1, 12 };
 		}
 
@@ -383,8 +386,8 @@ namespace RunawayBaby
 
 		static void Level8(levelSettings ls, commandCenter cc)
 		{
-			cc.miscPrefab[0] = Explosion("explosionSpray");
-			ls.roads = new[] { ls.roads[0], BridgeRoad("road_00_bri_blownOff", 2), BridgeRoad("road_00_bri_falling", 0) };
+			cc.miscPrefab[0] = Once("explosionSpray", () => Explosion("explosionSpray"));
+			if (OnPlaceholders(ls.roads)) ls.roads = new[] { ls.roads[0], Once("bridgeBlownOff", () => BridgeRoad("road_00_bri_blownOff", 2)), Once("bridgeFalling", () => BridgeRoad("road_00_bri_falling", 0)) };
 		}
 
 		static GameObject BridgeRoad(string name, int type)
@@ -418,11 +421,11 @@ namespace RunawayBaby
 		{
 			ls.audio.clip = new AudioClip("egyDoor", 4f); // stone grinding, as long as stones move
 			cc.peoplePrefab = Grow(cc.peoplePrefab, 12, "people");
-			cc.peoplePrefab[11] = Skeleton();
+			cc.peoplePrefab[11] = Once("skeleton", Skeleton);
 			ls.peopleTypeToUse = new[] { 11 };
 			ls.peopleOffset = new[] { -1.5f, 1.5f };
 			ls.peopleObjPoolAmount = 3;
-			ls.roads = new[] { ls.roads[0], SinkingRoad(), ColumnsRoad() };
+			if (OnPlaceholders(ls.roads)) ls.roads = new[] { ls.roads[0], Once("sinkingRoad", SinkingRoad), Once("columnsRoad", ColumnsRoad) };
 		}
 
 		static GameObject SinkingRoad()
@@ -534,13 +537,13 @@ namespace RunawayBaby
 		static void Level9(levelSettings ls, commandCenter cc)
 		{
 			ls.gameObject.AddComponent<level_a51>();
-			cc.miscPrefab[0] = Explosion("explosionSpray");
-			cc.miscPrefab[2] = Flame();
-			cc.miscPrefab[4] = Drone();
-			cc.miscPrefab[13] = Ufo();
-			cc.miscPrefab[14] = MotherUfo();
-			cc.miscPrefab[15] = Explosion("explosionUfo");
-			ls.roadFixed = new[] { ls.roadFixed[0], ls.roadFixed[1], UfoArrivalRoad(), ls.roadFixed[2] };
+			cc.miscPrefab[0] = Once("explosionSpray", () => Explosion("explosionSpray"));
+			cc.miscPrefab[2] = Once("flame", Flame);
+			cc.miscPrefab[4] = Once("drone", Drone);
+			cc.miscPrefab[13] = Once("ufo", Ufo);
+			cc.miscPrefab[14] = Once("motherUFO", MotherUfo);
+			cc.miscPrefab[15] = Once("explosionUfo", () => Explosion("explosionUfo"));
+			if (OnPlaceholders(ls.roadFixed)) ls.roadFixed = new[] { ls.roadFixed[0], ls.roadFixed[1], Once("ufoArrivalRoad", UfoArrivalRoad), ls.roadFixed[2] };
 			ls.roadFixedActivationNum = new[] { 0, 1, 3, 99 }; // the level ends when the mother UFO falls
 			ls.startingRoadBlockAmount = 7; // the UFOs fly over the roads ahead, as far as roadList[5]
 			// the baby's ray gun and its ammo display (shown from level 9 on)
@@ -550,12 +553,15 @@ namespace RunawayBaby
 			cc.explosionClip = Sounds(cc.explosionClip, "explosionBig", 2);
 			if (cc.shoppingCartScript.rayGun.GetComponent<Animation>() == null)
 				Host.Anim(cc.shoppingCartScript.rayGun, 0.5f, "rayGunIn").clip = cc.shoppingCartScript.rayGun.animation.GetClip("rayGunIn");
-			GameObject display = Host.Obj("rayGunDisplay", null, Vector3.zero, Host.UILayer);
-			Host.Anim(display, 0.5f, "rayGunDisplayIn", "rayGunDisplayDestroy").clip = display.animation.GetClip("rayGunDisplayIn");
-			rayGunDisplay shown = display.AddComponent<rayGunDisplay>();
-			shown.rayGunDisplayBar = Host.Obj("rayGunDisplayBar", display.transform).transform;
-			shown.rayGunDisplayTxt = Host.Text("rayGunDisplayTxt", display.transform);
-			ik.rayGunDisplay = Host.Prefab(display);
+			ik.rayGunDisplay = Once("rayGunDisplay", () =>
+			{
+				GameObject display = Host.Obj("rayGunDisplay", null, Vector3.zero, Host.UILayer);
+				Host.Anim(display, 0.5f, "rayGunDisplayIn", "rayGunDisplayDestroy").clip = display.animation.GetClip("rayGunDisplayIn");
+				rayGunDisplay shown = display.AddComponent<rayGunDisplay>();
+				shown.rayGunDisplayBar = Host.Obj("rayGunDisplayBar", display.transform).transform;
+				shown.rayGunDisplayTxt = Host.Text("rayGunDisplayTxt", display.transform);
+				return Host.Prefab(display);
+			});
 		}
 
 		/// <summary>The road where the UFOs arrive, with the ray gun lying on it.</summary>
@@ -659,7 +665,7 @@ namespace RunawayBaby
 		{
 			ls.gameObject.AddComponent<level_mtn>().enabled = false; // woken by the detours
 			if (cc.cameraScript.cameraMain == null) cc.cameraScript.cameraMain = Camera.main.transform;
-			ls.roadFixed = new[] { ls.roadFixed[0], ls.roadFixed[1], CliffRoad("road_00_mtn_drop", 0), CliffRoad("road_00_mtn_detour", 1), ls.roadFixed[2] };
+			if (OnPlaceholders(ls.roadFixed)) ls.roadFixed = new[] { ls.roadFixed[0], ls.roadFixed[1], Once("mtnDrop", () => CliffRoad("road_00_mtn_drop", 0)), Once("mtnDetour", () => CliffRoad("road_00_mtn_detour", 1)), ls.roadFixed[2] };
 			ls.roadFixedActivationNum = new[] { 0, 1, 2, 4, 12 };
 		}
 
@@ -693,16 +699,16 @@ namespace RunawayBaby
 			for (int i = 0; i < 6; i++) trn.trainMaterial[i] = new Material { name = i < 3 ? "trainPaint" + i : "trainTunnel" + i };
 			trn.tunnelRightTurn = Host.Obj("tunnelRightTurn", ls.transform);
 			if (Camera.main.GetComponent<FlareLayer>() == null) Camera.main.gameObject.AddComponent<FlareLayer>();
-			cc.miscPrefab[5] = TrainCar("trainEngine", true, false);
-			cc.miscPrefab[6] = TrainCar("trainBoxCar", false, false);
-			cc.miscPrefab[7] = TrainCar("trainFlatCar", false, true);
+			cc.miscPrefab[5] = Once("trainEngine", () => TrainCar("trainEngine", true, false));
+			cc.miscPrefab[6] = Once("trainBoxCar", () => TrainCar("trainBoxCar", false, false));
+			cc.miscPrefab[7] = Once("trainFlatCar", () => TrainCar("trainFlatCar", false, true));
 			ls.miscTypeToUse = new[] { 5, 6, 7 };
 			// the cars carry balloons (power-ups 1-5)
 			for (int i = 1; i <= 5; i++)
-				if (cc.powerUpPrefab[i].GetComponent<Renderer>() == null) cc.powerUpPrefab[i] = Balloon(i);
+				if (cc.powerUpPrefab[i].GetComponent<Renderer>() == null) { int colour = i; cc.powerUpPrefab[i] = Once("balloon_" + i, () => Balloon(colour)); }
 			// the track: path targets close enough for a car's length (a train hooks its cars on 4 targets apart)
-			ls.roads = new[] { Track("road_00_trn_interval"), Track("road_00_trn_a"), Track("road_00_trn_b") };
-			ls.roadFixed = new[] { Track("road_00_trn_restart"), Track("road_00_trn_start"), TunnelRoad("road_00_trn_tunnelL"), TunnelRoad("road_00_trn_tunnelR"), Track("road_00_trn_levelEnd", true) };
+			if (OnPlaceholders(ls.roads)) ls.roads = new[] { Track("road_00_trn_interval"), Track("road_00_trn_a"), Track("road_00_trn_b") };
+			if (OnPlaceholders(ls.roadFixed)) ls.roadFixed = new[] { Track("road_00_trn_restart"), Track("road_00_trn_start"), Once("tunnelL", () => TunnelRoad("road_00_trn_tunnelL")), Once("tunnelR", () => TunnelRoad("road_00_trn_tunnelR")), Track("road_00_trn_levelEnd", true) };
 			ls.roadFixedActivationNum = new[] { 0, 1, 4, 99, 99 };
 			ls.startingRoadBlockAmount = 7;
 		}
@@ -846,6 +852,23 @@ namespace RunawayBaby
 			r.hasStaticObjs = true;
 			r.maxStaticObjs = maxStaticObjs;
 			return go;
+		}
+
+		/// <summary>Whether the level still holds the placeholder roads (not roads another hook has put in for a job of its own).</summary>
+		static bool OnPlaceholders(GameObject[] roads)
+		{
+			foreach (GameObject r in roads) if (r != null && r.name.StartsWith("road_00_jobs")) return false;
+			return true;
+		}
+
+		static readonly System.Collections.Generic.Dictionary<string, GameObject> made = new System.Collections.Generic.Dictionary<string, GameObject>();
+
+		/// <summary>A prefab or road made once per world (a new world empties it): reloading the play scene reuses it.</summary>
+		static GameObject Once(string key, Func<GameObject> build)
+		{
+			GameObject go;
+			if (made.TryGetValue(key, out go) && go != null) return go;
+			return made[key] = build();
 		}
 
 		/// <summary>The scene's sound list with this clip at this index (when the list is shorter).</summary>

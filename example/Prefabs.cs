@@ -20,6 +20,7 @@ namespace RunawayBaby
 			ads.bannerIdleCheckerScript = banner;
 			gameManager gm = root.AddComponent<gameManager>();
 			gm.isProVersion = isProVersion;
+			gm.hasVideoAds = true; // the build carries the video ad networks
 			gm.adNetworkManagerScript = ads;
 			gm.levelCompleteTime = new int[19];
 			gm.levelLongestTime = new int[19];
@@ -79,7 +80,7 @@ namespace RunawayBaby
 			GameObject ui = Host.Obj("CameraUI");
 			Camera cam = ui.AddComponent<Camera>();
 			cam.depth = 1f;
-			cam.farClipPlane = 50f; // the UI close in front; the play world lies farther (PlayScene.WorldY)
+			cam.cullingMask = 1 << Host.UILayer; // draws the UI layer only
 			return cam;
 		}
 

@@ -12,6 +12,8 @@ namespace RunawayBaby
 			Engine.RegisterScene("animation0", IntroScene.Build);
 			Engine.RegisterScene("map", MapScene.Build);
 			Engine.RegisterScene("play", PlayScene.Build);
+			Engine.RegisterScene("animation3", EndingScene.Build);
+			LateLevels.Register();
 			LevelObstacles.Register();
 		}
 	}

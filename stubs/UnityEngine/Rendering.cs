@@ -63,7 +63,7 @@ namespace UnityEngine
 			return new Vector3(Screen.width == 0 ? 0f : s.x / Screen.width, Screen.height == 0 ? 0f : s.y / Screen.height, s.z);
 		}
 
-		internal bool Sees(Vector3 position, int layer = 0)
+		internal bool Sees(Vector3 position, int layer)
 		{
 			if (!isActiveAndEnabled || (cullingMask & (1 << layer)) == 0) return false;
 			Vector3 v = WorldToViewportPoint(position);

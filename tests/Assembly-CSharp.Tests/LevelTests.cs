@@ -267,7 +267,7 @@ namespace RunawayBaby.Tests
 			}
 			Assert.Equal("50%", ik.rayGunDisplayTxt.text);
 			Assert.Equal(1, cc.gameManagerScript.GetCheckpoint());
-			Assert.Contains(All<Detonator>(), d => d.gameObject.activeSelf && d.name == "explosionUfo");
+			Assert.Contains(All<Detonator>(), d => d.gameObject.activeSelf && d.exploded && d.transform.parent == cc.miscTypeParent[15]);
 			Assert.Equal(3, All<ufo>().Count(u => u.gameObject.activeSelf));
 			ufo shooting = null;
 			Assert.True(RunUntil(() => (shooting = All<ufo>().FirstOrDefault(u => u.rayRenderer.enabled)) != null, 20f));
