@@ -1,0 +1,338 @@
+// Each level's own obstacles and set-pieces, run in a play scene of that level: the cart rolls down the
+// level's roads through the stand-in loop and reaches them.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+namespace RunawayBaby.Tests
+{
+	public class LevelTests : GameTest
+	{
+		static IEnumerable<T> All<T>() where T : Component
+		{
+			return Host.AllObjects().Select(go => go.GetComponent<T>()).Where(c => c != null);
+		}
+
+		/// <summary>Lets the game run in steps until the condition holds (false if it never does within the time).</summary>
+		static bool RunUntil(Func<bool> done, float seconds)
+		{
+			for (float t = 0; t < seconds; t += 0.1f)
+			{
+				if (done()) return true;
+				Host.Wait(0.1f);
+			}
+			return done();
+		}
+
+		/// <summary>The player tilts the phone to take the cart to this side offset and keep it there, until the condition holds.</summary>
+		static bool Drive(commandCenter cc, float x, Func<bool> done, float seconds)
+		{
+			Transform cart = cc.shoppingCart.transform;
+			for (float t = 0; t < seconds && !done(); t += Time.deltaTime)
+			{
+				float heading = Mathf.DeltaAngle(0f, cart.eulerAngles.y);
+				float want = Mathf.Clamp((x - cart.position.x) * 2f, -20f, 20f);
+				float tilt = Mathf.Clamp((want - heading) / 5f, -1f, 1f);
+				Input.acceleration = new Vector3(Mathf.Abs(tilt) < 0.1f ? 0f : tilt, 0f, 0f);
+				Engine.Step();
+			}
+			Input.acceleration = Vector3.zero;
+			return done();
+		}
+
+		static commandCenter Play(int level, bool pro = false, bool endless = false)
+		{
+			PlayScene.Load(level, endless, pro);
+			return GameObject.Find("_commandCenter").GetComponent<commandCenter>();
+		}
+
+		[Fact]
+		public void Level1_DummiesRaiseArmsAndGoLimp_CutOutsBreak_BothBackToTheirPools()
+		{
+			commandCenter cc = Play(1);
+			crashDummy raised = null, limp = null;
+			car_cutout broken = null;
+			Assert.True(RunUntil(() => Time.timeScale == 1f, 10f));
+			Assert.True(Drive(cc, -5f, () =>
+			{
+				raised = raised ?? All<crashDummy>().FirstOrDefault(d => !d.isDead && (d.myAnimator.IsPlaying("block1") || d.myAnimator.IsPlaying("block2")));
+				limp = limp ?? All<crashDummy>().FirstOrDefault(d => d.isDead && !d.myRigidBodies[0].isKinematic);
+				broken = broken ?? All<car_cutout>().FirstOrDefault(c => !c.myRigidbodies[0].isKinematic);
+				return raised != null && limp != null && broken != null;
+			}, 30f));
+			Assert.Contains("manScream0", Engine.soundsPlayed);
+			Assert.True(cc.gameManagerScript.health < 5);
+			// back in the clear middle, passed and out of sight: the dummy is hidden and the cut-out put away, back in the static pools
+			Assert.True(Drive(cc, 0f, () => !limp.myRenderer.enabled && !broken.gameObject.activeSelf, 10f));
+		}
+
+		[Fact]
+		public void Level1_EveryDummyTheCartNearsRaisesOneArmOrTwo()
+		{
+			Play(1);
+			int raised = 0;
+			RunUntil(() =>
+			{
+				foreach (crashDummy d in All<crashDummy>().Where(d => d.gameObject.activeSelf && d.myAnimator.isPlaying))
+				{
+					Assert.False(d.myAnimator.IsPlaying("idle"), "a dummy stands still as the cart comes");
+					raised++;
+				}
+				return false;
+			}, 25f);
+			Assert.True(raised > 0);
+		}
+
+		[Fact]
+		public void Level4_TrainCrossingStartsWithItsSound_CameraDucks_HolesHaveAVehicleBeside()
+		{
+			commandCenter cc = Play(4);
+			res_trainCrossing crossing = null;
+			Assert.True(RunUntil(() => (crossing = All<res_trainCrossing>().FirstOrDefault(t => t.crossingBar.isPlaying)) != null, 15f));
+			Host.Wait(0.2f);
+			Assert.True(crossing.trainContainer.activeSelf && crossing.crossingOnLight[0].activeSelf && crossing.animation.isPlaying);
+			Assert.Contains("train", Engine.soundsPlayed);
+			Assert.Contains("crossingBell", Engine.soundsPlayed);
+			float startX = crossing.trains[0].position.x;
+			float lowest = 99f;
+			Assert.True(RunUntil(() =>
+			{
+				lowest = Mathf.Min(lowest, cc.cameraScript.cameraTarget.localPosition.y);
+				return cc.shoppingCart.transform.position.z > crossing.transform.position.z + 20f;
+			}, 10f));
+			Assert.True(crossing.trains[0].position.x > startX + 20f);
+			Assert.True(lowest < 2.2f);
+			Assert.True(crossing.tollTruck.animation.isPlaying);
+			Assert.Contains("metalHit1", Engine.soundsPlayed);
+			res_hole hole = All<res_hole>().First(h => h.holeObsticle[1].activeSelf);
+			Assert.Single(hole.rightSideVehicles, v => v.activeSelf);
+		}
+
+		[Fact]
+		public void Level4_AHoleRoadUsedAgainKeepsNoVehicleWithoutItsHole()
+		{
+			commandCenter cc = Play(4);
+			int holeRoads = 0;
+			Assert.True(RunUntil(() =>
+			{
+				foreach (res_hole h in All<res_hole>().Where(h => h.gameObject.activeInHierarchy))
+				{
+					Assert.True(h.holeObsticle[0].activeSelf || h.leftSideVehicles.All(v => !v.activeSelf));
+					Assert.True(h.holeObsticle[1].activeSelf || h.rightSideVehicles.All(v => !v.activeSelf));
+				}
+				holeRoads = Math.Max(holeRoads, (int)cc.shoppingCart.transform.position.z / 120);
+				return holeRoads >= 13;
+			}, 90f));
+		}
+
+		[Fact]
+		public void Level5_BigfootWatches_FlyTrapsSwingAndBite_TheWormKillsAndTheCameraLooksAtIt()
+		{
+			commandCenter cc = Play(5);
+			bigFoot foot = All<bigFoot>().First(b => b.gameObject.activeInHierarchy);
+			Assert.True(RunUntil(() => foot.bigFootGO.animation.isPlaying, 10f));
+			float turnedFrom = foot.transform.eulerAngles.y;
+			venusFlyTrap swinging = null;
+			Assert.True(RunUntil(() => (swinging = All<venusFlyTrap>().FirstOrDefault(v => v.myAnimator.IsPlaying("swing1Edit"))) != null, 10f));
+			Assert.NotEqual(turnedFrom, foot.transform.eulerAngles.y);
+			Assert.Contains(Engine.soundsPlayed, s => s.StartsWith("bigFootGrunt"));
+			venusFlyTrap biting = null;
+			Assert.True(RunUntil(() => (biting = All<venusFlyTrap>().FirstOrDefault(v => v.myAnimator.IsPlaying("biteEdit"))) != null, 10f));
+			Assert.True(cc.gameManagerScript.health < 5);
+			Assert.Contains("metalHit4", Engine.soundsPlayed);
+			Assert.True(RunUntil(() => cc.shoppingCartScript.isDead, 20f));
+			wormHole hole = All<wormHole>().Single(w => w.wormAnimator.gameObject.activeSelf);
+			Assert.True(hole.wormAnimator.isPlaying);
+			Host.Wait(3f);
+			Transform cam = Camera.main.transform;
+			Assert.True(Vector3.Angle(cam.forward, hole.wormAnimator.transform.position - cam.position) < 20f);
+		}
+
+		[Fact]
+		public void Level5_OffThePathTheButterflyBites_BackOnItTheCartReachesTheDoorThatOpens()
+		{
+			commandCenter cc = Play(5);
+			level_fun fun = cc.currentLevelScript.GetComponent<level_fun>();
+			Assert.True(RunUntil(() => Time.timeScale == 1f, 10f));
+			Assert.True(Drive(cc, -9f, () => cc.gameManagerScript.health < 5, 8f));
+			Assert.True(Mathf.Abs(cc.shoppingCartScript.relativePosFromTarget.x) > 6f);
+			Assert.True(fun.butterFly.gameObject.activeSelf && fun.butterFly.animation.isPlaying);
+			Assert.Contains("butterflyBite", Engine.soundsPlayed);
+			// back on the path, beside the fly traps and worm holes in its middle
+			int health = cc.gameManagerScript.health;
+			fun_door door = null;
+			Assert.True(Drive(cc, -4f, () => (door = All<fun_door>().FirstOrDefault(d => d.animation.isPlaying)) != null, 30f));
+			Assert.Contains("doorCreak", Engine.soundsPlayed);
+			Assert.Equal(health, cc.gameManagerScript.health);
+			Assert.False(fun.butterFly.gameObject.activeSelf);
+		}
+
+		[Fact]
+		public void Level7_ProRoadAndSideRoadSetPiecesPlayWithTheirExplosionsThatGoBackToThePool()
+		{
+			commandCenter cc = Play(7, pro: true);
+			dia_animation road = null, side = null;
+			Assert.True(RunUntil(() =>
+			{
+				road = road ?? All<dia_animation>().FirstOrDefault(d => d.hasExplosion && d.myAnimation.isPlaying);
+				side = side ?? All<dia_animation>().FirstOrDefault(d => d.sideRoadAnimationObj.Any(o => o.activeSelf && o.animation.isPlaying));
+				return road != null && side != null;
+			}, 20f));
+			Detonator boom = All<Detonator>().First(d => d.gameObject.activeSelf && d.exploded);
+			Assert.Contains(Engine.soundsPlayed, s => s.StartsWith("explosion"));
+			Assert.Contains("diaSiren", Engine.soundsPlayed);
+			Assert.True(RunUntil(() => !boom.gameObject.activeSelf, 8f));
+			Assert.Contains(boom.transform.GetSiblingIndex(), cc.miscObjTypeVancant[1]);
+		}
+
+		[Fact]
+		public void Level7_InTheFreeVersionTheFirstTriggerPausesTheGameAndBringsTheProPanel()
+		{
+			commandCenter cc = Play(7);
+			Assert.True(RunUntil(() => Time.timeScale == 1f, 10f));
+			Assert.True(RunUntil(() => Time.timeScale == 0f, 5f));
+			Assert.True(cc.infoMenuScript.proVersionPanelScript.gameObject.activeSelf);
+			road start = cc.shoppingCartScript.currentRoadBlockScript;
+			Assert.Equal(1, start.levelRoadNum);
+			for (int i = 0; i < 4; i++) Assert.True(start.specialLevelGO.transform.GetChild(i).animation.isPlaying);
+			float z = cc.shoppingCart.transform.position.z;
+			Host.Wait(2f);
+			Assert.Equal(z, cc.shoppingCart.transform.position.z);
+		}
+
+		[Fact]
+		public void Level8_BridgeDecksFallOrAreBlownOffAsTheCartComes()
+		{
+			Play(8, pro: true);
+			bri_animation fallen = null, blown = null;
+			Assert.True(RunUntil(() =>
+			{
+				fallen = fallen ?? All<bri_animation>().FirstOrDefault(b => b.myRoadType == 0 && b.myRigidbodies[0].transform.localPosition.y < -3f);
+				blown = blown ?? All<bri_animation>().FirstOrDefault(b => b.myRoadType == 2 && b.myRigidbodies.Any(r => !r.isKinematic && (r.transform.localPosition - Vector3.forward * 21.5f).magnitude > 3f));
+				return fallen != null && blown != null;
+			}, 25f));
+			Assert.False(fallen.activateTrigger.activeSelf);
+			Assert.Contains("metalHit1", Engine.soundsPlayed);
+		}
+
+		[Fact]
+		public void Level10_ColumnsRiseDoorsOpenBonesScatter_SkeletonsSwingAtTheCart()
+		{
+			commandCenter cc = Play(10, pro: true);
+			egy_road columns = null;
+			Assert.True(RunUntil(() => (columns = All<egy_road>().FirstOrDefault(e => e.myFunction == 1 && e.isMoving)) != null, 15f));
+			Assert.Contains("egyDoor", Engine.soundsPlayed);
+			egy_entrance entrance = columns.GetComponentInChildren<egy_entrance>();
+			skeletonDead bones = columns.GetComponentInChildren<skeletonDead>();
+			Assert.True(RunUntil(() => entrance.doors[0].isPlaying && entrance.doors[1].isPlaying, 5f));
+			Assert.All(columns.roadMesh.Where(c => c.gameObject.activeSelf), c => Assert.True(c.localPosition.y > 10f));
+			Assert.False(bones.myRigidbodies[0].isKinematic);
+			Assert.Contains("bonesScatter", Engine.soundsPlayed);
+			Assert.True(RunUntil(() => All<skeleton>().Any(k => k.myAnimator.IsPlaying("swing")), 10f));
+			Assert.Contains("swordSwing", Engine.soundsPlayed);
+			Assert.True(cc.gameManagerScript.health < 5);
+		}
+
+		[Fact]
+		public void Level10_TheSinkingRoadStopsAndItsGrindingEndsOnceItIsDown()
+		{
+			commandCenter cc = Play(10, pro: true);
+			egy_road sinking = null;
+			Assert.True(RunUntil(() => (sinking = All<egy_road>().FirstOrDefault(e => e.myFunction == 0 && e.isMoving)) != null, 20f));
+			AudioSource grinding = sinking.roadScript.levelSettingsScript.audio;
+			Assert.True(grinding.isPlaying);
+			Assert.True(RunUntil(() => sinking.roadMesh[0].localPosition.y < 0.01f, 3f));
+			Host.Wait(0.2f);
+			Assert.False(sinking.isMoving);
+			Assert.False(grinding.isPlaying);
+		}
+
+		[Fact]
+		public void Level9_UfosArriveAndShoot_TheRayGunTapsCostAmmoAndBringAUfoDown()
+		{
+			commandCenter cc = Play(9, pro: true);
+			babyIK ik = cc.shoppingCartScript.babyIKScript;
+			Assert.True(RunUntil(() => All<ufo>().Count(u => u.gameObject.activeSelf) == 3, 20f));
+			Assert.True(RunUntil(() => cc.shoppingCartScript.rayGun.activeSelf, 5f));
+			Assert.Equal("100%", ik.rayGunDisplayTxt.text);
+			Assert.Contains("rayGunPickUp", Engine.soundsPlayed);
+			ufo target = null;
+			Assert.True(RunUntil(() => (target = All<ufo>().FirstOrDefault(u => u.gameObject.activeSelf && u.ufoMesh.renderer.isVisible)) != null, 10f));
+			for (int shot = 1; shot <= 5; shot++)
+			{
+				Host.Tap(Host.ScreenPoint(target.gameObject, Camera.main));
+				Host.Wait(0.1f);
+			}
+			Assert.Equal("50%", ik.rayGunDisplayTxt.text);
+			Assert.Equal(1, cc.gameManagerScript.GetCheckpoint());
+			Assert.Contains(All<Detonator>(), d => d.gameObject.activeSelf && d.exploded && d.transform.parent == cc.miscTypeParent[15]);
+			Assert.Equal(3, All<ufo>().Count(u => u.gameObject.activeSelf));
+			ufo shooting = null;
+			Assert.True(RunUntil(() => (shooting = All<ufo>().FirstOrDefault(u => u.rayRenderer.enabled)) != null, 20f));
+			Assert.Contains(shooting.targetRoadBlockScript.flameSpawnedList, f => f.activeSelf && f.name == "flame");
+		}
+
+		[Fact]
+		public void Level9_EndlessUfosSendDronesThatTheRayGunShootsDown()
+		{
+			commandCenter cc = Play(9, endless: true, pro: true);
+			Assert.True(RunUntil(() => cc.shoppingCartScript.rayGun.activeSelf, 25f));
+			drone target = null;
+			Assert.True(RunUntil(() => (target = All<drone>().FirstOrDefault(d => d.gameObject.activeSelf && d.droneMesh.renderer.isVisible)) != null, 40f));
+			Host.Tap(Host.ScreenPoint(target.gameObject, Camera.main));
+			Assert.False(target.gameObject.activeSelf);
+			Assert.Equal("90%", cc.shoppingCartScript.babyIKScript.rayGunDisplayTxt.text);
+		}
+
+		[Fact]
+		public void Level11_TheDropSlowsTheCartPushesItDownAndTiltsTheCameraUntilItLands()
+		{
+			commandCenter cc = Play(11, pro: true);
+			inputManager im = cc.shoppingCartScript.inputManagerScript;
+			level_mtn mtn = cc.currentLevelScript.GetComponent<level_mtn>();
+			Assert.True(RunUntil(() => mtn.enabled && im.isJumping, 20f));
+			Assert.True(RunUntil(() => cc.cameraScript.cameraMain.localEulerAngles.x > 20f, 2f));
+			Assert.True(im.cartForwardSpeed < im.normalCartForwardSpeed && im.cartPushDownSpeed < im.normalCartPushDownSpeed * 2f);
+			Assert.True(RunUntil(() => !mtn.enabled, 5f));
+			Assert.Equal(im.normalCartForwardSpeed, im.cartForwardSpeed);
+			Assert.Equal(im.normalCartPushDownSpeed, im.cartPushDownSpeed);
+			Assert.InRange(cc.cameraScript.cameraMain.localEulerAngles.x, 8.5f, 9.5f);
+			Assert.False(cc.shoppingCartScript.isDead);
+		}
+
+		[Fact]
+		public void Level11_LandingTheDetourJumpTurnedAwayFromThePathKills()
+		{
+			commandCenter cc = Play(11, pro: true);
+			level_mtn mtn = cc.currentLevelScript.GetComponent<level_mtn>();
+			Assert.True(RunUntil(() => mtn.enabled && mtn.myFunction == 1, 30f));
+			Input.acceleration = new Vector3(-1f, 0f, 0f); // the player turns hard in the air, across the path
+			Host.Wait(0.7f);
+			Input.acceleration = Vector3.zero;
+			Assert.True(RunUntil(() => !mtn.enabled || cc.shoppingCartScript.isDead, 5f));
+			Assert.True(cc.shoppingCartScript.isDead);
+		}
+
+		[Fact]
+		public void Level12_TrainsRunAheadOnTheTrackWithBalloons_TheTunnelTurnsTheSkyBlack_PassedCarsGoBackToThePool()
+		{
+			commandCenter cc = Play(12, pro: true);
+			train caboose = null;
+			Assert.True(RunUntil(() => (caboose = All<train>().FirstOrDefault(t => t.gameObject.activeSelf && t.trainNum == 13)) != null, 12f));
+			Assert.True(RunUntil(() => All<train>().Any(t => t.gameObject.activeSelf && t.trainNum == 1), 10f));
+			train engine = All<train>().First(t => t.gameObject.activeSelf && t.trainNum == 1);
+			Assert.All(All<train>().Where(t => t.gameObject.activeSelf && t.trainNum > 1), t => Assert.True(t.myPowerUp.gameObject.activeSelf && t.myPowerUp.position == t.powerUpTarget.position));
+			float z = engine.transform.position.z;
+			Host.Wait(1f);
+			Assert.InRange(engine.transform.position.z - z, 8f, 12f);
+			Assert.True(RunUntil(() => cc.skyboxScript.normalMat.mainTexture == cc.skyboxScript.black, 15f));
+			Assert.True(RunUntil(() => cc.currentLevelScript.audio.isPlaying, 5f));
+			Assert.Equal("train", cc.currentLevelScript.audio.clip.name);
+			Assert.True(RunUntil(() => cc.skyboxScript.normalMat.mainTexture != cc.skyboxScript.black, 5f));
+			Assert.True(RunUntil(() => !caboose.gameObject.activeSelf, 15f));
+			Assert.Contains(caboose.transform.GetSiblingIndex(), cc.miscObjTypeVancant[6]);
+		}
+	}
+}
