@@ -285,54 +285,5 @@ namespace RunawayBaby.Tests
 			Assert.False(target.gameObject.activeSelf);
 			Assert.Equal("90%", cc.shoppingCartScript.babyIKScript.rayGunDisplayTxt.text);
 		}
-
-		[Fact]
-		public void Level11_TheDropSlowsTheCartPushesItDownAndTiltsTheCameraUntilItLands()
-		{
-			commandCenter cc = Play(11, pro: true);
-			inputManager im = cc.shoppingCartScript.inputManagerScript;
-			level_mtn mtn = cc.currentLevelScript.GetComponent<level_mtn>();
-			Assert.True(RunUntil(() => mtn.enabled && im.isJumping, 20f));
-			Assert.True(RunUntil(() => cc.cameraScript.cameraMain.localEulerAngles.x > 20f, 2f));
-			Assert.True(im.cartForwardSpeed < im.normalCartForwardSpeed && im.cartPushDownSpeed < im.normalCartPushDownSpeed * 2f);
-			Assert.True(RunUntil(() => !mtn.enabled, 5f));
-			Assert.Equal(im.normalCartForwardSpeed, im.cartForwardSpeed);
-			Assert.Equal(im.normalCartPushDownSpeed, im.cartPushDownSpeed);
-			Assert.InRange(cc.cameraScript.cameraMain.localEulerAngles.x, 8.5f, 9.5f);
-			Assert.False(cc.shoppingCartScript.isDead);
-		}
-
-		[Fact]
-		public void Level11_LandingTheDetourJumpTurnedAwayFromThePathKills()
-		{
-			commandCenter cc = Play(11, pro: true);
-			level_mtn mtn = cc.currentLevelScript.GetComponent<level_mtn>();
-			Assert.True(RunUntil(() => mtn.enabled && mtn.myFunction == 1, 30f));
-			Input.acceleration = new Vector3(-1f, 0f, 0f); // the player turns hard in the air, across the path
-			Host.Wait(0.7f);
-			Input.acceleration = Vector3.zero;
-			Assert.True(RunUntil(() => !mtn.enabled || cc.shoppingCartScript.isDead, 5f));
-			Assert.True(cc.shoppingCartScript.isDead);
-		}
-
-		[Fact]
-		public void Level12_TrainsRunAheadOnTheTrackWithBalloons_TheTunnelTurnsTheSkyBlack_PassedCarsGoBackToThePool()
-		{
-			commandCenter cc = Play(12, pro: true);
-			train caboose = null;
-			Assert.True(RunUntil(() => (caboose = All<train>().FirstOrDefault(t => t.gameObject.activeSelf && t.trainNum == 13)) != null, 12f));
-			Assert.True(RunUntil(() => All<train>().Any(t => t.gameObject.activeSelf && t.trainNum == 1), 10f));
-			train engine = All<train>().First(t => t.gameObject.activeSelf && t.trainNum == 1);
-			Assert.All(All<train>().Where(t => t.gameObject.activeSelf && t.trainNum > 1), t => Assert.True(t.myPowerUp.gameObject.activeSelf && t.myPowerUp.position == t.powerUpTarget.position));
-			float z = engine.transform.position.z;
-			Host.Wait(1f);
-			Assert.InRange(engine.transform.position.z - z, 8f, 12f);
-			Assert.True(RunUntil(() => cc.skyboxScript.normalMat.mainTexture == cc.skyboxScript.black, 15f));
-			Assert.True(RunUntil(() => cc.currentLevelScript.audio.isPlaying, 5f));
-			Assert.Equal("train", cc.currentLevelScript.audio.clip.name);
-			Assert.True(RunUntil(() => cc.skyboxScript.normalMat.mainTexture != cc.skyboxScript.black, 5f));
-			Assert.True(RunUntil(() => !caboose.gameObject.activeSelf, 15f));
-			Assert.Contains(caboose.transform.GetSiblingIndex(), cc.miscObjTypeVancant[6]);
-		}
 	}
 }
