@@ -13,6 +13,7 @@ namespace RunawayBaby
 			Engine.RegisterScene("map", MapScene.Build);
 			Engine.RegisterScene("play", PlayScene.Build);
 			Engine.RegisterScene("animation3", EndingScene.Build);
+			Engine.RegisterScene("special", () => { }); // the anti-tamper screen: red art, nothing the scripts read
 			LateLevels.Register();
 			LevelObstacles.Register();
 		}
