@@ -15,6 +15,7 @@ namespace RunawayBaby
 			Engine.RegisterScene("animation3", EndingScene.Build);
 			LateLevels.Register();
 			LevelObstacles.Register();
+			PeopleJobs.Register();
 		}
 	}
 }
