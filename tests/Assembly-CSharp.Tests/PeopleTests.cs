@@ -13,24 +13,27 @@ namespace RunawayBaby.Tests
 		static T[] Live<T>() where T : Component { return Host.AllObjects().Where(o => o.activeInHierarchy).Select(o => o.GetComponent<T>()).Where(c => c != null).ToArray(); }
 
 		[Fact]
-		public void ScaredPeopleStartAsTheCartNearsCrouchAndAHitRagdollsThemAndCostsHealth()
+		public void ScaredPeopleStartAsTheCartNearsAndAHitRagdollsThemAndCostsHealth()
 		{
 			PeopleJobs.ScaredPeople();
 			Play(7, false, true);
-			int health = gm.GetHealth();
-			Input.acceleration = new Vector3(-0.1f, 0f, 0f);
-			RunUntil(() => cart.transform.position.x < -0.3f, 2);
+			// the player steers a little to the left of the path and straight again
+			Input.acceleration = new Vector3(-0.2f, 0f, 0f);
+			Host.Wait(0.1f);
+			Input.acceleration = new Vector3(0.2f, 0f, 0f);
+			Host.Wait(0.1f);
 			Input.acceleration = Vector3.zero;
-			for (int k = 0; k < 12; k++) { Reach(40 + 10 * k); System.Console.WriteLine("DBG cart " + cart.transform.position + " " + string.Join(",", Live<peopleScare>().Select(o => o.transform.position + ":" + o.animation.IsPlaying("scared") + o.animation.IsPlaying("crouchEdit") + ":" + o.isDead))); }
-			Assert.True(Reach(75, 30));
-			System.Console.WriteLine("DBG " + string.Join(",", Host.AllObjects().Where(o => o.GetComponent<peopleScare>() != null).Select(o => o.name + o.activeInHierarchy + (o.animation == null) + o.transform.position)));
-			var people = Live<peopleScare>();
-			Assert.NotEmpty(people);
-			Assert.Contains(people, p => p.animation.isPlaying);
-			Assert.True(Reach(150, 30));
-			System.Console.WriteLine("DBG " + string.Join(",", Live<peopleScare>().Select(o => o.transform.position.z + ":" + o.animation.IsPlaying("crouchEdit") + ":" + o.isDead)));
-			Assert.True(Played("manScream0") + Played("manScream1") + Played("manScream2") >= 1);
-			Assert.True(gm.GetHealth() < health);
+			int health = gm.GetHealth();
+			Assert.True(Reach(55));
+			peopleScare person = Live<peopleScare>().OrderBy(p => p.transform.position.z).First();
+			Assert.False(person.animation.isPlaying);
+			Assert.True(RunUntil(() => person.animation.IsPlaying("scared"), 3));
+			Assert.InRange(person.transform.position.z - cart.transform.position.z, 0, 25);
+			Assert.True(Reach(person.transform.position.z + 2));
+			Assert.True(person.isDead);
+			Assert.False(person.myRigidbodies[0].isKinematic);
+			Assert.Equal(health - 1, gm.GetHealth());
+			Assert.Equal(1, Played("manScream0") + Played("manScream1") + Played("manScream2"));
 		}
 
 		[Fact]
@@ -43,7 +46,6 @@ namespace RunawayBaby.Tests
 			GameObject man = Live<policeman>().Single(p => Mathf.Abs(p.transform.position.z - 25) < 0.1f).gameObject;
 			Assert.False(man.transform.Find("shield").gameObject.activeSelf);
 			Assert.True(Reach(20));
-			System.Console.WriteLine("DBG " + cart.transform.position + " " + cart.distanceOnRoadBlock + " " + cart.currentRoadBlockScript.name + cart.currentRoadBlockScript.roadBlock + " " + man.GetComponent<policeman>().policemanAni.enabled + man.GetComponent<policeman>().shield.gameObject.activeSelf + man.GetComponent<policeman>().shield.name + man.GetComponent<policeman>().roadBlockNum + " " + man.GetComponent<policeman>().enabled + man.GetComponent<policeman>().distanceOnRoadBlock);
 			Assert.True(man.transform.Find("shield").gameObject.activeSelf);
 			Assert.True(man.animation.IsPlaying("waitingEdit"));
 			Assert.True(Reach(28));
@@ -58,7 +60,6 @@ namespace RunawayBaby.Tests
 			PeopleJobs.Police();
 			Play(18, false, true);
 			Assert.True(RunUntil(() => cart.isDead, 15));
-			System.Console.WriteLine("DBG " + string.Join(",", Live<policeman>().Select(o => o.transform.position)));
 			var roof = Live<policeman>().Where(p => p.transform.position.z > 45).ToArray();
 			Assert.Equal(2, roof.Length);
 			Assert.All(roof, p => Assert.True(p.isDead));
