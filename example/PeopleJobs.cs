@@ -157,21 +157,10 @@ namespace RunawayBaby
 			return go;
 		}
 
-		/// <summary>Level 2 with the cart's through-wall check, starting on a road with a wrecked car (layer 13, drag 3) on
-		/// the path at z 30.</summary>
+		/// <summary>Level 2 with the cart's through-wall check.</summary>
 		public static void ThroughWall()
 		{
-			PlayJobs.OnRoads(2, r =>
-			{
-				GameObject go = Car("wreck", 13, 3);
-				go.transform.parent = r;
-				go.transform.localPosition = new Vector3(0, 0, 30);
-			}, null, (ls, cc) =>
-			{
-				ThroughWallCheck(cc.shoppingCartScript);
-				Transform shadow = cc.shoppingCartScript.deadCarShadow;
-				if (shadow.childCount == 0) Host.Obj("decalProjector", shadow).AddComponent<Projector>();
-			});
+			PlayJobs.OnRoads(2, null, null, (ls, cc) => ThroughWallCheck(cc.shoppingCartScript));
 		}
 
 		/// <summary>The cart's through-wall check: a trigger box at its front.</summary>

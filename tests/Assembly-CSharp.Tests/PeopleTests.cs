@@ -68,14 +68,18 @@ namespace RunawayBaby.Tests
 		}
 
 		[Fact]
-		public void ThroughWallCheckCrashesTheCartIntoAWreck()
+		public void ThroughWallCheckKeepsTheCartSteeredIntoTheSideWallOnTheRoad()
 		{
 			PeopleJobs.ThroughWall();
 			Play(2);
-			Assert.True(RunUntil(() => cart.isDead, 15));
-			Assert.InRange(cart.transform.position.z, 25, 30);
-			Assert.Equal(1, Played("death0"));
-			Assert.True(Shown("deadSmoke"));
+			Input.acceleration = new Vector3(-0.2f, 0f, 0f);
+			Host.Wait(0.3f);
+			Input.acceleration = Vector3.zero;
+			Assert.True(Reach(60));
+			Assert.False(cart.isDead);
+			Assert.InRange(cart.transform.position.x, -6f, -4f);
+			Assert.InRange(cart.transform.position.y, PlayScene.WorldY - 0.2f, PlayScene.WorldY + 0.2f);
+			Assert.True(Played("metalHit0") >= 1);
 		}
 	}
 }
