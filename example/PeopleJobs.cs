@@ -85,8 +85,8 @@ namespace RunawayBaby
 			return go;
 		}
 
-		/// <summary>Level 18 starts on a road whose end_spawnPolice puts a policeman on the path at z 25 and a police car
-		/// with two policemen on its roof at z 50.</summary>
+		/// <summary>Level 18 starts on a road whose end_spawnPolice puts a policeman on the path at z 40 and a police car
+		/// with two policemen on its roof at z 55.</summary>
 		public static void Police()
 		{
 			level = 18;
@@ -96,10 +96,10 @@ namespace RunawayBaby
 				if (r.GetComponent<end_spawnPolice>() == null)
 				{
 					end_spawnPolice sp = r.AddComponent<end_spawnPolice>();
-					sp.policemanPoints = new[] { Host.Obj("policemanPoint", r.transform, new Vector3(0, 0, 25)).transform };
+					sp.policemanPoints = new[] { Host.Obj("policemanPoint", r.transform, new Vector3(0, 0, 40)).transform };
 					sp.randomPolicemanPoints = new Transform[0];
 					sp.policecarPoints = new Transform[0];
-					Transform car = Host.Obj("policecarPoint", r.transform, new Vector3(0, 0, 50)).transform;
+					Transform car = Host.Obj("policecarPoint", r.transform, new Vector3(0, 0, 55)).transform;
 					for (int i = 0; i < 2; i++) Host.Obj("roofPoint" + i, car, new Vector3(i - 0.5f, 1.6f, 0));
 					sp.policemanOnCarPoints = new[] { car };
 				}

@@ -43,12 +43,12 @@ namespace RunawayBaby.Tests
 			Play(18, false, true);
 			int health = gm.GetHealth();
 			Host.Wait(0.1f);
-			GameObject man = Live<policeman>().Single(p => Mathf.Abs(p.transform.position.z - 25) < 0.1f).gameObject;
+			GameObject man = Live<policeman>().Single(p => Mathf.Abs(p.transform.position.z - 40) < 0.1f).gameObject;
 			Assert.False(man.transform.Find("shield").gameObject.activeSelf);
-			Assert.True(Reach(20));
+			Assert.True(Reach(30));
 			Assert.True(man.transform.Find("shield").gameObject.activeSelf);
 			Assert.True(man.animation.IsPlaying("waitingEdit"));
-			Assert.True(Reach(28));
+			Assert.True(Reach(43));
 			Assert.True(man.GetComponent<policeman>().isDead);
 			Assert.False(man.GetComponent<policeman>().myRigidbodies[0].isKinematic);
 			Assert.Equal(health - 1, gm.GetHealth());
@@ -60,10 +60,10 @@ namespace RunawayBaby.Tests
 			PeopleJobs.Police();
 			Play(18, false, true);
 			Assert.True(RunUntil(() => cart.isDead, 15));
-			var roof = Live<policeman>().Where(p => p.transform.position.z > 45).ToArray();
+			var roof = Live<policeman>().Where(p => p.transform.position.z > 50).ToArray();
 			Assert.Equal(2, roof.Length);
 			Assert.All(roof, p => Assert.True(p.isDead));
-			Assert.InRange(cart.transform.position.z, 44, 50);
+			Assert.InRange(cart.transform.position.z, 49, 55);
 			Assert.True(Shown("deadSmoke"));
 		}
 
