@@ -343,11 +343,12 @@ namespace RunawayBaby
 			});
 		}
 
-		/// <summary>The snow roads' ground is deep: the snowman and his snowballs press down into it as they run.</summary>
+		/// <summary>The snow roads' ground is deep and wide: the snowman and his snowballs press down into it as they run,
+		/// trees stand in the snow fields beside the road.</summary>
 		static void ThickFloor(GameObject road)
 		{
 			BoxCollider floor = road.transform.Find("floor").GetComponent<BoxCollider>();
-			floor.size = new Vector3(floor.size.x, 4f, floor.size.z);
+			floor.size = new Vector3(32f, 4f, floor.size.z);
 			floor.center = new Vector3(0f, -1.5f, 0f);
 		}
 
@@ -484,6 +485,14 @@ namespace RunawayBaby
 				GameObject tutorial = Trigger("instructionsTrigger", r, 20f);
 				tutorial.AddComponent<instructionsTrigger>().instructionIndex = 0;
 			});
+			// the level's last road leaves the snow behind
+			GameObject endRoad = PlayScene.Road("road_00_levelEnd_abm", 0, PlayScene.RoadLength, true);
+			if (endRoad.transform.Find("abm_disableSnowTrailTrigger") == null)
+			{
+				road er = endRoad.GetComponent<road>();
+				Trigger("abm_disableSnowTrailTrigger", er, 30f).AddComponent<abm_disableSnowTrailTrigger>().roadScript = er;
+			}
+			level.roadFixed[2] = endRoad;
 		}
 
 		// 16 WALLED-IN: snow dust and trail from the start, the camera going very high, narrow parts with other turn limits.

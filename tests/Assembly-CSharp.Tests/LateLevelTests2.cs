@@ -1,0 +1,85 @@
+// Levels 15 ABOMINABLE and 17 DEATH DROP: the parts the first late-level tests leave out.
+using UnityEngine;
+using Xunit;
+
+namespace RunawayBaby.Tests
+{
+	public class LateLevelTests2 : GameTest, System.IDisposable
+	{
+		// These scenes read taps in FixedUpdate: a phone's 30 frames a second gives every frame a fixed step.
+		public LateLevelTests2() { Engine.frameTime = 1f / 30f; }
+		public void Dispose() { Engine.frameTime = 1f / 60f; }
+
+		// Level 15 past its tutorial panel (continue tapped): the snowman chases the cart.
+		static shoppingCart StartAbominable(out gameManager gm)
+		{
+			gm = PlayScene.Load(15, false, true);
+			shoppingCart cart = Object.FindObjectOfType<shoppingCart>();
+			for (int i = 0; i < 600 && cart.transform.position.z < 15f; i++) Engine.Step();
+			for (int i = 0; i < 600 && Time.timeScale != 0f; i++) Engine.Step();
+			Host.Wait(3f);
+			Host.Tap(Object.FindObjectOfType<instuctions>().continueBtn.gameObject);
+			return cart;
+		}
+
+		static GameObject OnScreen(string name)
+		{
+			foreach (GameObject go in Host.AllObjects())
+			{
+				if (!go.activeInHierarchy || go.name != name || go.GetComponent<powerUpBox>() == null || !go.GetComponent<powerUpBox>().myRenderer.enabled) continue;
+				Vector3 p = Camera.main.WorldToScreenPoint(go.transform.position);
+				if (p.z > 0f && p.x > 0f && p.x < Screen.width && p.y > 0f && p.y < Screen.height) return go;
+			}
+			return null;
+		}
+
+		[Fact]
+		public void AbominableTappingAHealthBoxGivesHealth()
+		{
+			shoppingCart cart = StartAbominable(out gameManager gm);
+			GameObject box = null;
+			for (int i = 0; i < 600 && box == null; i++)
+			{
+				Engine.Step();
+				box = OnScreen("healthBox");
+			}
+			int health = gm.GetHealth();
+			Vector3 p = Camera.main.WorldToScreenPoint(box.transform.position);
+			Host.Tap(new Vector2(p.x, p.y));
+			Assert.Equal(health + 1, gm.GetHealth());
+			Assert.False(box.renderer.enabled);
+			Assert.False(cart.isDead);
+		}
+
+		[Fact]
+		public void AbominableTreesStandBesideTheRoadForFiveSeconds()
+		{
+			shoppingCart cart = StartAbominable(out gameManager gm);
+			abm_tree tree = null;
+			for (int i = 0; i < 600 && tree == null; i++)
+			{
+				Engine.Step();
+				foreach (GameObject go in Host.AllObjects()) if (go.activeInHierarchy && go.GetComponent<abm_tree>() != null) tree = go.GetComponent<abm_tree>();
+			}
+			float shown = Time.time;
+			Assert.Equal(PlayScene.WorldY, tree.transform.position.y, 1);
+			Assert.True(Mathf.Abs(tree.transform.position.x) > 3f);
+			while (tree.gameObject.activeSelf && Time.time < shown + 10f) Engine.Step();
+			Assert.InRange(Time.time - shown, 4.9f, 5.2f);
+			Assert.Contains(tree.transform.GetSiblingIndex(), cart.commandCenterScript.staticObjTypeVancant[tree.transform.parent.GetSiblingIndex()]);
+		}
+
+		[Fact]
+		public void AbominableLevelEndLeavesTheSnowBehind()
+		{
+			shoppingCart cart = StartAbominable(out gameManager gm);
+			for (int i = 0; i < 1200 && !cart.currentRoadBlockScript.isLevelChangeRoad; i++) Engine.Step();
+			Assert.True(cart.snowDust.gameObject.activeSelf);
+			Assert.False(cart.tireMarksTrail[0].gameObject.activeSelf);
+			Host.Wait(2f);
+			Assert.True(cart.currentRoadBlockScript.isLevelChangeRoad);
+			Assert.False(cart.snowDust.gameObject.activeSelf);
+			Assert.True(cart.tireMarksTrail[0].gameObject.activeSelf);
+		}
+	}
+}
