@@ -310,7 +310,11 @@ namespace UnityEngine
 				Rigidbody rb = go.GetComponent<Rigidbody>();
 				if (rb != null && !rb.isKinematic) bodies.Add(rb);
 			}
-			foreach (Rigidbody rb in bodies) rb.Integrate(dt);
+			foreach (Rigidbody rb in bodies)
+			{
+				if (Holder(rb) == null) rb.Integrate(dt);
+				else { rb.force = Vector3.zero; rb.torque = Vector3.zero; }
+			}
 
 			Dictionary<Collider, Rigidbody> owner = new Dictionary<Collider, Rigidbody>();
 			Dictionary<Collider, Shape> shapes = new Dictionary<Collider, Shape>();
@@ -341,7 +345,7 @@ namespace UnityEngine
 				}
 			}
 
-			foreach (var c in contacts) Resolve(c.a, owner[c.a], c.b, owner[c.b], c.normal, c.depth);
+			foreach (var c in contacts) Resolve(c.a, Holder(owner[c.a]) ?? owner[c.a], c.b, Holder(owner[c.b]) ?? owner[c.b], c.normal, c.depth);
 
 			foreach (var kv in now)
 			{
@@ -355,6 +359,16 @@ namespace UnityEngine
 			}
 			touching.Clear();
 			foreach (var kv in now) touching[kv.Key] = kv.Value;
+		}
+
+		// Joints are not simulated: a body jointed to a body it hangs under (its parent's) is held there and moves with
+		// it; what it hits pushes the body holding it.
+		static Rigidbody Holder(Rigidbody rb)
+		{
+			if (rb == null) return null;
+			foreach (Component c in rb.gameObject.components)
+				if (c is Joint j && !j.destroyed && j.connectedBody != null && j.connectedBody != rb && rb.transform.IsChildOf(j.connectedBody.transform)) return j.connectedBody;
+			return null;
 		}
 
 		static void Send(Collider a, Collider b, bool trigger, string phase, List<(Collider a, Collider b, Vector3 normal, float depth, Vector3 point)> contacts)
