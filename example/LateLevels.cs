@@ -246,11 +246,31 @@ namespace RunawayBaby
 		static void Div(levelSettings level, commandCenter cc)
 		{
 			level.gameObject.AddComponent<level_div>().levelSettingsScript = level;
-			GameObject shaft = Shaft("road_00_div").gameObject;
-			level.roads = new[] { shaft, shaft };
+			road shaft = Shaft("road_00_div");
+			shaft.hasStaticObjs = true;
+			shaft.maxStaticObjs = 2;
+			level.roads = new[] { shaft.gameObject, shaft.gameObject };
+
+			// debris falling down the shafts (static pool, layer 19), exploding where it hits other debris
+			GameObject debris = Host.Obj("div_fallingObj", null, Vector3.zero, 19);
+			debris.AddComponent<BoxCollider>().size = new Vector3(2f, 2f, 2f);
+			debris.AddComponent<Rigidbody>().mass = 10f;
+			debris.AddComponent<MeshRenderer>();
+			debris.AddComponent<div_fallingObj>();
+			debris.SetActive(false);
+			level.staticTypeToUse = new[] { AddToPool(ref cc.staticObjPrefab, debris) };
+			level.staticOffset = new[] { -4.5f, 0f, 4.5f };
+			if (cc.miscPrefab[0] == null) cc.miscPrefab[0] = Explosion("explosionSmall");
+
 			road end = Shaft("road_00_div_end", true);
 			if (end.specialLevelGO == null)
 			{
+				// the shaft narrows at its top: the cart tilts less
+				GameObject narrow = Host.Obj("div_endTrigger", end.transform, Vector3.down * 5f);
+				BoxCollider narrowBox = narrow.AddComponent<BoxCollider>();
+				narrowBox.isTrigger = true;
+				narrowBox.size = new Vector3(12f, 2f, 12f);
+				narrow.AddComponent<div_endTrigger>().roadScript = end;
 				// the firemen holding the cloth at the bottom of the last shaft, 40 m down
 				GameObject clothGo = Host.Obj("end_cloth", end.transform, Vector3.down * 40f);
 				end_cloth cloth = clothGo.AddComponent<end_cloth>();

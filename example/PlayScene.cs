@@ -87,26 +87,27 @@ namespace RunawayBaby
 			BoxCollider normalCollider = cart.AddComponent<BoxCollider>();
 			normalCollider.center = new Vector3(0, 0.5f, 0);
 			normalCollider.size = new Vector3(1, 1, 1.6f);
-			SphereCollider sphereCollider = cart.AddComponent<SphereCollider>();
-			sphereCollider.center = new Vector3(0, 0.5f, 0);
-			sphereCollider.radius = 0.5f;
-			sphereCollider.enabled = false;
 			AudioSource roll = Host.Audio(cart, "rolling");
 			roll.loop = true;
 			shoppingCart sc = cart.AddComponent<shoppingCart>();
 			sc.enabled = false;
 			sc.shoppingCartRoll = roll;
 			sc.normalCollider = normalCollider;
-			sc.sphereCollider = sphereCollider;
 			sc.commandCenterScript = cc;
 			cc.shoppingCart = cart;
 			cc.shoppingCartScript = sc;
 
 			GameObject mesh = Host.Obj("shoppingCartMesh", cart.transform);
 			mesh.AddComponent<MeshRenderer>();
-			mesh.AddComponent<Rigidbody>().isKinematic = true;
+			mesh.AddComponent<Rigidbody>();
 			mesh.AddComponent<BoxCollider>().enabled = false;
+			// the ball the cart falls in (level 17): the mesh's, where the fall's hits are read (divDetector)
+			SphereCollider sphereCollider = sc.sphereCollider = mesh.AddComponent<SphereCollider>();
+			sphereCollider.center = new Vector3(0, 0.5f, 0);
+			sphereCollider.radius = 0.5f;
+			sphereCollider.enabled = false;
 			sc.myHingeJoint = mesh.AddComponent<HingeJoint>();
+			sc.myHingeJoint.connectedBody = cartBody;
 			sc.shoppingCartMesh = mesh.transform;
 			sc.wheels = new Transform[4];
 			for (int i = 0; i < 4; i++)

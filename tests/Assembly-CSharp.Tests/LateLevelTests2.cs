@@ -81,5 +81,43 @@ namespace RunawayBaby.Tests
 			Assert.False(cart.snowDust.gameObject.activeSelf);
 			Assert.True(cart.tireMarksTrail[0].gameObject.activeSelf);
 		}
+
+		[Fact]
+		public void DeathDropSteeringIntoFallingDebrisCostsHealth()
+		{
+			gameManager gm = PlayScene.Load(17, false, true);
+			shoppingCart cart = Object.FindObjectOfType<shoppingCart>();
+			int health = gm.GetHealth();
+			for (int f = 0; f < 900 && gm.GetHealth() == health && !cart.isDead; f++)
+			{
+				// the player tilts the phone towards the nearest debris below the cart
+				Transform near = null;
+				foreach (GameObject d in Host.AllObjects())
+					if (d.activeInHierarchy && d.GetComponent<div_fallingObj>() != null && d.transform.position.y < cart.transform.position.y && (near == null || d.transform.position.y > near.position.y)) near = d.transform;
+				Vector3 to = near != null ? near.position - cart.transform.position : Vector3.zero;
+				Input.acceleration = new Vector3(Mathf.Clamp(to.x, -0.5f, 0.5f), Mathf.Clamp(to.z, -0.5f, 0.5f), 0f);
+				Engine.Step();
+			}
+			Input.acceleration = Vector3.zero;
+			Assert.Equal(health - 1, gm.GetHealth());
+			Assert.Contains("metalHit0", Engine.soundsPlayed);
+			Assert.False(cart.isDead);
+			Assert.Equal(2, cart.inputManagerScript.controlMode);
+		}
+
+		[Fact]
+		public void DeathDropDebrisExplodesOnDebrisAndTheLastShaftTiltsMore()
+		{
+			PlayScene.Load(17, false, true);
+			shoppingCart cart = Object.FindObjectOfType<shoppingCart>();
+			Assert.Equal(20f, cart.inputManagerScript.divTurnLimit);
+			for (int f = 0; f < 900 && !cart.currentRoadBlockScript.isLevelChangeRoad; f++) Engine.Step();
+			Detonator blast = Object.FindObjectOfType<Detonator>();
+			Assert.True(blast.exploded);
+			Assert.True(blast.transform.position.y < PlayScene.WorldY - 100f);
+			Assert.Contains(Engine.soundsPlayed, s => s.StartsWith("explosion"));
+			Host.Wait(0.3f);
+			Assert.Equal(45f, cart.inputManagerScript.divTurnLimit);
+		}
 	}
 }
