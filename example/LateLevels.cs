@@ -246,11 +246,31 @@ namespace RunawayBaby
 		static void Div(levelSettings level, commandCenter cc)
 		{
 			level.gameObject.AddComponent<level_div>().levelSettingsScript = level;
-			GameObject shaft = Shaft("road_00_div").gameObject;
-			level.roads = new[] { shaft, shaft };
+			road shaft = Shaft("road_00_div");
+			shaft.hasStaticObjs = true;
+			shaft.maxStaticObjs = 2;
+			level.roads = new[] { shaft.gameObject, shaft.gameObject };
+
+			// debris falling down the shafts (static pool, layer 19), exploding where it hits other debris
+			GameObject debris = Host.Obj("div_fallingObj", null, Vector3.zero, 19);
+			debris.AddComponent<BoxCollider>().size = new Vector3(2f, 2f, 2f);
+			debris.AddComponent<Rigidbody>().mass = 10f;
+			debris.AddComponent<MeshRenderer>();
+			debris.AddComponent<div_fallingObj>();
+			debris.SetActive(false);
+			level.staticTypeToUse = new[] { AddToPool(ref cc.staticObjPrefab, debris) };
+			level.staticOffset = new[] { -4.5f, 0f, 4.5f };
+			if (cc.miscPrefab[0] == null) cc.miscPrefab[0] = Explosion("explosionSmall");
+
 			road end = Shaft("road_00_div_end", true);
 			if (end.specialLevelGO == null)
 			{
+				// the shaft narrows at its top: the cart tilts less
+				GameObject narrow = Host.Obj("div_endTrigger", end.transform, Vector3.down * 5f);
+				BoxCollider narrowBox = narrow.AddComponent<BoxCollider>();
+				narrowBox.isTrigger = true;
+				narrowBox.size = new Vector3(12f, 2f, 12f);
+				narrow.AddComponent<div_endTrigger>().roadScript = end;
 				// the firemen holding the cloth at the bottom of the last shaft, 40 m down
 				GameObject clothGo = Host.Obj("end_cloth", end.transform, Vector3.down * 40f);
 				end_cloth cloth = clothGo.AddComponent<end_cloth>();
@@ -343,11 +363,12 @@ namespace RunawayBaby
 			});
 		}
 
-		/// <summary>The snow roads' ground is deep: the snowman and his snowballs press down into it as they run.</summary>
+		/// <summary>The snow roads' ground is deep and wide: the snowman and his snowballs press down into it as they run,
+		/// trees stand in the snow fields beside the road.</summary>
 		static void ThickFloor(GameObject road)
 		{
 			BoxCollider floor = road.transform.Find("floor").GetComponent<BoxCollider>();
-			floor.size = new Vector3(floor.size.x, 4f, floor.size.z);
+			floor.size = new Vector3(32f, 4f, floor.size.z);
 			floor.center = new Vector3(0f, -1.5f, 0f);
 		}
 
@@ -484,6 +505,14 @@ namespace RunawayBaby
 				GameObject tutorial = Trigger("instructionsTrigger", r, 20f);
 				tutorial.AddComponent<instructionsTrigger>().instructionIndex = 0;
 			});
+			// the level's last road leaves the snow behind
+			GameObject endRoad = PlayScene.Road("road_00_levelEnd_abm", 0, PlayScene.RoadLength, true);
+			if (endRoad.transform.Find("abm_disableSnowTrailTrigger") == null)
+			{
+				road er = endRoad.GetComponent<road>();
+				Trigger("abm_disableSnowTrailTrigger", er, 30f).AddComponent<abm_disableSnowTrailTrigger>().roadScript = er;
+			}
+			level.roadFixed[2] = endRoad;
 		}
 
 		// 16 WALLED-IN: snow dust and trail from the start, the camera going very high, narrow parts with other turn limits.
