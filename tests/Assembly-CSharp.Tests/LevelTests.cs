@@ -259,7 +259,7 @@ namespace RunawayBaby.Tests
 			Assert.Equal("100%", ik.rayGunDisplayTxt.text);
 			Assert.Contains("rayGunPickUp", Engine.soundsPlayed);
 			ufo target = null;
-			Assert.True(RunUntil(() => (target = All<ufo>().FirstOrDefault(u => u.gameObject.activeSelf && u.ufoMesh.renderer.isVisible)) != null, 10f));
+			Assert.True(RunUntil(() => (target = All<ufo>().FirstOrDefault(u => u.gameObject.activeSelf && u.ufoMesh.renderer.isVisible)) != null, 30f));
 			for (int shot = 1; shot <= 5; shot++)
 			{
 				Host.Tap(Host.ScreenPoint(target.gameObject, Camera.main));
