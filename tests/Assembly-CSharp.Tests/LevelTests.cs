@@ -8,24 +8,34 @@ using Xunit;
 
 namespace RunawayBaby.Tests
 {
-	public class LevelTests : GameTest
+	/// <summary>What the level tests share: the play scene of a level, frames passing until something holds.</summary>
+	public abstract class LevelTest : GameTest
 	{
-		static IEnumerable<T> All<T>() where T : Component
+		protected static IEnumerable<T> All<T>() where T : Component
 		{
 			return Host.AllObjects().Select(go => go.GetComponent<T>()).Where(c => c != null);
 		}
 
 		/// <summary>Lets the game run in steps until the condition holds (false if it never does within the time).</summary>
-		static bool RunUntil(Func<bool> done, float seconds)
+		protected static bool RunUntil(Func<bool> done, float seconds, float step = 0.1f)
 		{
-			for (float t = 0; t < seconds; t += 0.1f)
+			for (float t = 0; t < seconds; t += step)
 			{
 				if (done()) return true;
-				Host.Wait(0.1f);
+				Host.Wait(step);
 			}
 			return done();
 		}
 
+		protected static commandCenter Play(int level, bool pro = false, bool endless = false)
+		{
+			PlayScene.Load(level, endless, pro);
+			return GameObject.Find("_commandCenter").GetComponent<commandCenter>();
+		}
+	}
+
+	public class LevelTests : LevelTest
+	{
 		/// <summary>The player tilts the phone to take the cart to this side offset and keep it there, until the condition holds.</summary>
 		static bool Drive(commandCenter cc, float x, Func<bool> done, float seconds)
 		{
@@ -40,12 +50,6 @@ namespace RunawayBaby.Tests
 			}
 			Input.acceleration = Vector3.zero;
 			return done();
-		}
-
-		static commandCenter Play(int level, bool pro = false, bool endless = false)
-		{
-			PlayScene.Load(level, endless, pro);
-			return GameObject.Find("_commandCenter").GetComponent<commandCenter>();
 		}
 
 		[Fact]

@@ -8,34 +8,12 @@ using Xunit;
 
 namespace RunawayBaby.Tests
 {
-	public class LevelTests2 : GameTest
+	public class LevelTests2 : LevelTest
 	{
-		static IEnumerable<T> All<T>() where T : Component
-		{
-			return Host.AllObjects().Select(go => go.GetComponent<T>()).Where(c => c != null);
-		}
-
-		/// <summary>Lets the game run in steps until the condition holds (false if it never does within the time).</summary>
-		static bool RunUntil(Func<bool> done, float seconds, float step = 0.1f)
-		{
-			for (float t = 0; t < seconds; t += step)
-			{
-				if (done()) return true;
-				Host.Wait(step);
-			}
-			return done();
-		}
-
-		static commandCenter Play(int level)
-		{
-			PlayScene.Load(level, false, true);
-			return GameObject.Find("_commandCenter").GetComponent<commandCenter>();
-		}
-
 		[Fact]
 		public void Level12_TrainsRunBesideTheRoadWithPowerUps_FlatCarsRaiseTheJump_TunnelsTurnTheSkyBlack_MonkeysReact_AnEngineHoots_TheConvictsHandCarIsWreckedByTheLastTrain_TheDetourPushesDown()
 		{
-			commandCenter cc = Play(12);
+			commandCenter cc = Play(12, pro: true);
 			shoppingCart sc = cc.shoppingCartScript;
 			train car = null;
 			Assert.True(RunUntil(() => (car = All<train>().FirstOrDefault(t => t.gameObject.activeInHierarchy && t.myPowerUp != null)) != null, 10f));
@@ -88,7 +66,7 @@ namespace RunawayBaby.Tests
 		[Fact]
 		public void Level11_TheDropSlowsTheCartPushesItDownAndTiltsTheCamera_AStraightLandingFromTheDetourJumpKills()
 		{
-			commandCenter cc = Play(11);
+			commandCenter cc = Play(11, pro: true);
 			shoppingCart sc = cc.shoppingCartScript;
 			inputManager im = sc.inputManagerScript;
 			camera cam = cc.cameraScript;
@@ -118,7 +96,7 @@ namespace RunawayBaby.Tests
 		[Fact]
 		public void Level11_TurnedLeftInTheAirOverTheDetourTheCartLandsAndLives()
 		{
-			commandCenter cc = Play(11);
+			commandCenter cc = Play(11, pro: true);
 			shoppingCart sc = cc.shoppingCartScript;
 			inputManager im = sc.inputManagerScript;
 			level_mtn mtn = All<level_mtn>().Single();

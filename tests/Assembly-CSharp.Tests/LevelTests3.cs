@@ -9,13 +9,8 @@ using Xunit;
 
 namespace RunawayBaby.Tests
 {
-	public class LevelTests3 : GameTest
+	public class LevelTests3 : LevelTest
 	{
-		static IEnumerable<T> All<T>() where T : Component
-		{
-			return Host.AllObjects().Select(go => go.GetComponent<T>()).Where(c => c != null);
-		}
-
 		/// <summary>The player taps what the condition picks whenever it is in sight and tilts the phone to steer round
 		/// the flames burning ahead on the road, until done (false if never within the time).</summary>
 		static bool ShootUntil(Func<Component> pick, Func<bool> done, float seconds)
