@@ -690,7 +690,7 @@ namespace RunawayBaby
 		// ---------- shared pieces ----------
 
 		/// <summary>A trigger box across the road, clear of its floor.</summary>
-		static GameObject Trigger(string name, Transform parent, Vector3 localPosition, float depth = 1f)
+		internal static GameObject Trigger(string name, Transform parent, Vector3 localPosition, float depth = 1f)
 		{
 			GameObject go = Host.Obj(name, parent, localPosition);
 			BoxCollider box = go.AddComponent<BoxCollider>();
@@ -751,7 +751,7 @@ namespace RunawayBaby
 		}
 
 		/// <summary>A pool prefab array grown to this length, new slots blank.</summary>
-		static GameObject[] Grow(GameObject[] list, int length, string name)
+		internal static GameObject[] Grow(GameObject[] list, int length, string name)
 		{
 			if (list.Length >= length) return list;
 			GameObject[] grown = new GameObject[length];

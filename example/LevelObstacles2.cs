@@ -54,7 +54,7 @@ namespace RunawayBaby
 			ls.miscTypeToUse = new[] { 5, 6, 7, 8, 9, 15 };
 			// the trains carry power-ups 1-5: seen and touched, so a blank one gets its renderer and collider
 			for (int i = 1; i <= 5; i++) if (cc.powerUpPrefab[i].renderer == null) cc.powerUpPrefab[i] = PowerUp("powerUp" + i);
-			cc.staticObjPrefab = Grow(cc.staticObjPrefab, 21, "staticObj");
+			cc.staticObjPrefab = LevelObstacles.Grow(cc.staticObjPrefab, 21, "staticObj");
 			cc.staticObjPrefab[20] = Monkey();
 			ls.staticTypeToUse = new[] { 20 };
 			ls.staticOffset = new[] { 3.5f, 14.5f };
@@ -84,9 +84,9 @@ namespace RunawayBaby
 		{
 			GameObject go = TrackRoad(name);
 			road r = go.GetComponent<road>();
-			Trigger("toBlack", go.transform, new Vector3(0, 1, 2)).AddComponent<trn_skyboxToBlackTrigger>().isToBlackTrigger = true;
-			Trigger("checkpoint", go.transform, new Vector3(0, 1, 30)).AddComponent<trn_trigger>().roadScript = r;
-			Trigger("toNormal", go.transform, new Vector3(0, 1, PlayScene.RoadLength - 2)).AddComponent<trn_skyboxToBlackTrigger>();
+			LevelObstacles.Trigger("toBlack", go.transform, new Vector3(0, 1, 2)).AddComponent<trn_skyboxToBlackTrigger>().isToBlackTrigger = true;
+			LevelObstacles.Trigger("checkpoint", go.transform, new Vector3(0, 1, 30)).AddComponent<trn_trigger>().roadScript = r;
+			LevelObstacles.Trigger("toNormal", go.transform, new Vector3(0, 1, PlayScene.RoadLength - 2)).AddComponent<trn_skyboxToBlackTrigger>();
 			return go;
 		}
 
@@ -94,7 +94,7 @@ namespace RunawayBaby
 		static GameObject ChaseRoad()
 		{
 			GameObject go = TrackRoad("road_00_trn_chase");
-			GameObject zone = Trigger("detour", go.transform, new Vector3(0, 1, 25));
+			GameObject zone = LevelObstacles.Trigger("detour", go.transform, new Vector3(0, 1, 25));
 			zone.GetComponent<BoxCollider>().size = new Vector3(12, 2, 30);
 			zone.AddComponent<trn_detour>().roadScript = go.GetComponent<road>();
 			return go;
@@ -261,7 +261,7 @@ namespace RunawayBaby
 			Host.Obj("floorBelow", go.transform, new Vector3(0, -15.5f, 40), 8).AddComponent<BoxCollider>().size = new Vector3(12, 1, 40);
 			r.pathTargets = Targets(go, 61, i => new Vector3(0, i <= 20 ? 0 : -15, i), i => 0);
 			r.nextRoadConnectionPoint = new Vector3(0, -15, PlayScene.RoadLength);
-			mtn_detour drop = Trigger("drop", go.transform, new Vector3(0, 1, 15)).AddComponent<mtn_detour>();
+			mtn_detour drop = LevelObstacles.Trigger("drop", go.transform, new Vector3(0, 1, 15)).AddComponent<mtn_detour>();
 			drop.roadScript = r;
 			drop.myFunction = 0;
 			return go;
@@ -281,32 +281,10 @@ namespace RunawayBaby
 			r.pathTargets = Targets(go, 61, i => i <= 30 ? new Vector3(0, 0, i * 2) : new Vector3(-2 * (i - 30), 0, 70), i => i <= 30 ? 0 : -90);
 			r.nextRoadConnectionPoint = new Vector3(-62, 0, 70);
 			r.nextRoadRotation = -90;
-			mtn_detour jump = Trigger("detour", go.transform, new Vector3(0, 1, 58)).AddComponent<mtn_detour>();
+			mtn_detour jump = LevelObstacles.Trigger("detour", go.transform, new Vector3(0, 1, 58)).AddComponent<mtn_detour>();
 			jump.roadScript = r;
 			jump.myFunction = 1;
 			return go;
-		}
-
-		// ---------- shared pieces ----------
-
-		/// <summary>A trigger box across the road, clear of its floor.</summary>
-		static GameObject Trigger(string name, Transform parent, Vector3 localPosition)
-		{
-			GameObject go = Host.Obj(name, parent, localPosition);
-			BoxCollider box = go.AddComponent<BoxCollider>();
-			box.isTrigger = true;
-			box.size = new Vector3(12, 2, 1);
-			return go;
-		}
-
-		/// <summary>A pool prefab array grown to this length, new slots blank.</summary>
-		static GameObject[] Grow(GameObject[] list, int length, string name)
-		{
-			if (list.Length >= length) return list;
-			GameObject[] grown = new GameObject[length];
-			Array.Copy(list, grown, list.Length);
-			for (int i = list.Length; i < length; i++) grown[i] = PlayScene.Blank(name + i);
-			return grown;
 		}
 	}
 }
