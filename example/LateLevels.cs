@@ -210,7 +210,7 @@ namespace RunawayBaby
 		}
 
 		/// <summary>A shaft of DEATH DROP (an asset, made once per world): a road going straight down, its path targets
-		/// facing down every 10 m, four walls round it (layer 8), the next road 60 m below.</summary>
+		/// facing down every 10 m, a round wall of 16 boxes (layer 8; the road's own, not in myColliders: the shafts turn at random), the next road 60 m below.</summary>
 		static road Shaft(string name, bool isLevelChangeRoad = false)
 		{
 			shafts.RemoveAll(asset => asset == null);
@@ -220,13 +220,13 @@ namespace RunawayBaby
 			road r = go.AddComponent<road>();
 			r.isLevelChangeRoad = isLevelChangeRoad;
 			r.nextRoadConnectionPoint = new Vector3(0f, -PlayScene.RoadLength, 0f);
-			r.myColliders = new GameObject[4];
-			for (int side = 0; side < 4; side++)
+			r.myColliders = new GameObject[0];
+			for (int side = 0; side < 16; side++)
 			{
-				Vector3 at = side == 0 ? Vector3.left : side == 1 ? Vector3.right : side == 2 ? Vector3.back : Vector3.forward;
-				GameObject wall = Host.Obj("wall" + side, go.transform, at * 6.5f + Vector3.down * PlayScene.RoadLength * 0.5f, 8);
-				wall.AddComponent<BoxCollider>().size = side < 2 ? new Vector3(1f, PlayScene.RoadLength, 14f) : new Vector3(14f, PlayScene.RoadLength, 1f);
-				r.myColliders[side] = wall;
+				Quaternion turn = Quaternion.Euler(0f, side * 22.5f, 0f);
+				GameObject wall = Host.Obj("wall" + side, go.transform, turn * Vector3.forward * 6.5f + Vector3.down * PlayScene.RoadLength * 0.5f, 8);
+				wall.transform.localRotation = turn;
+				wall.AddComponent<BoxCollider>().size = new Vector3(2.8f, PlayScene.RoadLength, 1f);
 			}
 			r.myRenderers = new Renderer[] { Host.Obj("look", go.transform).AddComponent<MeshRenderer>() };
 			int targets = PlayScene.RoadLength / 10 + 1;
