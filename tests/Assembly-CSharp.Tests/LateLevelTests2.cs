@@ -119,5 +119,24 @@ namespace RunawayBaby.Tests
 			Host.Wait(0.3f);
 			Assert.Equal(45f, cart.inputManagerScript.divTurnLimit);
 		}
+
+		[Fact]
+		public void DeathDropLeaningIntoTheWallCostsHealthAndTheLastShaftsWallKills()
+		{
+			gameManager gm = PlayScene.Load(17, false, true);
+			shoppingCart cart = Object.FindObjectOfType<shoppingCart>();
+			// a gentle tilt held all the way down: the cart rides the wall, leaning 20 degrees at most until the last shaft
+			Input.acceleration = new Vector3(0.2f, 0f, 0f);
+			for (int f = 0; f < 900 && gm.GetHealth() == 5 && !cart.isDead; f++) Engine.Step();
+			Assert.Equal(4, gm.GetHealth());
+			Assert.False(cart.isDead);
+			Assert.True(cart.currentRoadBlockScript.isLevelChangeRoad);
+			Assert.InRange(cart.shoppingCartMesh.eulerAngles.z, 20f, 40f);
+			// lower down the last shaft a wall hit kills whatever health is left
+			for (int f = 0; f < 300 && !cart.isDead; f++) Engine.Step();
+			Input.acceleration = Vector3.zero;
+			Assert.True(cart.isDead);
+			Assert.Equal(4, gm.GetHealth());
+		}
 	}
 }
