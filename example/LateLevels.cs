@@ -299,7 +299,17 @@ namespace RunawayBaby
 				catching.roadScript = end;
 				catching.isCloth = true;
 			}
-			level.roadFixed = new[] { Shaft("road_00_div_restart").gameObject, Shaft("road_00_div_start").gameObject, end.gameObject };
+			road start = Shaft("road_00_div_start");
+			if (start.transform.Find("div_startTrigger") == null)
+			{
+				// the cart coming from level 16 drives off the road's end (the shaft's middle) over the shaft
+				GameObject edge = Host.Obj("div_startTrigger", start.transform, new Vector3(0f, 0.5f, 3.75f));
+				BoxCollider edgeBox = edge.AddComponent<BoxCollider>();
+				edgeBox.isTrigger = true;
+				edgeBox.size = new Vector3(10f, 2f, 3.5f);
+				edge.AddComponent<div_startTrigger>().roadScript = start;
+			}
+			level.roadFixed = new[] { Shaft("road_00_div_restart").gameObject, start.gameObject, end.gameObject };
 		}
 
 		// 18 HOMECOMING: the mother waits with her balloon at the end of the road; the baby grabs it and flies to her.

@@ -138,5 +138,31 @@ namespace RunawayBaby.Tests
 			Assert.True(cart.isDead);
 			Assert.Equal(4, gm.GetHealth());
 		}
+
+		[Fact]
+		public void DeathDropFromWalledInTheCartDrivesOffTheRoadIntoTheShaft()
+		{
+			PlayScene.Load(16, false, true);
+			shoppingCart cart = Object.FindObjectOfType<shoppingCart>();
+			camera cam = cart.commandCenterScript.cameraScript;
+			for (int f = 0; f < 3000 && cart.inputManagerScript.controlMode != 2 && !cart.isDead; f++)
+			{
+				// level 16's time report pauses the game until its continue button is tapped
+				timeReportContainer report = Object.FindObjectOfType<timeReportContainer>();
+				if (Time.timeScale == 0f && report != null && report.continueBtn.gameObject.activeInHierarchy) Host.Tap(report.continueBtn.gameObject);
+				Engine.Step();
+			}
+			// div_startTrigger: the fall starts as the cart leaves the road; the camera turns down before the player steers
+			Assert.Equal(2, cart.inputManagerScript.controlMode);
+			Assert.Equal(17, cart.currentRoadBlockScript.levelSettingsScript.levelNum);
+			Assert.False(cart.inputManagerScript.canStartMoving);
+			Assert.False(cart.wallDetectorScript.gameObject.activeSelf);
+			float top = cart.transform.position.y;
+			for (int f = 0; f < 300 && !cart.inputManagerScript.canStartMoving; f++) Engine.Step();
+			Assert.True(cart.inputManagerScript.canStartMoving);
+			Assert.False(cart.isDead);
+			Assert.True(cart.transform.position.y < top - 50f);
+			Assert.Equal(cam.cameraFallingPos, cam.cameraTarget.localPosition);
+		}
 	}
 }
