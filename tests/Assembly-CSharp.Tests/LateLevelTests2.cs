@@ -119,5 +119,50 @@ namespace RunawayBaby.Tests
 			Host.Wait(0.3f);
 			Assert.Equal(45f, cart.inputManagerScript.divTurnLimit);
 		}
+
+		[Fact]
+		public void DeathDropLeaningIntoTheWallCostsHealthAndTheLastShaftsWallKills()
+		{
+			gameManager gm = PlayScene.Load(17, false, true);
+			shoppingCart cart = Object.FindObjectOfType<shoppingCart>();
+			// a gentle tilt held all the way down: the cart rides the wall, leaning 20 degrees at most until the last shaft
+			Input.acceleration = new Vector3(0.2f, 0f, 0f);
+			for (int f = 0; f < 900 && gm.GetHealth() == 5 && !cart.isDead; f++) Engine.Step();
+			Assert.Equal(4, gm.GetHealth());
+			Assert.False(cart.isDead);
+			Assert.True(cart.currentRoadBlockScript.isLevelChangeRoad);
+			Assert.InRange(cart.shoppingCartMesh.eulerAngles.z, 20f, 40f);
+			// lower down the last shaft a wall hit kills whatever health is left
+			for (int f = 0; f < 300 && !cart.isDead; f++) Engine.Step();
+			Input.acceleration = Vector3.zero;
+			Assert.True(cart.isDead);
+			Assert.Equal(4, gm.GetHealth());
+		}
+
+		[Fact]
+		public void DeathDropFromWalledInTheCartDrivesOffTheRoadIntoTheShaft()
+		{
+			PlayScene.Load(16, false, true);
+			shoppingCart cart = Object.FindObjectOfType<shoppingCart>();
+			camera cam = cart.commandCenterScript.cameraScript;
+			for (int f = 0; f < 3000 && cart.inputManagerScript.controlMode != 2 && !cart.isDead; f++)
+			{
+				// level 16's time report pauses the game until its continue button is tapped
+				timeReportContainer report = Object.FindObjectOfType<timeReportContainer>();
+				if (Time.timeScale == 0f && report != null && report.continueBtn.gameObject.activeInHierarchy) Host.Tap(report.continueBtn.gameObject);
+				Engine.Step();
+			}
+			// div_startTrigger: the fall starts as the cart leaves the road; the camera turns down before the player steers
+			Assert.Equal(2, cart.inputManagerScript.controlMode);
+			Assert.Equal(17, cart.currentRoadBlockScript.levelSettingsScript.levelNum);
+			Assert.False(cart.inputManagerScript.canStartMoving);
+			Assert.False(cart.wallDetectorScript.gameObject.activeSelf);
+			float top = cart.transform.position.y;
+			for (int f = 0; f < 300 && !cart.inputManagerScript.canStartMoving; f++) Engine.Step();
+			Assert.True(cart.inputManagerScript.canStartMoving);
+			Assert.False(cart.isDead);
+			Assert.True(cart.transform.position.y < top - 50f);
+			Assert.Equal(cam.cameraFallingPos, cam.cameraTarget.localPosition);
+		}
 	}
 }
