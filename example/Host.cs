@@ -40,11 +40,17 @@ namespace RunawayBaby
 		{
 			GameObject go = Obj(name, parent, localPosition, UILayer);
 			go.AddComponent<BoxCollider>().size = Vector3.one * size;
+			KinematicBody(go).drag = dragCode;
+			return go;
+		}
+
+		/// <summary>A rigidbody that only the scripts move: kinematic, out of gravity.</summary>
+		public static Rigidbody KinematicBody(GameObject go)
+		{
 			Rigidbody rb = go.AddComponent<Rigidbody>();
 			rb.isKinematic = true;
 			rb.useGravity = false;
-			rb.drag = dragCode;
-			return go;
+			return rb;
 		}
 
 		public static AnimationClip Clip(Animation animation, string name, float length = 1f)

@@ -42,9 +42,7 @@ namespace RunawayBaby
 		static GameObject CrashDummy()
 		{
 			GameObject root = Host.Obj("crashDummy");
-			Rigidbody body = root.AddComponent<Rigidbody>();
-			body.isKinematic = true;
-			body.useGravity = false;
+			Rigidbody body = Host.KinematicBody(root);
 			Animation anim = Host.Anim(root, 1f, "idle", "block1", "block2");
 			anim.clip = anim.GetClip("idle");
 			crashDummy dummy = root.AddComponent<crashDummy>();
@@ -62,9 +60,7 @@ namespace RunawayBaby
 		static GameObject TruckCutout()
 		{
 			GameObject root = Host.Obj("truckCutout", null, Vector3.zero, 22);
-			Rigidbody body = root.AddComponent<Rigidbody>();
-			body.isKinematic = true;
-			body.useGravity = false;
+			Host.KinematicBody(root);
 			BoxCollider box = root.AddComponent<BoxCollider>();
 			box.isTrigger = true;
 			box.center = new Vector3(0, 1.5f, 0);
@@ -230,9 +226,7 @@ namespace RunawayBaby
 		static GameObject VenusFlyTrap()
 		{
 			GameObject root = Host.Obj("venusFlyTrap");
-			Rigidbody body = root.AddComponent<Rigidbody>();
-			body.isKinematic = true;
-			body.useGravity = false;
+			Host.KinematicBody(root);
 			venusFlyTrap venus = root.AddComponent<venusFlyTrap>();
 			GameObject mesh = Host.Obj("venusMesh", root.transform);
 			venus.myRenderer = mesh.AddComponent<SkinnedMeshRenderer>();
@@ -256,9 +250,7 @@ namespace RunawayBaby
 		static GameObject WormHole()
 		{
 			GameObject root = Host.Obj("wormHole", null, Vector3.zero, 29);
-			Rigidbody body = root.AddComponent<Rigidbody>();
-			body.isKinematic = true;
-			body.useGravity = false;
+			Host.KinematicBody(root);
 			BoxCollider hole = root.AddComponent<BoxCollider>();
 			hole.isTrigger = true;
 			hole.center = new Vector3(0, 0.6f, 0);
@@ -511,9 +503,7 @@ namespace RunawayBaby
 		static GameObject Skeleton()
 		{
 			GameObject root = Host.Obj("skeleton");
-			Rigidbody body = root.AddComponent<Rigidbody>();
-			body.isKinematic = true;
-			body.useGravity = false;
+			Rigidbody body = Host.KinematicBody(root);
 			skeleton s = root.AddComponent<skeleton>();
 			s.myRigidbody = body;
 			s.myAnimator = Host.Anim(root, 1f, "waiting", "crumble", "swordUp", "swing");
@@ -580,9 +570,7 @@ namespace RunawayBaby
 		static GameObject Ufo()
 		{
 			GameObject root = Host.Obj("ufo", null, Vector3.zero, 19);
-			Rigidbody body = root.AddComponent<Rigidbody>();
-			body.isKinematic = true;
-			body.useGravity = false;
+			Rigidbody body = Host.KinematicBody(root);
 			body.drag = 7;
 			ufo u = root.AddComponent<ufo>();
 			u.myCollider = root.AddComponent<SphereCollider>();
@@ -600,9 +588,7 @@ namespace RunawayBaby
 		static GameObject MotherUfo()
 		{
 			GameObject root = Host.Obj("motherUFO", null, Vector3.zero, 19);
-			Rigidbody body = root.AddComponent<Rigidbody>();
-			body.isKinematic = true;
-			body.useGravity = false;
+			Rigidbody body = Host.KinematicBody(root);
 			body.drag = 7;
 			SphereCollider sphere = root.AddComponent<SphereCollider>();
 			sphere.isTrigger = true;
@@ -624,9 +610,7 @@ namespace RunawayBaby
 		static GameObject Drone()
 		{
 			GameObject root = Host.Obj("drone", null, Vector3.zero, 13);
-			Rigidbody body = root.AddComponent<Rigidbody>();
-			body.isKinematic = true;
-			body.useGravity = false;
+			Rigidbody body = Host.KinematicBody(root);
 			body.drag = 8;
 			root.AddComponent<SphereCollider>().isTrigger = true;
 			drone d = root.AddComponent<drone>();
@@ -645,9 +629,7 @@ namespace RunawayBaby
 		static GameObject Flame()
 		{
 			GameObject root = Host.Obj("flame", null, Vector3.zero, 9);
-			Rigidbody body = root.AddComponent<Rigidbody>();
-			body.isKinematic = true;
-			body.useGravity = false;
+			Host.KinematicBody(root);
 			BoxCollider box = root.AddComponent<BoxCollider>();
 			box.isTrigger = true;
 			box.center = new Vector3(0, 0.8f, 0);
@@ -669,9 +651,7 @@ namespace RunawayBaby
 		static GameObject Person()
 		{
 			GameObject root = Host.Obj("pedestrian");
-			Rigidbody body = root.AddComponent<Rigidbody>();
-			body.isKinematic = true;
-			body.useGravity = false;
+			Rigidbody body = Host.KinematicBody(root);
 			CapsuleCollider cap = root.AddComponent<CapsuleCollider>();
 			cap.isTrigger = true;
 			cap.center = new Vector3(0, 1, 0);

@@ -204,9 +204,7 @@ namespace RunawayBaby
 		static GameObject Monkey()
 		{
 			GameObject root = Host.Obj("monkey");
-			Rigidbody body = root.AddComponent<Rigidbody>();
-			body.isKinematic = true;
-			body.useGravity = false;
+			Rigidbody body = Host.KinematicBody(root);
 			monkey m = root.AddComponent<monkey>();
 			m.myRigidbody = body;
 			m.myAnimator = Host.Anim(root, 1f, "idle", "reaction1Edit", "reaction2Edit");

@@ -55,9 +55,7 @@ namespace RunawayBaby
 			cc.shoppingCart = cart.transform;
 			cc.shoppingCartAni = Host.Anim(cart, 18f, "baby");
 			AlongRoad(cc.shoppingCartAni.clip);
-			Rigidbody body = cart.AddComponent<Rigidbody>();
-			body.isKinematic = true;
-			body.useGravity = false;
+			Host.KinematicBody(cart);
 			BoxCollider box = cart.AddComponent<BoxCollider>();
 			box.isTrigger = true;
 			box.size = new Vector3(4f, 24f, 4f);
@@ -96,9 +94,7 @@ namespace RunawayBaby
 			GameObject go = Host.Obj("UI_map", null, new Vector3(0f, 0f, Prefabs.UIDepth));
 			UI_map ui = go.AddComponent<UI_map>();
 			ui.commandCenterMapScript = cc;
-			Rigidbody body = go.AddComponent<Rigidbody>();
-			body.isKinematic = true;
-			body.useGravity = false;
+			Host.KinematicBody(go);
 			Host.Audio(go, "levelTile");
 			Transform t = go.transform;
 

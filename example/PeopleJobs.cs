@@ -33,9 +33,7 @@ namespace RunawayBaby
 
 		static Rigidbody Body(GameObject go, float drag)
 		{
-			Rigidbody rb = go.AddComponent<Rigidbody>();
-			rb.isKinematic = true;
-			rb.useGravity = false;
+			Rigidbody rb = Host.KinematicBody(go);
 			rb.drag = drag;
 			return rb;
 		}

@@ -107,9 +107,7 @@ namespace RunawayBaby
 			BoxCollider c = go.AddComponent<BoxCollider>();
 			c.isTrigger = true;
 			c.size = new Vector3(12, 3, 1);
-			Rigidbody rb = go.AddComponent<Rigidbody>();
-			rb.isKinematic = true;
-			rb.useGravity = false;
+			Host.KinematicBody(go);
 			Host.Anim(go, 1f, "parkedCar");
 			return go;
 		}
@@ -215,9 +213,7 @@ namespace RunawayBaby
 		public static GameObject Car(string name, float speed = 8f)
 		{
 			GameObject go = Host.Obj(name, null, Vector3.zero, 13);
-			Rigidbody rb = go.AddComponent<Rigidbody>();
-			rb.isKinematic = true;
-			rb.useGravity = false;
+			Host.KinematicBody(go);
 			BoxCollider box = go.AddComponent<BoxCollider>();
 			box.center = new Vector3(0, 0.75f, 0);
 			box.size = new Vector3(2, 1.5f, 4);
@@ -275,9 +271,7 @@ namespace RunawayBaby
 		public static GameObject Person(string name)
 		{
 			GameObject go = Host.Obj(name, null, Vector3.zero, 29);
-			Rigidbody rb = go.AddComponent<Rigidbody>();
-			rb.isKinematic = true;
-			rb.useGravity = false;
+			Rigidbody rb = Host.KinematicBody(go);
 			CapsuleCollider capsule = go.AddComponent<CapsuleCollider>();
 			capsule.isTrigger = true;
 			capsule.center = new Vector3(0, 1, 0);
@@ -330,9 +324,7 @@ namespace RunawayBaby
 		public static GameObject CrossingCar(string name)
 		{
 			GameObject go = Host.Obj(name, null, Vector3.zero, 13);
-			Rigidbody rb = go.AddComponent<Rigidbody>();
-			rb.isKinematic = true;
-			rb.useGravity = false;
+			Host.KinematicBody(go);
 			BoxCollider box = go.AddComponent<BoxCollider>();
 			box.center = new Vector3(0, 0.75f, 0);
 			box.size = new Vector3(2, 1.5f, 4);
@@ -360,9 +352,7 @@ namespace RunawayBaby
 		public static press Photographer(Transform road, float x, float z)
 		{
 			GameObject go = Host.Obj("photographer", road, new Vector3(x, 0, z));
-			Rigidbody rb = go.AddComponent<Rigidbody>();
-			rb.isKinematic = true;
-			rb.useGravity = false;
+			Host.KinematicBody(go);
 			press p = go.AddComponent<press>();
 			p.currentRoadBlockScript = road.GetComponent<road>();
 			p.isLevelChange = true;
@@ -429,9 +419,7 @@ namespace RunawayBaby
 		public static GameObject BeachPerson(string name)
 		{
 			GameObject go = Host.Obj(name, null, Vector3.zero, 29);
-			Rigidbody rb = go.AddComponent<Rigidbody>();
-			rb.isKinematic = true;
-			rb.useGravity = false;
+			Host.KinematicBody(go);
 			BoxCollider box = go.AddComponent<BoxCollider>();
 			box.isTrigger = true;
 			box.center = new Vector3(0, 1, 0);

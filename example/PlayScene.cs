@@ -500,9 +500,7 @@ namespace RunawayBaby
 			{
 				GameObject btn = Host.Obj(side == 0 ? "leftBtnArea" : "rightBtnArea", lr.transform, Vector3.zero, Host.UILayer);
 				btn.AddComponent<SphereCollider>().radius = 0.5f;
-				Rigidbody rb = btn.AddComponent<Rigidbody>();
-				rb.isKinematic = true;
-				rb.useGravity = false;
+				Rigidbody rb = Host.KinematicBody(btn);
 				rb.drag = side == 0 ? 55 : 66;
 				GameObject look = Host.Obj(side == 0 ? "leftBtn" : "rightBtn", btn.transform, new Vector3(side == 0 ? 0.3f : -0.3f, 0, 0), Host.UILayer);
 				look.AddComponent<MeshRenderer>();

@@ -100,8 +100,7 @@ namespace RunawayBaby
 			im.backBtnScript = back.AddComponent<info_backBtn>();
 			im.backBtnScript.myCollider = back.AddComponent<SphereCollider>();
 			im.backBtnScript.myCollider.radius = 1f;
-			Rigidbody rb = back.AddComponent<Rigidbody>();
-			rb.isKinematic = true; rb.useGravity = false; rb.drag = 77;
+			Host.KinematicBody(back).drag = 77;
 			im.backBtnScript.pageBtn = Art("pageBtn", back.transform, Vector3.zero).transform;
 			back.SetActive(false);
 
