@@ -11,17 +11,22 @@ namespace UnityEngine
 		public float farClipPlane = 1000f;
 		public float depth;
 		public int cullingMask = -1;
+		static readonly List<Camera> all = new List<Camera>();
+
+		public Camera() { all.Add(this); }
+
+		/// <summary>The cameras of the world that are on, in the order they were made.</summary>
+		internal static List<Camera> Live()
+		{
+			all.RemoveAll(c => c.destroyed);
+			return all.FindAll(c => c.ownerObject != null && c.isActiveAndEnabled);
+		}
 
 		public static Camera main
 		{
 			get
 			{
-				foreach (GameObject go in Engine.AllGameObjects())
-				{
-					if (!go.activeInHierarchy || go.tag != "MainCamera") continue;
-					Camera c = go.GetComponent<Camera>();
-					if (c != null && c.enabled) return c;
-				}
+				foreach (Camera c in Live()) if (c.ownerObject.tag == "MainCamera") return c;
 				return null;
 			}
 		}
@@ -126,12 +131,7 @@ namespace UnityEngine
 			get
 			{
 				if (!enabled || ownerObject == null || !ownerObject.activeInHierarchy) return false;
-				foreach (GameObject go in Engine.AllGameObjects())
-				{
-					if (!go.activeInHierarchy) continue;
-					Camera c = go.GetComponent<Camera>();
-					if (c != null && c.Sees(transform.position, ownerObject.layer)) return true;
-				}
+				foreach (Camera c in Camera.Live()) if (c.Sees(transform.position, ownerObject.layer)) return true;
 				return false;
 			}
 		}
