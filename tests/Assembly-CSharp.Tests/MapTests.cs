@@ -169,7 +169,7 @@ namespace RunawayBaby.Tests
 			OpenMap();
 			Arrived();
 			Manager().videoDeniedCount = videosDenied; // the extra-life offers the player turned down in earlier levels
-			AdNetwork.SetVideoAvailable(true);
+			Manager().adNetworkManagerScript.CheckVideoAvailability(true); // a video asked for by an earlier level's crash
 			Host.Tap(Host.Find("goBtn"));
 			Assert.Equal(0, Manager().gameMode);
 			Assert.Equal(1, PlayerPrefs.GetInt("playerLevel"));
@@ -177,7 +177,7 @@ namespace RunawayBaby.Tests
 			Assert.True(Active("controlMode"));
 			Assert.Equal("TILT", Text("controlModeTxt"));
 			Assert.True(Until(() => Application.loadedLevelName == "play", 5f));
-			Assert.Equal(adFirst, AdNetwork.videoPlaying);
+			Assert.Equal(adFirst ? 1 : 0, AdNetwork.videosPlayed);
 		}
 	}
 }

@@ -141,6 +141,7 @@ namespace RunawayBaby.Tests
 			Play(2);
 			DieOnTheWall(2);
 			DieOnTheWall(1);
+			AdNetwork.SetVideos(false);
 			DieOnTheWall(0);
 			Assert.True(AdNetwork.bannerShown);
 			Assert.True(RunUntil(() => Shown("deathMesh"), 5), "the death panel");
@@ -161,24 +162,31 @@ namespace RunawayBaby.Tests
 			}
 		}
 
-		[Fact]
-		public void WithAVideoReadyTheExtraLifeOfferWatchedToTheEndGivesOneMoreLife()
+		[Theory]
+		[InlineData(true)]
+		[InlineData(false)]
+		public void TheLastLifeLostOffersAVideoYesGivesOneLifeOnceNoShowsTheDeathPanel(bool yes)
 		{
 			WallOnTheStartRoad();
 			Play(2);
 			DieOnTheWall(2);
 			DieOnTheWall(1);
-			AdNetwork.SetVideoAvailable(true);
 			DieOnTheWall(0);
 			Assert.True(RunUntil(() => Shown("extraLifeYesBtn"), 5), "the extra life offer");
 			Host.Wait(1.5f);
-			Host.Tap(Host.Find("extraLifeYesBtn"));
-			Assert.True(RunUntil(() => AdNetwork.videoPlaying, 5), "the video plays");
-			AdNetwork.FinishVideo(true);
-			Assert.True(RunUntil(() => Shown("extraLifeBabyReward"), 2), "the reward");
-			Assert.Equal(1, gm.GetRemainingLifes());
-			Assert.True(RunUntil(() => Engine.levelsLoaded.Count(l => l == "play") == 4, 15), "play goes on");
-			Assert.False(Shown("info_deathPanel"));
+			Host.Tap(Host.Find(yes ? "extraLifeYesBtn" : "extraLifeNoBtn"));
+			if (yes)
+			{
+				Assert.True(RunUntil(() => Shown("extraLifeBabyReward"), 5), "the reward");
+				Assert.Equal(1, AdNetwork.videosPlayed);
+				Assert.Equal(1, gm.GetRemainingLifes());
+				Assert.True(RunUntil(() => Engine.levelsLoaded.Count(l => l == "play") == 4, 15), "play goes on");
+				cart = UnityEngine.Object.FindObjectOfType<commandCenter>().shoppingCartScript;
+				Assert.True(RunUntil(() => cart.isDead, 20), "the cart hits the wall again");
+			}
+			Assert.True(RunUntil(() => Shown("deathMesh"), 10), "the death panel");
+			Assert.False(Shown("extraLifeYesBtn"));
+			Assert.Equal(yes ? 1 : 0, AdNetwork.videosPlayed);
 		}
 	
 		void Pause(bool musicOff = false)
