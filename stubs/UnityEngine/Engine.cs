@@ -37,11 +37,28 @@ namespace UnityEngine
 		/// <summary>When false, Debug.Log and the engine's notes are kept in <see cref="log"/> but not printed.</summary>
 		public static bool printLog = true;
 		public static readonly List<string> log = new List<string>();
+		/// <summary>Every exception a script's message or coroutine threw (each logged, the loop going on, as in Unity).</summary>
+		public static readonly List<Exception> exceptions = new List<Exception>();
 
 		internal static void Print(string line)
 		{
 			log.Add(line);
 			if (printLog) Console.WriteLine(line);
+		}
+
+		internal static void LogException(Exception e)
+		{
+			exceptions.Add(e);
+			Print("Exception: " + Describe(e));
+		}
+
+		/// <summary>The exception as Unity's console shows it: its type, message and the method that threw it (file:line).</summary>
+		public static string Describe(Exception e)
+		{
+			System.Diagnostics.StackFrame f = new System.Diagnostics.StackTrace(e, true).GetFrame(0);
+			System.Reflection.MethodBase m = f != null ? f.GetMethod() : null;
+			string at = m == null ? "" : " (at " + m.DeclaringType.Name + "." + m.Name + (f.GetFileName() != null ? ", " + System.IO.Path.GetFileName(f.GetFileName()) + ":" + f.GetFileLineNumber() : "") + ")";
+			return e.GetType().Name + ": " + e.Message + at;
 		}
 
 		/// <summary>Empties the world and every engine state, for a fresh start (a test, a restart of the host).</summary>
@@ -51,7 +68,7 @@ namespace UnityEngine
 			foreach (MonoBehaviour mb in behaviours) mb.destroyed = true;
 			objects.Clear(); behaviours.Clear(); destroyQueue.Clear(); invokes.Clear(); routines.Clear(); nextFrame.Clear();
 			sceneBuilders.Clear(); pendingLevel = null; fixedAccumulator = 0f;
-			openedUrls.Clear(); soundsPlayed.Clear(); levelsLoaded.Clear(); guiLabels.Clear(); log.Clear(); quitRequested = false;
+			openedUrls.Clear(); soundsPlayed.Clear(); levelsLoaded.Clear(); guiLabels.Clear(); log.Clear(); exceptions.Clear(); quitRequested = false;
 			Application.loadedLevelName = "";
 			Time.Reset();
 			Input.Clear();
@@ -300,7 +317,10 @@ namespace UnityEngine
 			while (r.stack.Count > 0)
 			{
 				IEnumerator top = r.stack.Peek();
-				if (!top.MoveNext()) { r.stack.Pop(); continue; }
+				bool more;
+				try { more = top.MoveNext(); }
+				catch (Exception e) { LogException(e); r.stack.Clear(); break; }
+				if (!more) { r.stack.Pop(); continue; }
 				object y = top.Current;
 				if (y is WaitForSeconds w) { r.waitUntil = Time.time + w.seconds; return; }
 				if (y is Coroutine c) { if (!c.done) { r.waitFor = c; return; } continue; }

@@ -146,6 +146,7 @@ namespace UnityEngine
 		}
 
 		// Calls a message method by name (as Unity does); an IEnumerator result runs as a coroutine.
+		// An exception the method throws is logged, and the loop goes on, as in Unity.
 		internal bool Message(string methodName, object arg = null)
 		{
 			MethodInfo m = FindMethod(GetType(), methodName);
@@ -153,7 +154,7 @@ namespace UnityEngine
 			object[] args = m.GetParameters().Length == 1 ? new object[] { arg } : null;
 			object result;
 			try { result = m.Invoke(this, args); }
-			catch (TargetInvocationException e) { System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw(); throw; }
+			catch (TargetInvocationException e) { Engine.LogException(e.InnerException); return true; }
 			if (result is IEnumerator routine) StartCoroutine(routine);
 			return true;
 		}

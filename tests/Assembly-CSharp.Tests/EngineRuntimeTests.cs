@@ -1,4 +1,5 @@
-// The stand-in engine's runtime as the game's own scripts meet it: triggers and gravity.
+// The stand-in engine's runtime as the game's own scripts meet it: triggers, gravity, a script that throws.
+using System;
 using UnityEngine;
 using Xunit;
 
@@ -60,6 +61,18 @@ namespace RunawayBaby.Tests
 			Host.Wait(3f);
 			Assert.InRange(cart.position.y, restY - 0.05f, restY + 0.05f);
 			Assert.InRange(cart.velocity.y, -0.5f, 0.5f);
+		}
+
+		// Unity logs an exception thrown in a message and goes on: special (wired to no game manager) throws at its
+		// second frame, having marked its screen loaded, and its later frames still quit the game.
+		[Fact]
+		public void AScriptThatThrowsIsLoggedAndItsLaterFramesStillRun()
+		{
+			Host.Obj("special").AddComponent<special>();
+			Host.Wait(3.5f);
+			Assert.IsType<NullReferenceException>(Assert.Single(Engine.exceptions));
+			Assert.True(Engine.quitRequested);
+			Engine.exceptions.Clear(); // the one this test meant
 		}
 	}
 }
