@@ -152,7 +152,9 @@ namespace UnityEngine
 
 	public class TextMesh : Component
 	{
-		public string text = "";
+		string shown = "";
+		/// <summary>The text shown; set to null it shows empty, as in Unity.</summary>
+		public string text { get { return shown; } set { shown = value ?? ""; } }
 		public Color color = Color.white;
 		public float characterSize = 1f;
 	}
