@@ -1,5 +1,5 @@
 // Stand-ins for services that can't be had here: the sign-in and leaderboard service behind Social
-// (a local player signs in; reported scores are kept per board; answers come on the next frame), and the
+// (a local player signs in; reported scores are kept per board as reported; answers come on the next frame), and the
 // Android Java bridge (AndroidJavaClass/AndroidJavaObject record each call).
 using System;
 using System.Collections.Generic;
@@ -48,7 +48,8 @@ namespace UnityEngine
 		}
 
 		static LocalPlayer player = new LocalPlayer();
-		/// <summary>The best score reported on each board.</summary>
+		/// <summary>The score last reported on each board, kept as reported (story boards are times: the game posts a
+		/// better time, the lower one; which is best is the service's own order).</summary>
 		public static readonly Dictionary<string, long> scores = new Dictionary<string, long>();
 
 		public static ILocalUser localUser { get { return player; } }
@@ -59,7 +60,7 @@ namespace UnityEngine
 			Engine.nextFrame.Add(() =>
 			{
 				bool ok = player.authenticated;
-				if (ok && (!scores.TryGetValue(board, out long best) || score > best)) scores[board] = score;
+				if (ok) scores[board] = score;
 				Engine.Print("[leaderboard] " + board + " <- " + score + (ok ? "" : " refused: not signed in"));
 				if (callback != null) callback(ok);
 			});
