@@ -172,8 +172,8 @@ public class inputManager_mainMenu : MonoBehaviour
 		
 		intentObject.Call<AndroidJavaObject>("setAction", intentClass.GetStatic<string>("ACTION_SEND"));
 		intentObject.Call<AndroidJavaObject>("setType", "text/plain");
-		string pro = "http://play.google.com/store/apps/" + mainMenuScript.gameManagerScript.linkToProPurchase.Substring(8, (mainMenuScript.gameManagerScript.linkToProPurchase.Length - 8));
-		string free = "http://play.google.com/store/apps/" + mainMenuScript.gameManagerScript.linkToFree.Substring(8, (mainMenuScript.gameManagerScript.linkToFree.Length - 8));
+		string pro = "http://play.google.com/store/apps/" + mainMenuScript.gameManagerScript.linkToProPurchase.Substring(9, (mainMenuScript.gameManagerScript.linkToProPurchase.Length - 9));
+		string free = "http://play.google.com/store/apps/" + mainMenuScript.gameManagerScript.linkToFree.Substring(9, (mainMenuScript.gameManagerScript.linkToFree.Length - 9));
 
 		if(mainMenuScript.gameManagerScript.isProVersion)
 		{
