@@ -317,6 +317,11 @@ namespace RunawayBaby.Tests
 			Assert.Equal(80, Social.scores[gm.GetStringID("AjEro4IkgCQIAEM0tC04")]);
 			Assert.Equal(1f, Time.timeScale);
 			Assert.DoesNotContain('1', gm.saveTheBabyUpdate);
+
+			gm.SetLevelCompleteTime(1, 60, true, true); // a better time, kept as a level's time card keeps it
+			Host.Wait(3f); // the boards come back after the service's board
+			Host.Tap(Host.Find("boardLevel1"));
+			Assert.True(WaitFor(() => Social.scores[gm.GetStringID("AjEro4IkgCQIAEM0tC04")] == 60), "the lower time posted");
 		}
 
 		[Theory]
