@@ -121,7 +121,7 @@ namespace RunawayBaby.Tests
 			Host.Tap(Host.Find("shareBtn"));
 			Host.Wait(0.5f);
 			Assert.Contains(AndroidJavaObject.calls, c => c.Contains("EXTRA_SUBJECT") && c.EndsWith(subject + ")"));
-			Assert.Contains(AndroidJavaObject.calls, c => c.Contains("EXTRA_TEXT") && c.Contains(other));
+			Assert.Contains(AndroidJavaObject.calls, c => c.Contains("EXTRA_TEXT") && c.Contains(other) && c.Contains("Store. \nhttp://play.google.com/store/apps/details?id=" + store + "\n"));
 			Assert.Contains("com.unity3d.player.UnityPlayer.currentActivity.startActivity(android.content.Intent)", AndroidJavaObject.calls);
 			Host.Tap(Host.Find("rateBtn"));
 			Assert.Equal("market://details?id=" + store, Assert.Single(Engine.openedUrls));
