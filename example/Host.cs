@@ -1,5 +1,5 @@
 // The host's part that Unity plays for the game: building objects as the scenes and prefabs hold them,
-// starting a scene, tapping buttons through the UI camera, letting time pass.
+// starting a scene, tapping, dragging and holding buttons through the UI camera, letting time pass.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -130,6 +130,28 @@ namespace RunawayBaby
 				last = p;
 			}
 			Input.QueueTouches(new Touch(0, to, TouchPhase.Ended, Vector2.zero));
+			Engine.Frames(frames + 2);
+		}
+
+		/// <summary>A finger goes down on the target's screen point, moves by (dx, dy) pixels over a few frames and lifts.</summary>
+		public static void Drag(GameObject target, Vector2 by, Camera cam = null)
+		{
+			Vector2 from = ScreenPoint(target, cam);
+			Swipe(from, from + by);
+		}
+
+		/// <summary>A finger goes down on the target's screen point, stays there this many seconds and lifts.</summary>
+		public static void Hold(GameObject target, float seconds, Camera cam = null)
+		{
+			Hold(ScreenPoint(target, cam), seconds);
+		}
+
+		public static void Hold(Vector2 screenPoint, float seconds)
+		{
+			int frames = Mathf.RoundToInt(seconds / Engine.frameTime);
+			Input.QueueTouches(new Touch(0, screenPoint, TouchPhase.Began, Vector2.zero));
+			for (int i = 0; i < frames; i++) Input.QueueTouches(new Touch(0, screenPoint, TouchPhase.Stationary, Vector2.zero));
+			Input.QueueTouches(new Touch(0, screenPoint, TouchPhase.Ended, Vector2.zero));
 			Engine.Frames(frames + 2);
 		}
 

@@ -52,10 +52,11 @@ namespace UnityEngine
 			Print("Exception: " + Describe(e));
 		}
 
-		/// <summary>The exception as Unity's console shows it: its type, message and the method that threw it (file:line).</summary>
+		/// <summary>The exception as Unity's console shows it: its type, message and the script method it came from (file:line).</summary>
 		public static string Describe(Exception e)
 		{
-			System.Diagnostics.StackFrame f = new System.Diagnostics.StackTrace(e, true).GetFrame(0);
+			System.Diagnostics.StackFrame[] frames = new System.Diagnostics.StackTrace(e, true).GetFrames();
+			System.Diagnostics.StackFrame f = Array.Find(frames, s => s.GetFileName() != null) ?? (frames.Length > 0 ? frames[0] : null);
 			System.Reflection.MethodBase m = f != null ? f.GetMethod() : null;
 			string at = m == null ? "" : " (at " + m.DeclaringType.Name + "." + m.Name + (f.GetFileName() != null ? ", " + System.IO.Path.GetFileName(f.GetFileName()) + ":" + f.GetFileLineNumber() : "") + ")";
 			return e.GetType().Name + ": " + e.Message + at;
