@@ -38,7 +38,7 @@ namespace RunawayBaby
 					case "hold":
 						GameObject target = Host.AllObjects().FirstOrDefault(go => go.name == w[1] && go.activeInHierarchy) ?? Host.Find(w[1]);
 						if (target == null) { Console.WriteLine("  no object " + w[1]); break; }
-						Camera cam = target.layer == Host.UILayer ? Host.UICamera() : Camera.main; // a world object: where the player sees it
+						Camera cam = OnScreen(target, Host.UICamera()) ? Host.UICamera() : Camera.main; // where the player sees it: the UI, else the world
 						if (w[0] == "tap") Host.Tap(target, cam);
 						else if (w[0] == "drag") Host.Drag(target, new Vector2(F(w[2]), F(w[3])), cam);
 						else Host.Hold(target, F(w[2]), cam);
