@@ -121,7 +121,7 @@ namespace RunawayBaby.Tests
 			Host.Tap(Host.Find("shareBtn"));
 			Host.Wait(0.5f);
 			Assert.Contains(AndroidJavaObject.calls, c => c.Contains("EXTRA_SUBJECT") && c.EndsWith(subject + ")"));
-			Assert.Contains(AndroidJavaObject.calls, c => c.Contains("EXTRA_TEXT") && c.Contains(other));
+			Assert.Contains(AndroidJavaObject.calls, c => c.Contains("EXTRA_TEXT") && c.Contains(other) && c.Contains("Store. \nhttp://play.google.com/store/apps/details?id=" + store + "\n"));
 			Assert.Contains("com.unity3d.player.UnityPlayer.currentActivity.startActivity(android.content.Intent)", AndroidJavaObject.calls);
 			Host.Tap(Host.Find("rateBtn"));
 			Assert.Equal("market://details?id=" + store, Assert.Single(Engine.openedUrls));
@@ -317,6 +317,11 @@ namespace RunawayBaby.Tests
 			Assert.Equal(80, Social.scores[gm.GetStringID("AjEro4IkgCQIAEM0tC04")]);
 			Assert.Equal(1f, Time.timeScale);
 			Assert.DoesNotContain('1', gm.saveTheBabyUpdate);
+
+			gm.SetLevelCompleteTime(1, 60, true, true); // a better time, kept as a level's time card keeps it
+			Host.Wait(3f); // the boards come back after the service's board
+			Host.Tap(Host.Find("boardLevel1"));
+			Assert.True(WaitFor(() => Social.scores[gm.GetStringID("AjEro4IkgCQIAEM0tC04")] == 60), "the lower time posted");
 		}
 
 		[Theory]
