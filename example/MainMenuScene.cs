@@ -48,6 +48,9 @@ namespace RunawayBaby
 			m.disappearingRoad.SetActive(false);
 			m.shoppingCart = Art("shoppingCartMenu", root.transform, Vector3.zero).transform;
 			m.blogShadow = Art("blogShadow", root.transform, Vector3.zero).transform;
+			blogShadowMaineMenu shadow = m.blogShadow.gameObject.AddComponent<blogShadowMaineMenu>();
+			shadow.myTransform = m.blogShadow;
+			shadow.blogShadowTarget = m.shoppingCart;
 			m.rollingSource = Host.Audio(Host.Obj("rollingSound", root.transform), "cartRolling", 3f);
 			m.metalHitSource = Host.Audio(Host.Obj("metalHitSound", root.transform), "metalHit");
 			m.sparksEmitter = Host.Obj("sparks", root.transform).AddComponent<ParticleEmitter>();

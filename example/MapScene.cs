@@ -74,6 +74,8 @@ namespace RunawayBaby
 			scm.map_roadSignScript = cc.roadSignScript;
 
 			for (int i = 0; i < 3; i++) Art("tree" + i, null, new Vector3(i * 200f + 20f, 0f, RoadZ + 30f)).AddComponent<treeLookAtCamera_map>();
+			// signs by the road that keep facing the camera
+			for (int i = 0; i < 3; i++) Art("deco" + i, null, new Vector3(i * 200f + 120f, 0f, RoadZ + 20f)).AddComponent<decoLookAtCamera>().target = cameraMain.transform;
 		}
 
 		static GameObject gameManagerAsset, infoMenuAsset;

@@ -136,6 +136,7 @@ namespace RunawayBaby
 		{
 			GameObject go = Car("policecarWithPeople", 19, 10);
 			go.AddComponent<policecarWithPeople>();
+			Props.PoliceLights(go.transform);
 			go.SetActive(false);
 			return go;
 		}
@@ -151,6 +152,7 @@ namespace RunawayBaby
 			Host.Obj("aspect", point.transform, new Vector3(2, 0.5f, 0));
 			Host.Obj("clip", point.transform, new Vector3(0.1f, 5, 0));
 			Host.Obj("carShadow", go.transform, Vector3.zero, 18).AddComponent<Projector>();
+			Props.CarShadow(go);
 			go.AddComponent<MeshRenderer>();
 			return go;
 		}

@@ -336,6 +336,7 @@ namespace RunawayBaby
 			Host.Obj("aspect", point.transform, new Vector3(2, 0.5f, 0));
 			Host.Obj("clip", point.transform, new Vector3(0.1f, 5, 0));
 			Host.Obj("carShadow", go.transform, Vector3.zero, 18).AddComponent<Projector>();
+			Props.CarShadow(go);
 			oc.wheelCollider = Host.Obj("wheelCollider", go.transform);
 			oc.wheelCollider.AddComponent<BoxCollider>().size = new Vector3(2, 0.5f, 4);
 			GameObject radar = Host.Obj("radar", go.transform, new Vector3(0, 1, 6));
@@ -376,6 +377,7 @@ namespace RunawayBaby
 			p.myEquipment.gameObject.AddComponent<BoxCollider>().size = Vector3.one * 0.2f;
 			p.myEquipment.gameObject.AddComponent<Rigidbody>();
 			p.cameraFlash = Host.Obj("flash", p.myEquipment).AddComponent<ParticleEmitter>();
+			Props.NewsVan(p);
 			return p;
 		}
 

@@ -17,6 +17,7 @@ namespace RunawayBaby
 			LateLevels.Register();
 			LevelObstacles.Register();
 			PeopleJobs.Register();
+			Props.Register();
 		}
 	}
 }

@@ -10,7 +10,7 @@ namespace RunawayBaby
 			Prefabs.Cameras();
 			GameObject splash = Host.Obj("splashScreen", null, new Vector3(0f, 0f, Prefabs.UIDepth));
 			splash.AddComponent<MeshRenderer>();
-			splash.AddComponent<splashScreen>().GOToDestroyAfterLoad = new GameObject[0];
+			Props.SplashKept(splash.AddComponent<splashScreen>());
 			Animation a = Host.Anim(splash, 2f, "splash");
 			a.playAutomatically = true;
 			Host.Event(a, "splash", "StartLoadingMainScreen");

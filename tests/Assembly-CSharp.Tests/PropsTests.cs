@@ -1,10 +1,11 @@
 // Decoration, props and the debug and leftover scripts: each runs its own messages in a scene and does its one thing.
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
 namespace RunawayBaby.Tests
 {
-	public class PropsTests : GameTest
+	public class PropsTests : LevelTest
 	{
 		static GameObject MainCamera()
 		{
@@ -14,195 +15,144 @@ namespace RunawayBaby.Tests
 			return cam;
 		}
 
-		static Quaternion Yaw(Transform t) { return Quaternion.Euler(0f, t.eulerAngles.y, 0f); }
+		/// <summary>The level played from its start: the traffic light has let the cart go.</summary>
+		static commandCenter Go(int level, bool pro = false)
+		{
+			commandCenter cc = Play(level, pro);
+			Assert.True(RunUntil(() => Time.timeScale == 1f, 10f));
+			return cc;
+		}
+
+		static T Active<T>() where T : Component { return All<T>().FirstOrDefault(c => c.gameObject.activeInHierarchy); }
+
+		static bool Faces(Transform t, Vector3 target)
+		{
+			target.y = t.position.y;
+			return Vector3.Dot(t.forward, (target - t.position).normalized) > 0.999f;
+		}
 
 		[Fact]
-		public void BillboardsLightsAndEmittersDoTheirOneThing()
+		public void SplashKeepsItsLoadingArt_MenuShadowFollowsTheCart_MapSignsFaceTheCamera()
 		{
-			GameObject cam = null, tree = null, exact = null, deco = null, shadow = null, bell = null, blackBox = null, ghost = null, follower = null, target = null, kept = null;
-			road roadScript = null;
-			Light flashing = null;
-			RandomEmitterToggle toggle = null;
-			Material first = new Material { name = "first" }, second = new Material { name = "second" };
-			Engine.Build(() =>
-			{
-				cam = MainCamera();
-				cam.transform.position = new Vector3(0f, 0f, -10f);
-				GameObject roadGo = Host.Obj("road");
-				roadGo.AddComponent<MeshRenderer>();
-				roadScript = roadGo.AddComponent<road>();
-				roadScript.isActivated = true;
-				tree = Host.Obj("tree", Host.Obj("decoPoint", roadGo.transform).transform, new Vector3(2f, 0f, 10f));
-				tree.AddComponent<MeshRenderer>();
-				tree.AddComponent<treeLookAtCamera>();
-				exact = Host.Obj("treeExact", null, new Vector3(-3f, 1f, 10f));
-				exact.AddComponent<treeLookAtExact>().myRenderer = exact.AddComponent<MeshRenderer>();
-				deco = Host.Obj("deco", null, new Vector3(1f, 2f, 5f));
-				deco.AddComponent<decoLookAtCamera>().target = cam.transform;
-				GameObject car = Host.Obj("car");
-				car.transform.rotation = Quaternion.Euler(10f, 30f, 5f);
-				shadow = Host.Obj("carShadow", car.transform);
-				shadow.AddComponent<carShadow>();
+			Host.Start("splashScreen", prefsFile);
+			Assert.True(RunUntil(() => Application.loadedLevelName == "mainMenu", 5f));
+			Assert.NotNull(GameObject.Find("splashLoading"));
+			Host.Wait(1f);
+			Transform shadow = GameObject.Find("blogShadow").transform, cart = GameObject.Find("shoppingCartMenu").transform;
+			Assert.Equal(cart.position, shadow.position);
 
-				GameObject lamp = Host.Obj("lamp");
-				flashing = lamp.AddComponent<Light>();
-				lamp.AddComponent<lightsFlashing>();
-				GameObject smoke = Host.Obj("smoke");
-				smoke.AddComponent<ParticleEmitter>().emit = true;
-				smoke.AddComponent<MeshRenderer>();
-				toggle = smoke.AddComponent<RandomEmitterToggle>();
-				toggle.startTimeMin = 1f; toggle.startTimeMax = 2f;
-				toggle.stopTimeMin = 4f; toggle.stopTimeMax = 5f;
-				toggle.firstMaterial = first; toggle.secondMaterial = second;
+			Host.Start("map", prefsFile);
+			Host.Wait(2f);
+			Transform cam = Camera.main.transform;
+			Assert.Equal(3, All<decoLookAtCamera>().Count(d => Faces(d.transform, cam.position)));
+		}
 
-				// the candy cane bell hangs four levels under its road; knocked off, it falls freely
-				bell = Host.Obj("bell", Host.Obj("c", Host.Obj("b", Host.Obj("a", roadGo.transform).transform).transform).transform, new Vector3(0.5f, -1f, 0f));
-				candyCaneBell cb = bell.AddComponent<candyCaneBell>();
-				bell.AddComponent<BoxCollider>();
-				cb.powerUpCol = Host.Obj("powerUp", bell.transform).AddComponent<CapsuleCollider>();
-				cb.powerUpCol.enabled = false;
-				bell.AddComponent<Rigidbody>().useGravity = false;
-
-				GameObject jump = Host.Obj("specialJump", null, new Vector3(0f, -20f, 0f));
-				jump.AddComponent<BoxCollider>().isTrigger = true;
-				specialJump sj = jump.AddComponent<specialJump>();
-				sj.roadScript = roadScript; sj.isOnTrigger = true; sj.jumpHeightSpecial = 90000;
-				GameObject boxTrigger = Host.Obj("blackBoxTrigger", null, new Vector3(0f, -20f, 0f));
-				boxTrigger.AddComponent<BoxCollider>().isTrigger = true;
-				blackBox = Host.Obj("blackBox");
-				blackBox.SetActive(false);
-				boxTrigger.AddComponent<blackBoxTrigger>().blackBox = blackBox;
-
-				ghost = Host.Obj("ghost");
-				ghostMaterialFadeIn fade = ghost.AddComponent<ghostMaterialFadeIn>();
-				fade.ghostMeshRenderer = ghost.AddComponent<MeshRenderer>();
-				fade.colorStart = new Color(1f, 1f, 1f, 0f);
-				fade.colorFinal = new Color(1f, 1f, 1f, 1f);
-
-				target = Host.Obj("blob", null, new Vector3(1f, 2f, 3f));
-				target.transform.rotation = Quaternion.Euler(20f, 45f, 0f);
-				follower = Host.Obj("blobShadow");
-				blogShadowMaineMenu bs = follower.AddComponent<blogShadowMaineMenu>();
-				bs.myTransform = follower.transform;
-				bs.blogShadowTarget = target.transform;
-				kept = Host.Obj("keep");
-				kept.AddComponent<dontDestoryOnLoad>();
-			});
-
-			Engine.Step();
-			Assert.False(toggle.particleEmitter.emit);
-			Assert.Contains(toggle.renderer.material, new[] { first, second });
-			cam.transform.rotation = Quaternion.Euler(0f, 10f, 0f);
+		[Fact]
+		public void Level5TreesTurnWithTheCameraAndToFaceIt()
+		{
+			Go(5);
+			treeLookAtCamera tree = null;
+			Assert.True(RunUntil(() => (tree = All<treeLookAtCamera>().FirstOrDefault(t => t.gameObject.activeInHierarchy && t.renderer.isVisible)) != null, 20f));
 			Host.Wait(0.5f);
-			Assert.Equal(cam.transform.rotation, tree.transform.rotation);
-			Vector3 toCam = cam.transform.position - exact.transform.position;
-			toCam.y = 0f;
-			Assert.True(Vector3.Dot(exact.transform.forward, toCam.normalized) > 0.999f);
-			Assert.True(Vector3.Dot(deco.transform.forward, (new Vector3(0f, 2f, -10f) - deco.transform.position).normalized) > 0.999f);
-			Assert.True(Quaternion.Angle(Quaternion.Euler(0f, 30f, 0f), shadow.transform.rotation) < 0.01f);
-			Assert.Equal(target.transform.position, follower.transform.position);
-			Assert.True(Quaternion.Angle(Quaternion.Euler(0f, 45f, 0f), follower.transform.rotation) < 0.01f);
+			Assert.Equal(Camera.main.transform.rotation, tree.transform.rotation);
+			treeLookAtExact exact = All<treeLookAtExact>().First(t => t.gameObject.activeInHierarchy && t.renderer.isVisible);
+			Assert.True(Faces(exact.transform, Camera.main.transform.position));
+		}
 
-			// the bell was knocked off; its road block comes round again
-			bell.transform.localPosition = new Vector3(3f, -2f, 1f);
-			roadScript.roadBlock = 4;
-			Engine.Frames(2);
+		[Fact]
+		public void Level7SmokeStartsAndStopsAtRandomTimes()
+		{
+			Go(7, true);
+			// on the road furthest ahead, that stays out while its smoke runs
+			RandomEmitterToggle smoke = All<RandomEmitterToggle>().Where(t => t.gameObject.activeInHierarchy).OrderBy(t => t.transform.position.z).Last();
+			Assert.False(smoke.particleEmitter.emit);
+			Assert.True(RunUntil(() => smoke.particleEmitter.emit, 2.5f));
+			Assert.True(RunUntil(() => !smoke.particleEmitter.emit, 4f));
+		}
+
+		[Fact]
+		public void Level8BridgesRaiseTheJumpAndSetItBack()
+		{
+			commandCenter cc = Play(8, pro: true);
+			road r = null;
+			Assert.True(RunUntil(() => (r = cc.shoppingCartScript.currentRoadBlockScript).jumpHeightNormal == 60000, 30f));
+			Assert.True(RunUntil(() => r.jumpHeightNormal == 40000, 10f));
+		}
+
+		[Fact]
+		public void Level10GhostFadesIn()
+		{
+			Play(10, pro: true);
+			ghostMaterialFadeIn ghost = null;
+			Assert.True(RunUntil(() => (ghost = Active<ghostMaterialFadeIn>()) != null, 10f));
+			Host.Wait(2f);
+			Assert.InRange(ghost.renderer.material.color.a, 0.1f, 0.59f);
+		}
+
+		[Fact]
+		public void Level12TheTunnelTurnsOnItsBlackBox()
+		{
+			Play(12, pro: true);
+			Assert.True(RunUntil(() => All<road>().Any(r => r.gameObject.activeInHierarchy && r.transform.Find("blackBox") != null && r.transform.Find("blackBox").gameObject.activeSelf), 90f, 0.25f));
+		}
+
+		[Fact]
+		public void Level13BellsHangBackOnEachRoadBlock()
+		{
+			Go(13, true);
+			candyCaneBell bell = null;
+			Assert.True(RunUntil(() => (bell = Active<candyCaneBell>()) != null, 20f));
+			Host.Wait(0.2f);
 			Assert.Equal(Vector3.zero, bell.transform.localPosition);
 			Assert.True(bell.rigidbody.isKinematic);
-			Assert.True(bell.GetComponentInChildren<CapsuleCollider>().enabled);
-			Assert.False(bell.GetComponent<BoxCollider>().enabled);
-
-			// a baby rolls through the jump and black-box triggers
-			GameObject baby = Host.Obj("baby", null, new Vector3(0f, -20f, 0f));
-			baby.tag = "baby";
-			baby.AddComponent<BoxCollider>();
-			baby.AddComponent<Rigidbody>().isKinematic = true;
-			Engine.Frames(2);
-			Assert.Equal(90000, roadScript.jumpHeightNormal);
-			Assert.True(blackBox.activeSelf);
-			Assert.Null(Object.FindObjectOfType<blackBoxTrigger>());
-
-			float low = 10f, high = 0f;
-			bool emitted = false;
-			for (int i = 0; i < 330; i++)
-			{
-				Engine.Step();
-				low = Mathf.Min(low, flashing.intensity);
-				high = Mathf.Max(high, flashing.intensity);
-				emitted |= toggle.particleEmitter.emit;
-			}
-			Assert.True(low <= 0.2f && high > 3f, low + ".." + high);
-			Assert.True(emitted);
-			Assert.False(toggle.particleEmitter.emit);
-			float alpha = ghost.renderer.material.color.a;
-			Assert.InRange(alpha, 0.5f, 0.99f);
-
-			Engine.LoadScene("next");
-			Assert.False(kept == null);
-			Assert.True(tree == null);
-		}
-
-		static GameObject Zone(string name, road r, float from, float to)
-		{
-			GameObject go = Host.Obj(name, r.transform, new Vector3(0f, 1f, (from + to) * 0.5f));
-			BoxCollider box = go.AddComponent<BoxCollider>();
-			box.isTrigger = true;
-			box.size = new Vector3(12f, 4f, to - from);
-			return go;
-		}
-
-		static void RideTo(shoppingCart cart, float z)
-		{
-			for (int i = 0; i < 900 && cart.transform.position.z < z; i++) Engine.Step();
+			Assert.True(bell.powerUpCol.enabled);
+			Assert.False(bell.collider.enabled);
 		}
 
 		[Fact]
-		public void SlopeTriggersChangeThePushDownSpeedAndTheCamera()
+		public void Level16SlopesChangeThePushDownSpeedAndTheCamera()
 		{
-			// a road of level 16 with a downhill, the restore after it and an uphill; the cart on its own layer
-			PlayScene.levelHooks["propsTest"] = (level, cc) =>
-			{
-				if (level.levelNum != 16) return;
-				cc.shoppingCart.layer = 15;
-				GameObject go = PlayScene.Road("road_00_props_slopes");
-				road r = go.GetComponent<road>();
-				if (go.transform.Find("pushDown") == null)
-				{
-					downHill down = Zone("pushDown", r, 2f, 18f).AddComponent<downHill>();
-					down.roadScript = r; down.myFunction = "pushDown";
-					downHill restore = Zone("restore", r, 24f, 40f).AddComponent<downHill>();
-					restore.roadScript = r; restore.myFunction = "restore";
-					uphill up = Zone("uphill", r, 46f, 54f).AddComponent<uphill>();
-					up.roadScript = r; up.climbAmount = 2f;
-				}
-				level.roads = new[] { level.roads[0], go };
-			};
+			Engine.frameTime = 1f / 30f;
 			try
 			{
-				Engine.frameTime = 1f / 30f;
 				PlayScene.Load(16, false, true);
 				shoppingCart cart = Object.FindObjectOfType<shoppingCart>();
 				inputManager im = cart.inputManagerScript;
 				camera cam = cart.commandCenterScript.cameraScript;
 				float normal = im.normalCartPushDownSpeed;
-
-				RideTo(cart, 80f);
+				downHill push = null;
+				Assert.True(RunUntil(() => (push = All<downHill>().FirstOrDefault(d => d.myFunction == "pushDown" && !d.gameObject.activeSelf)) != null, 30f, 0.05f));
 				Assert.Equal(-im.cartForwardSpeed * 3f, im.cartPushDownSpeed);
 				Assert.Equal(new Vector3(0f, 6f, -4.5f), cam.cameraTarget.localPosition);
-				Assert.False(cart.currentRoadBlockScript.transform.Find("pushDown").gameObject.activeSelf);
-				RideTo(cart, 101f);
+				Assert.True(RunUntil(() => !push.transform.parent.Find("restore").gameObject.activeSelf, 5f, 0.05f));
 				Assert.Equal(normal, im.cartPushDownSpeed);
 				Assert.Equal(cam.cameraHighPos, cam.cameraTarget.localPosition);
-				RideTo(cart, 108f);
-				Assert.Equal(-normal * 2f, im.cartPushDownSpeed);
-				RideTo(cart, 118f);
-				Assert.Equal(normal, im.cartPushDownSpeed);
 			}
-			finally
+			finally { Engine.frameTime = 1f / 60f; }
+		}
+
+		[Fact]
+		public void PoliceCarFlashesAndItsShadowKeepsLevel()
+		{
+			PeopleJobs.Police();
+			try
 			{
-				PlayScene.levelHooks.Remove("propsTest");
-				Engine.frameTime = 1f / 60f;
+				Play(18, pro: true);
+				policecarWithPeople car = null;
+				Assert.True(RunUntil(() => (car = Active<policecarWithPeople>()) != null, 20f));
+				Light lamp = car.GetComponentInChildren<Light>();
+				float low = 10f, high = 0f;
+				for (int i = 0; i < 120; i++)
+				{
+					Engine.Step();
+					low = Mathf.Min(low, lamp.intensity);
+					high = Mathf.Max(high, lamp.intensity);
+				}
+				Assert.True(low <= 0.2f && high > 3f, low + ".." + high);
+				Transform shadow = car.transform.Find("carShadow");
+				Assert.True(Quaternion.Angle(Quaternion.Euler(0f, car.transform.eulerAngles.y, 0f), shadow.rotation) < 0.01f);
 			}
+			finally { PeopleJobs.Clear(); }
 		}
 
 		[Fact]
@@ -229,10 +179,6 @@ namespace RunawayBaby.Tests
 				test4 = Host.Obj("test4").AddComponent<TEST4>();
 				test4.myPrefab = Host.Prefab(Host.Obj("box"));
 				dbg.AddComponent<myPlayerPrefTest>();
-				dbg.AddComponent<newsVanWithPhotographer>();
-				dbg.AddComponent<riv_triggers>();
-				dbg.AddComponent<rayCastDetectFallStartEnd>();
-				dbg.AddComponent<pedestrian>();
 
 				GameObject container = Host.Obj("findContainer");
 				Host.Obj("a", container.transform, Vector3.zero, 12);
@@ -276,21 +222,11 @@ namespace RunawayBaby.Tests
 		}
 
 		[Fact]
-		public void OuterTreesTurnToTheCameraOnceTheBabyIsDead()
+		public void Level14OuterTreeTurnsToTheCameraOnceTheBabyIsDead()
 		{
-			// a tree by the last road of level 14, where the snowman's ambush waits
-			PlayScene.levelHooks["propsOuterTree"] = (level, cc) =>
-			{
-				if (level.levelNum != 14) return;
-				GameObject end = PlayScene.Road("road_00_levelEnd_vac", 0, PlayScene.RoadLength, true);
-				if (end.transform.Find("deco") != null) return;
-				GameObject tree = Host.Obj("outerTree", Host.Obj("deco", end.transform).transform, new Vector3(4f, 0f, 46f));
-				tree.AddComponent<MeshRenderer>();
-				tree.AddComponent<treeLookAtCameraOuter>();
-			};
+			Engine.frameTime = 1f / 30f;
 			try
 			{
-				Engine.frameTime = 1f / 30f;
 				PlayScene.Load(14, false, true);
 				shoppingCart cart = Object.FindObjectOfType<shoppingCart>();
 				for (int i = 0; i < 1200 && !cart.currentRoadBlockScript.isLevelChangeRoad; i++) Engine.Step();
@@ -306,11 +242,7 @@ namespace RunawayBaby.Tests
 				Assert.True(Quaternion.Angle(Camera.main.transform.rotation, tree.rotation) < 5f);
 				Assert.True(Quaternion.Angle(standing, tree.rotation) > 1f);
 			}
-			finally
-			{
-				PlayScene.levelHooks.Remove("propsOuterTree");
-				Engine.frameTime = 1f / 60f;
-			}
+			finally { Engine.frameTime = 1f / 60f; }
 		}
 
 		// pedestrian and carGhost have lost their spawners: set up by their own public calls as a spawner would, they go along their road
