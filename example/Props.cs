@@ -16,12 +16,15 @@ namespace RunawayBaby
 			Hook(7, (ls, cc) => OnRoads(ls, "dia", "smoke", Smoke));
 			Hook(8, (ls, cc) => OnRoads(ls, "bri", "specialJump", Jumps));
 			Hook(10, (ls, cc) => OnRoads(ls, "egy", "ghost", Ghost));
-			Hook(11, (ls, cc) => OnFixed(ls, "drop", "rayCastDetectFallStart", FallStartEnd));
+			Hook(11, (ls, cc) =>
+			{
+				OnFixed(ls, "drop", "rayCastDetectFallStart", FallStartEnd);
+				OnRoads(ls, "mtn", "pushDown", Slopes);
+			});
 			Hook(12, (ls, cc) => OnFixed(ls, "tunnel", "blackBoxTrigger", BlackBox));
 			Hook(13, (ls, cc) => OnRoads(ls, "wonder", "candyCane", Bell));
 			Hook(14, (ls, cc) => OnFixed(ls, "levelEnd", "deco", OuterTree));
 			Hook(15, Level15);
-			Hook(16, (ls, cc) => OnRoads(ls, "chn", "pushDown", Slopes));
 		}
 
 		static void Hook(int level, Action<levelSettings, commandCenter> hook)
@@ -141,7 +144,7 @@ namespace RunawayBaby
 			b.powerUpCol.enabled = false;
 		}
 
-		/// <summary>Level 16's steep part: the push down (with the camera high) and the restore after it.</summary>
+		/// <summary>Level 11's steep part: the push down (the camera lowered from its high place) and the restore after it.</summary>
 		static void Slopes(Transform road)
 		{
 			road r = road.GetComponent<road>();

@@ -110,12 +110,12 @@ namespace RunawayBaby.Tests
 		}
 
 		[Fact]
-		public void Level16SlopesChangeThePushDownSpeedAndTheCamera()
+		public void Level11SlopesChangeThePushDownSpeedAndTheCamera()
 		{
 			Engine.frameTime = 1f / 30f;
 			try
 			{
-				PlayScene.Load(16, false, true);
+				PlayScene.Load(11, false, true);
 				shoppingCart cart = Object.FindObjectOfType<shoppingCart>();
 				inputManager im = cart.inputManagerScript;
 				camera cam = cart.commandCenterScript.cameraScript;
