@@ -134,7 +134,7 @@ namespace RunawayBaby.Tests
 		[Fact]
 		public void PoliceCarFlashesAndItsShadowKeepsLevel()
 		{
-			PeopleJobs.Police();
+			PeopleJobs.Police(); // level 18's police, until the level holds them itself (issue 17)
 			try
 			{
 				Play(18, pro: true);
