@@ -39,17 +39,22 @@ namespace RunawayBaby
 		{
 			for (int i = 1; i < ls.roads.Length; i++)
 			{
-				string n = ls.roads[i].name;
-				if (n == "road_00_a" || n == "road_00_b") ls.roads[i] = PlayScene.Road(n + "_" + tag);
+				if (Shared(ls.roads[i])) ls.roads[i] = PlayScene.Road(ls.roads[i].name + "_" + tag);
 				if (ls.roads[i].transform.Find(name) == null) add(ls.roads[i].transform);
 			}
 		}
 
-		/// <summary>Puts the prop (once) on the level's fixed roads whose name holds this word.</summary>
+		/// <summary>Puts the prop (once) on the level's own fixed roads whose name holds this word.</summary>
 		static void OnFixed(levelSettings ls, string word, string name, Action<Transform> add)
 		{
 			foreach (GameObject r in ls.roadFixed)
-				if (r.name.Contains(word) && r.transform.Find(name) == null) add(r.transform);
+				if (!Shared(r) && r.name.Contains(word) && r.transform.Find(name) == null) add(r.transform);
+		}
+
+		/// <summary>Whether the road is one of the placeholder roads every level shares.</summary>
+		static bool Shared(GameObject road)
+		{
+			return Array.IndexOf(new[] { "a", "b", "interval", "restart", "start", "levelEnd", "finish", "last" }, road.name.Substring(8)) >= 0;
 		}
 
 		static GameObject Art(string name, Transform parent, Vector3 localPosition)
@@ -163,7 +168,7 @@ namespace RunawayBaby
 		static void Level4(levelSettings ls, commandCenter cc)
 		{
 			GameObject go = cc.peoplePrefab.Length > 10 ? cc.peoplePrefab[10] : null;
-			if (go == null || go.GetComponent<pedestrian>() != null) return;
+			if (go == null || go.GetComponent<people>() == null || go.GetComponent<pedestrian>() != null) return;
 			pedestrian p = go.AddComponent<pedestrian>();
 			p.useLegacyAnimation = true;
 			p.myRigidbodies = go.GetComponent<people>().myRigidbodies;
@@ -173,7 +178,7 @@ namespace RunawayBaby
 		static void Level15(levelSettings ls, commandCenter cc)
 		{
 			GameObject go = cc.miscPrefab[11];
-			if (go.transform.Find("defuseCounter") != null) return;
+			if (go.GetComponent<dynamite>() == null || go.transform.Find("defuseCounter") != null) return;
 			GameObject counter = Host.Obj("defuseCounter", go.transform, new Vector3(0f, 0.4f, 0f));
 			counter.AddComponent<ParticleEmitter>().emit = true;
 			counter.AddComponent<powerUpDefuseCounter>();
