@@ -278,7 +278,7 @@ namespace RunawayBaby
 			Host.Obj("wallTurn", go.transform, new Vector3(-28, 1, 76.5f), 8).AddComponent<BoxCollider>().size = new Vector3(70, 3, 1);
 			r.pathTargets = Targets(go, 61, i => i <= 30 ? new Vector3(0, 0, i * 2) : new Vector3(-2 * (i - 30), 0, 70), i => i <= 30 ? 0 : -90);
 			r.nextRoadConnectionPoint = new Vector3(-62, 0, 70);
-			r.nextRoadRotation = -90;
+			r.roadOriginalTurnAngle = -90;
 			mtn_detour jump = LevelObstacles.Trigger("detour", go.transform, new Vector3(0, 1, 58)).AddComponent<mtn_detour>();
 			jump.roadScript = r;
 			jump.myFunction = 1;

@@ -94,7 +94,7 @@ namespace RunawayBaby.Tests
 
 
 		[Fact]
-		public void Level11_TurnedLeftInTheAirOverTheDetourTheCartLandsAndLives()
+		public void Level11_TurnedLeftInTheAirOverTheDetourTheCartLandsAndLives_OnRoundTheTurnToTheLevelsEnd()
 		{
 			commandCenter cc = Play(11, pro: true);
 			shoppingCart sc = cc.shoppingCartScript;
@@ -109,6 +109,9 @@ namespace RunawayBaby.Tests
 			Assert.True(heading < -10f && heading > -135f);
 			// the camera's tilt eases back and the detour's work ends
 			Assert.True(RunUntil(() => !mtn.enabled, 1f, 0.05f));
+			Assert.False(sc.isDead);
+			// the next road is laid on round the turn: on to the level's end
+			Assert.True(RunUntil(() => sc.isDead || cc.gameManagerScript.GetLevelCompleteTime(11) > 0, 30f, 0.25f));
 			Assert.False(sc.isDead);
 		}
 
