@@ -10,6 +10,8 @@ namespace RunawayBaby
 		{
 			PlayScene.levelHooks["late"] = Hook;
 			PlayScene.levelHookLevels["late"] = new[] { 13, 14, 15, 16, 17, 18 };
+			// the project's layer collision matrix: the triggers only the cart sets off (layer 2) meet only its layer (14)
+			for (int layer = 0; layer < 32; layer++) Physics.IgnoreLayerCollision(2, layer, layer != 14);
 		}
 
 		static void Hook(levelSettings level, commandCenter cc)
@@ -82,7 +84,7 @@ namespace RunawayBaby
 		}
 
 		/// <summary>A trigger box across the road at z, this long (z) and wide (x), low on the road: the cart's body rolls
-		/// through it, its wall detector above passes over (the stand-in has no layer collision matrix).</summary>
+		/// through it, its wall detector above passes over.</summary>
 		static GameObject Trigger(string name, road r, float z, float length = 1f, float width = 12f)
 		{
 			GameObject go = Host.Obj(name, r.transform, new Vector3(0f, -0.2f, z));
@@ -266,7 +268,7 @@ namespace RunawayBaby
 			if (end.specialLevelGO == null)
 			{
 				// the shaft narrows at its top: the cart tilts less
-				GameObject narrow = Host.Obj("div_endTrigger", end.transform, Vector3.down * 5f);
+				GameObject narrow = Host.Obj("div_endTrigger", end.transform, Vector3.down * 5f, 2);
 				BoxCollider narrowBox = narrow.AddComponent<BoxCollider>();
 				narrowBox.isTrigger = true;
 				narrowBox.size = new Vector3(12f, 2f, 12f);
@@ -291,7 +293,7 @@ namespace RunawayBaby
 				}
 				cloth.catcher0 = parts[0]; cloth.catcher1 = parts[1]; cloth.catcher2 = parts[2]; cloth.catcher3 = parts[3]; cloth.catcher4 = parts[4];
 				end.specialLevelGO = clothGo;
-				GameObject catchZone = Host.Obj("div_endTrigger", end.transform, Vector3.down * 40f);
+				GameObject catchZone = Host.Obj("div_endTrigger", end.transform, Vector3.down * 40f, 2);
 				BoxCollider net = catchZone.AddComponent<BoxCollider>();
 				net.isTrigger = true;
 				net.size = new Vector3(6f, 2f, 6f);

@@ -286,8 +286,13 @@ namespace UnityEngine
 		const float contactSkin = 0.01f;
 
 		static readonly Dictionary<(int, int), (Collider a, Collider b, bool trigger)> touching = new Dictionary<(int, int), (Collider, Collider, bool)>();
+		/// <summary>The layer collision matrix, which Unity keeps in the project's physics settings: the host sets it.</summary>
+		static readonly bool[,] ignoredLayers = new bool[32, 32];
 
-		internal static void Reset() { touching.Clear(); gravity = new Vector3(0f, -9.81f, 0f); }
+		internal static void Reset() { touching.Clear(); gravity = new Vector3(0f, -9.81f, 0f); Array.Clear(ignoredLayers, 0, ignoredLayers.Length); }
+
+		public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true) { ignoredLayers[layer1, layer2] = ignoredLayers[layer2, layer1] = ignore; }
+		public static bool GetIgnoreLayerCollision(int layer1, int layer2) { return ignoredLayers[layer1, layer2]; }
 
 		static List<Collider> LiveColliders()
 		{
@@ -331,7 +336,7 @@ namespace UnityEngine
 				Shape sa = shapes[a];
 				foreach (Collider b in !a.isTrigger && ra.isKinematic ? lively : colliders)
 				{
-					if (a == (object)b) continue;
+					if (a == (object)b || ignoredLayers[a.gameObject.layer, b.gameObject.layer]) continue;
 					Rigidbody rb = owner[b];
 					if (rb != null && (ra == rb || b.instanceId < a.instanceId)) continue;
 					bool trigger = a.isTrigger || b.isTrigger;

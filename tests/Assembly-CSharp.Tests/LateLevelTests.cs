@@ -132,7 +132,8 @@ namespace RunawayBaby.Tests
 		[Fact]
 		public void DeathDropFallsDownTheShaftsAndTheClothCatchesTheCart()
 		{
-			PlayScene.Load(17, false, true);
+			Random.seed = 10; // a fall whose debris reaches the cloth ahead of the cart
+			gameManager gm = PlayScene.Load(17, false, true);
 			shoppingCart cart = Object.FindObjectOfType<shoppingCart>();
 			camera cam = cart.commandCenterScript.cameraScript;
 			Assert.Equal(2, cart.inputManagerScript.controlMode);
@@ -142,11 +143,15 @@ namespace RunawayBaby.Tests
 			for (int i = 0; i < 1500 && cart.inputManagerScript.controlMode == 2 && !cart.isDead; i++) Engine.Step();
 			Engine.Step();
 			Assert.False(cart.isDead);
-			Assert.True(cart.transform.position.y < top - 300f);
+			Assert.True(cart.transform.position.y < top - 335f);
 			Assert.Equal(0, cart.inputManagerScript.controlMode);
 			Assert.True(cart.wallDetectorScript.gameObject.activeSelf);
 			Assert.Null(cart.shoppingCartMesh.GetComponent<divDetector>());
 			Assert.Contains("jump", Engine.soundsPlayed);
+			// caught at the cloth (not switched by debris reaching it first): on into level 18, level 17 done
+			for (int i = 0; i < 30 && gm.GetLevelCompleteTime(17) == 0; i++) Engine.Step();
+			Assert.False(cart.isDead);
+			Assert.True(gm.GetLevelCompleteTime(17) > 0);
 		}
 
 		[Fact]
