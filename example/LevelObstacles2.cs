@@ -95,6 +95,7 @@ namespace RunawayBaby
 		{
 			GameObject go = TrackRoad("road_00_trn_chase");
 			GameObject zone = LevelObstacles.Trigger("detour", go.transform, new Vector3(0, 1, 25));
+			zone.layer = 2;
 			zone.GetComponent<BoxCollider>().size = new Vector3(12, 2, 30);
 			zone.AddComponent<trn_detour>().roadScript = go.GetComponent<road>();
 			return go;
@@ -119,7 +120,7 @@ namespace RunawayBaby
 			if (isEngine)
 			{
 				// the horn sounds for the cart ahead of an oncoming engine (turned round: its right is the road's left)
-				GameObject hornZone = Host.Obj("horn", root.transform, new Vector3(TrackX * 0.5f, 1, 30));
+				GameObject hornZone = Host.Obj("horn", root.transform, new Vector3(TrackX * 0.5f, 1, 30), 2);
 				BoxCollider box = hornZone.AddComponent<BoxCollider>();
 				box.isTrigger = true;
 				box.size = new Vector3(-TrackX, 3, 20);

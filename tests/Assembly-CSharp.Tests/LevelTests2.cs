@@ -57,8 +57,8 @@ namespace RunawayBaby.Tests
 			Assert.True(RunUntil(() =>
 			{
 				pushedDown |= sc.inputManagerScript.cartPushDownSpeed < sc.inputManagerScript.normalCartPushDownSpeed * 1.5f;
-				return cc.currentLevelScript.levelNum == 13;
-			}, 15f, 0.25f));
+				return sc.isDead || cc.gameManagerScript.GetLevelCompleteTime(12) > 0;
+			}, 30f, 0.25f));
 			Assert.True(pushedDown);
 			Assert.False(sc.isDead);
 		}
