@@ -194,10 +194,10 @@ namespace RunawayBaby
 			if (endRoad.transform.Find("abominableStart") == null)
 			{
 				road er = endRoad.GetComponent<road>();
-				GameObject snowman = Host.Obj("abominableStart", endRoad.transform, new Vector3(0f, 1.5f, 40f));
+				GameObject snowman = Host.Obj("abominableStart", endRoad.transform, new Vector3(0f, 2.5f, 40f));
 				BoxCollider grab = snowman.AddComponent<BoxCollider>();
 				grab.isTrigger = true;
-				grab.size = new Vector3(8f, 2f, 8f); // clear of the road's floor; he turns to face the cart
+				grab.size = new Vector3(3f, 3f, 3f); // clear of the road's floor however he turns to face the cart; a cart can pass beside him
 				snowman.AddComponent<Rigidbody>().isKinematic = true;
 				Host.Audio(snowman, "roar", 1.5f);
 				Animation jump = Host.Anim(snowman, 1.5f, "jumpOut", "hitEdit");

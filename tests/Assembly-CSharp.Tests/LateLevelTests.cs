@@ -58,21 +58,44 @@ namespace RunawayBaby.Tests
 			Assert.False(cart.isDead);
 		}
 
-		[Fact]
-		public void LastResortEndsWithLiftsFallingAndTheSnowmansAmbush()
+		// Level 14 played to its last road, where the snowman waits in the middle.
+		static shoppingCart ToLastResortsEnd(out gameManager gm)
 		{
-			PlayScene.Load(14, false, true);
+			gm = PlayScene.Load(14, false, true);
 			shoppingCart cart = Object.FindObjectOfType<shoppingCart>();
 			for (int i = 0; i < 1200 && !cart.currentRoadBlockScript.isLevelChangeRoad; i++) Engine.Step();
+			return cart;
+		}
+
+		[Fact]
+		public void LastResortEndsWithLiftsFallingAndTheSnowmansAmbush_ACartBesideHimGetsPastToLevel15()
+		{
+			shoppingCart cart = ToLastResortsEnd(out gameManager gm);
 			Host.Wait(0.5f);
 			skiLift fallen = null;
 			foreach (GameObject go in Host.AllObjects()) if (go.activeInHierarchy && go.GetComponent<skiLift>() != null && go.GetComponent<skiLift>().isDead) fallen = go.GetComponent<skiLift>();
 			Assert.False(fallen.rigidbody.isKinematic);
 			Assert.Contains(fallen.personOnLift, p => p.gameObject.activeSelf && p.parent == null);
+			// he jumps out and roars; the cart rolling on to one side of the road gets past him: level 14 done
+			for (int i = 0; i < 300 && gm.GetLevelCompleteTime(14) == 0 && !cart.isDead; i++) Engine.Step();
+			Assert.Contains("roar", Engine.soundsPlayed);
 			Assert.False(cart.isDead);
+			Assert.True(gm.GetLevelCompleteTime(14) > 0);
+		}
+
+		[Fact]
+		public void LastResortSteeringIntoTheSnowmanKills()
+		{
+			shoppingCart cart = ToLastResortsEnd(out gameManager gm);
+			// the player steers to the middle of the road and straight on again
+			Input.acceleration = new Vector3(0.3f, 0f, 0f);
+			Host.Wait(0.3f);
+			Input.acceleration = new Vector3(-0.3f, 0f, 0f);
+			Host.Wait(0.3f);
+			Input.acceleration = Vector3.zero;
 			Host.Wait(2f);
 			Assert.True(cart.isDead);
-			Assert.Contains("roar", Engine.soundsPlayed);
+			Assert.Equal(0, gm.GetLevelCompleteTime(14));
 		}
 
 		static void TapInWorld(Vector3 world)
