@@ -105,7 +105,7 @@ namespace RunawayBaby.Tests
 		}
 
 		[Fact]
-		public void AbominableChasesWithSnowballsAndTheCartsDynamiteHurtsHim()
+		public void AbominableChasesWithSnowballsAndTheCartsDynamiteHurtsHim_BeatenHeLetsTheLevelEnd()
 		{
 			gameManager gm = PlayScene.Load(15, false, true);
 			shoppingCart cart = Object.FindObjectOfType<shoppingCart>();
@@ -141,15 +141,31 @@ namespace RunawayBaby.Tests
 			int left = level.dynamiteLeft;
 			for (int i = 0; i < 120 && level.dynamiteLeft == left; i++)
 			{
-				foreach (GameObject go in Host.AllObjects())
-				{
-					if (!go.activeInHierarchy || go.name != "dynamiteBox" || Mathf.Abs(go.transform.position.y - cart.transform.position.y) > 12f) continue;
-					Vector3 p = Camera.main.WorldToScreenPoint(go.transform.position);
-					if (p.z > 0f && p.x > 0f && p.x < Screen.width && p.y > 0f && p.y < Screen.height) { TapInWorld(go.transform.position); break; }
-				}
+				GameObject box = LateLevelTests2.OnScreen("dynamiteBox");
+				if (box != null) TapInWorld(box.transform.position);
 				Host.Wait(0.25f);
 			}
 			Assert.Equal(left + 2, level.dynamiteLeft);
+
+			// on until he is beaten (tapping him and the boxes falling by): the closing roads come, the camera turns back
+			// round ahead of the cart and the level's last road leaves the snow behind
+			for (int i = 0; i < 3000 && !level.abominableIsDead && !cart.isDead; i++)
+			{
+				GameObject box = LateLevelTests2.OnScreen("dynamiteBox") ?? LateLevelTests2.OnScreen("healthBox");
+				if (box != null) TapInWorld(box.transform.position);
+				else if (level.dynamiteLeft > 0 && i % 15 == 0) TapInWorld(man.transform.TransformPoint(0f, 2f, 0f));
+				Engine.Step();
+			}
+			Assert.Equal(level.hitToKillAbominable, gm.checkpoint);
+			for (int i = 0; i < 1500 && !cart.isDead && !cart.currentRoadBlockScript.isLevelChangeRoad; i++) Engine.Step();
+			Assert.Equal(0, cart.inputManagerScript.controlMode);
+			Assert.True(cart.snowDust.gameObject.activeSelf);
+			Assert.False(cart.tireMarksTrail[0].gameObject.activeSelf);
+			for (int i = 0; i < 300 && !cart.isDead && gm.GetLevelCompleteTime(15) == 0; i++) Engine.Step();
+			Assert.False(cart.isDead);
+			Assert.False(cart.snowDust.gameObject.activeSelf);
+			Assert.True(cart.tireMarksTrail[0].gameObject.activeSelf);
+			Assert.True(gm.GetLevelCompleteTime(15) > 0);
 		}
 
 		[Fact]

@@ -22,7 +22,7 @@ namespace RunawayBaby.Tests
 			return cart;
 		}
 
-		static GameObject OnScreen(string name)
+		internal static GameObject OnScreen(string name)
 		{
 			foreach (GameObject go in Host.AllObjects())
 			{
@@ -67,19 +67,6 @@ namespace RunawayBaby.Tests
 			while (tree.gameObject.activeSelf && Time.time < shown + 10f) Engine.Step();
 			Assert.InRange(Time.time - shown, 4.9f, 5.2f);
 			Assert.Contains(tree.transform.GetSiblingIndex(), cart.commandCenterScript.staticObjTypeVancant[tree.transform.parent.GetSiblingIndex()]);
-		}
-
-		[Fact]
-		public void AbominableLevelEndLeavesTheSnowBehind()
-		{
-			shoppingCart cart = StartAbominable(out gameManager gm);
-			for (int i = 0; i < 1200 && !cart.currentRoadBlockScript.isLevelChangeRoad; i++) Engine.Step();
-			Assert.True(cart.snowDust.gameObject.activeSelf);
-			Assert.False(cart.tireMarksTrail[0].gameObject.activeSelf);
-			Host.Wait(2f);
-			Assert.True(cart.currentRoadBlockScript.isLevelChangeRoad);
-			Assert.False(cart.snowDust.gameObject.activeSelf);
-			Assert.True(cart.tireMarksTrail[0].gameObject.activeSelf);
 		}
 
 		[Fact]
