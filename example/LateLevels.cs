@@ -523,18 +523,15 @@ namespace RunawayBaby
 			{
 				road er = endRoad.GetComponent<road>();
 				Trigger("abm_disableSnowTrailTrigger", er, 30f).AddComponent<abm_disableSnowTrailTrigger>().roadScript = er;
-			}
-			// the closing roads, held back (99) until he dies, when abominableSnowman.cs lays them from the next road on (the
-			// first comes once early on too); the second turns the camera back round ahead of the cart
-			road turn = PlayScene.Road("road_00_abm_turn").GetComponent<road>();
-			if (turn.transform.Find("abm_rotationTrigger") == null)
-			{
-				abm_rotationTrigger back = Trigger("abm_rotationTrigger", turn, 8f).AddComponent<abm_rotationTrigger>();
-				back.roadScript = turn;
+				// and turns the camera back round ahead of the cart
+				abm_rotationTrigger back = Trigger("abm_rotationTrigger", er, 8f).AddComponent<abm_rotationTrigger>();
+				back.roadScript = er;
 				back.rotationType = 1;
 			}
-			GameObject[] closing = { PlayScene.Road("road_00_abm_close0"), turn.gameObject, PlayScene.Road("road_00_abm_close1"), PlayScene.Road("road_00_abm_close2") };
-			foreach (GameObject c in closing) ThickFloor(c);
+			// the closing roads, held back (99) until he dies, when abominableSnowman.cs lays them from the next road on
+			// (the first comes once early on too)
+			GameObject[] closing = new GameObject[4];
+			for (int i = 0; i < 4; i++) ThickFloor(closing[i] = PlayScene.Road("road_00_abm_close" + i));
 			level.roadFixed = new[] { level.roadFixed[0], level.roadFixed[1], closing[0], closing[1], closing[2], closing[3], endRoad };
 			level.roadFixedActivationNum = new[] { 0, 1, 2, 99, 99, 99, 99 };
 		}

@@ -147,8 +147,8 @@ namespace RunawayBaby.Tests
 			}
 			Assert.Equal(left + 2, level.dynamiteLeft);
 
-			// on until he is beaten (tapping him and the boxes falling by): the closing roads come, the camera turns back
-			// round ahead of the cart and the level's last road leaves the snow behind
+			// on until he is beaten (tapping him and the boxes falling by): the closing roads come, and the level's last road
+			// leaves the snow behind with the camera turned back round ahead of the cart
 			for (int i = 0; i < 3000 && !level.abominableIsDead && !cart.isDead; i++)
 			{
 				GameObject box = LateLevelTests2.OnScreen("dynamiteBox") ?? LateLevelTests2.OnScreen("healthBox");
@@ -158,11 +158,11 @@ namespace RunawayBaby.Tests
 			}
 			Assert.Equal(level.hitToKillAbominable, gm.checkpoint);
 			for (int i = 0; i < 1500 && !cart.isDead && !cart.currentRoadBlockScript.isLevelChangeRoad; i++) Engine.Step();
-			Assert.Equal(0, cart.inputManagerScript.controlMode);
 			Assert.True(cart.snowDust.gameObject.activeSelf);
 			Assert.False(cart.tireMarksTrail[0].gameObject.activeSelf);
 			for (int i = 0; i < 300 && !cart.isDead && gm.GetLevelCompleteTime(15) == 0; i++) Engine.Step();
 			Assert.False(cart.isDead);
+			Assert.Equal(0, cart.inputManagerScript.controlMode);
 			Assert.False(cart.snowDust.gameObject.activeSelf);
 			Assert.True(cart.tireMarksTrail[0].gameObject.activeSelf);
 			Assert.True(gm.GetLevelCompleteTime(15) > 0);
