@@ -294,6 +294,12 @@ namespace RunawayBaby.Tests
 				PlayScene.Load(14, false, true);
 				shoppingCart cart = Object.FindObjectOfType<shoppingCart>();
 				for (int i = 0; i < 1200 && !cart.currentRoadBlockScript.isLevelChangeRoad; i++) Engine.Step();
+				// the player steers to the middle of the road, into the snowman
+				Input.acceleration = new Vector3(0.3f, 0f, 0f);
+				Host.Wait(0.3f);
+				Input.acceleration = new Vector3(-0.3f, 0f, 0f);
+				Host.Wait(0.3f);
+				Input.acceleration = Vector3.zero;
 				Transform tree = cart.currentRoadBlockScript.transform.Find("deco/outerTree");
 				Quaternion standing = tree.rotation;
 				for (int i = 0; i < 120 && !cart.isDead; i++)
