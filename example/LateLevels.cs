@@ -10,6 +10,8 @@ namespace RunawayBaby
 		{
 			PlayScene.levelHooks["late"] = Hook;
 			PlayScene.levelHookLevels["late"] = new[] { 13, 14, 15, 16, 17, 18 };
+			// the project's layer collision matrix: the triggers only the cart sets off (layer 2) meet only its layer (14)
+			for (int layer = 0; layer < 32; layer++) Physics.IgnoreLayerCollision(2, layer, layer != 14);
 		}
 
 		static void Hook(levelSettings level, commandCenter cc)
@@ -82,7 +84,7 @@ namespace RunawayBaby
 		}
 
 		/// <summary>A trigger box across the road at z, this long (z) and wide (x), low on the road: the cart's body rolls
-		/// through it, its wall detector above passes over (the stand-in has no layer collision matrix).</summary>
+		/// through it, its wall detector above passes over.</summary>
 		static GameObject Trigger(string name, road r, float z, float length = 1f, float width = 12f)
 		{
 			GameObject go = Host.Obj(name, r.transform, new Vector3(0f, -0.2f, z));
@@ -192,10 +194,10 @@ namespace RunawayBaby
 			if (endRoad.transform.Find("abominableStart") == null)
 			{
 				road er = endRoad.GetComponent<road>();
-				GameObject snowman = Host.Obj("abominableStart", endRoad.transform, new Vector3(0f, 1.5f, 40f));
+				GameObject snowman = Host.Obj("abominableStart", endRoad.transform, new Vector3(0f, 2.5f, 40f));
 				BoxCollider grab = snowman.AddComponent<BoxCollider>();
 				grab.isTrigger = true;
-				grab.size = new Vector3(8f, 2f, 8f); // clear of the road's floor; he turns to face the cart
+				grab.size = new Vector3(3f, 3f, 3f); // clear of the road's floor however he turns to face the cart; a cart can pass beside him
 				snowman.AddComponent<Rigidbody>().isKinematic = true;
 				Host.Audio(snowman, "roar", 1.5f);
 				Animation jump = Host.Anim(snowman, 1.5f, "jumpOut", "hitEdit");
@@ -266,7 +268,7 @@ namespace RunawayBaby
 			if (end.specialLevelGO == null)
 			{
 				// the shaft narrows at its top: the cart tilts less
-				GameObject narrow = Host.Obj("div_endTrigger", end.transform, Vector3.down * 5f);
+				GameObject narrow = Host.Obj("div_endTrigger", end.transform, Vector3.down * 5f, 2);
 				BoxCollider narrowBox = narrow.AddComponent<BoxCollider>();
 				narrowBox.isTrigger = true;
 				narrowBox.size = new Vector3(12f, 2f, 12f);
@@ -291,7 +293,7 @@ namespace RunawayBaby
 				}
 				cloth.catcher0 = parts[0]; cloth.catcher1 = parts[1]; cloth.catcher2 = parts[2]; cloth.catcher3 = parts[3]; cloth.catcher4 = parts[4];
 				end.specialLevelGO = clothGo;
-				GameObject catchZone = Host.Obj("div_endTrigger", end.transform, Vector3.down * 40f);
+				GameObject catchZone = Host.Obj("div_endTrigger", end.transform, Vector3.down * 40f, 2);
 				BoxCollider net = catchZone.AddComponent<BoxCollider>();
 				net.isTrigger = true;
 				net.size = new Vector3(6f, 2f, 6f);
@@ -521,8 +523,17 @@ namespace RunawayBaby
 			{
 				road er = endRoad.GetComponent<road>();
 				Trigger("abm_disableSnowTrailTrigger", er, 30f).AddComponent<abm_disableSnowTrailTrigger>().roadScript = er;
+				// and turns the camera back round ahead of the cart
+				abm_rotationTrigger back = Trigger("abm_rotationTrigger", er, 8f).AddComponent<abm_rotationTrigger>();
+				back.roadScript = er;
+				back.rotationType = 1;
 			}
-			level.roadFixed[2] = endRoad;
+			// the closing roads, held back (99) until he dies, when abominableSnowman.cs lays them from the next road on
+			// (the first comes once early on too)
+			GameObject[] closing = new GameObject[4];
+			for (int i = 0; i < 4; i++) ThickFloor(closing[i] = PlayScene.Road("road_00_abm_close" + i));
+			level.roadFixed = new[] { level.roadFixed[0], level.roadFixed[1], closing[0], closing[1], closing[2], closing[3], endRoad };
+			level.roadFixedActivationNum = new[] { 0, 1, 2, 99, 99, 99, 99 };
 		}
 
 		// 16 WALLED-IN: snow dust and trail from the start, the camera going very high, narrow parts with other turn limits.

@@ -95,6 +95,7 @@ namespace RunawayBaby
 		{
 			GameObject go = TrackRoad("road_00_trn_chase");
 			GameObject zone = LevelObstacles.Trigger("detour", go.transform, new Vector3(0, 1, 25));
+			zone.layer = 2;
 			zone.GetComponent<BoxCollider>().size = new Vector3(12, 2, 30);
 			zone.AddComponent<trn_detour>().roadScript = go.GetComponent<road>();
 			return go;
@@ -119,7 +120,7 @@ namespace RunawayBaby
 			if (isEngine)
 			{
 				// the horn sounds for the cart ahead of an oncoming engine (turned round: its right is the road's left)
-				GameObject hornZone = Host.Obj("horn", root.transform, new Vector3(TrackX * 0.5f, 1, 30));
+				GameObject hornZone = Host.Obj("horn", root.transform, new Vector3(TrackX * 0.5f, 1, 30), 2);
 				BoxCollider box = hornZone.AddComponent<BoxCollider>();
 				box.isTrigger = true;
 				box.size = new Vector3(-TrackX, 3, 20);
@@ -278,7 +279,7 @@ namespace RunawayBaby
 			Host.Obj("wallTurn", go.transform, new Vector3(-28, 1, 76.5f), 8).AddComponent<BoxCollider>().size = new Vector3(70, 3, 1);
 			r.pathTargets = Targets(go, 61, i => i <= 30 ? new Vector3(0, 0, i * 2) : new Vector3(-2 * (i - 30), 0, 70), i => i <= 30 ? 0 : -90);
 			r.nextRoadConnectionPoint = new Vector3(-62, 0, 70);
-			r.nextRoadRotation = -90;
+			r.roadOriginalTurnAngle = -90;
 			mtn_detour jump = LevelObstacles.Trigger("detour", go.transform, new Vector3(0, 1, 58)).AddComponent<mtn_detour>();
 			jump.roadScript = r;
 			jump.myFunction = 1;

@@ -58,21 +58,44 @@ namespace RunawayBaby.Tests
 			Assert.False(cart.isDead);
 		}
 
-		[Fact]
-		public void LastResortEndsWithLiftsFallingAndTheSnowmansAmbush()
+		// Level 14 played to its last road, where the snowman waits in the middle.
+		static shoppingCart ToLastResortsEnd(out gameManager gm)
 		{
-			PlayScene.Load(14, false, true);
+			gm = PlayScene.Load(14, false, true);
 			shoppingCart cart = Object.FindObjectOfType<shoppingCart>();
 			for (int i = 0; i < 1200 && !cart.currentRoadBlockScript.isLevelChangeRoad; i++) Engine.Step();
+			return cart;
+		}
+
+		[Fact]
+		public void LastResortEndsWithLiftsFallingAndTheSnowmansAmbush_ACartBesideHimGetsPastToLevel15()
+		{
+			shoppingCart cart = ToLastResortsEnd(out gameManager gm);
 			Host.Wait(0.5f);
 			skiLift fallen = null;
 			foreach (GameObject go in Host.AllObjects()) if (go.activeInHierarchy && go.GetComponent<skiLift>() != null && go.GetComponent<skiLift>().isDead) fallen = go.GetComponent<skiLift>();
 			Assert.False(fallen.rigidbody.isKinematic);
 			Assert.Contains(fallen.personOnLift, p => p.gameObject.activeSelf && p.parent == null);
+			// he jumps out and roars; the cart rolling on to one side of the road gets past him: level 14 done
+			for (int i = 0; i < 300 && gm.GetLevelCompleteTime(14) == 0 && !cart.isDead; i++) Engine.Step();
+			Assert.Contains("roar", Engine.soundsPlayed);
 			Assert.False(cart.isDead);
+			Assert.True(gm.GetLevelCompleteTime(14) > 0);
+		}
+
+		[Fact]
+		public void LastResortSteeringIntoTheSnowmanKills()
+		{
+			shoppingCart cart = ToLastResortsEnd(out gameManager gm);
+			// the player steers to the middle of the road and straight on again
+			Input.acceleration = new Vector3(0.3f, 0f, 0f);
+			Host.Wait(0.3f);
+			Input.acceleration = new Vector3(-0.3f, 0f, 0f);
+			Host.Wait(0.3f);
+			Input.acceleration = Vector3.zero;
 			Host.Wait(2f);
 			Assert.True(cart.isDead);
-			Assert.Contains("roar", Engine.soundsPlayed);
+			Assert.Equal(0, gm.GetLevelCompleteTime(14));
 		}
 
 		static void TapInWorld(Vector3 world)
@@ -82,7 +105,7 @@ namespace RunawayBaby.Tests
 		}
 
 		[Fact]
-		public void AbominableChasesWithSnowballsAndTheCartsDynamiteHurtsHim()
+		public void AbominableChasesWithSnowballsAndTheCartsDynamiteHurtsHim_BeatenHeLetsTheLevelEnd()
 		{
 			gameManager gm = PlayScene.Load(15, false, true);
 			shoppingCart cart = Object.FindObjectOfType<shoppingCart>();
@@ -118,21 +141,38 @@ namespace RunawayBaby.Tests
 			int left = level.dynamiteLeft;
 			for (int i = 0; i < 120 && level.dynamiteLeft == left; i++)
 			{
-				foreach (GameObject go in Host.AllObjects())
-				{
-					if (!go.activeInHierarchy || go.name != "dynamiteBox" || Mathf.Abs(go.transform.position.y - cart.transform.position.y) > 12f) continue;
-					Vector3 p = Camera.main.WorldToScreenPoint(go.transform.position);
-					if (p.z > 0f && p.x > 0f && p.x < Screen.width && p.y > 0f && p.y < Screen.height) { TapInWorld(go.transform.position); break; }
-				}
+				GameObject box = LateLevelTests2.OnScreen("dynamiteBox");
+				if (box != null) TapInWorld(box.transform.position);
 				Host.Wait(0.25f);
 			}
 			Assert.Equal(left + 2, level.dynamiteLeft);
+
+			// on until he is beaten (tapping him and the boxes falling by): the closing roads come, and the level's last road
+			// leaves the snow behind with the camera turned back round ahead of the cart
+			for (int i = 0; i < 3000 && !level.abominableIsDead && !cart.isDead; i++)
+			{
+				GameObject box = LateLevelTests2.OnScreen("dynamiteBox") ?? LateLevelTests2.OnScreen("healthBox");
+				if (box != null) TapInWorld(box.transform.position);
+				else if (level.dynamiteLeft > 0 && i % 15 == 0) TapInWorld(man.transform.TransformPoint(0f, 2f, 0f));
+				Engine.Step();
+			}
+			Assert.Equal(level.hitToKillAbominable, gm.checkpoint);
+			for (int i = 0; i < 1500 && !cart.isDead && !cart.currentRoadBlockScript.isLevelChangeRoad; i++) Engine.Step();
+			Assert.True(cart.snowDust.gameObject.activeSelf);
+			Assert.False(cart.tireMarksTrail[0].gameObject.activeSelf);
+			for (int i = 0; i < 300 && !cart.isDead && gm.GetLevelCompleteTime(15) == 0; i++) Engine.Step();
+			Assert.False(cart.isDead);
+			Assert.Equal(0, cart.inputManagerScript.controlMode);
+			Assert.False(cart.snowDust.gameObject.activeSelf);
+			Assert.True(cart.tireMarksTrail[0].gameObject.activeSelf);
+			Assert.True(gm.GetLevelCompleteTime(15) > 0);
 		}
 
 		[Fact]
 		public void DeathDropFallsDownTheShaftsAndTheClothCatchesTheCart()
 		{
-			PlayScene.Load(17, false, true);
+			Random.seed = 10; // a fall whose debris reaches the cloth ahead of the cart
+			gameManager gm = PlayScene.Load(17, false, true);
 			shoppingCart cart = Object.FindObjectOfType<shoppingCart>();
 			camera cam = cart.commandCenterScript.cameraScript;
 			Assert.Equal(2, cart.inputManagerScript.controlMode);
@@ -142,11 +182,15 @@ namespace RunawayBaby.Tests
 			for (int i = 0; i < 1500 && cart.inputManagerScript.controlMode == 2 && !cart.isDead; i++) Engine.Step();
 			Engine.Step();
 			Assert.False(cart.isDead);
-			Assert.True(cart.transform.position.y < top - 300f);
+			Assert.True(cart.transform.position.y < top - 335f);
 			Assert.Equal(0, cart.inputManagerScript.controlMode);
 			Assert.True(cart.wallDetectorScript.gameObject.activeSelf);
 			Assert.Null(cart.shoppingCartMesh.GetComponent<divDetector>());
 			Assert.Contains("jump", Engine.soundsPlayed);
+			// caught at the cloth (not switched by debris reaching it first): on into level 18, level 17 done
+			for (int i = 0; i < 30 && gm.GetLevelCompleteTime(17) == 0; i++) Engine.Step();
+			Assert.False(cart.isDead);
+			Assert.True(gm.GetLevelCompleteTime(17) > 0);
 		}
 
 		[Fact]
