@@ -119,8 +119,7 @@ namespace RunawayBaby
 			for (int side = 0; side < 2; side++)
 			{
 				float x = side == 0 ? -3f : 3f;
-				GameObject h = Host.Obj(side == 0 ? "holeLeft" : "holeRight", holes.transform, new Vector3(x, 0, 30));
-				h.AddComponent<MeshRenderer>();
+				GameObject h = Solid(Host.Obj(side == 0 ? "holeLeft" : "holeRight", holes.transform, new Vector3(x, 0, 30)), new Vector3(4, 1, 4));
 				h.SetActive(false);
 				hole.holeObsticle[side] = h;
 				Transform[] pos = side == 0 ? hole.leftPos : hole.rightPos;
@@ -128,9 +127,7 @@ namespace RunawayBaby
 				GameObject[] vehicles = side == 0 ? hole.leftSideVehicles : hole.rightSideVehicles;
 				for (int v = 0; v < 3; v++)
 				{
-					GameObject car = Host.Obj("holeVehicle" + side + v, holes.transform);
-					car.AddComponent<MeshRenderer>();
-					car.AddComponent<Rigidbody>().isKinematic = true;
+					GameObject car = Solid(Host.Obj("holeVehicle" + side + v, holes.transform), new Vector3(3, 2, 5));
 					car.SetActive(false);
 					vehicles[v] = car;
 				}
@@ -149,16 +146,15 @@ namespace RunawayBaby
 			Animation lights = Host.Anim(crossing, 2f, "crossingLights");
 			lights.clip = lights.GetClip("crossingLights");
 			tc.roadScript = r;
-			tc.trainEngineStartPoint = Host.Obj("trainEngineStartPoint", crossing.transform, new Vector3(-60, 0, 12)).transform;
-			tc.trainTarget = Host.Obj("trainTarget", crossing.transform, new Vector3(60, 0, 12)).transform;
+			tc.trainEngineStartPoint = Host.Obj("trainEngineStartPoint", crossing.transform, new Vector3(-250, 0, 12)).transform;
+			tc.trainTarget = Host.Obj("trainTarget", crossing.transform, new Vector3(80, 0, 12)).transform;
 			tc.trainContainer = Host.Obj("trainContainer", crossing.transform);
 			tc.trains = new Transform[5];
 			tc.trainConnectionPoint = new Transform[5];
 			for (int i = 0; i < 5; i++)
 			{
-				GameObject car = Host.Obj(i == 0 ? "trainEngine" : "trainCar" + i, tc.trainContainer.transform, new Vector3(-60 - 16 * i, 0, 12));
-				car.AddComponent<MeshRenderer>();
-				tc.trains[i] = car.transform;
+				GameObject car = Host.Obj(i == 0 ? "trainEngine" : "trainCar" + i, tc.trainContainer.transform, new Vector3(-250 - 16 * i, 0, 12));
+				tc.trains[i] = Solid(car, new Vector3(14, 3, 3)).transform;
 			}
 			// each car hooks on behind the one in front; the first car behind the last, going round
 			for (int i = 0; i < 5; i++)
@@ -676,6 +672,18 @@ namespace RunawayBaby
 			BoxCollider box = go.AddComponent<BoxCollider>();
 			box.isTrigger = true;
 			box.size = new Vector3(12, 2, depth);
+			return go;
+		}
+
+		/// <summary>A fixed obstacle the cart crashes into (layer 13, drag 6: the cart's collision kills it head on): its box standing on the road, a renderer.</summary>
+		static GameObject Solid(GameObject go, Vector3 size)
+		{
+			go.layer = 13;
+			go.AddComponent<MeshRenderer>();
+			Host.KinematicBody(go).drag = 6;
+			BoxCollider box = go.AddComponent<BoxCollider>();
+			box.center = new Vector3(0, size.y * 0.5f, 0);
+			box.size = size;
 			return go;
 		}
 

@@ -112,13 +112,16 @@ namespace RunawayBaby.Tests
 			Assert.Contains("metalHit1", Engine.soundsPlayed);
 			res_hole hole = All<res_hole>().First(h => h.holeObsticle[1].activeSelf);
 			Assert.Single(hole.rightSideVehicles, v => v.activeSelf);
+			// steered into the open hole's lane, the cart crashes into what stands there first
+			Assert.True(Drive(cc, 3f, () => cc.shoppingCartScript.isDead, 20f));
+			Assert.InRange(cc.shoppingCart.transform.position.z, hole.holeObsticle[1].transform.position.z - 10f, hole.holeObsticle[1].transform.position.z);
+			Assert.Contains("death0", Engine.soundsPlayed);
 		}
 
 		[Fact]
-		public void Level4_AHoleRoadUsedAgainKeepsNoVehicleWithoutItsHole()
+		public void Level4_AHoleRoadUsedAgainKeepsNoVehicleWithoutItsHole_TheMiddleLaneLeadsPastTheTrainsToLevel5()
 		{
 			commandCenter cc = Play(4);
-			int holeRoads = 0;
 			Assert.True(RunUntil(() =>
 			{
 				foreach (res_hole h in All<res_hole>().Where(h => h.gameObject.activeInHierarchy))
@@ -126,9 +129,9 @@ namespace RunawayBaby.Tests
 					Assert.True(h.holeObsticle[0].activeSelf || h.leftSideVehicles.All(v => !v.activeSelf));
 					Assert.True(h.holeObsticle[1].activeSelf || h.rightSideVehicles.All(v => !v.activeSelf));
 				}
-				holeRoads = Math.Max(holeRoads, (int)cc.shoppingCart.transform.position.z / 120);
-				return holeRoads >= 13;
-			}, 90f));
+				return cc.gameManagerScript.GetPlayerLevel() == 5;
+			}, 130f));
+			Assert.Contains("levelChange", Engine.soundsPlayed);
 		}
 
 		[Fact]
