@@ -215,7 +215,7 @@ namespace RunawayBaby
 			ls.hasFixedIntervalRoad = true;
 			ls.intervalBeforeFixedRoad = 2;
 			if (OnPlaceholders(ls.roads)) ls.roads = new[] { Once("bigFootRoad", BigFootRoad), WideRoad(StaticRoad("road_00_fun_a", 3)), WideRoad(StaticRoad("road_00_fun_b", 3)) };
-			if (OnPlaceholders(ls.roadFixed)) ls.roadFixed = new[] { WideRoad(PlayScene.Road("road_00_fun_restart")), WideRoad(PlayScene.Road("road_00_fun_start")), Once("forestExitRoad", () => WideRoad(ForestExitRoad())) };
+			if (OnPlaceholders(ls.roadFixed)) ls.roadFixed = new[] { WideRoad(PlayScene.Road("road_00_fun_restart")), WideRoad(PlayScene.Road("road_00_fun_start")), Once("forestExitRoad", ForestExitRoad) };
 			ls.roadFixedActivationNum = new[] { 0, 1, 8 };
 		}
 
@@ -278,22 +278,36 @@ namespace RunawayBaby
 			return go;
 		}
 
-		/// <summary>The forest's way out: three paths (one opened each time, through a door), the other two closed.</summary>
+		/// <summary>The forest's way out: three paths from the road's start to the three exits roadManager lays the next level
+		/// at (one opened each time, through a door; the other two exits closed). Each path is a forest road of its own (floor
+		/// and trees on layer 9, the road's own floor only at its start) turned and climbing towards its exit.</summary>
 		static GameObject ForestExitRoad()
 		{
-			GameObject go = PlayScene.Road("road_00_fun_levelEnd", 0, PlayScene.RoadLength, true);
+			GameObject go = PlayScene.Road("road_00_fun_levelEnd", 0, 70, true);
 			road r = go.GetComponent<road>();
+			go.transform.Find("floor").localPosition = new Vector3(0, -0.5f, 5);
+			go.transform.Find("floor").GetComponent<BoxCollider>().size = new Vector3(12, 1, 10);
+			go.transform.Find("wallLeft").gameObject.SetActive(false);
+			go.transform.Find("wallRight").gameObject.SetActive(false);
 			GameObject exits = Host.Obj("forestExits", go.transform);
+			float[] exitX = { -20.97065f, -0.4485f, 16.88909f };
 			for (int i = 0; i < 3; i++)
 			{
-				GameObject path = Host.Obj("path" + i, exits.transform);
+				// from a step below the road's start (the cart drops onto it) up to the exit's height
+				Vector3 exit = new Vector3(exitX[i], 0.8376f + 0.05f, 71.76455f);
+				GameObject path = Host.Obj("path" + i, exits.transform, Vector3.down * 0.05f);
 				Host.Audio(path, "doorCreak");
+				GameObject floor = Host.Obj("pathFloor", path.transform, new Vector3(0, -0.5f, exit.magnitude * 0.5f), 9);
+				floor.AddComponent<BoxCollider>().size = new Vector3(24, 1, exit.magnitude + 2);
+				for (int side = 0; side < 2; side++)
+					Host.Obj("pathTrees", path.transform, new Vector3(side == 0 ? -12.5f : 12.5f, 1, exit.magnitude * 0.5f), 9).AddComponent<BoxCollider>().size = new Vector3(1, 3, exit.magnitude);
 				GameObject door = Host.Obj("door", path.transform, new Vector3(0, 1.1f, 20));
 				Host.Anim(door, 1f, "doorOpen").clip = door.animation.GetClip("doorOpen");
 				BoxCollider box = door.AddComponent<BoxCollider>();
 				box.isTrigger = true;
-				box.size = new Vector3(12, 2, 1);
+				box.size = new Vector3(24, 2, 1);
 				door.AddComponent<fun_door>();
+				path.transform.localRotation = Quaternion.LookRotation(exit);
 				path.SetActive(false);
 			}
 			for (int i = 0; i < 2; i++) Host.Obj("closedPath" + i, exits.transform).AddComponent<MeshRenderer>();

@@ -158,7 +158,7 @@ namespace RunawayBaby.Tests
 		}
 
 		[Fact]
-		public void Level5_OffThePathTheButterflyBites_BackOnItTheCartReachesTheDoorThatOpens()
+		public void Level5_OffThePathTheButterflyBites_BackOnItTheCartReachesTheDoorThatOpens_ItsPathLeadsToLevel6()
 		{
 			commandCenter cc = Play(5);
 			level_fun fun = cc.currentLevelScript.GetComponent<level_fun>();
@@ -174,6 +174,17 @@ namespace RunawayBaby.Tests
 			Assert.Contains("doorCreak", Engine.soundsPlayed);
 			Assert.Equal(health, cc.gameManagerScript.health);
 			Assert.False(fun.butterFly.gameObject.activeSelf);
+			// the open path leads to the exit where level 6's first road lies: through the time card onto it
+			road exit = cc.shoppingCartScript.currentRoadBlockScript;
+			Assert.True(Drive(cc, exit.transform.TransformPoint(exit.nextRoadConnectionPoint).x, () => Time.timeScale == 0f, 10f));
+			Assert.Equal(6, cc.gameManagerScript.GetPlayerLevel());
+			GameObject next = cc.shoppingCartScript.timeReportContainerScript.continueBtn.gameObject;
+			Assert.True(RunUntil(() => next.activeInHierarchy, 5f));
+			Host.Wait(0.5f);
+			Host.Tap(next, cc.CameraUI);
+			Assert.True(RunUntil(() => cc.shoppingCartScript.currentRoadBlockScript.levelRoadNum == 2, 8f));
+			Assert.Equal(6, cc.shoppingCartScript.currentRoadBlockScript.levelSettingsScript.levelNum);
+			Assert.False(cc.shoppingCartScript.isDead);
 		}
 
 		[Fact]
