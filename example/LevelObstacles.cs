@@ -635,10 +635,10 @@ namespace RunawayBaby
 			return Host.Prefab(root);
 		}
 
-		/// <summary>A flame left burning on the road where a ray hit: it costs a balloon (layer 9 hazard).</summary>
+		/// <summary>A flame left burning on the road where a ray hit: it costs a balloon (layer 18, the level's hazard).</summary>
 		static GameObject Flame()
 		{
-			GameObject root = Host.Obj("flame", null, Vector3.zero, 9);
+			GameObject root = Host.Obj("flame", null, Vector3.zero, 18);
 			Host.KinematicBody(root);
 			BoxCollider box = root.AddComponent<BoxCollider>();
 			box.isTrigger = true;

@@ -289,7 +289,13 @@ namespace RunawayBaby.Tests
 			Assert.Equal(3, All<ufo>().Count(u => u.gameObject.activeSelf));
 			ufo shooting = null;
 			Assert.True(RunUntil(() => (shooting = All<ufo>().FirstOrDefault(u => u.rayRenderer.enabled)) != null, 20f));
-			Assert.Contains(shooting.targetRoadBlockScript.flameSpawnedList, f => f.activeSelf && f.name == "flame");
+			GameObject flame = shooting.targetRoadBlockScript.flameSpawnedList.First(f => f.activeSelf && f.name == "flame");
+			// driven through, the flame burns one balloon and goes out; the cart rolls on
+			int health = cc.gameManagerScript.health;
+			Assert.True(Drive(cc, flame.transform.position.x, () => !flame.collider.enabled, 20f));
+			Assert.Equal(health - 1, cc.gameManagerScript.health);
+			Assert.Contains("metalHit3", Engine.soundsPlayed);
+			Assert.False(cc.shoppingCartScript.isDead);
 		}
 
 		[Fact]

@@ -12,8 +12,8 @@ namespace RunawayBaby.Tests
 	public class LevelTests3 : LevelTest
 	{
 		/// <summary>The player taps what the condition picks whenever it is in sight and tilts the phone to steer round
-		/// the flames burning ahead on the road, until done (false if never within the time).</summary>
-		static bool ShootUntil(Func<Component> pick, Func<bool> done, float seconds)
+		/// the flames burning ahead on the road and to the ray guns lying there, until done (false if never within the time).</summary>
+		static bool ShootUntil(Func<Component> pick, Func<bool> done, float seconds, bool toRayGuns = true)
 		{
 			Transform cart = GameObject.Find("shoppingCart").transform;
 			for (float t = 0; t < seconds; t += 0.1f)
@@ -21,11 +21,13 @@ namespace RunawayBaby.Tests
 				if (done()) return true;
 				Component target = pick();
 				if (target != null) Host.Tap(Host.ScreenPoint(target.gameObject, Camera.main));
-				// the nearest lane clear of the flames on the next 40 m
-				float[] ahead = Host.AllObjects().Where(f => f.name == "flame" && f.activeInHierarchy && f.transform.position.z > cart.position.z - 2f
-					&& f.transform.position.z < cart.position.z + 40f).Select(f => f.transform.position.x).ToArray();
-				float x = Enumerable.Range(0, 7).Select(i => -4.5f + i * 1.5f).OrderByDescending(l => Mathf.Min(2.5f, ahead.Select(f => Mathf.Abs(f - l)).DefaultIfEmpty(9f).Min()))
-					.ThenBy(l => Mathf.Abs(l - cart.position.x)).First();
+				// the lane clear of the flames on the next 40 m nearest to the next ray gun lying there (or to the cart)
+				GameObject[] ahead = Host.AllObjects().Where(f => f.activeInHierarchy && (f.name == "flame" || f.CompareTag("rayGun") && f.layer == 20)
+					&& f.transform.position.z > cart.position.z - 2f && f.transform.position.z < cart.position.z + 40f).OrderBy(f => f.transform.position.z).ToArray();
+				float[] flames = ahead.Where(f => f.name == "flame" || !toRayGuns).Select(f => f.transform.position.x).ToArray();
+				float goal = ahead.Where(f => f.layer == 20 && toRayGuns).Select(f => f.transform.position.x).DefaultIfEmpty(cart.position.x).First();
+				float x = Enumerable.Range(0, 7).Select(i => -4.5f + i * 1.5f).OrderByDescending(l => Mathf.Min(2.5f, flames.Select(f => Mathf.Abs(f - l)).DefaultIfEmpty(9f).Min()))
+					.ThenBy(l => Mathf.Abs(l - goal)).First();
 				for (int i = 0; i < 5; i++)
 				{
 					float heading = Mathf.DeltaAngle(0f, cart.eulerAngles.y);
@@ -66,6 +68,9 @@ namespace RunawayBaby.Tests
 			Assert.Contains("explosionBig", Engine.soundsPlayed);
 			Assert.Contains(All<Detonator>(), d => d.gameObject.activeSelf && d.exploded && d.transform.parent == cc.miscTypeParent[15]);
 			Assert.False(sc.isDead);
+			// then the level's last roads come, round the flames and ray guns, to level 10 (a ray gun taken there would aim
+			// at a road past the last one: wallDetector.cs:330)
+			Assert.True(ShootUntil(() => null, () => cc.gameManagerScript.GetPlayerLevel() == 10, 60f, false));
 		}
 	}
 }
