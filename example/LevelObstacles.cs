@@ -387,6 +387,7 @@ namespace RunawayBaby
 		static void Level8(levelSettings ls, commandCenter cc)
 		{
 			cc.miscPrefab[0] = Once("explosionSpray", () => Explosion("explosionSpray"));
+			PlayJobs.DeadCarShadowProjector(cc);
 			if (OnPlaceholders(ls.roads)) ls.roads = new[] { ls.roads[0], Once("bridgeBlownOff", () => BridgeRoad("road_00_bri_blownOff", 2)), Once("bridgeFalling", () => BridgeRoad("road_00_bri_falling", 0)) };
 		}
 
@@ -397,22 +398,45 @@ namespace RunawayBaby
 			bridge.myRoadType = type;
 			bridge.activateTrigger = Trigger("briTrigger", go.transform, new Vector3(0, 1.1f, 10));
 			bridge.activateTrigger.AddComponent<bri_trigger>();
-			// the deck: in one piece hinged at an end (type 0), or two halves blown off (type 2); placed by Reboot
+			// the deck: its left side hinged at an end (type 0: nothing under it, the road's floor only on the right side),
+			// or two halves blown off the road (type 2); placed by Reboot
+			if (type == 0)
+			{
+				go.transform.Find("floor").localPosition = new Vector3(3, -0.5f, PlayScene.RoadLength * 0.5f);
+				go.transform.Find("floor").GetComponent<BoxCollider>().size = new Vector3(6, 1, PlayScene.RoadLength);
+			}
 			GameObject parts = Host.Obj("bridgeParts", go.transform);
 			int count = type == 2 ? 2 : 1;
 			bridge.myRigidbodies = new Rigidbody[count];
 			for (int i = 0; i < count; i++)
 			{
-				GameObject part = Host.Obj("bridgeDeck" + i, parts.transform);
+				GameObject part = Host.Obj("bridgeDeck" + i, parts.transform, Vector3.zero, type == 2 ? 0 : 9);
 				part.AddComponent<MeshRenderer>();
 				BoxCollider deck = part.AddComponent<BoxCollider>();
-				deck.center = type == 2 ? new Vector3(i == 0 ? -3 : 3, -0.5f, 10) : new Vector3(0, -0.5f, 28.5f);
-				deck.size = type == 2 ? new Vector3(6, 1, 20) : new Vector3(12, 1, 57);
+				deck.center = type == 2 ? new Vector3(i == 0 ? -3 : 3, -0.5f, 10) : new Vector3(-3, -0.5f, 28.5f);
+				deck.size = type == 2 ? new Vector3(6, 1, 20) : new Vector3(6, 1, 59);
 				bridge.myRigidbodies[i] = part.AddComponent<Rigidbody>();
 				bridge.myRigidbodies[i].isKinematic = true;
 				part.AddComponent<bri_fallingObj>();
+				HandCart(go.transform, new Vector3(type == 2 && i == 0 ? -5 : 5, 0, 31.5f));
 			}
 			return go;
+		}
+
+		/// <summary>A wrecked hand car left on the bridge (layer 19, kinematic): the deck going pushes it, or blows it up; the cart
+		/// crashes into it (its dead-car shadow point, child 0, and shadow, child 1).</summary>
+		static void HandCart(Transform road, Vector3 at)
+		{
+			GameObject go = Host.Obj("handCart", road, at, 19);
+			go.AddComponent<MeshRenderer>();
+			Host.KinematicBody(go);
+			BoxCollider box = go.AddComponent<BoxCollider>();
+			box.center = new Vector3(0, 0.75f, 0);
+			box.size = new Vector3(2, 1.5f, 3);
+			GameObject point = Host.Obj("deadCarShadowPoint", go.transform);
+			Host.Obj("aspect", point.transform, new Vector3(2, 0.5f, 0));
+			Host.Obj("clip", point.transform, new Vector3(0.1f, 5, 0));
+			Host.Obj("handCartShadow", go.transform, Vector3.zero, 18).AddComponent<Projector>();
 		}
 
 		// ---------- Level 10 REST-IN-PEACE: sinking roads, rising columns, tomb doors, skeletons and bone piles ----------
@@ -541,6 +565,7 @@ namespace RunawayBaby
 			cc.miscPrefab[13] = Once("ufo", Ufo);
 			cc.miscPrefab[14] = Once("motherUFO", MotherUfo);
 			cc.miscPrefab[15] = Once("explosionUfo", () => Explosion("explosionUfo"));
+			ls.miscTypeToUse = new[] { 0, 2, 4, 13, 14, 15 };
 			if (OnPlaceholders(ls.roadFixed)) ls.roadFixed = new[] { ls.roadFixed[0], ls.roadFixed[1], Once("ufoArrivalRoad", UfoArrivalRoad), ls.roadFixed[2] };
 			ls.roadFixedActivationNum = new[] { 0, 1, 3, 99 }; // the level ends when the mother UFO falls
 			ls.startingRoadBlockAmount = 7; // the UFOs fly over the roads ahead, as far as roadList[5]

@@ -201,7 +201,7 @@ namespace RunawayBaby
 		}
 
 		/// <summary>The dead-car shadow's decal projector (its child 0), sized to the wreck by the cart.</summary>
-		static void DeadCarShadowProjector(commandCenter cc)
+		internal static void DeadCarShadowProjector(commandCenter cc)
 		{
 			Transform shadow = cc.shoppingCartScript.deadCarShadow;
 			if (shadow.childCount == 0) Host.Obj("decalProjector", shadow).AddComponent<Projector>();

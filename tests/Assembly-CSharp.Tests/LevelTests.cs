@@ -221,11 +221,11 @@ namespace RunawayBaby.Tests
 		}
 
 		[Fact]
-		public void Level8_BridgeDecksFallOrAreBlownOffAsTheCartComes()
+		public void Level8_BridgeDecksFallOrAreBlownOffAsTheCartComes_BlowingUpTheHandCarsOnThem_OnToLevel9()
 		{
-			Play(8, pro: true);
+			commandCenter cc = Play(8, pro: true);
 			bri_animation fallen = null, blown = null;
-			Assert.True(RunUntil(() =>
+			Assert.True(Drive(cc, 2f, () =>
 			{
 				fallen = fallen ?? All<bri_animation>().FirstOrDefault(b => b.myRoadType == 0 && b.myRigidbodies[0].transform.localPosition.y < -3f);
 				blown = blown ?? All<bri_animation>().FirstOrDefault(b => b.myRoadType == 2 && b.myRigidbodies.Any(r => !r.isKinematic && (r.transform.localPosition - Vector3.forward * 21.5f).magnitude > 3f));
@@ -233,6 +233,19 @@ namespace RunawayBaby.Tests
 			}, 25f));
 			Assert.False(fallen.activateTrigger.activeSelf);
 			Assert.Contains("metalHit1", Engine.soundsPlayed);
+			// a half blown off hits the wrecked hand car on it, which blows up
+			Assert.Contains(All<Detonator>(), d => d.exploded && d.transform.parent == cc.miscTypeParent[0]);
+			Assert.Contains(Engine.soundsPlayed, s => s.StartsWith("explosion"));
+			Assert.True(Drive(cc, 2f, () => cc.gameManagerScript.GetPlayerLevel() == 9, 15f));
+		}
+
+		[Fact]
+		public void Level8_OnTheHingedSideTheCartGoesDownWithTheDeck()
+		{
+			commandCenter cc = Play(8, pro: true);
+			Assert.True(Drive(cc, -3f, () => cc.shoppingCartScript.isDead, 10f));
+			Assert.True(cc.shoppingCart.transform.position.y < -55f);
+			Assert.Contains(All<bri_animation>(), b => b.myRoadType == 0 && b.myRigidbodies[0].transform.localPosition.y < -5f);
 		}
 
 		[Fact]
@@ -288,7 +301,7 @@ namespace RunawayBaby.Tests
 			Assert.Contains(All<Detonator>(), d => d.gameObject.activeSelf && d.exploded && d.transform.parent == cc.miscTypeParent[15]);
 			Assert.Equal(3, All<ufo>().Count(u => u.gameObject.activeSelf));
 			ufo shooting = null;
-			Assert.True(RunUntil(() => (shooting = All<ufo>().FirstOrDefault(u => u.rayRenderer.enabled)) != null, 20f));
+			Assert.True(RunUntil(() => (shooting = All<ufo>().FirstOrDefault(u => u.gameObject.activeSelf && u.rayRenderer.enabled)) != null, 20f));
 			GameObject flame = shooting.targetRoadBlockScript.flameSpawnedList.First(f => f.activeSelf && f.name == "flame");
 			// driven through, the flame burns one balloon and goes out; the cart rolls on
 			int health = cc.gameManagerScript.health;
