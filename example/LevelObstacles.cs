@@ -146,6 +146,8 @@ namespace RunawayBaby
 			Animation lights = Host.Anim(crossing, 2f, "crossingLights");
 			lights.clip = lights.GetClip("crossingLights");
 			tc.roadScript = r;
+			// the train sets off as the crossing road is laid ahead, from far enough to cross just behind the cart; past the
+			// road its cars go round (from the target back behind the last) clear of it
 			tc.trainEngineStartPoint = Host.Obj("trainEngineStartPoint", crossing.transform, new Vector3(-250, 0, 12)).transform;
 			tc.trainTarget = Host.Obj("trainTarget", crossing.transform, new Vector3(80, 0, 12)).transform;
 			tc.trainContainer = Host.Obj("trainContainer", crossing.transform);
