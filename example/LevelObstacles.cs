@@ -119,8 +119,7 @@ namespace RunawayBaby
 			for (int side = 0; side < 2; side++)
 			{
 				float x = side == 0 ? -3f : 3f;
-				GameObject h = Host.Obj(side == 0 ? "holeLeft" : "holeRight", holes.transform, new Vector3(x, 0, 30));
-				h.AddComponent<MeshRenderer>();
+				GameObject h = Solid(Host.Obj(side == 0 ? "holeLeft" : "holeRight", holes.transform, new Vector3(x, 0, 30)), new Vector3(4, 1, 4));
 				h.SetActive(false);
 				hole.holeObsticle[side] = h;
 				Transform[] pos = side == 0 ? hole.leftPos : hole.rightPos;
@@ -128,9 +127,7 @@ namespace RunawayBaby
 				GameObject[] vehicles = side == 0 ? hole.leftSideVehicles : hole.rightSideVehicles;
 				for (int v = 0; v < 3; v++)
 				{
-					GameObject car = Host.Obj("holeVehicle" + side + v, holes.transform);
-					car.AddComponent<MeshRenderer>();
-					car.AddComponent<Rigidbody>().isKinematic = true;
+					GameObject car = Solid(Host.Obj("holeVehicle" + side + v, holes.transform), new Vector3(3, 2, 5));
 					car.SetActive(false);
 					vehicles[v] = car;
 				}
@@ -149,16 +146,17 @@ namespace RunawayBaby
 			Animation lights = Host.Anim(crossing, 2f, "crossingLights");
 			lights.clip = lights.GetClip("crossingLights");
 			tc.roadScript = r;
-			tc.trainEngineStartPoint = Host.Obj("trainEngineStartPoint", crossing.transform, new Vector3(-60, 0, 12)).transform;
-			tc.trainTarget = Host.Obj("trainTarget", crossing.transform, new Vector3(60, 0, 12)).transform;
+			// the train sets off as the crossing road is laid ahead, from far enough to cross just behind the cart; past the
+			// road its cars go round (from the target back behind the last) clear of it
+			tc.trainEngineStartPoint = Host.Obj("trainEngineStartPoint", crossing.transform, new Vector3(-250, 0, 12)).transform;
+			tc.trainTarget = Host.Obj("trainTarget", crossing.transform, new Vector3(80, 0, 12)).transform;
 			tc.trainContainer = Host.Obj("trainContainer", crossing.transform);
 			tc.trains = new Transform[5];
 			tc.trainConnectionPoint = new Transform[5];
 			for (int i = 0; i < 5; i++)
 			{
-				GameObject car = Host.Obj(i == 0 ? "trainEngine" : "trainCar" + i, tc.trainContainer.transform, new Vector3(-60 - 16 * i, 0, 12));
-				car.AddComponent<MeshRenderer>();
-				tc.trains[i] = car.transform;
+				GameObject car = Host.Obj(i == 0 ? "trainEngine" : "trainCar" + i, tc.trainContainer.transform, new Vector3(-250 - 16 * i, 0, 12));
+				tc.trains[i] = Solid(car, new Vector3(14, 3, 3)).transform;
 			}
 			// each car hooks on behind the one in front; the first car behind the last, going round
 			for (int i = 0; i < 5; i++)
@@ -219,7 +217,7 @@ namespace RunawayBaby
 			ls.hasFixedIntervalRoad = true;
 			ls.intervalBeforeFixedRoad = 2;
 			if (OnPlaceholders(ls.roads)) ls.roads = new[] { Once("bigFootRoad", BigFootRoad), WideRoad(StaticRoad("road_00_fun_a", 3)), WideRoad(StaticRoad("road_00_fun_b", 3)) };
-			if (OnPlaceholders(ls.roadFixed)) ls.roadFixed = new[] { WideRoad(PlayScene.Road("road_00_fun_restart")), WideRoad(PlayScene.Road("road_00_fun_start")), Once("forestExitRoad", () => WideRoad(ForestExitRoad())) };
+			if (OnPlaceholders(ls.roadFixed)) ls.roadFixed = new[] { WideRoad(PlayScene.Road("road_00_fun_restart")), WideRoad(PlayScene.Road("road_00_fun_start")), Once("forestExitRoad", ForestExitRoad) };
 			ls.roadFixedActivationNum = new[] { 0, 1, 8 };
 		}
 
@@ -282,22 +280,36 @@ namespace RunawayBaby
 			return go;
 		}
 
-		/// <summary>The forest's way out: three paths (one opened each time, through a door), the other two closed.</summary>
+		/// <summary>The forest's way out: three paths from the road's start to the three exits roadManager lays the next level
+		/// at (one opened each time, through a door; the other two exits closed). Each path is a forest road of its own (floor
+		/// and trees on layer 9, the road's own floor only at its start) turned and climbing towards its exit.</summary>
 		static GameObject ForestExitRoad()
 		{
-			GameObject go = PlayScene.Road("road_00_fun_levelEnd", 0, PlayScene.RoadLength, true);
+			GameObject go = PlayScene.Road("road_00_fun_levelEnd", 0, 70, true);
 			road r = go.GetComponent<road>();
+			go.transform.Find("floor").localPosition = new Vector3(0, -0.5f, 5);
+			go.transform.Find("floor").GetComponent<BoxCollider>().size = new Vector3(12, 1, 10);
+			go.transform.Find("wallLeft").gameObject.SetActive(false);
+			go.transform.Find("wallRight").gameObject.SetActive(false);
 			GameObject exits = Host.Obj("forestExits", go.transform);
+			float[] exitX = { -20.97065f, -0.4485f, 16.88909f };
 			for (int i = 0; i < 3; i++)
 			{
-				GameObject path = Host.Obj("path" + i, exits.transform);
+				// from a step below the road's start (the cart drops onto it) up to the exit's height
+				Vector3 exit = new Vector3(exitX[i], 0.8376f + 0.05f, 71.76455f);
+				GameObject path = Host.Obj("path" + i, exits.transform, Vector3.down * 0.05f);
 				Host.Audio(path, "doorCreak");
+				GameObject floor = Host.Obj("pathFloor", path.transform, new Vector3(0, -0.5f, exit.magnitude * 0.5f), 9);
+				floor.AddComponent<BoxCollider>().size = new Vector3(24, 1, exit.magnitude + 2);
+				for (int side = 0; side < 2; side++)
+					Host.Obj("pathTrees", path.transform, new Vector3(side == 0 ? -12.5f : 12.5f, 1, exit.magnitude * 0.5f), 9).AddComponent<BoxCollider>().size = new Vector3(1, 3, exit.magnitude);
 				GameObject door = Host.Obj("door", path.transform, new Vector3(0, 1.1f, 20));
 				Host.Anim(door, 1f, "doorOpen").clip = door.animation.GetClip("doorOpen");
 				BoxCollider box = door.AddComponent<BoxCollider>();
 				box.isTrigger = true;
-				box.size = new Vector3(12, 2, 1);
+				box.size = new Vector3(24, 2, 1);
 				door.AddComponent<fun_door>();
+				path.transform.localRotation = Quaternion.LookRotation(exit);
 				path.SetActive(false);
 			}
 			for (int i = 0; i < 2; i++) Host.Obj("closedPath" + i, exits.transform).AddComponent<MeshRenderer>();
@@ -377,6 +389,7 @@ namespace RunawayBaby
 		static void Level8(levelSettings ls, commandCenter cc)
 		{
 			cc.miscPrefab[0] = Once("explosionSpray", () => Explosion("explosionSpray"));
+			PlayJobs.DeadCarShadowProjector(cc);
 			if (OnPlaceholders(ls.roads)) ls.roads = new[] { ls.roads[0], Once("bridgeBlownOff", () => BridgeRoad("road_00_bri_blownOff", 2)), Once("bridgeFalling", () => BridgeRoad("road_00_bri_falling", 0)) };
 		}
 
@@ -387,22 +400,45 @@ namespace RunawayBaby
 			bridge.myRoadType = type;
 			bridge.activateTrigger = Trigger("briTrigger", go.transform, new Vector3(0, 1.1f, 10));
 			bridge.activateTrigger.AddComponent<bri_trigger>();
-			// the deck: in one piece hinged at an end (type 0), or two halves blown off (type 2); placed by Reboot
+			// the deck: its left side hinged at an end (type 0: nothing under it, the road's floor only on the right side),
+			// or two halves blown off the road (type 2); placed by Reboot
+			if (type == 0)
+			{
+				go.transform.Find("floor").localPosition = new Vector3(3, -0.5f, PlayScene.RoadLength * 0.5f);
+				go.transform.Find("floor").GetComponent<BoxCollider>().size = new Vector3(6, 1, PlayScene.RoadLength);
+			}
 			GameObject parts = Host.Obj("bridgeParts", go.transform);
 			int count = type == 2 ? 2 : 1;
 			bridge.myRigidbodies = new Rigidbody[count];
 			for (int i = 0; i < count; i++)
 			{
-				GameObject part = Host.Obj("bridgeDeck" + i, parts.transform);
+				GameObject part = Host.Obj("bridgeDeck" + i, parts.transform, Vector3.zero, type == 2 ? 0 : 9);
 				part.AddComponent<MeshRenderer>();
 				BoxCollider deck = part.AddComponent<BoxCollider>();
-				deck.center = type == 2 ? new Vector3(i == 0 ? -3 : 3, -0.5f, 10) : new Vector3(0, -0.5f, 28.5f);
-				deck.size = type == 2 ? new Vector3(6, 1, 20) : new Vector3(12, 1, 57);
+				deck.center = type == 2 ? new Vector3(i == 0 ? -3 : 3, -0.5f, 10) : new Vector3(-3, -0.5f, 28.5f);
+				deck.size = type == 2 ? new Vector3(6, 1, 20) : new Vector3(6, 1, 59);
 				bridge.myRigidbodies[i] = part.AddComponent<Rigidbody>();
 				bridge.myRigidbodies[i].isKinematic = true;
 				part.AddComponent<bri_fallingObj>();
+				HandCart(go.transform, new Vector3(type == 2 && i == 0 ? -5 : 5, 0, 31.5f));
 			}
 			return go;
+		}
+
+		/// <summary>A wrecked hand car left on the bridge (layer 19, kinematic): the deck going pushes it, or blows it up; the cart
+		/// crashes into it (its dead-car shadow point, child 0, and shadow, child 1).</summary>
+		static void HandCart(Transform road, Vector3 at)
+		{
+			GameObject go = Host.Obj("handCart", road, at, 19);
+			go.AddComponent<MeshRenderer>();
+			Host.KinematicBody(go);
+			BoxCollider box = go.AddComponent<BoxCollider>();
+			box.center = new Vector3(0, 0.75f, 0);
+			box.size = new Vector3(2, 1.5f, 3);
+			GameObject point = Host.Obj("deadCarShadowPoint", go.transform);
+			Host.Obj("aspect", point.transform, new Vector3(2, 0.5f, 0));
+			Host.Obj("clip", point.transform, new Vector3(0.1f, 5, 0));
+			Host.Obj("handCartShadow", go.transform, Vector3.zero, 18).AddComponent<Projector>();
 		}
 
 		// ---------- Level 10 REST-IN-PEACE: sinking roads, rising columns, tomb doors, skeletons and bone piles ----------
@@ -531,6 +567,7 @@ namespace RunawayBaby
 			cc.miscPrefab[13] = Once("ufo", Ufo);
 			cc.miscPrefab[14] = Once("motherUFO", MotherUfo);
 			cc.miscPrefab[15] = Once("explosionUfo", () => Explosion("explosionUfo"));
+			ls.miscTypeToUse = new[] { 0, 2, 4, 13, 14, 15 };
 			if (OnPlaceholders(ls.roadFixed)) ls.roadFixed = new[] { ls.roadFixed[0], ls.roadFixed[1], Once("ufoArrivalRoad", UfoArrivalRoad), ls.roadFixed[2] };
 			ls.roadFixedActivationNum = new[] { 0, 1, 3, 99 }; // the level ends when the mother UFO falls
 			ls.startingRoadBlockAmount = 7; // the UFOs fly over the roads ahead, as far as roadList[5]
@@ -625,10 +662,10 @@ namespace RunawayBaby
 			return Host.Prefab(root);
 		}
 
-		/// <summary>A flame left burning on the road where a ray hit: it costs a balloon (layer 9 hazard).</summary>
+		/// <summary>A flame left burning on the road where a ray hit: it costs a balloon (layer 18, the level's hazard).</summary>
 		static GameObject Flame()
 		{
-			GameObject root = Host.Obj("flame", null, Vector3.zero, 9);
+			GameObject root = Host.Obj("flame", null, Vector3.zero, 18);
 			Host.KinematicBody(root);
 			BoxCollider box = root.AddComponent<BoxCollider>();
 			box.isTrigger = true;
@@ -676,6 +713,18 @@ namespace RunawayBaby
 			BoxCollider box = go.AddComponent<BoxCollider>();
 			box.isTrigger = true;
 			box.size = new Vector3(12, 2, depth);
+			return go;
+		}
+
+		/// <summary>A fixed obstacle the cart crashes into (layer 13, drag 6: the cart's collision kills it head on): its box standing on the road, a renderer.</summary>
+		static GameObject Solid(GameObject go, Vector3 size)
+		{
+			go.layer = 13;
+			go.AddComponent<MeshRenderer>();
+			Host.KinematicBody(go).drag = 6;
+			BoxCollider box = go.AddComponent<BoxCollider>();
+			box.center = new Vector3(0, size.y * 0.5f, 0);
+			box.size = size;
 			return go;
 		}
 

@@ -112,13 +112,16 @@ namespace RunawayBaby.Tests
 			Assert.Contains("metalHit1", Engine.soundsPlayed);
 			res_hole hole = All<res_hole>().First(h => h.holeObsticle[1].activeSelf);
 			Assert.Single(hole.rightSideVehicles, v => v.activeSelf);
+			// steered into the open hole's lane, the cart crashes into what stands there first
+			Assert.True(Drive(cc, 3f, () => cc.shoppingCartScript.isDead, 20f));
+			Assert.InRange(cc.shoppingCart.transform.position.z, hole.holeObsticle[1].transform.position.z - 10f, hole.holeObsticle[1].transform.position.z);
+			Assert.Contains("death0", Engine.soundsPlayed);
 		}
 
 		[Fact]
-		public void Level4_AHoleRoadUsedAgainKeepsNoVehicleWithoutItsHole()
+		public void Level4_AHoleRoadUsedAgainKeepsNoVehicleWithoutItsHole_TheMiddleLaneLeadsPastTheTrainsToLevel5()
 		{
 			commandCenter cc = Play(4);
-			int holeRoads = 0;
 			Assert.True(RunUntil(() =>
 			{
 				foreach (res_hole h in All<res_hole>().Where(h => h.gameObject.activeInHierarchy))
@@ -126,9 +129,9 @@ namespace RunawayBaby.Tests
 					Assert.True(h.holeObsticle[0].activeSelf || h.leftSideVehicles.All(v => !v.activeSelf));
 					Assert.True(h.holeObsticle[1].activeSelf || h.rightSideVehicles.All(v => !v.activeSelf));
 				}
-				holeRoads = Math.Max(holeRoads, (int)cc.shoppingCart.transform.position.z / 120);
-				return holeRoads >= 13;
-			}, 90f));
+				return cc.gameManagerScript.GetPlayerLevel() == 5;
+			}, 130f));
+			Assert.Contains("levelChange", Engine.soundsPlayed);
 		}
 
 		[Fact]
@@ -155,7 +158,7 @@ namespace RunawayBaby.Tests
 		}
 
 		[Fact]
-		public void Level5_OffThePathTheButterflyBites_BackOnItTheCartReachesTheDoorThatOpens()
+		public void Level5_OffThePathTheButterflyBites_BackOnItTheCartReachesTheDoorThatOpens_ItsPathLeadsToLevel6()
 		{
 			commandCenter cc = Play(5);
 			level_fun fun = cc.currentLevelScript.GetComponent<level_fun>();
@@ -171,6 +174,17 @@ namespace RunawayBaby.Tests
 			Assert.Contains("doorCreak", Engine.soundsPlayed);
 			Assert.Equal(health, cc.gameManagerScript.health);
 			Assert.False(fun.butterFly.gameObject.activeSelf);
+			// the open path leads to the exit where level 6's first road lies: through the time card onto it
+			road exit = cc.shoppingCartScript.currentRoadBlockScript;
+			Assert.True(Drive(cc, exit.transform.TransformPoint(exit.nextRoadConnectionPoint).x, () => Time.timeScale == 0f, 10f));
+			Assert.Equal(6, cc.gameManagerScript.GetPlayerLevel());
+			GameObject next = cc.shoppingCartScript.timeReportContainerScript.continueBtn.gameObject;
+			Assert.True(RunUntil(() => next.activeInHierarchy, 5f));
+			Host.Wait(0.5f);
+			Host.Tap(next, cc.CameraUI);
+			Assert.True(RunUntil(() => cc.shoppingCartScript.currentRoadBlockScript.levelRoadNum == 2, 8f));
+			Assert.Equal(6, cc.shoppingCartScript.currentRoadBlockScript.levelSettingsScript.levelNum);
+			Assert.False(cc.shoppingCartScript.isDead);
 		}
 
 		[Fact]
@@ -207,11 +221,11 @@ namespace RunawayBaby.Tests
 		}
 
 		[Fact]
-		public void Level8_BridgeDecksFallOrAreBlownOffAsTheCartComes()
+		public void Level8_BridgeDecksFallOrAreBlownOffAsTheCartComes_BlowingUpTheHandCarsOnThem_OnToLevel9()
 		{
-			Play(8, pro: true);
+			commandCenter cc = Play(8, pro: true);
 			bri_animation fallen = null, blown = null;
-			Assert.True(RunUntil(() =>
+			Assert.True(Drive(cc, 2f, () =>
 			{
 				fallen = fallen ?? All<bri_animation>().FirstOrDefault(b => b.myRoadType == 0 && b.myRigidbodies[0].transform.localPosition.y < -3f);
 				blown = blown ?? All<bri_animation>().FirstOrDefault(b => b.myRoadType == 2 && b.myRigidbodies.Any(r => !r.isKinematic && (r.transform.localPosition - Vector3.forward * 21.5f).magnitude > 3f));
@@ -219,6 +233,19 @@ namespace RunawayBaby.Tests
 			}, 25f));
 			Assert.False(fallen.activateTrigger.activeSelf);
 			Assert.Contains("metalHit1", Engine.soundsPlayed);
+			// a half blown off hits the wrecked hand car on it, which blows up
+			Assert.Contains(All<Detonator>(), d => d.exploded && d.transform.parent == cc.miscTypeParent[0]);
+			Assert.Contains(Engine.soundsPlayed, s => s.StartsWith("explosion"));
+			Assert.True(Drive(cc, 2f, () => cc.gameManagerScript.GetPlayerLevel() == 9, 15f));
+		}
+
+		[Fact]
+		public void Level8_OnTheHingedSideTheCartGoesDownWithTheDeck()
+		{
+			commandCenter cc = Play(8, pro: true);
+			Assert.True(Drive(cc, -3f, () => cc.shoppingCartScript.isDead, 10f));
+			Assert.True(cc.shoppingCart.transform.position.y < -55f);
+			Assert.Contains(All<bri_animation>(), b => b.myRoadType == 0 && b.myRigidbodies[0].transform.localPosition.y < -5f);
 		}
 
 		[Fact]
@@ -274,8 +301,14 @@ namespace RunawayBaby.Tests
 			Assert.Contains(All<Detonator>(), d => d.gameObject.activeSelf && d.exploded && d.transform.parent == cc.miscTypeParent[15]);
 			Assert.Equal(3, All<ufo>().Count(u => u.gameObject.activeSelf));
 			ufo shooting = null;
-			Assert.True(RunUntil(() => (shooting = All<ufo>().FirstOrDefault(u => u.rayRenderer.enabled)) != null, 20f));
-			Assert.Contains(shooting.targetRoadBlockScript.flameSpawnedList, f => f.activeSelf && f.name == "flame");
+			Assert.True(RunUntil(() => (shooting = All<ufo>().FirstOrDefault(u => u.gameObject.activeSelf && u.rayRenderer.enabled)) != null, 20f));
+			GameObject flame = shooting.targetRoadBlockScript.flameSpawnedList.First(f => f.activeSelf && f.name == "flame");
+			// driven through, the flame burns one balloon and goes out; the cart rolls on
+			int health = cc.gameManagerScript.health;
+			Assert.True(Drive(cc, flame.transform.position.x, () => !flame.collider.enabled, 20f));
+			Assert.Equal(health - 1, cc.gameManagerScript.health);
+			Assert.Contains("metalHit3", Engine.soundsPlayed);
+			Assert.False(cc.shoppingCartScript.isDead);
 		}
 
 		[Fact]
