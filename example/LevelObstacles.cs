@@ -345,9 +345,9 @@ namespace RunawayBaby
 			return go;
 		}
 
-		static GameObject DiaRoad(string name, bool hasExplosion)
+		internal static GameObject DiaRoad(string name, bool hasExplosion, int length = PlayScene.RoadLength)
 		{
-			GameObject go = PlayScene.Road(name);
+			GameObject go = PlayScene.Road(name, 0, length);
 			road r = go.GetComponent<road>();
 			GameObject piece = Host.Obj("diaSetPiece", go.transform);
 			dia_animation dia = piece.AddComponent<dia_animation>();
@@ -713,7 +713,7 @@ namespace RunawayBaby
 		static readonly System.Collections.Generic.Dictionary<string, GameObject> made = new System.Collections.Generic.Dictionary<string, GameObject>();
 
 		/// <summary>A prefab or road made once per world (a new world empties it): reloading the play scene reuses it.</summary>
-		static GameObject Once(string key, Func<GameObject> build)
+		internal static GameObject Once(string key, Func<GameObject> build)
 		{
 			GameObject go;
 			if (made.TryGetValue(key, out go) && go != null) return go;

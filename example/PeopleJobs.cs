@@ -1,5 +1,6 @@
-// People and police in the play scene, put in through PlayScene's level hooks when a test asks for them: level 7's
-// scared people (people pool), level 18's police spawned by its road (misc pools 16 and 18), the cart's through-wall check.
+// People and police of the play scene's pools, as their prefabs hold them (put on the levels by TrafficLevels): level 7's
+// scared people and the cars its explosions throw, level 18's police spawned by its road (misc pools 16 and 18); the cart's
+// through-wall check.
 using System;
 using UnityEngine;
 
@@ -7,17 +8,6 @@ namespace RunawayBaby
 {
 	public static class PeopleJobs
 	{
-		/// <summary>The work for the next play scene (null: none) and the level it applies to.</summary>
-		public static Action<levelSettings, commandCenter> job;
-		public static int level;
-
-		public static void Register()
-		{
-			PlayScene.levelHooks["people"] = (ls, cc) => { if (job != null && ls.levelNum == level) job(ls, cc); };
-		}
-
-		public static void Clear() { job = null; }
-
 		static Rigidbody[] Bones(Transform parent, int count)
 		{
 			Rigidbody[] bodies = new Rigidbody[count];
@@ -48,26 +38,9 @@ namespace RunawayBaby
 			return c;
 		}
 
-		/// <summary>Level 7 starts on a plain start road and goes on 90 m roads where scared people stand on the path.</summary>
-		public static void ScaredPeople()
-		{
-			level = 7;
-			job = (ls, cc) =>
-			{
-				ls.roadFixed[1] = PlayScene.Road("road_00_start");
-				GameObject r = PlayScene.Road("road_00_scare", 0, 90);
-				r.GetComponent<road>().hasPeopleObjs = true;
-				ls.roads = new[] { r, r, r };
-				ls.peopleTypeToUse = new[] { 0 };
-				ls.peopleOffset = new[] { 0f, 0f };
-				ls.peopleObjPoolAmount = 4;
-				cc.peoplePrefab[0] = Engine.MakeAsset(ScaredPerson());
-			};
-		}
-
 		/// <summary>A scared person (layer 29): a body with the capsule the cart hits, the scare and crouch animations, the
 		/// skinned renderer, and the ragdoll's bodies.</summary>
-		static GameObject ScaredPerson()
+		public static GameObject ScaredPerson()
 		{
 			GameObject go = Host.Obj("scaredPerson", null, Vector3.zero, 29);
 			Body(go, 0);
@@ -83,35 +56,9 @@ namespace RunawayBaby
 			return go;
 		}
 
-		/// <summary>Level 18 starts on a road whose end_spawnPolice puts a policeman on the path at z 40 and a police car
-		/// with two policemen on its roof at z 55.</summary>
-		public static void Police()
-		{
-			level = 18;
-			job = (ls, cc) =>
-			{
-				GameObject r = PlayScene.Road("road_00_end_police");
-				if (r.GetComponent<end_spawnPolice>() == null)
-				{
-					end_spawnPolice sp = r.AddComponent<end_spawnPolice>();
-					sp.policemanPoints = new[] { Host.Obj("policemanPoint", r.transform, new Vector3(0, 0, 40)).transform };
-					sp.randomPolicemanPoints = new Transform[0];
-					sp.policecarPoints = new Transform[0];
-					Transform car = Host.Obj("policecarPoint", r.transform, new Vector3(0, 0, 55)).transform;
-					for (int i = 0; i < 2; i++) Host.Obj("roofPoint" + i, car, new Vector3(i - 0.5f, 1.6f, 0));
-					sp.policemanOnCarPoints = new[] { car };
-				}
-				ls.roadFixed[1] = r;
-				cc.miscPrefab[16] = Engine.MakeAsset(Policeman());
-				cc.miscPrefab[18] = Engine.MakeAsset(PolicecarWithPeople());
-				Transform shadow = cc.shoppingCartScript.deadCarShadow;
-				if (shadow.childCount == 0) Host.Obj("decalProjector", shadow).AddComponent<Projector>();
-			};
-		}
-
 		/// <summary>A policeman: a body (drag 1) holding his hit capsule (layer 29), static and animated renderers, the
 		/// shield he raises, his animations and ragdoll.</summary>
-		static GameObject Policeman()
+		public static GameObject Policeman()
 		{
 			GameObject go = Host.Obj("policeman");
 			Body(go, 1);
@@ -132,10 +79,18 @@ namespace RunawayBaby
 
 		/// <summary>A parked police car (layer 19, drag 10) the cart crashes into: its box, renderer, dead-car shadow point
 		/// (child 0) and shadow (child 1).</summary>
-		static GameObject PolicecarWithPeople()
+		public static GameObject PolicecarWithPeople()
 		{
 			GameObject go = Car("policecarWithPeople", 19, 10);
 			go.AddComponent<policecarWithPeople>();
+			go.SetActive(false);
+			return go;
+		}
+
+		/// <summary>A car left by the road on level 7 (crossing pool): a dead car (layer 19, drag 3) that the explosions throw.</summary>
+		public static GameObject AbandonedCar()
+		{
+			GameObject go = Car("abandonedCar", 19, 3);
 			go.SetActive(false);
 			return go;
 		}

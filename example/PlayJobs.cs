@@ -158,19 +158,6 @@ namespace RunawayBaby
 			return set;
 		}
 
-		/// <summary>Level n's normal roads carry traffic: cars of the pool's type 0 in lanes at x 3 (forward) and -3 (oncoming).</summary>
-		public static void Traffic(int level, Action<Transform> road = null, params float[] lanes)
-		{
-			OnRoads(level, null, r => { r.GetComponent<road>().hasMovingObj = true; if (road != null) road(r); }, (ls, cc) =>
-			{
-				ls.carTypeToUse = new[] { 0 };
-				ls.carOffset = lanes.Length > 0 ? lanes : new[] { 3f, -3f };
-				ls.movingObjPoolAmount = 4;
-				cc.movingObjPrefab[0] = Engine.MakeAsset(Car("car"));
-				DeadCarShadowProjector(cc);
-			});
-		}
-
 		/// <summary>A roundabout on the road (its specialCarPath): forward and backward targets every 7.5 m, and two-point
 		/// loops by which an oncoming car turns back at backward target 3. The forward loop ends straight on, heading as
 		/// forward target 3; forward target 1 is turned by 45 degrees.</summary>
@@ -201,7 +188,7 @@ namespace RunawayBaby
 		}
 
 		/// <summary>The dead-car shadow's decal projector (its child 0), sized to the wreck by the cart.</summary>
-		static void DeadCarShadowProjector(commandCenter cc)
+		public static void DeadCarShadowProjector(commandCenter cc)
 		{
 			Transform shadow = cc.shoppingCartScript.deadCarShadow;
 			if (shadow.childCount == 0) Host.Obj("decalProjector", shadow).AddComponent<Projector>();
@@ -254,16 +241,21 @@ namespace RunawayBaby
 			return go;
 		}
 
-		/// <summary>Level n's normal roads carry walking people of the pool's type 0 at these offsets from the path.</summary>
-		public static void People(int level, params float[] offsets)
+		/// <summary>A biker (a car with isBike): a narrow box, the rider's collider (layer 26) that other cars keep behind,
+		/// and the shadow it casts coming the other way. The cart hitting him throws him off for a balloon.</summary>
+		public static GameObject Biker(string name)
 		{
-			OnRoads(level, null, r => r.GetComponent<road>().hasPeopleObjs = true, (ls, cc) =>
-			{
-				ls.peopleTypeToUse = new[] { 0 };
-				ls.peopleOffset = offsets;
-				ls.peopleObjPoolAmount = 4;
-				cc.peoplePrefab[0] = Engine.MakeAsset(Person("person"));
-			});
+			GameObject go = Car(name, 7f);
+			car c = go.GetComponent<car>();
+			c.isBike = true;
+			c.myBoxCollider.size = new Vector3(0.8f, 1.5f, 2f);
+			c.bikeCollider = Host.Obj("bikeCollider", go.transform, new Vector3(0, 0.75f, 0), 26);
+			BoxCollider rider = c.bikeCollider.AddComponent<BoxCollider>();
+			rider.isTrigger = true;
+			rider.size = new Vector3(0.8f, 1.5f, 2f);
+			c.myShadow2 = Host.Obj("bikeShadow", go.transform, Vector3.zero, 18);
+			c.myShadow2.AddComponent<Projector>();
+			return go;
 		}
 
 		/// <summary>A walking person (layer 29): a kinematic body with the capsule the cart hits, the walk animation, the
@@ -295,28 +287,18 @@ namespace RunawayBaby
 			return go;
 		}
 
-		/// <summary>Level n's normal roads have crossing points (two from the left at z 45 and 50, two from the right)
-		/// where cars of the crossing pool's type 0 wait to cross.</summary>
-		public static void Crossings(int level)
+		/// <summary>The road's crossing points: two from the left at z 45 and 50, two from the right, facing across the road.</summary>
+		public static void CrossingPoints(Transform r)
 		{
-			OnRoads(level, null, r =>
+			road rs = r.GetComponent<road>();
+			rs.hasCrossingObjs = true;
+			rs.obsticleCrossingPoints = new Transform[4];
+			for (int i = 0; i < 4; i++)
 			{
-				road rs = r.GetComponent<road>();
-				rs.hasCrossingObjs = true;
-				rs.obsticleCrossingPoints = new Transform[4];
-				for (int i = 0; i < 4; i++)
-				{
-					bool fromLeft = i < 2;
-					rs.obsticleCrossingPoints[i] = Host.Obj("crossingPoint" + i, r, new Vector3(fromLeft ? -19 : 19, 0, 45 + 5 * (i % 2))).transform;
-					rs.obsticleCrossingPoints[i].localRotation = Quaternion.Euler(0, fromLeft ? 90 : -90, 0);
-				}
-			}, (ls, cc) =>
-			{
-				ls.crossingTypeToUse = new[] { 0 };
-				ls.crossingObjPoolAmount = 2;
-				cc.crossingPrefab[0] = Engine.MakeAsset(CrossingCar("crossingCar"));
-				DeadCarShadowProjector(cc);
-			});
+				bool fromLeft = i < 2;
+				rs.obsticleCrossingPoints[i] = Host.Obj("crossingPoint" + i, r, new Vector3(fromLeft ? -19 : 19, 0, 45 + 5 * (i % 2))).transform;
+				rs.obsticleCrossingPoints[i].localRotation = Quaternion.Euler(0, fromLeft ? 90 : -90, 0);
+			}
 		}
 
 		/// <summary>A car that crosses the road (layer 13, drag 4): its box, renderer, dead-car shadow point and shadow,
@@ -390,28 +372,20 @@ namespace RunawayBaby
 			return go;
 		}
 
-		/// <summary>Level 3's normal roads have a beach beside them (the road's specialLevelGO): seven spots, each with one
-		/// spawn point at (x, z) facing the road, where beach people of the pool's type 0 stand or lie.</summary>
-		public static void Beach(params Vector2[] spots)
+		/// <summary>A beach beside the road (the road's specialLevelGO): a spot per point, each with one spawn point at
+		/// (x, z) facing the road, where a beach person stands or lies.</summary>
+		public static void Beach(Transform r, params Vector2[] spots)
 		{
-			OnRoads(3, null, r =>
+			road rs = r.GetComponent<road>();
+			rs.hasPeopleObjs = true;
+			GameObject beach = Host.Obj("beach", r);
+			for (int i = 0; i < spots.Length; i++)
 			{
-				road rs = r.GetComponent<road>();
-				rs.hasPeopleObjs = true;
-				GameObject beach = Host.Obj("beach", r);
-				for (int i = 0; i < spots.Length; i++)
-				{
-					GameObject spot = Host.Obj("spot" + i, beach.transform);
-					Transform point = Host.Obj("spawnPoint", spot.transform, new Vector3(spots[i].x, 0, spots[i].y)).transform;
-					point.localRotation = Quaternion.Euler(0, spots[i].x > 0 ? -90 : 90, 0);
-				}
-				rs.specialLevelGO = beach;
-			}, (ls, cc) =>
-			{
-				ls.peopleTypeToUse = new[] { 0 };
-				ls.peopleObjPoolAmount = 7;
-				cc.peoplePrefab[0] = Engine.MakeAsset(BeachPerson("beachPerson"));
-			});
+				GameObject spot = Host.Obj("spot" + i, beach.transform);
+				Transform point = Host.Obj("spawnPoint", spot.transform, new Vector3(spots[i].x, 0, spots[i].y)).transform;
+				point.localRotation = Quaternion.Euler(0, spots[i].x > 0 ? -90 : 90, 0);
+			}
+			rs.specialLevelGO = beach;
 		}
 
 		/// <summary>A beach person (layer 29): the standing mesh and its collider, the head that turns to the cart, and the

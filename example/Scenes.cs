@@ -16,7 +16,7 @@ namespace RunawayBaby
 			Engine.RegisterScene("special", () => { }); // the anti-tamper screen: red art, nothing the scripts read
 			LateLevels.Register();
 			LevelObstacles.Register();
-			PeopleJobs.Register();
+			TrafficLevels.Register();
 		}
 	}
 }

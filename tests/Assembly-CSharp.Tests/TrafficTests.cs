@@ -1,4 +1,5 @@
-// Traffic and people on the road: cars and people from the pools, and what a hit costs.
+// Traffic and people on the levels that hold them: cars and bikers from the pools, walkers, crossing cars, beach people,
+// photographers, level 3's river road, and what a hit costs.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -9,16 +10,31 @@ namespace RunawayBaby.Tests
 {
 	public class TrafficTests : PlayTest
 	{
-		static List<car> ActiveCars() { return Host.AllObjects().Where(o => o.activeInHierarchy && o.GetComponent<car>() != null).Select(o => o.GetComponent<car>()).ToList(); }
+		internal static List<T> Live<T>() where T : Component { return Host.AllObjects().Where(o => o.activeInHierarchy).Select(o => o.GetComponent<T>()).Where(c => c != null).ToList(); }
+
+		static List<car> ActiveCars() { return Live<car>(); }
+
+		/// <summary>The player tilts the phone to take the cart to this side offset and keep it there, until the condition holds.</summary>
+		internal static bool Drive(Transform cart, float x, Func<bool> done, float seconds)
+		{
+			for (float t = 0; t < seconds && !done(); t += Time.deltaTime)
+			{
+				float want = Mathf.Clamp((x - cart.position.x) * 2f, -20f, 20f);
+				float tilt = Mathf.Clamp((want - Mathf.DeltaAngle(0f, cart.eulerAngles.y)) / 5f, -1f, 1f);
+				Input.acceleration = new Vector3(Mathf.Abs(tilt) < 0.1f ? 0f : tilt, 0f, 0f);
+				Engine.Step();
+			}
+			Input.acceleration = Vector3.zero;
+			return done();
+		}
 
 		[Fact]
 		public void CarsComeFromThePoolIntoTheirLanesHonkAtTheCartAndGoBackWhenPassed()
 		{
-			PlayJobs.Traffic(2);
 			Play(2);
 			Assert.Empty(ActiveCars());
 			Assert.True(RunUntil(() => ActiveCars().Count(c => c.myRenderers[0].enabled) >= 2, 10), "cars come in sight");
-			var cars = ActiveCars().ToDictionary(c => c, c => c.transform.position);
+			var cars = ActiveCars().Where(c => !c.isBike).ToDictionary(c => c, c => c.transform.position);
 			Host.Wait(1);
 			foreach (var kv in cars)
 			{
@@ -31,13 +47,18 @@ namespace RunawayBaby.Tests
 			Assert.True(RunUntil(() => cc.movingObjTypeVancant[0].Count > 0 && cars.Keys.Any(c => !c.gameObject.activeSelf), 20), "a passed car goes back to the pool");
 			Assert.False(cart.isDead);
 		}
-	
+
 		[Fact]
-		public void HittingAnOncomingCarHeadOnWrecksItAndKillsTheBaby()
+		public void InTheOncomingLaneABikerHittingTheCartCostsABalloonAndACarHeadOnKills()
 		{
-			PlayJobs.Traffic(2, null, 0f, 0f);
 			Play(2);
-			Assert.True(RunUntil(() => cart.isDead, 20), "the cart hits a car");
+			Assert.True(Drive(cart.transform, -3f, () => gm.GetHealth() < 5 || cart.isDead, 30), "the cart meets the traffic");
+			car biker = ActiveCars().Single(c => c.isDead);
+			Assert.True(biker.isBike);
+			Assert.False(cart.isDead);
+			Assert.Equal(4, gm.GetHealth());
+			Assert.True(IconShown("iconIndemination"));
+			Assert.True(Drive(cart.transform, -3f, () => cart.isDead, 30), "a car hits the cart");
 			car wreck = ActiveCars().Single(c => c.isDead && c.gameObject.layer == 19);
 			Assert.False(wreck.rigidbody.isKinematic);
 			Assert.True(Played("death0") >= 1);
@@ -45,11 +66,11 @@ namespace RunawayBaby.Tests
 			Assert.Equal(2, gm.GetRemainingLifes());
 			Assert.True(RunUntil(() => Shown("info_crashPanel"), 6), "the crash panel");
 		}
-	
+
 		[Fact]
 		public void CarsStopAtAFenceAndTheCarsBehindStopBehindThem()
 		{
-			PlayJobs.Traffic(2, road => PlayJobs.Fence(road, 3, 55), 3f, 3f);
+			PlayJobs.OnRoads(2, null, road => { road.GetComponent<road>().hasMovingObj = true; PlayJobs.Fence(road, 3, 55); });
 			Play(2);
 			var last = new Dictionary<car, Vector3>();
 			var restedAt = new List<Vector3>();
@@ -66,67 +87,61 @@ namespace RunawayBaby.Tests
 			Assert.True(restedAt.Count >= 2, "cars stand with their brake lights on");
 			foreach (Vector3 p in restedAt)
 			{
-				Assert.Equal(3f, p.x, 1);
+				Assert.InRange(p.x, 2f, 4f);
 				Assert.InRange(p.z % 60, 0f, 55f);
 			}
 		}
-	
-		static List<people> ActivePeople() { return Host.AllObjects().Where(o => o.activeInHierarchy && o.GetComponent<people>() != null).Select(o => o.GetComponent<people>()).ToList(); }
 
 		[Fact]
 		public void PeopleWalkBesideTheRoadStartAsTheCartNearsAndGoBackToThePool()
 		{
-			PlayJobs.People(4, -2.5f, 2.5f);
-			Play(4);
-			Assert.True(RunUntil(() => ActivePeople().Any(p => p.myAnimator.isPlaying), 15), "someone starts walking as the cart nears");
-			people walker = ActivePeople().First(p => p.myAnimator.isPlaying);
+			Play(6);
+			Assert.True(Drive(cart.transform, -0.5f, () => Live<people>().Any(p => p.myAnimator.isPlaying), 15), "someone starts walking as the cart nears");
+			people walker = Live<people>().First(p => p.myAnimator.isPlaying);
 			Vector3 from = walker.transform.position;
 			Host.Wait(0.5f);
 			Assert.NotEqual(from, walker.transform.position);
-			Assert.Equal(2.5f, Mathf.Abs(walker.transform.position.x), 1);
-			Assert.True(RunUntil(() => !walker.myRenderer.enabled, 10), "passed, back to the pool");
+			Assert.Equal(5f, Mathf.Abs(walker.transform.position.x), 1);
+			Assert.True(RunUntil(() => !walker.myRenderer.enabled, 15), "passed, back to the pool");
 			Assert.NotEmpty(cc.peopleTypeVancant[0]);
 			Assert.False(walker.isDead);
 			Assert.Equal(5, gm.GetHealth());
 		}
 
 		[Fact]
-		public void HittingAPersonRagdollsThemAndCostsABalloon()
+		public void HittingAWalkerRagdollsThemAndCostsABalloon()
 		{
-			PlayJobs.People(4, 0f, 0f);
-			Play(4);
-			Assert.True(RunUntil(() => ActivePeople().Any(p => p.isDead), 20), "the cart hits someone");
-			people hit = ActivePeople().First(p => p.isDead);
+			Play(6);
+			Assert.True(Drive(cart.transform, -5f, () => Live<people>().Any(p => p.isDead), 30), "the cart hits someone on the sidewalk");
+			people hit = Live<people>().First(p => p.isDead);
 			Assert.False(hit.myRigidbodies[0].isKinematic);
 			Assert.True(Engine.soundsPlayed.Any(c => c.StartsWith("manScream")));
 			Assert.Equal(4, gm.GetHealth());
 			Assert.True(IconShown("iconIndemination"));
 			Assert.False(cart.isDead);
 		}
-	
+
 		[Fact]
 		public void CarsWaitingAtTheSideCrossTheRoadAsTheCartComesAndGoBackToThePoolWhenItHasPassed()
 		{
-			PlayJobs.Crossings(6);
 			Play(6);
-			Func<List<obsticleCrossing>> crossing = () => Host.AllObjects().Where(o => o.activeInHierarchy && o.GetComponent<obsticleCrossing>() != null).Select(o => o.GetComponent<obsticleCrossing>()).ToList();
-			Assert.True(RunUntil(() => crossing().Count == 2, 10), "two cars wait at the side");
-			var cars = crossing().ToDictionary(c => c, c => c.transform.position);
+			Assert.True(RunUntil(() => Live<obsticleCrossing>().Count == 2, 10), "two cars wait at the side");
+			var cars = Live<obsticleCrossing>().ToDictionary(c => c, c => c.transform.position);
 			foreach (var kv in cars) Assert.Equal(19f, Mathf.Abs(kv.Value.x), 1);
 			Assert.True(RunUntil(() => cars.Keys.Any(c => Mathf.Abs(c.transform.position.x) < 18), 10), "a car drives across");
 			foreach (var kv in cars) Assert.Equal(kv.Value.z, kv.Key.transform.position.z, 1);
 			Assert.True(RunUntil(() => cars.Keys.All(c => !c.gameObject.activeSelf), 10), "back to the pool");
 			Assert.Equal(2, cc.crossingTypeVancant[0].Count);
 		}
-	
+
 		[Fact]
 		public void ACarComingOutOfTheRoundaboutLoopStraightOnDoesNotBrake()
 		{
-			PlayJobs.Traffic(2, PlayJobs.Roundabout);
-			Play(2);
+			Play(2, true);
 			var before = new Dictionary<car, int>();
 			var brakedOnReentry = new List<bool>();
-			RunUntil(() =>
+			// the cart keeps right of the cars turning back into the loop
+			Drive(cart.transform, 1.5f, () =>
 			{
 				foreach (car c in ActiveCars())
 				{
@@ -135,56 +150,63 @@ namespace RunawayBaby.Tests
 					before[c] = c.targetPoint;
 				}
 				return brakedOnReentry.Count > 0;
-			}, 60);
+			}, 40);
 			Assert.NotEmpty(brakedOnReentry);
 			Assert.DoesNotContain(true, brakedOnReentry);
 		}
-	
+
 		[Fact]
-		public void APhotographerFlashesAtTheCartAsItNearsAndAHitRagdollsHimForABalloon()
+		public void PhotographersFlashAtTheCartAsItNearsAndAHitRagdollsOneForABalloon()
 		{
-			PlayJobs.OnRoads(2, null, road => PlayJobs.Photographer(road, 0, 40));
-			Play(2);
-			Assert.True(Reach(65));
+			Play(18, false, true);
 			Assert.Equal(0, Played("cameraFlash"));
-			Assert.True(RunUntil(() => Played("cameraFlash") > 0, 2), "a flash as the cart nears");
-			Assert.True(Reach(102));
-			press man = Host.AllObjects().Select(o => o.GetComponent<press>()).First(p => p != null && p.isDead);
+			Assert.True(Drive(cart.transform, -2.5f, () => Played("cameraFlash") > 0, 2), "a flash as the cart nears");
+			Assert.InRange(cart.transform.position.z, 5f, 20f);
+			Assert.True(Drive(cart.transform, -2.5f, () => cart.transform.position.z > 31, 5));
+			press man = Live<press>().Single(p => p.isDead);
 			Assert.False(man.myRigidbodies[0].isKinematic);
 			Assert.False(man.myCollider.activeSelf);
 			Assert.True(Engine.soundsPlayed.Any(c => c.StartsWith("manScream")));
 			Assert.Equal(4, gm.GetHealth());
 		}
-	
+
 		[Fact]
 		public void ALaneTriggerMovesTheCarsPassingItOver()
 		{
-			PlayJobs.Traffic(2, road => PlayJobs.LaneShift(road, 30, -1, 1));
+			PlayJobs.OnRoads(2, null, road => { road.GetComponent<road>().hasMovingObj = true; PlayJobs.LaneShift(road, 30, -1, 1); });
 			Play(2);
-			Assert.True(RunUntil(() => ActiveCars().Any(c => Mathf.Abs(c.transform.position.x) > 3.9f), 20), "a car moves over");
-			foreach (car c in ActiveCars().Where(c => Mathf.Abs(c.transform.position.x) > 3.1f))
+			Assert.True(RunUntil(() => ActiveCars().Any(c => !c.isBike && Mathf.Abs(c.transform.position.x) > 3.9f), 20), "a car moves over");
+			foreach (car c in ActiveCars().Where(c => !c.isBike && Mathf.Abs(c.transform.position.x) > 3.1f))
 				Assert.Equal(4f, Mathf.Abs(c.carOffset));
 		}
-	
+
 		[Fact]
 		public void BeachPeopleLookAtTheCartAsItPassesAHitRagdollsOneAndTheyGoBackToThePool()
 		{
-			PlayJobs.Beach(new Vector2(-4, 8), new Vector2(4, 14), new Vector2(-4, 20), new Vector2(0, 30), new Vector2(4, 38), new Vector2(-4, 44), new Vector2(4, 50));
 			Play(3);
-			Func<List<beachPeople>> beach = () => Host.AllObjects().Where(o => o.activeInHierarchy && o.GetComponent<beachPeople>() != null).Select(o => o.GetComponent<beachPeople>()).ToList();
-			Assert.True(RunUntil(() => beach().Count >= 7, 10), "the beach fills");
-			var heads = beach().ToDictionary(b => b, b => b.myHead.rotation);
+			Assert.True(RunUntil(() => Live<beachPeople>().Count >= 7, 10), "the beach fills");
+			var heads = Live<beachPeople>().ToDictionary(b => b, b => b.myHead.rotation);
 			Assert.True(RunUntil(() => heads.Any(kv => kv.Key.myHead.rotation != kv.Value), 10), "a head turns to the cart");
-			Assert.True(RunUntil(() => beach().Any(b => b.isDead), 5), "the cart hits the one in its way");
-			beachPeople hit = beach().Single(b => b.isDead);
+			Assert.True(RunUntil(() => Live<beachPeople>().Any(b => b.isDead), 10), "the cart hits the one in its way");
+			beachPeople hit = Live<beachPeople>().Single(b => b.isDead);
 			Assert.True(hit.myRagdoll.activeSelf);
 			Assert.False(hit.myRigidbodies[0].isKinematic);
 			Assert.Equal(4, gm.GetHealth());
-			RunUntil(() => !hit.gameObject.activeSelf, 10); Console.WriteLine($"hit={hit.transform.position} cart={cart.transform.position} dead={cart.isDead} skin={hit.myRendererSkin.isVisible} mesh={hit.myRendererMesh.isVisible} road={cart.currentRoadBlockScript.roadBlock} hr={hit.roadScript.roadBlock}");
 			Assert.True(RunUntil(() => !hit.gameObject.activeSelf, 10), "back to the pool");
-			Assert.NotEmpty(cc.peopleTypeVancant[0]);
+			Assert.NotEmpty(cc.peopleTypeVancant[1]);
 		}
-	
+
+		[Theory]
+		[InlineData(-8f, "deathWater")]
+		[InlineData(6f, "metalHit0")]
+		public void OnLevel3sDirtRoadTheCartFallsInTheRiverOrHitsTheInvisibleWall(float x, string sound)
+		{
+			Play(3, true);
+			Assert.True(RunUntil(() => cart.currentRoadBlock.name == "road_00_rs_dirt", 30));
+			Assert.True(Drive(cart.transform, x, () => cart.isDead, 5), "the cart leaves the road");
+			Assert.Equal(1, Played(sound));
+		}
+
 		[Fact]
 		public void RoadsideTriggersStartTheTowTruckAndTheBystandersReactionAsTheCartComesThrough()
 		{
