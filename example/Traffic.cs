@@ -66,6 +66,8 @@ namespace RunawayBaby
 						ls.roads = new[] { ls.roads[0], ls.roads[1], ls.roads[2], LevelObstacles.Once("diaPeopleRoad", () =>
 						{
 							GameObject go = LevelObstacles.DiaRoad("road_00_dia_people", true, 90);
+							// its explosion goes off past the cars left by the road (crossing points at z 45 and 50) and throws them
+							go.transform.Find("diaRoadTrigger").localPosition = new Vector3(0, 1.1f, 60);
 							go.GetComponent<road>().hasPeopleObjs = true;
 							PlayJobs.CrossingPoints(go.transform);
 							return go;

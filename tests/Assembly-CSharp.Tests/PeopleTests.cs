@@ -8,15 +8,13 @@ namespace RunawayBaby.Tests
 	public class PeopleTests : PlayTest
 	{
 		[Fact]
-		public void ScaredPeopleStartAsTheCartNearsAndAHitRagdollsThemAndCostsHealth()
+		public void ScaredPeopleStartAsTheCartNearsAHitRagdollsThemAndCostsHealthAndTheExplosionThrowsTheCarsLeftByTheRoad()
 		{
 			Play(7, false, true);
-			// the player keeps a little to the left of the path; the one to watch stands past the set piece, whose
-			// explosion throws those beside it
-			System.Func<peopleScare> past = () => TrafficTests.Live<peopleScare>().FirstOrDefault(p => p.currentRoadBlockScript.transform.InverseTransformPoint(p.transform.position).z > 30);
-			Assert.True(TrafficTests.Drive(cart.transform, -0.5f, () => past() != null, 40), "people on the road ahead");
+			// the player keeps a little to the left of the path
+			Assert.True(TrafficTests.Drive(cart.transform, -0.5f, () => TrafficTests.Live<peopleScare>().Any(), 40), "people on the road ahead");
 			int health = gm.GetHealth();
-			peopleScare person = past();
+			peopleScare person = TrafficTests.Live<peopleScare>().OrderBy(p => p.transform.position.z).First();
 			Assert.False(person.animation.isPlaying);
 			Assert.True(RunUntil(() => person.animation.IsPlaying("scared"), 5));
 			Assert.InRange(person.transform.position.z - cart.transform.position.z, 0, 25);
@@ -25,6 +23,7 @@ namespace RunawayBaby.Tests
 			Assert.False(person.myRigidbodies[0].isKinematic);
 			Assert.Equal(health - 1, gm.GetHealth());
 			Assert.Equal(1, Played("manScream0") + Played("manScream1") + Played("manScream2"));
+			Assert.True(RunUntil(() => Host.AllObjects().Any(o => o.name == "abandonedCar" && o.activeInHierarchy && o.rigidbody != null && !o.rigidbody.isKinematic), 8), "the explosion throws the cars left by the road");
 		}
 
 		[Fact]
