@@ -24,14 +24,14 @@ namespace RunawayBaby
 			{
 				case 2:
 					Cars(ls, cc);
-					Roads(ls, "road_00_a", Road("road_00_dt_a", Traffic), Road("road_00_dt_roundabout", r => { Traffic(r); PlayJobs.Roundabout(r); }));
+					Roads(ls, Road("road_00_dt_a", Traffic), Road("road_00_dt_roundabout", r => { Traffic(r); PlayJobs.Roundabout(r); }));
 					break;
 				case 3:
 					Cars(ls, cc);
 					cc.peoplePrefab[1] = LevelObstacles.Once("beachPerson", () => Host.Prefab(PlayJobs.BeachPerson("beachPerson")));
 					ls.peopleTypeToUse = new[] { 1 };
 					ls.peopleObjPoolAmount = 7;
-					Roads(ls, "road_00_a", Road("road_00_rs_beach", r => PlayJobs.Beach(r, new Vector2(-4, 8), new Vector2(4, 14), new Vector2(-4, 20),
+					Roads(ls, Road("road_00_rs_beach", r => PlayJobs.Beach(r, new Vector2(-4, 8), new Vector2(4, 14), new Vector2(-4, 20),
 						new Vector2(0, 30), new Vector2(4, 38), new Vector2(-4, 44), new Vector2(4, 50))), Road("road_00_rs_dirt", River), Road("road_00_rs_b", Traffic));
 					break;
 				case 4:
@@ -50,7 +50,7 @@ namespace RunawayBaby
 					ls.crossingTypeToUse = new[] { 0 };
 					ls.crossingObjPoolAmount = 2;
 					// people walk up to path target 8: the roads are 90 m
-					Roads(ls, "road_00_a", Road("road_00_bl_walk", r => { Traffic(r); r.GetComponent<road>().hasPeopleObjs = true; }, 90),
+					Roads(ls, Road("road_00_bl_walk", r => { Traffic(r); r.GetComponent<road>().hasPeopleObjs = true; }, 90),
 						Road("road_00_bl_crossing", r => { Traffic(r); PlayJobs.CrossingPoints(r); }, 90));
 					break;
 				case 7:
@@ -75,7 +75,7 @@ namespace RunawayBaby
 					break;
 				case 11:
 					Cars(ls, cc);
-					Roads(ls, "road_00_a", Road("road_00_mtn_a", Traffic), Road("road_00_mtn_roundabout", r => { Traffic(r); PlayJobs.Roundabout(r); }));
+					Roads(ls, Road("road_00_mtn_a", Traffic), Road("road_00_mtn_roundabout", r => { Traffic(r); PlayJobs.Roundabout(r); }));
 					break;
 				case 18:
 					Police(cc);
@@ -95,9 +95,9 @@ namespace RunawayBaby
 		}
 
 		/// <summary>The level's normal roads, while it holds the placeholder ones (not a test's own).</summary>
-		static void Roads(levelSettings ls, string placeholder, params GameObject[] roads)
+		static void Roads(levelSettings ls, params GameObject[] roads)
 		{
-			if (ls.roads[1].name != placeholder) return;
+			if (ls.roads[1].name != "road_00_a") return;
 			GameObject[] all = new GameObject[roads.Length + 1];
 			all[0] = ls.roads[0];
 			Array.Copy(roads, 0, all, 1, roads.Length);
@@ -131,7 +131,7 @@ namespace RunawayBaby
 		}
 
 		/// <summary>Level 18's road home (LateLevels' start road): its end_spawnPolice puts a policeman on the path at z 25
-		/// and a police car with two policemen on its roof at the left at z 36; two photographers flash at the cart.</summary>
+		/// and a police car with two policemen on its roof at the left at z 36; two photographers stand beside the path.</summary>
 		static void Police(commandCenter cc)
 		{
 			cc.miscPrefab[16] = LevelObstacles.Once("policeman", () => Host.Prefab(PeopleJobs.Policeman()));
