@@ -112,9 +112,12 @@ namespace RunawayBaby.Tests
 			Assert.Contains("metalHit1", Engine.soundsPlayed);
 			res_hole hole = All<res_hole>().First(h => h.holeObsticle[1].activeSelf);
 			Assert.Single(hole.rightSideVehicles, v => v.activeSelf);
-			// steered into the open hole's lane, the cart crashes into what stands there first
+			// once past the traffic in that lane, steered into the open hole's lane, the cart crashes into what stands there first
+			float z = hole.holeObsticle[1].transform.position.z;
+			Assert.True(Drive(cc, 0f, () => !All<car>().Any(c => c.gameObject.activeInHierarchy && c.transform.position.x > 1f
+				&& c.transform.position.z > cc.shoppingCart.transform.position.z - 2f && c.transform.position.z < z), 10f));
 			Assert.True(Drive(cc, 3f, () => cc.shoppingCartScript.isDead, 20f));
-			Assert.InRange(cc.shoppingCart.transform.position.z, hole.holeObsticle[1].transform.position.z - 10f, hole.holeObsticle[1].transform.position.z);
+			Assert.InRange(cc.shoppingCart.transform.position.z, z - 10f, z);
 			Assert.Contains("death0", Engine.soundsPlayed);
 		}
 

@@ -12,7 +12,8 @@ namespace RunawayBaby.Tests
 	public class LevelTests3 : LevelTest
 	{
 		/// <summary>The player taps what the condition picks whenever it is in sight and tilts the phone to steer round
-		/// the flames burning ahead on the road and to the ray guns lying there, until done (false if never within the time).</summary>
+		/// the cars and bikers ahead (they kill or cost a balloon), then round the flames burning on the road, and to the ray guns
+		/// lying there, until done (false if never within the time).</summary>
 		static bool ShootUntil(Func<Component> pick, Func<bool> done, float seconds, bool toRayGuns = true)
 		{
 			Transform cart = GameObject.Find("shoppingCart").transform;
@@ -21,12 +22,14 @@ namespace RunawayBaby.Tests
 				if (done()) return true;
 				Component target = pick();
 				if (target != null) Host.Tap(Host.ScreenPoint(target.gameObject, Camera.main));
-				// the lane clear of the flames on the next 40 m nearest to the next ray gun lying there (or to the cart)
-				GameObject[] ahead = Host.AllObjects().Where(f => f.activeInHierarchy && (f.name == "flame" || f.CompareTag("rayGun") && f.layer == 20)
+				// the lane clear of the traffic, then of the flames, on the next 40 m nearest to the next ray gun lying there (or to the cart)
+				GameObject[] ahead = Host.AllObjects().Where(f => f.activeInHierarchy && (f.name == "flame" || f.GetComponent<car>() != null || f.CompareTag("rayGun") && f.layer == 20)
 					&& f.transform.position.z > cart.position.z - 2f && f.transform.position.z < cart.position.z + 40f).OrderBy(f => f.transform.position.z).ToArray();
-				float[] flames = ahead.Where(f => f.name == "flame" || !toRayGuns).Select(f => f.transform.position.x).ToArray();
+				Vector3[] cars = ahead.Where(f => f.name != "flame" && (f.layer != 20 || !toRayGuns)).Select(f => f.transform.position - cart.position).ToArray();
+				float[] flames = ahead.Where(f => f.name == "flame").Select(f => f.transform.position.x).ToArray();
 				float goal = ahead.Where(f => f.layer == 20 && toRayGuns).Select(f => f.transform.position.x).DefaultIfEmpty(cart.position.x).First();
-				float x = Enumerable.Range(0, 7).Select(i => -4.5f + i * 1.5f).OrderByDescending(l => Mathf.Min(2.5f, flames.Select(f => Mathf.Abs(f - l)).DefaultIfEmpty(9f).Min()))
+				float x = Enumerable.Range(0, 7).Select(i => -4.5f + i * 1.5f).OrderByDescending(l => Mathf.Min(2f, cars.Select(d => Gap(d, l - cart.position.x)).DefaultIfEmpty(9f).Min()))
+					.ThenByDescending(l => Mathf.Min(2.5f, flames.Select(f => Mathf.Abs(f - l)).DefaultIfEmpty(9f).Min()))
 					.ThenBy(l => Mathf.Abs(l - goal)).First();
 				for (int i = 0; i < 5; i++)
 				{
@@ -38,6 +41,13 @@ namespace RunawayBaby.Tests
 			}
 			Input.acceleration = Vector3.zero;
 			return done();
+		}
+
+		/// <summary>How far the cart passes beside what lies at <paramref name="d"/> from it going to <paramref name="dx"/> from its
+		/// side offset (on the next 10 m it crosses over to there).</summary>
+		static float Gap(Vector3 d, float dx)
+		{
+			return Mathf.Abs(d.x - (d.z < 10f ? Mathf.Clamp(d.x, Mathf.Min(0f, dx), Mathf.Max(0f, dx)) : dx));
 		}
 
 		[Fact]
