@@ -103,9 +103,7 @@ namespace RunawayBaby
 			BoxCollider box = go.AddComponent<BoxCollider>();
 			box.center = new Vector3(0, 0.75f, 0);
 			box.size = new Vector3(2, 1.5f, 4);
-			GameObject point = Host.Obj("deadCarShadowPoint", go.transform);
-			Host.Obj("aspect", point.transform, new Vector3(2, 0.5f, 0));
-			Host.Obj("clip", point.transform, new Vector3(0.1f, 5, 0));
+			PlayJobs.ShadowPoint(go);
 			Host.Obj("carShadow", go.transform, Vector3.zero, 18).AddComponent<Projector>();
 			Props.CarShadow(go);
 			go.AddComponent<MeshRenderer>();

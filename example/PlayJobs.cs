@@ -187,6 +187,15 @@ namespace RunawayBaby
 			r.GetComponent<road>().specialCarPathScript = path;
 		}
 
+		/// <summary>Where the dead-car shadow goes on a vehicle the cart wrecks, with its aspect and clip marks.</summary>
+		internal static Transform ShadowPoint(GameObject go)
+		{
+			GameObject point = Host.Obj("deadCarShadowPoint", go.transform);
+			Host.Obj("aspect", point.transform, new Vector3(2, 0.5f, 0));
+			Host.Obj("clip", point.transform, new Vector3(0.1f, 5, 0));
+			return point.transform;
+		}
+
 		/// <summary>The dead-car shadow's decal projector (its child 0), sized to the wreck by the cart.</summary>
 		public static void DeadCarShadowProjector(commandCenter cc)
 		{
@@ -210,10 +219,7 @@ namespace RunawayBaby
 			c.myRenderers = new Renderer[] { go.AddComponent<MeshRenderer>() };
 			c.hornClip = new AudioClip("horn", 0.5f);
 
-			GameObject point = Host.Obj("deadCarShadowPoint", go.transform);
-			Host.Obj("aspect", point.transform, new Vector3(2, 0.5f, 0));
-			Host.Obj("clip", point.transform, new Vector3(0.1f, 5, 0));
-			c.deadCarShadowPoint = point.transform;
+			c.deadCarShadowPoint = ShadowPoint(go);
 			GameObject shadow = Host.Obj("carShadow", go.transform, Vector3.zero, 18);
 			shadow.AddComponent<Projector>();
 			shadow.AddComponent<carShadow>();
@@ -314,9 +320,7 @@ namespace RunawayBaby
 			obsticleCrossing oc = go.AddComponent<obsticleCrossing>();
 			oc.hornClip = new AudioClip("crossingHorn", 0.5f);
 			oc.frontBumperDistance = 2;
-			GameObject point = Host.Obj("deadCarShadowPoint", go.transform);
-			Host.Obj("aspect", point.transform, new Vector3(2, 0.5f, 0));
-			Host.Obj("clip", point.transform, new Vector3(0.1f, 5, 0));
+			ShadowPoint(go);
 			Host.Obj("carShadow", go.transform, Vector3.zero, 18).AddComponent<Projector>();
 			Props.CarShadow(go);
 			oc.wheelCollider = Host.Obj("wheelCollider", go.transform);
