@@ -312,7 +312,7 @@ namespace RunawayBaby
 			level.roadFixed = new[] { Shaft("road_00_div_restart").gameObject, start.gameObject, end.gameObject };
 		}
 
-		// 18 HOMECOMING: the mother waits with her balloon at the end of the road; the baby grabs it and flies to her.
+		// 18 HOMECOMING: the mother waits with her balloon at the end of the level's roads; the baby grabs it and flies to her.
 		static void End(levelSettings level, commandCenter cc)
 		{
 			level.gameObject.AddComponent<level_end>();
@@ -330,8 +330,13 @@ namespace RunawayBaby
 			babyEnd.SetActive(false);
 			cc.miscPrefab[19] = Engine.MakeAsset(babyEnd);
 
-			StartRoad(level, "road_00_start_end", r =>
+			// she waits on the road a retry after a death resumes at (roadFixedActivationNum[2], motherBalloon.BabyLoseGrip)
+			GameObject finish = PlayScene.Road("road_00_finish_end");
+			road r = finish.GetComponent<road>();
+			level.roadFixed[2] = finish;
+			if (finish.transform.Find("setPieces") == null)
 			{
+				Host.Obj("setPieces", finish.transform);
 				GameObject mother = Host.Obj("mother", r.transform, new Vector3(3f, 0f, 52f));
 				Rigidbody body = mother.AddComponent<Rigidbody>();
 				body.isKinematic = true;
@@ -370,7 +375,7 @@ namespace RunawayBaby
 				mb.targetForBaby = Host.Obj("targetForBaby", mb.myBalloon.transform, new Vector3(0f, -1f, 0f)).transform;
 				mb.targetForCamera = Host.Obj("targetForCamera", r.transform, new Vector3(0f, 4f, 30f)).transform;
 				mb.targetForBabyDrop = Host.Obj("targetForBabyDrop", mother.transform, new Vector3(0f, 1.2f, 0.5f)).transform;
-			});
+			}
 		}
 
 		/// <summary>The snow roads' ground is deep and wide: the snowman and his snowballs press down into it as they run,

@@ -1,5 +1,5 @@
 // People and police in the play scene, put in through PlayScene's level hooks when a test asks for them: level 7's
-// scared people (people pool), level 18's police spawned by its road (misc pools 16 and 18), the cart's through-wall check.
+// scared people (people pool), level 18's police spawned by its road (misc pools 16 and 18).
 using System;
 using UnityEngine;
 
@@ -153,26 +153,6 @@ namespace RunawayBaby
 			Host.Obj("carShadow", go.transform, Vector3.zero, 18).AddComponent<Projector>();
 			go.AddComponent<MeshRenderer>();
 			return go;
-		}
-
-		/// <summary>Level 2 with the cart's through-wall check.</summary>
-		public static void ThroughWall()
-		{
-			PlayJobs.OnRoads(2, null, null, (ls, cc) => ThroughWallCheck(cc.shoppingCartScript));
-		}
-
-		/// <summary>The cart's through-wall check: a trigger box at its front.</summary>
-		public static throughWallCheck ThroughWallCheck(shoppingCart sc)
-		{
-			GameObject go = Host.Obj("throughWallCheck", sc.transform, new Vector3(0, 0.5f, 0.6f), 14);
-			BoxCollider c = go.AddComponent<BoxCollider>();
-			c.isTrigger = true;
-			c.size = new Vector3(0.8f, 0.6f, 1f);
-			throughWallCheck t = go.AddComponent<throughWallCheck>();
-			t.shoppingCartScript = sc;
-			t.wallDetectorScript = sc.wallDetectorScript;
-			sc.throughWallCheck = go;
-			return t;
 		}
 	}
 }

@@ -1,5 +1,6 @@
-// What the play scene's jobs meet on the road, built as the level and pool prefabs hold them: balloons and
-// obstacles on a road, cars and people in the pools, the tutorial trigger. Put in through PlayScene's level hooks.
+// What the play scene's jobs meet on the road, built as the level and pool prefabs hold them: the balloon power-ups,
+// level 1's tutorial, level 7's trial end (free build) and obstacles on a road, cars and people in the pools. Put in
+// through PlayScene's level hooks.
 using System;
 using UnityEngine;
 
@@ -44,14 +45,20 @@ namespace RunawayBaby
 			return go;
 		}
 
-		/// <summary>A balloon to pick up (layer 20), spinning while seen: its name carries the colour, 0 black.</summary>
-		public static GameObject Balloon(Transform road, int color, float z)
+		/// <summary>A balloon power-up of the pool (layer 20), spinning while seen: its name carries the colour (0 black,
+		/// read at [8]); its trigger hangs down to the cart rolling under it. A swinging one (levels 1, 7, 8, 17) floats on
+		/// a body out of gravity.</summary>
+		public static GameObject Balloon(int color, bool swinging)
 		{
-			GameObject go = Item("balloon_" + color, road, 0, z, 20);
+			GameObject go = Host.Obj("balloon_" + color, null, Vector3.zero, 20);
+			go.AddComponent<MeshRenderer>();
 			SphereCollider c = go.AddComponent<SphereCollider>();
 			c.isTrigger = true;
-			c.radius = 0.5f;
+			c.center = new Vector3(0, -1, 0);
+			c.radius = 1f;
 			go.AddComponent<powerUp>();
+			if (swinging) go.AddComponent<Rigidbody>().useGravity = false;
+			go.SetActive(false);
 			return go;
 		}
 
@@ -113,8 +120,9 @@ namespace RunawayBaby
 		}
 
 		/// <summary>Level 7's set piece on its first road (the road's specialLevelGO): four animated pieces, then the
-		/// trial-end panel with its continue button (99), its camera target and dummy cart, and the records panel.</summary>
-		public static GameObject TrialSetPiece(Transform road, bool upsellTrigger)
+		/// trial-end panel with its continue button (99), its camera target and dummy cart, and the records panel; the
+		/// trigger that plays the pieces and brings the upsell.</summary>
+		public static GameObject TrialSetPiece(Transform road)
 		{
 			GameObject set = Host.Obj("dia_setPiece", road);
 			for (int i = 0; i < 4; i++) Host.Anim(Host.Obj("diaPiece" + i, set.transform), 1f, "diaPiece" + i).clip = set.transform.GetChild(i).animation.GetClip("diaPiece" + i);
@@ -140,22 +148,42 @@ namespace RunawayBaby
 			panel.SetActive(false);
 
 			road.GetComponent<road>().specialLevelGO = set;
-			if (upsellTrigger)
-			{
-				dia_animation dia = set.AddComponent<dia_animation>();
-				dia.myAnimation = set.transform.GetChild(0).animation;
-				dia.sideRoadAnimationObj = new[] { set.transform.GetChild(1).gameObject, set.transform.GetChild(2).gameObject, set.transform.GetChild(3).gameObject };
-				for (int side = 0; side < 2; side++)
-				{
-					GameObject t = Host.Obj(side == 0 ? "dia_trigger" : "dia_sideTrigger", road, new Vector3(side * 40, 1, 15));
-					BoxCollider c = t.AddComponent<BoxCollider>();
-					c.isTrigger = true;
-					c.size = new Vector3(12, 3, 1);
-					t.AddComponent<dia_trigger>().isForSideRoad = side == 1;
-					if (side == 0) dia.myRoadTrigger = t; else dia.mySideRoadTrigger = t;
-				}
-			}
+			GameObject t = Host.Obj("dia_trigger", road, new Vector3(0, 1, 30));
+			BoxCollider c = t.AddComponent<BoxCollider>();
+			c.isTrigger = true;
+			c.size = new Vector3(12, 3, 1);
+			t.AddComponent<dia_trigger>();
 			return set;
+		}
+
+		/// <summary>Registers the level hooks of what these build: level 1's tutorial, level 7's trial end (free build). Their
+		/// triggers lie past where the traffic light has gone (z 22), so that its buttons do not take the panels' taps.</summary>
+		public static void Register()
+		{
+			PlayScene.levelHooks["playjobs_tutorial"] = (ls, cc) =>
+			{
+				ls.roadFixed[1] = Once("road_00_start_tutorial", r => { TutorialTrigger(r, 30, 0); TutorialTrigger(r, 50, 1); });
+				Tutorials(ls, 2);
+			};
+			PlayScene.levelHookLevels["playjobs_tutorial"] = new[] { 1 };
+			PlayScene.levelHooks["playjobs_trial"] = (ls, cc) =>
+			{
+				if (!cc.gameManagerPrefab.GetComponent<gameManager>().isProVersion)
+					ls.roadFixed[1] = Once("road_00_dia_trialStart", r => { TrialSetPiece(r); ParkedCar(r, 50); });
+			};
+			PlayScene.levelHookLevels["playjobs_trial"] = new[] { 7 };
+		}
+
+		/// <summary>A level's own road (built once per world) holding what <paramref name="fill"/> puts on it.</summary>
+		static GameObject Once(string name, Action<Transform> fill)
+		{
+			GameObject go = PlayScene.Road(name);
+			if (go.transform.Find("setPieces") == null)
+			{
+				Host.Obj("setPieces", go.transform);
+				fill(go.transform);
+			}
+			return go;
 		}
 
 		/// <summary>Level n's normal roads carry traffic: cars of the pool's type 0 in lanes at x 3 (forward) and -3 (oncoming).</summary>

@@ -202,6 +202,16 @@ namespace RunawayBaby
 			wd.shoppingCart = cart.transform;
 			sc.wallDetectorScript = wd;
 
+			// the through-wall check: a trigger box at the cart's front that keeps it off the side walls
+			GameObject twc = Host.Obj("throughWallCheck", cart.transform, new Vector3(0, 0.5f, 0.6f), 14);
+			BoxCollider twcBox = twc.AddComponent<BoxCollider>();
+			twcBox.isTrigger = true;
+			twcBox.size = new Vector3(0.8f, 0.6f, 1f);
+			throughWallCheck twcScript = twc.AddComponent<throughWallCheck>();
+			twcScript.shoppingCartScript = sc;
+			twcScript.wallDetectorScript = wd;
+			sc.throughWallCheck = twc;
+
 			// Managers
 			GameObject rmObj = Host.Obj("_roadManager");
 			roadManager rm = rmObj.AddComponent<roadManager>();
@@ -271,6 +281,7 @@ namespace RunawayBaby
 				GameObject element = Host.Obj("brickWall" + i, wall.transform, new Vector3(0, 1, -1), 13);
 				element.AddComponent<BoxCollider>().size = new Vector3(12, 3, 1);
 				element.AddComponent<MeshRenderer>();
+				Host.KinematicBody(element).drag = 10; // read on layer-13 hits: not a car, a biker or a drone
 				element.SetActive(false);
 				cc.brickWallElements[i] = element;
 			}
@@ -309,7 +320,11 @@ namespace RunawayBaby
 			cc.peoplePrefab = Blanks("people", 10);
 			cc.crossingPrefab = Blanks("crossing", 4);
 			cc.miscPrefab = Blanks("misc", 21);
+			// power-ups 0-5 balloons of colours 0 (black) to 5; 11-16 the same on a swinging body (levels 1, 7, 8, 17);
+			// 6-10 level 9's ray guns (blank here)
 			cc.powerUpPrefab = Blanks("powerUp", 17);
+			for (int i = 0; i <= 16; i++)
+				if (i <= 5 || i >= 11) cc.powerUpPrefab[i] = Asset("balloon" + i, () => PlayJobs.Balloon(i % 11, i >= 11));
 			cc.pylonPrefab = Blank("pylon");
 			cc.barrierPrefab = Blank("barrier");
 			cc.animatedIconsPrefab = new GameObject[5];
@@ -374,6 +389,9 @@ namespace RunawayBaby
 			ls.levelNum = n;
 			ls.levelName = "level" + n;
 			ls.roads = new[] { Road("road_00_interval"), Road("road_00_a"), Road("road_00_b") };
+			ls.roads[1].GetComponent<road>().hasPowerUps = ls.roads[2].GetComponent<road>().hasPowerUps = true;
+			ls.powerUpPoolAmount = 2;
+			ls.powerUpOffsetDist = 4;
 			if (n < 18)
 			{
 				ls.roadFixed = new[] { Road("road_00_restart"), Road("road_00_start"), Road("road_00_levelEnd", 0, RoadLength, true) };

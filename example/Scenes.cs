@@ -16,6 +16,7 @@ namespace RunawayBaby
 			Engine.RegisterScene("special", () => { }); // the anti-tamper screen: red art, nothing the scripts read
 			LateLevels.Register();
 			LevelObstacles.Register();
+			PlayJobs.Register();
 			PeopleJobs.Register();
 		}
 	}

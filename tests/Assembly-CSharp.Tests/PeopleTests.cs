@@ -70,7 +70,6 @@ namespace RunawayBaby.Tests
 		[Fact]
 		public void ThroughWallCheckKeepsTheCartSteeredIntoTheSideWallOnTheRoad()
 		{
-			PeopleJobs.ThroughWall();
 			Play(2);
 			Input.acceleration = new Vector3(-0.2f, 0f, 0f);
 			Host.Wait(0.3f);

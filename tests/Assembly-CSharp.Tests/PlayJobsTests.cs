@@ -50,37 +50,49 @@ namespace RunawayBaby.Tests
 
 	public class PlayJobsTests : PlayTest
 	{
-		[Fact]
-		public void BalloonsAddHealthHitsTakeItAndWithNoneLeftAHitKills()
+		/// <summary>The player tilts the cart under the next balloon of this colour ahead (or any colour) until its
+		/// collider goes.</summary>
+		bool Grab(Func<int, bool> color, float seconds)
 		{
-			PlayJobs.OnRoads(2,
-				start => { for (int i = 1; i <= 6; i++) PlayJobs.Balloon(start, 3, 8 * i); },
-				road => { PlayJobs.Obstacle(road, 10); PlayJobs.Balloon(road, 0, 25); PlayJobs.Obstacle(road, 45); });
+			for (float t = 0; t < seconds; t += 0.05f)
+			{
+				GameObject b = Host.AllObjects().Where(o => o.name.StartsWith("balloon_") && o.activeInHierarchy && o.collider != null && o.collider.enabled && color(o.name[8] - '0')
+					&& o.transform.position.z > cart.transform.position.z + 1).OrderBy(o => o.transform.position.z).FirstOrDefault();
+				float heading = Mathf.DeltaAngle(0f, cart.transform.eulerAngles.y);
+				float x = b != null ? b.transform.position.x : 0f;
+				Input.acceleration = new Vector3(Mathf.Clamp((Mathf.Clamp((x - cart.transform.position.x) * 6f, -30f, 30f) - heading) / 5f, -1f, 1f), 0, 0);
+				Host.Wait(0.05f);
+				if (b != null && !b.collider.enabled) { Input.acceleration = Vector3.zero; return true; }
+			}
+			return false;
+		}
+
+		[Fact]
+		public void ABalloonPickUpAddsABalloonTheBlackOnePopsAllButOne()
+		{
 			Play(2);
 			Assert.Equal(5, gm.GetHealth());
-			Host.Wait(0.1f);
-			Assert.NotEqual(Quaternion.identity, Host.Find("balloon_3").transform.rotation);
-
-			Reach(45);
-			Assert.Equal(10, gm.GetHealth());
-			Assert.False(IconShown("iconFull"));
-			Reach(52);
-			Assert.Equal(10, gm.GetHealth());
-			Assert.True(IconShown("iconFull"));
-			Assert.Equal(1, Played("powerUpFull"));
-
-			Reach(72);
-			Assert.Equal(9, gm.GetHealth());
-			Assert.True(IconShown("iconIndemination"));
-			Assert.True(Played("metalHit0") >= 1);
-			Reach(87);
+			Assert.True(Grab(c => c > 0, 30), "a coloured balloon");
+			Assert.Equal(6, gm.GetHealth());
+			Assert.True(IconShown("iconYes"));
+			Assert.True(Grab(c => c == 0, 60), "a black balloon");
 			Assert.Equal(1, gm.GetHealth());
 			Assert.Equal(1, Played("balloonBlack"));
-			Reach(107);
+		}
+
+		[Fact]
+		public void HitsTakeHealthAndWithNoneLeftAHitKills()
+		{
+			PlayJobs.OnRoads(2, null, road => { for (int x = -4; x <= 4; x += 4) { PlayJobs.Obstacle(road, 10, x); PlayJobs.Obstacle(road, 40, x); } });
+			Play(2);
+			Reach(72);
+			Assert.Equal(4, gm.GetHealth());
+			Assert.True(IconShown("iconIndemination"));
+			Assert.True(Played("metalHit0") >= 1);
+			Reach(192);
 			Assert.Equal(0, gm.GetHealth());
 			Assert.False(cart.isDead);
-
-			Reach(132);
+			Reach(222);
 			Assert.True(cart.isDead);
 			Assert.Equal(2, gm.GetRemainingLifes());
 		}
@@ -278,15 +290,15 @@ namespace RunawayBaby.Tests
 		{
 			gameManager records = null;
 			Engine.Build(() => records = Prefabs.GameManager());
-			records.SetLevelCompleteTime(2, 5, true, false);
-			records.SetLevelLongestTime(2, 100, true, false);
-			Play(1);
-			FinishLevel(1, "bestTime");
+			records.SetLevelCompleteTime(3, 5, true, false);
+			records.SetLevelLongestTime(3, 100, true, false);
+			Play(2);
+			FinishLevel(2, "bestTime");
 			Continue();
-			FinishLevel(2, "okTime");
+			FinishLevel(3, "okTime");
 			Assert.False(Shown("bestTime"));
-			Assert.Equal(5, gm.GetLevelCompleteTime(2));
-			Assert.Equal(100, gm.GetLevelLongestTime(2));
+			Assert.Equal(5, gm.GetLevelCompleteTime(3));
+			Assert.Equal(100, gm.GetLevelLongestTime(3));
 		}
 	
 		[Fact]
@@ -309,8 +321,6 @@ namespace RunawayBaby.Tests
 		[Fact]
 		public void ATutorialTriggerPausesForItsPanelTheChoiceSetsTheControlsAndContinueResumes()
 		{
-			PlayJobs.OnRoads(1, start => { PlayJobs.TutorialTrigger(start, 15, 0); PlayJobs.TutorialTrigger(start, 45, 1); }, null,
-				(ls, c) => PlayJobs.Tutorials(ls, 2));
 			Play(1);
 			Assert.Equal(0, gm.controlMode);
 			Assert.True(RunUntil(() => Shown("instructionPanel0"), 5), "the first panel");
@@ -329,19 +339,24 @@ namespace RunawayBaby.Tests
 			Host.Wait(2);
 			Host.Tap(Host.Find("continue"));
 			Assert.True(RunUntil(() => Host.Find("instructionPanelContainer") == null, 3), "the tutorials are done");
-			Assert.True(cart.transform.position.z > 45);
+			Assert.True(cart.transform.position.z > 50);
 		}
 	}
 
 	public class TrialAndSpecialTests : PlayTest
 	{
-		void Level7(bool upsell) { PlayJobs.OnRoads(7, start => { PlayJobs.TrialSetPiece(start, upsell); PlayJobs.ParkedCar(start, 40); }, null); }
-
 		[Fact]
-		public void TheFreeTrialEndsOnLevel7ThenTheProPanelTheRecordsAndANewGameAtTheMainMenu()
+		public void OnLevel7TheFreeTrialEndsAfterTheUpsellAtTheParkedCarThenTheProPanelTheRecordsAndANewGame()
 		{
-			Level7(false);
 			Play(7);
+			Assert.True(RunUntil(() => Shown("proVersionPanel"), 5), "the upsell");
+			Assert.Equal(0f, Time.timeScale);
+			Host.Wait(1.5f);
+			Host.Tap(Host.Find("proNoBtn"));
+			Assert.True(RunUntil(() => !Shown("proVersionPanel"), 3), "the upsell goes");
+			Assert.Equal(1f, Time.timeScale);
+			Assert.Equal(0, gm.controlMode);
+			Assert.Empty(Engine.openedUrls);
 			Assert.True(RunUntil(() => cart.isDead, 10), "the trial ends");
 			Assert.Equal(0, gm.GetLevelLongestTime(7));
 			Assert.True(RunUntil(() => Shown("endTrialPanel"), 6), "the trial-end panel");
@@ -363,44 +378,13 @@ namespace RunawayBaby.Tests
 		}
 
 		[Fact]
-		public void TheProBuildPlaysOnPastTheTrialEnd()
+		public void OnLevel7TheProBuildHasNoTrialEnd()
 		{
-			Level7(false);
 			Play(7, pro: true);
-			Assert.True(RunUntil(() => cart.isDead, 10), "the parked car");
-			Assert.True(RunUntil(() => Shown("info_crashPanel"), 6), "the crash panel");
-			Assert.False(Shown("endTrialPanel"));
-			Assert.True(RunUntil(() => Engine.levelsLoaded.Count(l => l == "play") == 2, 10), "the level restarts");
-		
-		}
-
-		[Fact]
-		public void OnLevel7TheProBuildGetsNoUpsellItsSetPiecePlays()
-		{
-			Level7(true);
-			Play(7, pro: true);
-			Assert.True(Reach(17));
-			Assert.Equal(1f, Time.timeScale);
+			Assert.True(Reach(PlayScene.RoadLength + 10, 15));
+			Assert.False(cart.isDead);
+			Assert.Null(Host.Find("endTrialPanel"));
 			Assert.Null(Host.Find("proVersionPanel"));
-			Assert.True(Host.Find("diaPiece1").animation.isPlaying && Host.Find("diaPiece2").animation.isPlaying);
-			Assert.False(Host.Find("diaPiece0").animation.isPlaying);
-		}
-
-		[Fact]
-		public void OnLevel7TheFreeBuildPausesForTheProUpsellAndNoPlaysOn()
-		{
-			Level7(true);
-			Play(7);
-			Assert.True(RunUntil(() => Shown("proVersionPanel"), 5), "the upsell");
-			Assert.Equal(0f, Time.timeScale);
-			float z = cart.transform.position.z;
-			Host.Wait(1.5f);
-			Host.Tap(Host.Find("proNoBtn"));
-			Assert.True(RunUntil(() => !Shown("proVersionPanel"), 3), "the upsell goes");
-			Assert.Equal(1f, Time.timeScale);
-			Assert.Empty(Engine.openedUrls);
-			Host.Wait(0.5f);
-			Assert.True(cart.transform.position.z > z);
 		}
 
 		[Theory]

@@ -59,7 +59,7 @@ namespace RunawayBaby.Tests
 		[Fact]
 		public void LevelStartsOnItsRoadsRunsUpRecyclesRoadsTicksTheTimeAndChangesLevelWhenItsRoadsEnd()
 		{
-			PlayScene.Load(1, false, true);
+			PlayScene.Load(2, false, true);
 			TextMesh time = Host.Find("timeDisplay").GetComponent<TextMesh>();
 			Assert.Equal(4, ActiveRoads().Count);
 			Assert.Equal("0", time.text);
@@ -87,14 +87,14 @@ namespace RunawayBaby.Tests
 
 			GameObject card = Host.Find("timeReportContainer");
 			Until(() => card.activeSelf, 30f);
-			Assert.Equal("1", Host.Find("levelTxt").GetComponent<TextMesh>().text);
-			Assert.Equal(2, PlayerPrefs.GetInt("playerLevel"));
+			Assert.Equal("2", Host.Find("levelTxt").GetComponent<TextMesh>().text);
+			Assert.Equal(3, PlayerPrefs.GetInt("playerLevel"));
 		}
 
 		[Fact]
 		public void TiltSteersSwipingUpJumpsForABalloonTheCartLandsAndTheCameraFollows()
 		{
-			StartLevel(1);
+			StartLevel(2);
 			Transform cameraRig = Host.Find("cameraContainer").transform;
 			Host.Wait(1f);
 			Assert.InRange(cart.position.z - cameraRig.position.z, 4f, 12f);
@@ -129,7 +129,7 @@ namespace RunawayBaby.Tests
 		public void InButtonModeTheLeftAndRightButtonsSteer(string button, float side)
 		{
 			PlayerPrefs.SetInt("controlMode", 1);
-			StartLevel(1);
+			StartLevel(2);
 			Host.Wait(0.5f);
 			float x = cart.position.x;
 			Hold(Host.ScreenPoint(Host.Find(button)), 0.4f);
@@ -140,7 +140,7 @@ namespace RunawayBaby.Tests
 		[Fact]
 		public void ThePauseButtonStopsTheGameAndDropsThePausePanelInAndTheMusicIconSwitchesTheMusic()
 		{
-			StartLevel(1);
+			StartLevel(2);
 			gameManager gm = Host.Find("_gameManager").GetComponent<gameManager>();
 			GameObject icon = Host.Find("musicIcon");
 			AudioSource music = icon.GetComponent<AudioSource>();
@@ -178,7 +178,7 @@ namespace RunawayBaby.Tests
 		[Fact]
 		public void TheHudShowsTheLivesLeftAsBabyHeadsAndMovesTheTimelinePinAlongTheLevel()
 		{
-			StartLevel(1);
+			StartLevel(2);
 			Host.Wait(0.5f);
 			GameObject hud = Host.Find("UI_ingame");
 			int heads = 0;
@@ -197,8 +197,8 @@ namespace RunawayBaby.Tests
 		{
 			gameManager gm = null;
 			Engine.Build(() => gm = Prefabs.GameManager(true));
-			gm.SetLevelLongestTime(1, 3, true, false);
-			StartLevel(1, true);
+			gm.SetLevelLongestTime(2, 3, true, false);
+			StartLevel(2, true);
 			Host.Wait(1f);
 			Assert.False(Host.Find("timelineContainer").activeInHierarchy);
 			TextMesh toBeat = Host.Find("timeToBeat").GetComponent<TextMesh>();
@@ -231,18 +231,18 @@ namespace RunawayBaby.Tests
 		[Fact]
 		public void InEndlessModeTheLevelGoesOnPastItsLastRoad()
 		{
-			StartLevel(1, true);
+			StartLevel(2, true);
 			float startZ = cart.position.z;
 			Until(() => cart.position.z > startZ + (PlayScene.RoadsPerLevel + 2) * PlayScene.RoadLength, 40f);
 			Assert.False(Host.Find("timeReportContainer").activeSelf);
-			Assert.Equal(1, PlayerPrefs.GetInt("playerLevel"));
+			Assert.Equal(2, PlayerPrefs.GetInt("playerLevel"));
 			Assert.Equal(1f, Time.timeScale);
 		}
 
 		[Fact]
 		public void WithNoBalloonLeftASwipeUpCannotJump()
 		{
-			StartLevel(1);
+			StartLevel(2);
 			for (int i = 5; i > 0; i--)
 			{
 				Host.Swipe(ScreenCenter, ScreenCenter + new Vector2(0f, 200f));
@@ -265,7 +265,7 @@ namespace RunawayBaby.Tests
 		[InlineData(-1f)]
 		public void TiltedIntoAWallTheCartRunsAlongItInsteadOfTurningIntoIt(float side)
 		{
-			StartLevel(1);
+			StartLevel(2);
 			Host.Wait(1f);
 			Input.acceleration = new Vector3(0.15f * side, 0f, 0f);
 			Until(() => side * cart.position.x > 5f, 5f);
