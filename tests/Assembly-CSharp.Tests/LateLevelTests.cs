@@ -195,8 +195,14 @@ namespace RunawayBaby.Tests
 		{
 			gm = PlayScene.Load(18, false, true);
 			cart = Object.FindObjectOfType<shoppingCart>();
-			motherBalloon balloon = Object.FindObjectOfType<motherBalloon>();
-			RideTo(cart, 40f);
+			return Grab(cart);
+		}
+
+		// The cart rides on to the mother's balloon (on the road the level ends on) and the baby grabs it.
+		static motherBalloon Grab(shoppingCart cart)
+		{
+			motherBalloon balloon = null;
+			for (int i = 0; i < 1800 && (balloon == null || cart.transform.position.z < balloon.transform.position.z); i++, balloon = Object.FindObjectOfType<motherBalloon>()) Engine.Step();
 			Host.Wait(5f);
 			Assert.Equal(0f, Time.timeScale);
 			Host.Tap(Object.FindObjectOfType<instuctions>().continueBtn.gameObject);
@@ -240,6 +246,9 @@ namespace RunawayBaby.Tests
 			Host.Wait(3f);
 			Assert.True(cart.commandCenterScript.infoMenuScript.crashPanelScript.gameObject.activeSelf);
 			Assert.Equal("play", Application.loadedLevelName);
+			// the retry resumes on the road she waits on
+			for (int i = 0; i < 900 && Engine.levelsLoaded.FindAll(l => l == "play").Count < 2; i++) Engine.Step();
+			Assert.NotNull(Grab(Object.FindObjectOfType<shoppingCart>()));
 		}
 
 		[Fact]

@@ -46,38 +46,52 @@ namespace RunawayBaby.Tests
 		}
 
 		protected static int Played(string clip) { return Engine.soundsPlayed.Count(s => s == clip); }
-	}
 
-	public class PlayJobsTests : PlayTest
-	{
-		/// <summary>The player tilts the cart under the next balloon of this colour ahead (or any colour) until its
-		/// collider goes.</summary>
-		bool Grab(Func<int, bool> color, float seconds)
+		/// <summary>The player tilts the cart under the next power-up ahead that the condition picks until it is taken.</summary>
+		protected bool Grab(Func<GameObject, bool> pick, float seconds)
 		{
 			for (float t = 0; t < seconds; t += 0.05f)
 			{
-				GameObject b = Host.AllObjects().Where(o => o.name.StartsWith("balloon_") && o.activeInHierarchy && o.collider != null && o.collider.enabled && color(o.name[8] - '0')
-					&& o.transform.position.z > cart.transform.position.z + 1).OrderBy(o => o.transform.position.z).FirstOrDefault();
+				GameObject b = Host.AllObjects().Where(o => o.activeInHierarchy && o.collider != null && o.collider.enabled && o.transform.parent != null
+					&& o.transform.parent.parent == cc.powerUpContainer && pick(o) && o.transform.position.z > cart.transform.position.z + 1).OrderBy(o => o.transform.position.z).FirstOrDefault();
 				float heading = Mathf.DeltaAngle(0f, cart.transform.eulerAngles.y);
 				float x = b != null ? b.transform.position.x : 0f;
 				Input.acceleration = new Vector3(Mathf.Clamp((Mathf.Clamp((x - cart.transform.position.x) * 6f, -30f, 30f) - heading) / 5f, -1f, 1f), 0, 0);
 				Host.Wait(0.05f);
-				if (b != null && !b.collider.enabled) { Input.acceleration = Vector3.zero; return true; }
+				if (b != null && !(b.activeInHierarchy && b.collider.enabled)) { Input.acceleration = Vector3.zero; return true; }
 			}
 			return false;
 		}
+	}
 
+	public class PlayJobsTests : PlayTest
+	{
 		[Fact]
 		public void ABalloonPickUpAddsABalloonTheBlackOnePopsAllButOne()
 		{
 			Play(2);
 			Assert.Equal(5, gm.GetHealth());
-			Assert.True(Grab(c => c > 0, 30), "a coloured balloon");
+			Assert.True(Grab(b => b.name[8] != '0', 30), "a coloured balloon");
 			Assert.Equal(6, gm.GetHealth());
 			Assert.True(IconShown("iconYes"));
-			Assert.True(Grab(c => c == 0, 60), "a black balloon");
+			Assert.True(Grab(b => b.name[8] == '0', 60), "a black balloon");
 			Assert.Equal(1, gm.GetHealth());
 			Assert.Equal(1, Played("balloonBlack"));
+		}
+
+		[Fact]
+		public void OnLevel9ARayGunTapOnTheBrickWallBehindTheCartFiresAndPlayGoesOn()
+		{
+			Play(9, pro: true);
+			Assert.True(Grab(g => g.CompareTag("rayGun"), 60), "a ray gun");
+			Transform wall = Host.Find("brickWall0").transform;
+			Assert.True(RunUntil(() => Camera.main.transform.InverseTransformPoint(wall.position).z > 1, 20), "the wall between camera and cart");
+			float ammo = cart.babyIKScript.rayGunAmmo;
+			Host.Tap(Host.ScreenPoint(wall.gameObject, Camera.main));
+			Assert.Equal(ammo - 1, cart.babyIKScript.rayGunAmmo);
+			Assert.Equal(wall, cart.babyIKScript.armTarget);
+			Host.Wait(1);
+			Assert.False(cart.isDead);
 		}
 
 		[Fact]
