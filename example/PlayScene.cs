@@ -202,11 +202,12 @@ namespace RunawayBaby
 			wd.shoppingCart = cart.transform;
 			sc.wallDetectorScript = wd;
 
-			// the through-wall check: a trigger box at the cart's front that keeps it off the side walls
-			GameObject twc = Host.Obj("throughWallCheck", cart.transform, new Vector3(0, 0.5f, 0.6f), 14);
+			// the through-wall check: a trigger box at the wall detector's front that keeps the cart off the side walls (off
+			// with the wall detector: level 17's fall, the mother's balloon)
+			GameObject twc = Host.Obj("throughWallCheck", wallDet.transform, new Vector3(0, 0, 0.45f), 14);
 			BoxCollider twcBox = twc.AddComponent<BoxCollider>();
 			twcBox.isTrigger = true;
-			twcBox.size = new Vector3(0.8f, 0.6f, 1f);
+			twcBox.size = new Vector3(0.8f, 0.6f, 0.9f);
 			throughWallCheck twcScript = twc.AddComponent<throughWallCheck>();
 			twcScript.shoppingCartScript = sc;
 			twcScript.wallDetectorScript = wd;
