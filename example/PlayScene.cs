@@ -377,7 +377,8 @@ namespace RunawayBaby
 
 		// ---------- Levels and roads ----------
 
-		/// <summary>A level prefab (an asset) as a blank placeholder: levelSettings with its roads (shared blank roads),
+		/// <summary>A level prefab (an asset) as a blank placeholder: levelSettings with its roads (shared blank roads, the two
+		/// normal ones bringing balloon power-ups from pools of two each, up to 4 m off the path),
 		/// its fixed roads (restart road, start road, level change road at <see cref="RoadsPerLevel"/>; level 18 ends on a
 		/// last road instead) and no obstacles; levels 7, 10 and 12 carry the AudioSource their levelSettings plays.
 		/// Level-specific parts are the hooks' work (<see cref="levelHooks"/>): the level's own component that the

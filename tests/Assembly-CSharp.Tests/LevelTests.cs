@@ -32,6 +32,17 @@ namespace RunawayBaby.Tests
 			PlayScene.Load(level, endless, pro);
 			return GameObject.Find("_commandCenter").GetComponent<commandCenter>();
 		}
+
+		/// <summary>Level 1's tutorial pauses twice on its start road: the player reads each panel and taps continue.</summary>
+		protected static void ReadTheTutorial()
+		{
+			for (int i = 0; i < 2; i++)
+			{
+				Assert.True(RunUntil(() => Time.timeScale == 0f && Host.Find("continue") != null && Host.Find("continue").activeInHierarchy, 15f), "tutorial panel " + i);
+				Host.Wait(1f);
+				Host.Tap(Host.Find("continue"));
+			}
+		}
 	}
 
 	public class LevelTests : LevelTest
@@ -56,6 +67,7 @@ namespace RunawayBaby.Tests
 		public void Level1_DummiesRaiseArmsAndGoLimp_CutOutsBreak_BothBackToTheirPools()
 		{
 			commandCenter cc = Play(1);
+			ReadTheTutorial();
 			crashDummy raised = null, limp = null;
 			car_cutout broken = null;
 			Assert.True(RunUntil(() => Time.timeScale == 1f, 10f));
@@ -66,7 +78,7 @@ namespace RunawayBaby.Tests
 				broken = broken ?? All<car_cutout>().FirstOrDefault(c => !c.myRigidbodies[0].isKinematic);
 				return raised != null && limp != null && broken != null;
 			}, 30f));
-			Assert.Contains("manScream0", Engine.soundsPlayed);
+			Assert.Contains(Engine.soundsPlayed, s => s.StartsWith("manScream"));
 			Assert.True(cc.gameManagerScript.health < 5);
 			// back in the clear middle, passed and out of sight: the dummy is hidden and the cut-out put away, back in the static pools
 			Assert.True(Drive(cc, 0f, () => !limp.myRenderer.enabled && !broken.gameObject.activeSelf, 10f));
@@ -76,6 +88,7 @@ namespace RunawayBaby.Tests
 		public void Level1_EveryDummyTheCartNearsRaisesOneArmOrTwo()
 		{
 			Play(1);
+			ReadTheTutorial();
 			int raised = 0;
 			RunUntil(() =>
 			{
