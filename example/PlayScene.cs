@@ -202,6 +202,17 @@ namespace RunawayBaby
 			wd.shoppingCart = cart.transform;
 			sc.wallDetectorScript = wd;
 
+			// the through-wall check: a trigger box at the wall detector's front that keeps the cart off the side walls (off
+			// with the wall detector: level 17's fall, the mother's balloon)
+			GameObject twc = Host.Obj("throughWallCheck", wallDet.transform, new Vector3(0, 0, 0.45f), 14);
+			BoxCollider twcBox = twc.AddComponent<BoxCollider>();
+			twcBox.isTrigger = true;
+			twcBox.size = new Vector3(0.8f, 0.6f, 0.9f);
+			throughWallCheck twcScript = twc.AddComponent<throughWallCheck>();
+			twcScript.shoppingCartScript = sc;
+			twcScript.wallDetectorScript = wd;
+			sc.throughWallCheck = twc;
+
 			// Managers
 			GameObject rmObj = Host.Obj("_roadManager");
 			roadManager rm = rmObj.AddComponent<roadManager>();
@@ -271,6 +282,7 @@ namespace RunawayBaby
 				GameObject element = Host.Obj("brickWall" + i, wall.transform, new Vector3(0, 1, -1), 13);
 				element.AddComponent<BoxCollider>().size = new Vector3(12, 3, 1);
 				element.AddComponent<MeshRenderer>();
+				Host.KinematicBody(element).drag = 10; // read on layer-13 hits: not a car, a biker or a drone
 				element.SetActive(false);
 				cc.brickWallElements[i] = element;
 			}
@@ -309,7 +321,11 @@ namespace RunawayBaby
 			cc.peoplePrefab = Blanks("people", 10);
 			cc.crossingPrefab = Blanks("crossing", 4);
 			cc.miscPrefab = Blanks("misc", 21);
+			// power-ups 0-5 balloons of colours 0 (black) to 5; 11-16 the same on a swinging body (levels 1, 7, 8, 17);
+			// 6-10 level 9's ray guns (blank here)
 			cc.powerUpPrefab = Blanks("powerUp", 17);
+			for (int i = 0; i <= 16; i++)
+				if (i <= 5 || i >= 11) cc.powerUpPrefab[i] = Asset("balloon" + i, () => PlayJobs.Balloon(i % 11, i >= 11));
 			cc.pylonPrefab = Blank("pylon");
 			cc.barrierPrefab = Blank("barrier");
 			cc.animatedIconsPrefab = new GameObject[5];
@@ -361,7 +377,8 @@ namespace RunawayBaby
 
 		// ---------- Levels and roads ----------
 
-		/// <summary>A level prefab (an asset) as a blank placeholder: levelSettings with its roads (shared blank roads),
+		/// <summary>A level prefab (an asset) as a blank placeholder: levelSettings with its roads (shared blank roads, the two
+		/// normal ones bringing balloon power-ups from pools of two each, up to 4 m off the path),
 		/// its fixed roads (restart road, start road, level change road at <see cref="RoadsPerLevel"/>; level 18 ends on a
 		/// last road instead) and no obstacles; levels 7, 10 and 12 carry the AudioSource their levelSettings plays.
 		/// Level-specific parts are the hooks' work (<see cref="levelHooks"/>): the level's own component that the
@@ -374,6 +391,9 @@ namespace RunawayBaby
 			ls.levelNum = n;
 			ls.levelName = "level" + n;
 			ls.roads = new[] { Road("road_00_interval"), Road("road_00_a"), Road("road_00_b") };
+			ls.roads[1].GetComponent<road>().hasPowerUps = ls.roads[2].GetComponent<road>().hasPowerUps = true;
+			ls.powerUpPoolAmount = 2;
+			ls.powerUpOffsetDist = 4;
 			if (n < 18)
 			{
 				ls.roadFixed = new[] { Road("road_00_restart"), Road("road_00_start"), Road("road_00_levelEnd", 0, RoadLength, true) };

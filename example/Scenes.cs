@@ -18,6 +18,7 @@ namespace RunawayBaby
 			LevelObstacles.Register();
 			TrafficLevels.Register();
 			Props.Register();
+			PlayJobs.Register();
 		}
 	}
 }
