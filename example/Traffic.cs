@@ -78,7 +78,7 @@ namespace RunawayBaby
 					Roads(ls, Road("road_00_mtn_a", Traffic), Road("road_00_mtn_roundabout", r => { Traffic(r); PlayJobs.Roundabout(r); }));
 					break;
 				case 18:
-					Police(cc);
+					Police(ls, cc);
 					break;
 			}
 		}
@@ -130,14 +130,15 @@ namespace RunawayBaby
 			wall.size = new Vector3(0.2f, 3, PlayScene.RoadLength);
 		}
 
-		/// <summary>Level 18's road home (LateLevels' start road): its end_spawnPolice puts a policeman on the path at z 25
+		/// <summary>Level 18's road home (the level's own start road): its end_spawnPolice puts a policeman on the path at z 25
 		/// and a police car with two policemen on its roof at the left at z 36; two photographers stand beside the path.</summary>
-		static void Police(commandCenter cc)
+		static void Police(levelSettings ls, commandCenter cc)
 		{
 			cc.miscPrefab[16] = LevelObstacles.Once("policeman", () => Host.Prefab(PeopleJobs.Policeman()));
 			cc.miscPrefab[18] = LevelObstacles.Once("policecarWithPeople", () => Host.Prefab(PeopleJobs.PolicecarWithPeople()));
 			PlayJobs.DeadCarShadowProjector(cc);
 			GameObject r = PlayScene.Road("road_00_start_end");
+			ls.roadFixed[1] = r;
 			if (r.GetComponent<end_spawnPolice>() != null) return;
 			end_spawnPolice sp = r.AddComponent<end_spawnPolice>();
 			sp.policemanPoints = new[] { Host.Obj("policemanPoint", r.transform, new Vector3(0, 0, 25)).transform };
