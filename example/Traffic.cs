@@ -94,10 +94,11 @@ namespace RunawayBaby
 			PlayJobs.DeadCarShadowProjector(cc);
 		}
 
-		/// <summary>The level's normal roads, while it holds the placeholder ones (not a test's own).</summary>
+		/// <summary>The level's normal roads, while it holds the placeholder ones (not a test's own); they bring balloons as those did.</summary>
 		static void Roads(levelSettings ls, params GameObject[] roads)
 		{
 			if (ls.roads[1].name != "road_00_a") return;
+			foreach (GameObject r in roads) r.GetComponent<road>().hasPowerUps = true;
 			GameObject[] all = new GameObject[roads.Length + 1];
 			all[0] = ls.roads[0];
 			Array.Copy(roads, 0, all, 1, roads.Length);

@@ -12,25 +12,29 @@ namespace RunawayBaby.Tests
 	public class LevelTests3 : LevelTest
 	{
 		/// <summary>The player taps what the condition picks whenever it is in sight and tilts the phone to steer round
-		/// the cars and bikers ahead (they kill or cost a balloon), then round the flames burning on the road, and to the ray guns
-		/// lying there, until done (false if never within the time).</summary>
-		static bool ShootUntil(Func<Component> pick, Func<bool> done, float seconds, bool toRayGuns = true)
+		/// the cars and bikers ahead (they kill or cost a balloon), then round the flames burning on the road, and to what
+		/// <paramref name="goal"/> picks lying there (by default the ray guns; others are steered round; a goal of its own is taken
+		/// past the traffic beyond it), until done (false if never within the time).</summary>
+		internal static bool ShootUntil(Func<Component> pick, Func<bool> done, float seconds, Func<GameObject, bool> goal = null)
 		{
 			Transform cart = GameObject.Find("shoppingCart").transform;
+			float beyond = goal != null ? 10f : 40f;
+			goal = goal ?? (f => f.CompareTag("rayGun") && f.layer == 20);
 			for (float t = 0; t < seconds; t += 0.1f)
 			{
 				if (done()) return true;
 				Component target = pick();
 				if (target != null) Host.Tap(Host.ScreenPoint(target.gameObject, Camera.main));
-				// the lane clear of the traffic, then of the flames, on the next 40 m nearest to the next ray gun lying there (or to the cart)
-				GameObject[] ahead = Host.AllObjects().Where(f => f.activeInHierarchy && (f.name == "flame" || f.GetComponent<car>() != null || f.CompareTag("rayGun") && f.layer == 20)
+				// the lane clear of the traffic, then of the flames, on the next 40 m nearest to the next goal lying there (or to the cart)
+				GameObject[] ahead = Host.AllObjects().Where(f => f.activeInHierarchy && (f.name == "flame" || f.GetComponent<car>() != null || f.CompareTag("rayGun") && f.layer == 20 || goal(f))
 					&& f.transform.position.z > cart.position.z - 2f && f.transform.position.z < cart.position.z + 40f).OrderBy(f => f.transform.position.z).ToArray();
-				Vector3[] cars = ahead.Where(f => f.name != "flame" && (f.layer != 20 || !toRayGuns)).Select(f => f.transform.position - cart.position).ToArray();
+				float reach = ahead.Where(goal).Select(f => f.transform.position.z - cart.position.z + beyond).DefaultIfEmpty(40f).First();
+				Vector3[] cars = ahead.Where(f => f.name != "flame" && !goal(f) && f.transform.position.z - cart.position.z < reach).Select(f => f.transform.position - cart.position).ToArray();
 				float[] flames = ahead.Where(f => f.name == "flame").Select(f => f.transform.position.x).ToArray();
-				float goal = ahead.Where(f => f.layer == 20 && toRayGuns).Select(f => f.transform.position.x).DefaultIfEmpty(cart.position.x).First();
+				float to = ahead.Where(goal).Select(f => f.transform.position.x).DefaultIfEmpty(cart.position.x).First();
 				float x = Enumerable.Range(0, 7).Select(i => -4.5f + i * 1.5f).OrderByDescending(l => Mathf.Min(2f, cars.Select(d => Gap(d, l - cart.position.x)).DefaultIfEmpty(9f).Min()))
 					.ThenByDescending(l => Mathf.Min(2.5f, flames.Select(f => Mathf.Abs(f - l)).DefaultIfEmpty(9f).Min()))
-					.ThenBy(l => Mathf.Abs(l - goal)).First();
+					.ThenBy(l => Mathf.Abs(l - to)).First();
 				for (int i = 0; i < 5; i++)
 				{
 					float heading = Mathf.DeltaAngle(0f, cart.eulerAngles.y);
@@ -80,7 +84,7 @@ namespace RunawayBaby.Tests
 			Assert.False(sc.isDead);
 			// then the level's last roads come, round the flames and ray guns, to level 10 (a ray gun taken there would aim
 			// at a road past the last one: wallDetector.cs:330)
-			Assert.True(ShootUntil(() => null, () => cc.gameManagerScript.GetPlayerLevel() == 10, 60f, false));
+			Assert.True(ShootUntil(() => null, () => cc.gameManagerScript.GetPlayerLevel() == 10, 60f, f => false));
 		}
 	}
 }

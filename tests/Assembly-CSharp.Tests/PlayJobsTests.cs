@@ -47,20 +47,18 @@ namespace RunawayBaby.Tests
 
 		protected static int Played(string clip) { return Engine.soundsPlayed.Count(s => s == clip); }
 
-		/// <summary>The player tilts the cart under the next power-up ahead that the condition picks until it is taken.</summary>
+		/// <summary>The player steers round the traffic (<see cref="LevelTests3.ShootUntil"/>) under the next power-up ahead that the
+		/// condition picks until it is taken.</summary>
 		protected bool Grab(Func<GameObject, bool> pick, float seconds)
 		{
-			for (float t = 0; t < seconds; t += 0.05f)
+			Func<GameObject, bool> up = o => o.collider != null && o.collider.enabled && o.transform.parent != null && o.transform.parent.parent == cc.powerUpContainer && pick(o);
+			GameObject b = null;
+			return LevelTests3.ShootUntil(() => null, () =>
 			{
-				GameObject b = Host.AllObjects().Where(o => o.activeInHierarchy && o.collider != null && o.collider.enabled && o.transform.parent != null
-					&& o.transform.parent.parent == cc.powerUpContainer && pick(o) && o.transform.position.z > cart.transform.position.z + 1).OrderBy(o => o.transform.position.z).FirstOrDefault();
-				float heading = Mathf.DeltaAngle(0f, cart.transform.eulerAngles.y);
-				float x = b != null ? b.transform.position.x : 0f;
-				Input.acceleration = new Vector3(Mathf.Clamp((Mathf.Clamp((x - cart.transform.position.x) * 6f, -30f, 30f) - heading) / 5f, -1f, 1f), 0, 0);
-				Host.Wait(0.05f);
-				if (b != null && !(b.activeInHierarchy && b.collider.enabled)) { Input.acceleration = Vector3.zero; return true; }
-			}
-			return false;
+				if (b != null && !(b.activeInHierarchy && b.collider.enabled)) return true;
+				b = Host.AllObjects().Where(o => o.activeInHierarchy && up(o) && o.transform.position.z > cart.transform.position.z + 1).OrderBy(o => o.transform.position.z).FirstOrDefault();
+				return false;
+			}, seconds, up);
 		}
 	}
 
@@ -85,7 +83,7 @@ namespace RunawayBaby.Tests
 			Play(9, pro: true);
 			Assert.True(Grab(g => g.CompareTag("rayGun"), 60), "a ray gun");
 			Transform wall = Host.Find("brickWall0").transform;
-			Assert.True(RunUntil(() => Camera.main.transform.InverseTransformPoint(wall.position).z > 1, 20), "the wall between camera and cart");
+			Assert.True(LevelTests3.ShootUntil(() => null, () => Camera.main.transform.InverseTransformPoint(wall.position).z > 1, 20, f => false), "the wall between camera and cart");
 			float ammo = cart.babyIKScript.rayGunAmmo;
 			Host.Tap(Host.ScreenPoint(wall.gameObject, Camera.main));
 			Assert.Equal(ammo - 1, cart.babyIKScript.rayGunAmmo);

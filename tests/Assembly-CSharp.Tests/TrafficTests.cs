@@ -105,18 +105,19 @@ namespace RunawayBaby.Tests
 			Assert.True(RunUntil(() => !walker.myRenderer.enabled, 15), "passed, back to the pool");
 			Assert.NotEmpty(cc.peopleTypeVancant[0]);
 			Assert.False(walker.isDead);
-			Assert.Equal(5, gm.GetHealth());
+			Assert.True(gm.GetHealth() >= 5, "no balloon lost (the road brings balloons)");
 		}
 
 		[Fact]
 		public void HittingAWalkerRagdollsThemAndCostsABalloon()
 		{
 			Play(6);
-			Assert.True(Drive(cart.transform, -5f, () => Live<people>().Any(p => p.isDead), 30), "the cart hits someone on the sidewalk");
+			int health = 0;
+			Assert.True(Drive(cart.transform, -5f, () => { bool hit = Live<people>().Any(p => p.isDead); if (!hit) health = gm.GetHealth(); return hit; }, 30), "the cart hits someone on the sidewalk");
 			people hit = Live<people>().First(p => p.isDead);
 			Assert.False(hit.myRigidbodies[0].isKinematic);
 			Assert.True(Engine.soundsPlayed.Any(c => c.StartsWith("manScream")));
-			Assert.Equal(4, gm.GetHealth());
+			Assert.Equal(health - 1, gm.GetHealth());
 			Assert.True(IconShown("iconIndemination"));
 			Assert.False(cart.isDead);
 		}
