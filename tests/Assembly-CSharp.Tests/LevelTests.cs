@@ -319,9 +319,9 @@ namespace RunawayBaby.Tests
 			ufo shooting = null;
 			Assert.True(RunUntil(() => (shooting = All<ufo>().FirstOrDefault(u => u.gameObject.activeSelf && u.rayRenderer.enabled)) != null, 20f));
 			GameObject flame = shooting.targetRoadBlockScript.flameSpawnedList.First(f => f.activeSelf && f.name == "flame");
-			// driven through, the flame burns one balloon and goes out; the cart rolls on
-			int health = cc.gameManagerScript.health;
-			Assert.True(Drive(cc, flame.transform.position.x, () => !flame.collider.enabled, 20f));
+			// driven through (past the balloons the road brings on the way), the flame burns one balloon and goes out; the cart rolls on
+			int health = 0;
+			Assert.True(Drive(cc, flame.transform.position.x, () => { if (flame.collider.enabled) health = cc.gameManagerScript.health; return !flame.collider.enabled; }, 20f));
 			Assert.Equal(health - 1, cc.gameManagerScript.health);
 			Assert.Contains("metalHit3", Engine.soundsPlayed);
 			Assert.False(cc.shoppingCartScript.isDead);
