@@ -202,12 +202,13 @@ namespace RunawayBaby
 			wd.shoppingCart = cart.transform;
 			sc.wallDetectorScript = wd;
 
-			// the through-wall check: a trigger box at the wall detector's front that keeps the cart off the side walls (off
-			// with the wall detector: level 17's fall, the mother's balloon)
-			GameObject twc = Host.Obj("throughWallCheck", wallDet.transform, new Vector3(0, 0, 0.45f), 14);
+			// the through-wall check: a trigger box just ahead of the wall detector's front that keeps the cart off the side walls
+			// (off with the wall detector: level 17's fall, the mother's balloon); what it meets head-on it takes before the wall
+			// detector does (a bite once), on layer 15 (the cart's other layer, uphill.cs:26) that cars' horns and layer 2's zones skip
+			GameObject twc = Host.Obj("throughWallCheck", wallDet.transform, new Vector3(0, 0, 1.1f), 15);
 			BoxCollider twcBox = twc.AddComponent<BoxCollider>();
 			twcBox.isTrigger = true;
-			twcBox.size = new Vector3(0.8f, 0.6f, 0.9f);
+			twcBox.size = new Vector3(0.8f, 0.6f, 0.4f);
 			throughWallCheck twcScript = twc.AddComponent<throughWallCheck>();
 			twcScript.shoppingCartScript = sc;
 			twcScript.wallDetectorScript = wd;

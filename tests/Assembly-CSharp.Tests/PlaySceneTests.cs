@@ -231,11 +231,12 @@ namespace RunawayBaby.Tests
 		[Fact]
 		public void InEndlessModeTheLevelGoesOnPastItsLastRoad()
 		{
-			StartLevel(2, true);
+			// a level without traffic (level 2's roundabouts send cars across the middle of the road)
+			StartLevel(8, true);
 			float startZ = cart.position.z;
 			Until(() => cart.position.z > startZ + (PlayScene.RoadsPerLevel + 2) * PlayScene.RoadLength, 40f);
 			Assert.False(Host.Find("timeReportContainer").activeSelf);
-			Assert.Equal(2, PlayerPrefs.GetInt("playerLevel"));
+			Assert.Equal(8, PlayerPrefs.GetInt("playerLevel"));
 			Assert.Equal(1f, Time.timeScale);
 		}
 
