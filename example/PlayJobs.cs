@@ -8,36 +8,6 @@ namespace RunawayBaby
 {
 	public static class PlayJobs
 	{
-		public const string Hook = "playjobs";
-
-		/// <summary>Level n plays on a start road and normal roads carrying what these fill in (null: the placeholder's own).</summary>
-		public static void OnRoads(int level, Action<Transform> startRoad, Action<Transform> normalRoad, Action<levelSettings, commandCenter> more = null)
-		{
-			PlayScene.levelHookLevels[Hook] = new[] { level };
-			PlayScene.levelHooks[Hook] = (ls, cc) =>
-			{
-				if (startRoad != null)
-				{
-					GameObject r = PlayScene.Road("road_00_jobsStart");
-					startRoad(r.transform);
-					ls.roadFixed[1] = r;
-				}
-				if (normalRoad != null)
-				{
-					GameObject r = PlayScene.Road("road_00_jobs");
-					normalRoad(r.transform);
-					ls.roads = new[] { r, r, r };
-				}
-				if (more != null) more(ls, cc);
-			};
-		}
-
-		public static void Clear()
-		{
-			PlayScene.levelHooks.Remove(Hook);
-			PlayScene.levelHookLevels.Remove(Hook);
-		}
-
 		static GameObject Item(string name, Transform road, float x, float z, int layer)
 		{
 			GameObject go = Host.Obj(name, road, new Vector3(x, 1, z), layer);

@@ -12,8 +12,39 @@ namespace RunawayBaby.Tests
 		protected commandCenter cc;
 		protected shoppingCart cart;
 
-		protected PlayTest() { PlayJobs.Clear(); }
-		public void Dispose() { PlayJobs.Clear(); }
+		protected PlayTest() { Clear(); }
+		public void Dispose() { Clear(); }
+
+		const string Hook = "testRoads";
+
+		/// <summary>For a placement no level has: level n plays on a start road and normal roads carrying what these fill in
+		/// (null: the placeholder's own).</summary>
+		protected static void OnRoads(int level, Action<Transform> startRoad, Action<Transform> normalRoad, Action<levelSettings, commandCenter> more = null)
+		{
+			PlayScene.levelHookLevels[Hook] = new[] { level };
+			PlayScene.levelHooks[Hook] = (ls, cc) =>
+			{
+				if (startRoad != null)
+				{
+					GameObject r = PlayScene.Road("road_00_jobsStart");
+					startRoad(r.transform);
+					ls.roadFixed[1] = r;
+				}
+				if (normalRoad != null)
+				{
+					GameObject r = PlayScene.Road("road_00_jobs");
+					normalRoad(r.transform);
+					ls.roads = new[] { r, r, r };
+				}
+				if (more != null) more(ls, cc);
+			};
+		}
+
+		static void Clear()
+		{
+			PlayScene.levelHooks.Remove(Hook);
+			PlayScene.levelHookLevels.Remove(Hook);
+		}
 
 		/// <summary>The map starts a level; the traffic light counts down and the cart rolls.</summary>
 		protected void Play(int level, bool endless = false, bool pro = false)
@@ -95,7 +126,7 @@ namespace RunawayBaby.Tests
 		[Fact]
 		public void HitsTakeHealthAndWithNoneLeftAHitKills()
 		{
-			PlayJobs.OnRoads(2, null, road => { for (int x = -4; x <= 4; x += 4) { PlayJobs.Obstacle(road, 10, x); PlayJobs.Obstacle(road, 40, x); } });
+			OnRoads(2, null, road => { for (int x = -4; x <= 4; x += 4) { PlayJobs.Obstacle(road, 10, x); PlayJobs.Obstacle(road, 40, x); } });
 			Play(2);
 			Reach(72);
 			Assert.Equal(4, gm.GetHealth());
@@ -120,14 +151,14 @@ namespace RunawayBaby.Tests
 			Assert.Equal(livesLeft.ToString(), Host.Find("remainingLives").GetComponent<TextMesh>().text);
 		}
 
-		void WallOnTheStartRoad() { PlayJobs.OnRoads(2, start => PlayJobs.Wall(start, 30), null); }
+		void WallOnTheStartRoad() { OnRoads(2, start => PlayJobs.Wall(start, 30), null); }
 
 		[Theory]
 		[InlineData(false)]
 		[InlineData(true)]
 		public void FallingOffTheRoadOrIntoWaterEveryLimbOfTheBabyFallsWithItsMirrorsDrag(bool water)
 		{
-			PlayJobs.OnRoads(2, null, road =>
+			OnRoads(2, null, road =>
 			{
 				if (water) { PlayJobs.Water(road, 20); return; }
 				road.GetComponent<road>().checkOffRoad = true;
@@ -424,7 +455,7 @@ namespace RunawayBaby.Tests
 			gameManager records = null;
 			Engine.Build(() => records = Prefabs.GameManager());
 			records.SetLevelCompleteTime(1, 50, true, false);
-			PlayJobs.OnRoads(2, start => PlayJobs.Obstacle(start, 40), null);
+			OnRoads(2, start => PlayJobs.Obstacle(start, 40), null);
 			Play(2);
 			Assert.Equal(50, Saved("levelCompleteTime1"));
 			Reach(20);

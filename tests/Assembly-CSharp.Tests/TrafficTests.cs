@@ -70,7 +70,7 @@ namespace RunawayBaby.Tests
 		[Fact]
 		public void CarsStopAtAFenceAndTheCarsBehindStopBehindThem()
 		{
-			PlayJobs.OnRoads(2, null, road => { road.GetComponent<road>().hasMovingObj = true; PlayJobs.Fence(road, 3, 55); });
+			OnRoads(2, null, road => { road.GetComponent<road>().hasMovingObj = true; PlayJobs.Fence(road, 3, 55); });
 			Play(2);
 			var last = new Dictionary<car, Vector3>();
 			var restedAt = new List<Vector3>();
@@ -174,7 +174,7 @@ namespace RunawayBaby.Tests
 		[Fact]
 		public void ALaneTriggerMovesTheCarsPassingItOver()
 		{
-			PlayJobs.OnRoads(2, null, road => { road.GetComponent<road>().hasMovingObj = true; PlayJobs.LaneShift(road, 30, -1, 1); });
+			OnRoads(2, null, road => { road.GetComponent<road>().hasMovingObj = true; PlayJobs.LaneShift(road, 30, -1, 1); });
 			Play(2);
 			Assert.True(RunUntil(() => ActiveCars().Any(c => !c.isBike && Mathf.Abs(c.transform.position.x) > 3.9f), 20), "a car moves over");
 			foreach (car c in ActiveCars().Where(c => !c.isBike && Mathf.Abs(c.transform.position.x) > 3.1f))
@@ -211,7 +211,7 @@ namespace RunawayBaby.Tests
 		[Fact]
 		public void RoadsideTriggersStartTheTowTruckAndTheBystandersReactionAsTheCartComesThrough()
 		{
-			PlayJobs.OnRoads(2, start => { PlayJobs.TowTruck(start, 20); PlayJobs.Bystander(start, 30, "jumpAside"); }, null);
+			OnRoads(2, start => { PlayJobs.TowTruck(start, 20); PlayJobs.Bystander(start, 30, "jumpAside"); }, null);
 			Play(2);
 			GameObject truck = Host.Find("towTruck"), man = Host.Find("bystander");
 			Assert.False(truck.animation.isPlaying);
