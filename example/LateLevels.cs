@@ -28,7 +28,7 @@ namespace RunawayBaby
 		}
 
 		/// <summary>The level's start road (a road of its own, built once per world), holding what <paramref name="fill"/> puts on it.</summary>
-		static road StartRoad(levelSettings level, string name, System.Action<road> fill)
+		internal static road StartRoad(levelSettings level, string name, System.Action<road> fill)
 		{
 			GameObject go = PlayScene.Road(name);
 			road r = go.GetComponent<road>();

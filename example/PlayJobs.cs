@@ -132,28 +132,16 @@ namespace RunawayBaby
 		{
 			PlayScene.levelHooks["playjobs_tutorial"] = (ls, cc) =>
 			{
-				ls.roadFixed[1] = Once("road_00_start_tutorial", r => { TutorialTrigger(r, 30, 0); TutorialTrigger(r, 50, 1); });
+				LateLevels.StartRoad(ls, "road_00_start_tutorial", r => { TutorialTrigger(r.transform, 30, 0); TutorialTrigger(r.transform, 50, 1); });
 				Tutorials(ls, 2);
 			};
 			PlayScene.levelHookLevels["playjobs_tutorial"] = new[] { 1 };
 			PlayScene.levelHooks["playjobs_trial"] = (ls, cc) =>
 			{
 				if (!cc.gameManagerPrefab.GetComponent<gameManager>().isProVersion)
-					ls.roadFixed[1] = Once("road_00_dia_trialStart", r => { TrialSetPiece(r); ParkedCar(r, 50); });
+					LateLevels.StartRoad(ls, "road_00_dia_trialStart", r => { TrialSetPiece(r.transform); ParkedCar(r.transform, 50); });
 			};
 			PlayScene.levelHookLevels["playjobs_trial"] = new[] { 7 };
-		}
-
-		/// <summary>A level's own road (built once per world) holding what <paramref name="fill"/> puts on it.</summary>
-		static GameObject Once(string name, Action<Transform> fill)
-		{
-			GameObject go = PlayScene.Road(name);
-			if (go.transform.Find("setPieces") == null)
-			{
-				Host.Obj("setPieces", go.transform);
-				fill(go.transform);
-			}
-			return go;
 		}
 
 		/// <summary>A roundabout on the road (its specialCarPath): forward and backward targets every 7.5 m, and two-point

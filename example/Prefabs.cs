@@ -273,7 +273,7 @@ namespace RunawayBaby
 		}
 
 		/// <summary>Blank art: an object with a renderer (missing meshes and textures are placeholders).</summary>
-		static GameObject Art(string name, Transform parent, Vector3 localPosition)
+		internal static GameObject Art(string name, Transform parent, Vector3 localPosition)
 		{
 			GameObject go = Host.Obj(name, parent, localPosition);
 			go.AddComponent<MeshRenderer>();

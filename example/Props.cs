@@ -57,34 +57,27 @@ namespace RunawayBaby
 			return Array.IndexOf(new[] { "a", "b", "interval", "restart", "start", "levelEnd", "finish", "last" }, road.name.Substring(8)) >= 0;
 		}
 
-		static GameObject Art(string name, Transform parent, Vector3 localPosition)
-		{
-			GameObject go = Host.Obj(name, parent, localPosition);
-			go.AddComponent<MeshRenderer>();
-			return go;
-		}
-
 		// ---------- on the roads ----------
 
 		/// <summary>Level 5's forest: a tree that turns with the camera and one that turns to face it, under the road's decos.</summary>
 		static void Trees(Transform road)
 		{
 			Transform deco = Host.Obj("deco", road).transform;
-			Art("tree", deco, new Vector3(8f, 0f, 20f)).AddComponent<treeLookAtCamera>();
-			GameObject exact = Art("treeExact", deco, new Vector3(-8f, 0f, 40f));
+			Prefabs.Art("tree", deco, new Vector3(8f, 0f, 20f)).AddComponent<treeLookAtCamera>();
+			GameObject exact = Prefabs.Art("treeExact", deco, new Vector3(-8f, 0f, 40f));
 			exact.AddComponent<treeLookAtExact>().myRenderer = exact.renderer;
 		}
 
 		/// <summary>Level 14's last road: a tree that turns to the camera once the baby is dead.</summary>
 		static void OuterTree(Transform road)
 		{
-			Art("outerTree", Host.Obj("deco", road).transform, new Vector3(4f, 0f, 46f)).AddComponent<treeLookAtCameraOuter>();
+			Prefabs.Art("outerTree", Host.Obj("deco", road).transform, new Vector3(4f, 0f, 46f)).AddComponent<treeLookAtCameraOuter>();
 		}
 
 		/// <summary>Level 7's wrecks smoke: an emitter that starts and stops at random times, in one of two materials.</summary>
 		static void Smoke(Transform road)
 		{
-			GameObject go = Art("smoke", road, new Vector3(-7f, 0f, 30f));
+			GameObject go = Prefabs.Art("smoke", road, new Vector3(-7f, 0f, 30f));
 			go.AddComponent<ParticleEmitter>().emit = true;
 			RandomEmitterToggle t = go.AddComponent<RandomEmitterToggle>();
 			t.startTimeMin = 1f;
@@ -112,7 +105,7 @@ namespace RunawayBaby
 		/// <summary>Level 10's tombs: a ghost beside the road that fades in.</summary>
 		static void Ghost(Transform road)
 		{
-			GameObject go = Art("ghost", road, new Vector3(-4f, 1f, 30f));
+			GameObject go = Prefabs.Art("ghost", road, new Vector3(-4f, 1f, 30f));
 			ghostMaterialFadeIn g = go.AddComponent<ghostMaterialFadeIn>();
 			g.ghostMeshRenderer = (MeshRenderer)go.renderer;
 			g.colorStart = new Color(1f, 1f, 1f, 0f);
@@ -129,7 +122,7 @@ namespace RunawayBaby
 		/// <summary>Level 12's tunnels (the black hole): at the mouth the baby turns on the black box inside.</summary>
 		static void BlackBox(Transform road)
 		{
-			GameObject box = Art("blackBox", road, new Vector3(0f, 1f, 30f));
+			GameObject box = Prefabs.Art("blackBox", road, new Vector3(0f, 1f, 30f));
 			box.SetActive(false);
 			LevelObstacles.Trigger("blackBoxTrigger", road, new Vector3(0f, 1f, 2f)).AddComponent<blackBoxTrigger>().blackBox = box;
 		}
@@ -138,9 +131,9 @@ namespace RunawayBaby
 		/// new road block hangs it back with its power-up collider on.</summary>
 		static void Bell(Transform road)
 		{
-			Transform cane = Art("candyCane", road, new Vector3(7f, 0f, 30f)).transform;
+			Transform cane = Prefabs.Art("candyCane", road, new Vector3(7f, 0f, 30f)).transform;
 			Transform hook = Host.Obj("hook", Host.Obj("arm", cane, new Vector3(0f, 4f, 0f)).transform, new Vector3(-1.5f, -0.5f, 0f)).transform;
-			GameObject bell = Art("bell", hook, Vector3.zero);
+			GameObject bell = Prefabs.Art("bell", hook, Vector3.zero);
 			bell.AddComponent<BoxCollider>();
 			bell.AddComponent<Rigidbody>();
 			candyCaneBell b = bell.AddComponent<candyCaneBell>();
@@ -201,7 +194,7 @@ namespace RunawayBaby
 		/// <summary>The photographer's news van, parked behind him, with his parts.</summary>
 		public static void NewsVan(press p)
 		{
-			GameObject van = Art("newsVanWithPhotographer", p.transform.parent, p.transform.localPosition + new Vector3(3f, 0f, 4f));
+			GameObject van = Prefabs.Art("newsVanWithPhotographer", p.transform.parent, p.transform.localPosition + new Vector3(3f, 0f, 4f));
 			Host.KinematicBody(van);
 			newsVanWithPhotographer n = van.AddComponent<newsVanWithPhotographer>();
 			n.currentRoadBlockScript = p.currentRoadBlockScript;
@@ -219,7 +212,7 @@ namespace RunawayBaby
 		/// <summary>The splash's loading art, kept over the load of the main menu (the splash's objects to destroy after it).</summary>
 		public static void SplashKept(splashScreen s)
 		{
-			GameObject go = Art("splashLoading", null, new Vector3(0f, 0f, Prefabs.UIDepth + 0.5f));
+			GameObject go = Prefabs.Art("splashLoading", null, new Vector3(0f, 0f, Prefabs.UIDepth + 0.5f));
 			go.AddComponent<dontDestoryOnLoad>();
 			s.GOToDestroyAfterLoad = new[] { go };
 		}

@@ -292,7 +292,6 @@ namespace UnityEngine
 		internal static void Reset() { touching.Clear(); gravity = new Vector3(0f, -9.81f, 0f); Array.Clear(ignoredLayers, 0, ignoredLayers.Length); }
 
 		public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true) { ignoredLayers[layer1, layer2] = ignoredLayers[layer2, layer1] = ignore; }
-		public static bool GetIgnoreLayerCollision(int layer1, int layer2) { return ignoredLayers[layer1, layer2]; }
 
 		static List<Collider> LiveColliders()
 		{

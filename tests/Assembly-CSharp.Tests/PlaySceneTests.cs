@@ -39,16 +39,6 @@ namespace RunawayBaby.Tests
 			return cart.position.z - z;
 		}
 
-		// A finger held on a point for a while, then lifted.
-		static void Hold(Vector2 point, float seconds)
-		{
-			int frames = Mathf.RoundToInt(seconds / Engine.frameTime);
-			Input.QueueTouches(new Touch(0, point, TouchPhase.Began, Vector2.zero));
-			for (int i = 0; i < frames; i++) Input.QueueTouches(new Touch(0, point, TouchPhase.Stationary, Vector2.zero));
-			Input.QueueTouches(new Touch(0, point, TouchPhase.Ended, Vector2.zero));
-			Engine.Frames(frames + 2);
-		}
-
 		static int BalloonsOnBaby()
 		{
 			return Host.Find("balloonRotPivot").GetComponentsInChildren<balloonOnBaby>().Length;
@@ -132,7 +122,7 @@ namespace RunawayBaby.Tests
 			StartLevel(2);
 			Host.Wait(0.5f);
 			float x = cart.position.x;
-			Hold(Host.ScreenPoint(Host.Find(button)), 0.4f);
+			Host.Hold(Host.ScreenPoint(Host.Find(button)), 0.4f);
 			Host.Wait(0.5f);
 			Assert.True((cart.position.x - x) * side > 1f, "the cart moves to the button's side");
 		}
