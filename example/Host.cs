@@ -44,12 +44,11 @@ namespace RunawayBaby
 			return go;
 		}
 
-		/// <summary>A rigidbody that only the scripts move: kinematic, out of gravity.</summary>
+		/// <summary>A rigidbody that only the scripts move: kinematic (out of gravity while it is).</summary>
 		public static Rigidbody KinematicBody(GameObject go)
 		{
 			Rigidbody rb = go.AddComponent<Rigidbody>();
 			rb.isKinematic = true;
-			rb.useGravity = false;
 			return rb;
 		}
 

@@ -114,6 +114,7 @@ namespace RunawayBaby
 			road r = snowRoad.GetComponent<road>();
 			r.hasStaticObjs = true;
 			r.maxStaticObjs = 2;
+			r.hasPowerUps = true;
 			level.roads = new[] { level.roads[0], snowRoad };
 		}
 
@@ -187,6 +188,7 @@ namespace RunawayBaby
 			r.hasMovingObj = true;
 			r.hasStaticObjs = true;
 			r.maxStaticObjs = 1;
+			r.hasPowerUps = true;
 			level.roads = new[] { level.roads[0], skiRoad };
 
 			// the level's last road: the snowman jumps out of the snow in front of the cart
@@ -194,7 +196,7 @@ namespace RunawayBaby
 			if (endRoad.transform.Find("abominableStart") == null)
 			{
 				road er = endRoad.GetComponent<road>();
-				GameObject snowman = Host.Obj("abominableStart", endRoad.transform, new Vector3(0f, 2.5f, 40f));
+				GameObject snowman = Host.Obj("abominableStart", endRoad.transform, new Vector3(0f, 2.5f, 40f), 2); // he jumps at the cart alone
 				BoxCollider grab = snowman.AddComponent<BoxCollider>();
 				grab.isTrigger = true;
 				grab.size = new Vector3(3f, 3f, 3f); // clear of the road's floor however he turns to face the cart; a cart can pass beside him
@@ -512,7 +514,11 @@ namespace RunawayBaby
 
 			GameObject abmRoad = PlayScene.Road("road_00_abm");
 			ThickFloor(abmRoad);
-			level.roads = new[] { level.roads[0], abmRoad };
+			// he holds his snowballs while the cart is on a road that brings power-ups (abominableSnowman): one road of each
+			GameObject balloonRoad = PlayScene.Road("road_00_abm_balloons");
+			ThickFloor(balloonRoad);
+			balloonRoad.GetComponent<road>().hasPowerUps = true;
+			level.roads = new[] { level.roads[0], abmRoad, balloonRoad };
 			StartRoad(level, "road_00_start_abm", r =>
 			{
 				ThickFloor(r.gameObject);

@@ -133,6 +133,7 @@ namespace RunawayBaby
 				}
 			}
 			r.specialLevelGO = holes;
+			r.hasPowerUps = true;
 			return go;
 		}
 
@@ -381,6 +382,7 @@ namespace RunawayBaby
 			r.specialLevelGO = piece;
 			Trigger("diaRoadTrigger", go.transform, new Vector3(0, 1.1f, 20)).AddComponent<dia_trigger>();
 			Trigger("diaSideRoadTrigger", go.transform, new Vector3(0, 1.1f, 5)).AddComponent<dia_trigger>().isForSideRoad = true;
+			r.hasPowerUps = true;
 			return go;
 		}
 
@@ -396,6 +398,7 @@ namespace RunawayBaby
 		static GameObject BridgeRoad(string name, int type)
 		{
 			GameObject go = PlayScene.Road(name);
+			go.GetComponent<road>().hasPowerUps = true;
 			bri_animation bridge = go.AddComponent<bri_animation>();
 			bridge.myRoadType = type;
 			bridge.activateTrigger = Trigger("briTrigger", go.transform, new Vector3(0, 1.1f, 10));
@@ -456,6 +459,7 @@ namespace RunawayBaby
 		{
 			GameObject go = PlayScene.Road("road_00_egy_sinking");
 			road r = go.GetComponent<road>();
+			r.hasPowerUps = true;
 			egy_road egy = go.AddComponent<egy_road>();
 			egy.myFunction = 0;
 			egy.startPos = new Vector3(0, 3, 0);
@@ -477,6 +481,7 @@ namespace RunawayBaby
 		{
 			GameObject go = PlayScene.Road("road_00_egy_columns");
 			road r = go.GetComponent<road>();
+			r.hasPowerUps = true;
 			egy_road egy = go.AddComponent<egy_road>();
 			egy.myFunction = 1;
 			egy.roadMesh = new Transform[6];
@@ -685,7 +690,7 @@ namespace RunawayBaby
 
 		static GameObject Person()
 		{
-			GameObject root = Host.Obj("pedestrian");
+			GameObject root = Host.Obj("pedestrian", null, Vector3.zero, 29);
 			Rigidbody body = Host.KinematicBody(root);
 			CapsuleCollider cap = root.AddComponent<CapsuleCollider>();
 			cap.isTrigger = true;
@@ -740,13 +745,14 @@ namespace RunawayBaby
 			return bones;
 		}
 
-		/// <summary>A level's own road (an asset) that carries static obstacles at its path targets.</summary>
+		/// <summary>A level's own road (an asset) that carries static obstacles at its path targets and brings power-ups.</summary>
 		static GameObject StaticRoad(string name, int maxStaticObjs)
 		{
 			GameObject go = PlayScene.Road(name);
 			road r = go.GetComponent<road>();
 			r.hasStaticObjs = true;
 			r.maxStaticObjs = maxStaticObjs;
+			r.hasPowerUps = true;
 			return go;
 		}
 

@@ -34,13 +34,14 @@ namespace RunawayBaby
 			trn.trainMaterial = new Material[5];
 			for (int i = 0; i < 5; i++) trn.trainMaterial[i] = new Material { name = "train" + i };
 			trn.tunnelRightTurn = Host.Obj("tunnelRightTurn", ls.transform);
-			ls.roads = new[] { ls.roads[0], TrackRoad("road_00_trn_a"), TrackRoad("road_00_trn_b") };
+			ls.roads = new[] { ls.roads[0], LevelObstacles.Once("trnRoadA", () => TrackRoad("road_00_trn_a")), LevelObstacles.Once("trnRoadB", () => TrackRoad("road_00_trn_b")) };
+			ls.roads[1].GetComponent<road>().hasPowerUps = ls.roads[2].GetComponent<road>().hasPowerUps = true;
 			// checkpoints 0-2 end in either tunnel, 3 behind the hand car in the next; 4 is the chase on the last roads,
 			// the last one long enough for the whole train that comes at the hand car
-			GameObject levelEnd = TrackRoad("road_00_trn_levelEnd", 2 * PlayScene.RoadLength);
+			GameObject levelEnd = LevelObstacles.Once("trnLevelEnd", () => TrackRoad("road_00_trn_levelEnd", 2 * PlayScene.RoadLength));
 			levelEnd.GetComponent<road>().isLevelChangeRoad = true;
-			ls.roadFixed = new[] { ls.roadFixed[0], ls.roadFixed[1], TunnelRoad("road_00_trn_tunnelL"), TunnelRoad("road_00_trn_tunnelR"),
-				TunnelRoad("road_00_trn_tunnelToHandCar"), TunnelRoad("road_00_trn_tunnelHandCar"), ChaseRoad(), levelEnd };
+			ls.roadFixed = new[] { ls.roadFixed[0], ls.roadFixed[1], Tunnel("road_00_trn_tunnelL"), Tunnel("road_00_trn_tunnelR"),
+				Tunnel("road_00_trn_tunnelToHandCar"), Tunnel("road_00_trn_tunnelHandCar"), LevelObstacles.Once("trnChase", ChaseRoad), levelEnd };
 			ls.roadFixedActivationNum = new[] { 0, 1, 999, 999, 999, 999, 999, 999 };
 			// the whole train (13 cars, 8 m apart) stands on the roads laid out ahead
 			ls.startingRoadBlockAmount = 6;
@@ -77,6 +78,12 @@ namespace RunawayBaby
 			r.hasStaticObjs = true;
 			r.maxStaticObjs = 6;
 			return go;
+		}
+
+		/// <summary>A tunnel road made once per world (each load of the play scene reuses it with its one checkpoint).</summary>
+		static GameObject Tunnel(string name)
+		{
+			return LevelObstacles.Once(name, () => TunnelRoad(name));
 		}
 
 		/// <summary>A tunnel road: the sky turns black at its mouth and back at its end, the checkpoint trigger between.</summary>
@@ -232,7 +239,7 @@ namespace RunawayBaby
 		{
 			// mtn_detour turns it on for a jump
 			ls.gameObject.AddComponent<level_mtn>().enabled = false;
-			ls.roadFixed = new[] { ls.roadFixed[0], ls.roadFixed[1], DropRoad(), DetourRoad(), ls.roadFixed[2] };
+			ls.roadFixed = new[] { ls.roadFixed[0], ls.roadFixed[1], LevelObstacles.Once("mtnDropRoad", DropRoad), LevelObstacles.Once("mtnDetourRoad", DetourRoad), ls.roadFixed[2] };
 			ls.roadFixedActivationNum = new[] { 0, 1, 3, 5, 7 };
 		}
 
@@ -263,6 +270,7 @@ namespace RunawayBaby
 			mtn_detour drop = LevelObstacles.Trigger("drop", go.transform, new Vector3(0, 1, 15)).AddComponent<mtn_detour>();
 			drop.roadScript = r;
 			drop.myFunction = 0;
+			drop.gameObject.layer = 2; // the cart's alone
 			return go;
 		}
 
@@ -283,6 +291,7 @@ namespace RunawayBaby
 			mtn_detour jump = LevelObstacles.Trigger("detour", go.transform, new Vector3(0, 1, 58)).AddComponent<mtn_detour>();
 			jump.roadScript = r;
 			jump.myFunction = 1;
+			jump.gameObject.layer = 2;
 			return go;
 		}
 	}

@@ -43,7 +43,7 @@ namespace RunawayBaby
 		{
 			GameObject go = Host.Obj("scaredPerson", null, Vector3.zero, 29);
 			Body(go, 0);
-			Capsule(go);
+			Capsule(go).isTrigger = false; // a body of its own once rebooted: it stands on the road
 			peopleScare p = go.AddComponent<peopleScare>();
 			p.myAnimator = Host.Anim(go, 5f, "scared", "crouchEdit");
 			p.myAnimator.clip = p.myAnimator.GetClip("scared");

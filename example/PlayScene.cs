@@ -280,10 +280,11 @@ namespace RunawayBaby
 			cc.brickWallElements = new GameObject[3];
 			for (int i = 0; i < 3; i++)
 			{
-				GameObject element = Host.Obj("brickWall" + i, wall.transform, new Vector3(0, 1, -1), 13);
+				// a breakable (layer 19): the ray gun aims at it, a drone meeting it goes down
+				GameObject element = Host.Obj("brickWall" + i, wall.transform, new Vector3(0, 1, -1), 19);
 				element.AddComponent<BoxCollider>().size = new Vector3(12, 3, 1);
 				element.AddComponent<MeshRenderer>();
-				Host.KinematicBody(element).drag = 10; // read on layer-13 hits: not a car, a biker or a drone
+				Host.KinematicBody(element).drag = 10; // read on hits: not a car, a biker or a drone
 				element.SetActive(false);
 				cc.brickWallElements[i] = element;
 			}

@@ -70,6 +70,8 @@ namespace RunawayBaby
 							go.transform.Find("diaRoadTrigger").localPosition = new Vector3(0, 1.1f, 60);
 							go.GetComponent<road>().hasPeopleObjs = true;
 							PlayJobs.CrossingPoints(go.transform);
+							// the ground beside the road that the cars are left on
+							Host.Obj("ground", go.transform, new Vector3(0, -0.5f, 45), 8).AddComponent<BoxCollider>().size = new Vector3(60, 1, 90);
 							return go;
 						}) };
 					break;

@@ -24,8 +24,13 @@ namespace RunawayBaby.Tests
 			shoppingCart cart = Object.FindObjectOfType<shoppingCart>();
 			Assert.True(cart.snowDust.gameObject.activeSelf);
 			Assert.True(cart.trailSnow.gameObject.activeSelf);
+			// a balloon the road brings may be taken on the way: the health just before the hit counts
 			int health = gm.GetHealth();
-			for (int i = 0; i < 900 && gm.GetHealth() == health; i++) Engine.Step();
+			for (int i = 0; i < 900 && gm.GetHealth() >= health; i++)
+			{
+				health = gm.GetHealth();
+				Engine.Step();
+			}
 			Assert.Equal(health - 1, gm.GetHealth());
 			Assert.Contains("metalHit2", Engine.soundsPlayed);
 			Assert.False(cart.isDead);
@@ -63,21 +68,22 @@ namespace RunawayBaby.Tests
 		{
 			gm = PlayScene.Load(14, false, true);
 			shoppingCart cart = Object.FindObjectOfType<shoppingCart>();
-			for (int i = 0; i < 1200 && !cart.currentRoadBlockScript.isLevelChangeRoad; i++) Engine.Step();
+			for (int i = 0; i < 1800 && !cart.currentRoadBlockScript.isLevelChangeRoad; i++) Engine.Step();
 			return cart;
 		}
 
 		[Fact]
 		public void LastResortEndsWithLiftsFallingAndTheSnowmansAmbush_ACartBesideHimGetsPastToLevel15()
 		{
+			Random.seed = 10; // a run where a skier crashes and slides on into the ambush: he jumps at the cart alone
 			shoppingCart cart = ToLastResortsEnd(out gameManager gm);
 			Host.Wait(0.5f);
 			skiLift fallen = null;
 			foreach (GameObject go in Host.AllObjects()) if (go.activeInHierarchy && go.GetComponent<skiLift>() != null && go.GetComponent<skiLift>().isDead) fallen = go.GetComponent<skiLift>();
 			Assert.False(fallen.rigidbody.isKinematic);
 			Assert.Contains(fallen.personOnLift, p => p.gameObject.activeSelf && p.parent == null);
-			// he jumps out and roars; the cart rolling on to one side of the road gets past him: level 14 done
-			for (int i = 0; i < 300 && gm.GetLevelCompleteTime(14) == 0 && !cart.isDead; i++) Engine.Step();
+			// he jumps out and roars; the player steers to one side of the road and gets past him: level 14 done
+			TrafficTests.Drive(cart.transform, -4f, () => gm.GetLevelCompleteTime(14) > 0 || cart.isDead, 10f);
 			Assert.Contains("roar", Engine.soundsPlayed);
 			Assert.False(cart.isDead);
 			Assert.True(gm.GetLevelCompleteTime(14) > 0);
@@ -87,14 +93,8 @@ namespace RunawayBaby.Tests
 		public void LastResortSteeringIntoTheSnowmanKills()
 		{
 			shoppingCart cart = ToLastResortsEnd(out gameManager gm);
-			// the player steers to the middle of the road and straight on again
-			Input.acceleration = new Vector3(0.3f, 0f, 0f);
-			Host.Wait(0.3f);
-			Input.acceleration = new Vector3(-0.3f, 0f, 0f);
-			Host.Wait(0.3f);
-			Input.acceleration = Vector3.zero;
-			Host.Wait(2f);
-			Assert.True(cart.isDead);
+			// the player steers to the middle of the road
+			Assert.True(TrafficTests.Drive(cart.transform, 0f, () => cart.isDead, 5f));
 			Assert.Equal(0, gm.GetLevelCompleteTime(14));
 		}
 

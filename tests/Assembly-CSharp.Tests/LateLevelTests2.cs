@@ -74,8 +74,9 @@ namespace RunawayBaby.Tests
 		{
 			gameManager gm = PlayScene.Load(17, false, true);
 			shoppingCart cart = Object.FindObjectOfType<shoppingCart>();
+			// a balloon the shafts bring may be taken on the way: the health just before the hit counts
 			int health = gm.GetHealth();
-			for (int f = 0; f < 900 && gm.GetHealth() == health && !cart.isDead; f++)
+			for (int f = 0; f < 900 && gm.GetHealth() >= health && !cart.isDead; f++)
 			{
 				// the player tilts the phone towards the nearest debris below the cart
 				Transform near = null;
@@ -83,6 +84,7 @@ namespace RunawayBaby.Tests
 					if (d.activeInHierarchy && d.GetComponent<div_fallingObj>() != null && d.transform.position.y < cart.transform.position.y && (near == null || d.transform.position.y > near.position.y)) near = d.transform;
 				Vector3 to = near != null ? near.position - cart.transform.position : Vector3.zero;
 				Input.acceleration = new Vector3(Mathf.Clamp(to.x, -0.5f, 0.5f), Mathf.Clamp(to.z, -0.5f, 0.5f), 0f);
+				health = gm.GetHealth();
 				Engine.Step();
 			}
 			Input.acceleration = Vector3.zero;

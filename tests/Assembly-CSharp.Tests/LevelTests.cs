@@ -34,7 +34,7 @@ namespace RunawayBaby.Tests
 		}
 
 		/// <summary>Level 1's tutorial pauses twice on its start road: the player reads each panel and taps continue.</summary>
-		protected static void ReadTheTutorial()
+		internal static void ReadTheTutorial()
 		{
 			for (int i = 0; i < 2; i++)
 			{
@@ -188,7 +188,7 @@ namespace RunawayBaby.Tests
 			fun_door door = null;
 			Assert.True(Drive(cc, -4f, () => (door = All<fun_door>().FirstOrDefault(d => d.animation.isPlaying)) != null, 30f));
 			Assert.Contains("doorCreak", Engine.soundsPlayed);
-			Assert.Equal(health, cc.gameManagerScript.health);
+			Assert.True(cc.gameManagerScript.health >= health, "no bite (a balloon the road brings may be taken)");
 			Assert.False(fun.butterFly.gameObject.activeSelf);
 			// the open path leads to the exit where level 6's first road lies: through the time card onto it
 			road exit = cc.shoppingCartScript.currentRoadBlockScript;
@@ -330,6 +330,7 @@ namespace RunawayBaby.Tests
 		[Fact]
 		public void Level9_EndlessUfosSendDronesThatTheRayGunShootsDown()
 		{
+			UnityEngine.Random.seed = 4; // a run where a drone flies on into the brick wall behind the cart
 			commandCenter cc = Play(9, endless: true, pro: true);
 			Assert.True(RunUntil(() => cc.shoppingCartScript.rayGun.activeSelf, 25f));
 			drone target = null;
@@ -337,6 +338,8 @@ namespace RunawayBaby.Tests
 			Host.Tap(Host.ScreenPoint(target.gameObject, Camera.main));
 			Assert.False(target.gameObject.activeSelf);
 			Assert.Equal("90%", cc.shoppingCartScript.babyIKScript.rayGunDisplayTxt.text);
+			// play goes on: the drones left behind fly into the brick wall behind the cart (a breakable) and go down there
+			Host.Wait(30f);
 		}
 	}
 }

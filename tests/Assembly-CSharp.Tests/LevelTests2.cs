@@ -13,6 +13,7 @@ namespace RunawayBaby.Tests
 		[Fact]
 		public void Level12_TrainsRunBesideTheRoadWithPowerUps_FlatCarsRaiseTheJump_TunnelsTurnTheSkyBlack_MonkeysReact_AnEngineHoots_TheConvictsHandCarIsWreckedByTheLastTrain_TheDetourPushesDown()
 		{
+			Play(11, pro: true); // the play scene loaded before, as at a death on an earlier level: level 12's roads are reused
 			commandCenter cc = Play(12, pro: true);
 			shoppingCart sc = cc.shoppingCartScript;
 			train car = null;
@@ -96,6 +97,7 @@ namespace RunawayBaby.Tests
 		[Fact]
 		public void Level11_TurnedLeftInTheAirOverTheDetourTheCartLandsAndLives_OnRoundTheTurnToTheLevelsEnd()
 		{
+			UnityEngine.Random.seed = 6; // a run whose cars drive over the drop's edge too: the drop and the detour are the cart's alone
 			commandCenter cc = Play(11, pro: true);
 			shoppingCart sc = cc.shoppingCartScript;
 			inputManager im = sc.inputManagerScript;

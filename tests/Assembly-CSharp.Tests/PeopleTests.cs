@@ -23,7 +23,14 @@ namespace RunawayBaby.Tests
 			Assert.False(person.myRigidbodies[0].isKinematic);
 			Assert.Equal(health - 1, gm.GetHealth());
 			Assert.Equal(1, Played("manScream0") + Played("manScream1") + Played("manScream2"));
-			Assert.True(RunUntil(() => Host.AllObjects().Any(o => o.name == "abandonedCar" && o.activeInHierarchy && o.rigidbody != null && !o.rigidbody.isKinematic), 8), "the explosion throws the cars left by the road");
+			GameObject thrown = null;
+			Assert.True(RunUntil(() => (thrown = Host.AllObjects().FirstOrDefault(o => o.name == "abandonedCar" && o.activeInHierarchy && o.rigidbody != null && !o.rigidbody.isKinematic)) != null, 8), "the explosion throws the cars left by the road");
+			// thrown up, the car comes down again beside the road, and the scared people it throws onto the road
+			float y = thrown.transform.position.y;
+			Assert.True(RunUntil(() => thrown.transform.position.y > y + 0.05f, 1), "thrown up");
+			Host.Wait(2);
+			Assert.Equal(y, thrown.transform.position.y, 1);
+			Assert.All(TrafficTests.Live<peopleScare>().Where(p => Mathf.Abs(p.transform.position.z - cart.transform.position.z) < 30), p => Assert.InRange(p.transform.position.y, PlayScene.WorldY - 0.2f, PlayScene.WorldY));
 		}
 
 		[Fact]

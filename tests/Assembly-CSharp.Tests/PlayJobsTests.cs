@@ -108,6 +108,18 @@ namespace RunawayBaby.Tests
 			Assert.Equal(1, Played("balloonBlack"));
 		}
 
+		/// <summary>A level's own normal roads bring balloons, as the placeholder roads they replace do (level 1 past its tips).</summary>
+		[Theory]
+		[InlineData(1)]
+		[InlineData(8)]
+		[InlineData(13)]
+		public void ALevelsOwnRoadsBringBalloonsToPickUp(int level)
+		{
+			Play(level, pro: level > 7);
+			if (level == 1) LevelTest.ReadTheTutorial();
+			Assert.True(Grab(b => true, 60), "a balloon");
+		}
+
 		[Fact]
 		public void OnLevel9ARayGunTapOnTheBrickWallBehindTheCartFiresAndPlayGoesOn()
 		{

@@ -122,6 +122,7 @@ namespace RunawayBaby.Tests
 				float normal = im.normalCartPushDownSpeed;
 				downHill push = null;
 				Assert.True(RunUntil(() => (push = All<downHill>().FirstOrDefault(d => d.myFunction == "pushDown" && !d.gameObject.activeSelf)) != null, 30f, 0.05f));
+				Assert.True(cart.transform.position.z > push.transform.position.z - 10f, "set off by the cart (not by the traffic)");
 				Assert.True(im.cartPushDownSpeed < normal, "pushed down harder: " + im.cartPushDownSpeed); // three times the speed the cart had on entering
 				Assert.Equal(new Vector3(0f, 6f, -4.5f), cam.cameraTarget.localPosition);
 				Assert.True(RunUntil(() => !push.transform.parent.Find("restore").gameObject.activeSelf, 5f, 0.05f));
@@ -225,21 +226,12 @@ namespace RunawayBaby.Tests
 				PlayScene.Load(14, false, true);
 				shoppingCart cart = Object.FindObjectOfType<shoppingCart>();
 				for (int i = 0; i < 1200 && !cart.currentRoadBlockScript.isLevelChangeRoad; i++) Engine.Step();
-				// the player steers to the middle of the road, into the snowman
-				Input.acceleration = new Vector3(0.3f, 0f, 0f);
-				Host.Wait(0.3f);
-				Input.acceleration = new Vector3(-0.3f, 0f, 0f);
-				Host.Wait(0.3f);
-				Input.acceleration = Vector3.zero;
 				Transform tree = cart.currentRoadBlockScript.transform.Find("deco/outerTree");
 				Quaternion standing = tree.rotation;
-				for (int i = 0; i < 120 && !cart.isDead; i++)
-				{
-					Assert.Equal(standing, tree.rotation);
-					Engine.Step();
-				}
-				Host.Wait(0.5f);
+				// the player steers to the middle of the road, into the snowman: the tree stands still until then
+				TrafficTests.Drive(cart.transform, 0f, () => cart.isDead || tree.rotation != standing, 5f);
 				Assert.True(cart.isDead);
+				Host.Wait(0.5f);
 				Assert.True(Quaternion.Angle(Camera.main.transform.rotation, tree.rotation) < 5f);
 				Assert.True(Quaternion.Angle(standing, tree.rotation) > 1f);
 			}
