@@ -279,8 +279,9 @@ namespace RunawayBaby
 			return go;
 		}
 
-		/// <summary>The road's crossing points: two from the left at z 45 and 50, two from the right, facing across the road.</summary>
-		public static void CrossingPoints(Transform r)
+		/// <summary>The road's crossing points: two from the left at z and z + 5 (45 and 50), two from the right, x off the
+		/// middle (19), facing across the road.</summary>
+		public static void CrossingPoints(Transform r, float x = 19, float z = 45)
 		{
 			road rs = r.GetComponent<road>();
 			rs.hasCrossingObjs = true;
@@ -288,7 +289,7 @@ namespace RunawayBaby
 			for (int i = 0; i < 4; i++)
 			{
 				bool fromLeft = i < 2;
-				rs.obsticleCrossingPoints[i] = Host.Obj("crossingPoint" + i, r, new Vector3(fromLeft ? -19 : 19, 0, 45 + 5 * (i % 2))).transform;
+				rs.obsticleCrossingPoints[i] = Host.Obj("crossingPoint" + i, r, new Vector3(fromLeft ? -x : x, 0, z + 5 * (i % 2))).transform;
 				rs.obsticleCrossingPoints[i].localRotation = Quaternion.Euler(0, fromLeft ? 90 : -90, 0);
 			}
 		}

@@ -49,9 +49,11 @@ namespace RunawayBaby
 					cc.crossingPrefab[0] = LevelObstacles.Once("crossingCar", () => Host.Prefab(PlayJobs.CrossingCar("crossingCar")));
 					ls.crossingTypeToUse = new[] { 0 };
 					ls.crossingObjPoolAmount = 2;
-					// people walk up to path target 8: the roads are 90 m
+					// people walk up to path target 8: the roads are 90 m. A crossing car sets off 0-4 s after the cart (20 m/s) is past
+					// z 10 (path target 2 next) and gains 5 m/s each second: waiting just off the road (x 9) at z 65 and 70, one that
+					// sets off at once crosses in front of the cart, 1 s later it meets it, later it crosses behind or not at all
 					Roads(ls, Road("road_00_bl_walk", r => { Traffic(r); r.GetComponent<road>().hasPeopleObjs = true; }, 90),
-						Road("road_00_bl_crossing", r => { Traffic(r); PlayJobs.CrossingPoints(r); }, 90));
+						Road("road_00_bl_crossing", r => { Traffic(r); PlayJobs.CrossingPoints(r, 9, 65); }, 90));
 					break;
 				case 7:
 					cc.peoplePrefab[2] = LevelObstacles.Once("scaredPerson", () => Host.Prefab(PeopleJobs.ScaredPerson()));

@@ -96,6 +96,9 @@ namespace RunawayBaby.Tests
 		public void PeopleWalkBesideTheRoadStartAsTheCartNearsAndGoBackToThePool()
 		{
 			Play(6);
+			// a car crossing the road in front of the cart: it keeps to the right lane until past it
+			Func<bool> crossing = () => Live<obsticleCrossing>().Any(c => Mathf.Abs(c.transform.position.x) < 8.9f && c.transform.position.z > cart.transform.position.z - 1);
+			Assert.True(Drive(cart.transform, -0.5f, crossing, 10) && Drive(cart.transform, 3.5f, () => !crossing(), 5) && !cart.isDead, "the cart gets round a crossing car");
 			Assert.True(Drive(cart.transform, -0.5f, () => Live<people>().Any(p => p.myAnimator.isPlaying), 15), "someone starts walking as the cart nears");
 			people walker = Live<people>().First(p => p.myAnimator.isPlaying);
 			Vector3 from = walker.transform.position;
@@ -104,6 +107,7 @@ namespace RunawayBaby.Tests
 			Assert.Equal(5f, Mathf.Abs(walker.transform.position.x), 1);
 			Assert.True(RunUntil(() => !walker.myRenderer.enabled, 15), "passed, back to the pool");
 			Assert.NotEmpty(cc.peopleTypeVancant[0]);
+			Assert.Equal(2, cc.crossingTypeVancant[0].Count);
 			Assert.False(walker.isDead);
 			Assert.True(gm.GetHealth() >= 5, "no balloon lost (the road brings balloons)");
 		}
@@ -123,16 +127,15 @@ namespace RunawayBaby.Tests
 		}
 
 		[Fact]
-		public void CarsWaitingAtTheSideCrossTheRoadAsTheCartComesAndGoBackToThePoolWhenItHasPassed()
+		public void CarsWaitingAtTheSideCrossTheRoadInFrontOfTheCartAndACartGoingStraightHitsOne()
 		{
 			Play(6);
 			Assert.True(RunUntil(() => Live<obsticleCrossing>().Count == 2, 10), "two cars wait at the side");
 			var cars = Live<obsticleCrossing>().ToDictionary(c => c, c => c.transform.position);
-			foreach (var kv in cars) Assert.Equal(19f, Mathf.Abs(kv.Value.x), 1);
-			Assert.True(RunUntil(() => cars.Keys.Any(c => Mathf.Abs(c.transform.position.x) < 18), 10), "a car drives across");
+			foreach (var kv in cars) Assert.Equal(9f, Mathf.Abs(kv.Value.x), 1);
+			Assert.True(RunUntil(() => cars.Keys.Any(c => Mathf.Abs(c.transform.position.x) < 2 && c.transform.position.z > cart.transform.position.z + 2), 10), "a car drives across in front of the cart");
 			foreach (var kv in cars) Assert.Equal(kv.Value.z, kv.Key.transform.position.z, 1);
-			Assert.True(RunUntil(() => cars.Keys.All(c => !c.gameObject.activeSelf), 10), "back to the pool");
-			Assert.Equal(2, cc.crossingTypeVancant[0].Count);
+			Assert.True(RunUntil(() => cart.isDead, 2) && cars.Keys.Count(c => c.isDead) == 1, "the cart going straight hits it");
 		}
 
 		[Fact]
