@@ -112,10 +112,13 @@ namespace RunawayBaby.Tests
 			Assert.True(gm.GetHealth() >= 5, "no balloon lost (the road brings balloons)");
 		}
 
-		[Fact]
-		public void HittingAWalkerRagdollsThemAndCostsABalloon()
+		/// <summary>Level 6's walkers, and level 4's at its train crossing.</summary>
+		[Theory]
+		[InlineData(6)]
+		[InlineData(4)]
+		public void HittingAWalkerRagdollsThemAndCostsABalloon(int level)
 		{
-			Play(6);
+			Play(level);
 			int health = 0;
 			Assert.True(Drive(cart.transform, -5f, () => { bool hit = Live<people>().Any(p => p.isDead); if (!hit) health = gm.GetHealth(); return hit; }, 30), "the cart hits someone on the sidewalk");
 			people hit = Live<people>().First(p => p.isDead);
