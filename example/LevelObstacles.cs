@@ -281,8 +281,9 @@ namespace RunawayBaby
 		}
 
 		/// <summary>The forest's way out: three paths from the road's start to the three exits roadManager lays the next level
-		/// at (one opened each time, through a door; the other two exits closed). Each path is a forest road of its own (floor
-		/// and trees on layer 9, the road's own floor only at its start) turned and climbing towards its exit.</summary>
+		/// at (one opened each time, through a door at its start; the other two exits closed). Each path is a forest road of
+		/// its own (floor and trees on layer 9, the road's own floor only at its start) turned and climbing towards its exit,
+		/// its trees closing in from the forest road's width to the walls of the road laid at the exit.</summary>
 		static GameObject ForestExitRoad()
 		{
 			GameObject go = PlayScene.Road("road_00_fun_levelEnd", 0, 70, true);
@@ -301,15 +302,24 @@ namespace RunawayBaby
 				Host.Audio(path, "doorCreak");
 				GameObject floor = Host.Obj("pathFloor", path.transform, new Vector3(0, -0.5f, exit.magnitude * 0.5f), 9);
 				floor.AddComponent<BoxCollider>().size = new Vector3(24, 1, exit.magnitude + 2);
-				for (int side = 0; side < 2; side++)
-					Host.Obj("pathTrees", path.transform, new Vector3(side == 0 ? -12.5f : 12.5f, 1, exit.magnitude * 0.5f), 9).AddComponent<BoxCollider>().size = new Vector3(1, 3, exit.magnitude);
-				GameObject door = Host.Obj("door", path.transform, new Vector3(0, 1.1f, 20));
+				GameObject door = Host.Obj("door", path.transform, new Vector3(0, 1.1f, 1));
 				Host.Anim(door, 1f, "doorOpen").clip = door.animation.GetClip("doorOpen");
 				BoxCollider box = door.AddComponent<BoxCollider>();
 				box.isTrigger = true;
 				box.size = new Vector3(24, 2, 1);
 				door.AddComponent<fun_door>();
 				path.transform.localRotation = Quaternion.LookRotation(exit);
+				// the trees end on the next road's walls, so that the cart running along them rolls onto it; at most 12.5 degrees
+				// off straight ahead, so that a cart going straight glances off them (wallDetector) and turns along them
+				Quaternion toPath = Quaternion.Inverse(path.transform.localRotation);
+				for (int side = -1; side <= 1; side += 2)
+				{
+					Vector3 end = new Vector3(exitX[i] + side * 6.5f, 1 + exit.y, exit.z);
+					Vector3 start = new Vector3(side * Mathf.Min(12, side * end.x + exit.z * Mathf.Tan(12.5f * Mathf.Deg2Rad)), 1, 0);
+					GameObject trees = Host.Obj("pathTrees", path.transform, toPath * (start + end) * 0.5f, 9);
+					trees.transform.localRotation = toPath * Quaternion.LookRotation(end - start);
+					trees.AddComponent<BoxCollider>().size = new Vector3(1, 3, (end - start).magnitude);
+				}
 				path.SetActive(false);
 			}
 			for (int i = 0; i < 2; i++) Host.Obj("closedPath" + i, exits.transform).AddComponent<MeshRenderer>();

@@ -545,6 +545,8 @@ namespace UnityEngine
 					if (t2 < tmax) tmax = t2;
 					if (tmin > tmax) return false;
 				}
+				// a ray that starts inside a box does not meet it (as Unity's raycasts); a swept sphere meets it at once
+				if (hitAxis < 0 && radius == 0f) return false;
 				distance = tmin;
 				normal = hitAxis >= 0 ? s.Axis(hitAxis) * hitSign : -dir;
 				return true;

@@ -173,9 +173,13 @@ namespace RunawayBaby.Tests
 			Assert.True(Vector3.Angle(cam.forward, hole.wormAnimator.transform.position - cam.position) < 20f);
 		}
 
-		[Fact]
-		public void Level5_OffThePathTheButterflyBites_BackOnItTheCartReachesTheDoorThatOpens_ItsPathLeadsToLevel6()
+		/// <summary>The exit roadManager opens is random: seed 7 opens the left one, seed 1 the right one.</summary>
+		[Theory]
+		[InlineData(7, -20.97065f)]
+		[InlineData(1, 16.88909f)]
+		public void Level5_OffThePathTheButterflyBites_BackOnItTheCartReachesTheDoorThatOpens_ItsPathLeadsToLevel6(int seed, float exitX)
 		{
+			UnityEngine.Random.seed = seed;
 			commandCenter cc = Play(5);
 			level_fun fun = cc.currentLevelScript.GetComponent<level_fun>();
 			Assert.True(RunUntil(() => Time.timeScale == 1f, 10f));
@@ -185,22 +189,24 @@ namespace RunawayBaby.Tests
 			Assert.Contains("butterflyBite", Engine.soundsPlayed);
 			// back on the path, beside the fly traps and worm holes in its middle
 			int health = cc.gameManagerScript.health;
-			fun_door door = null;
-			Assert.True(Drive(cc, -4f, () => (door = All<fun_door>().FirstOrDefault(d => d.animation.isPlaying)) != null, 30f));
+			Assert.True(Drive(cc, -4f, () => All<fun_door>().Any(d => d.animation.isPlaying), 30f));
 			Assert.Contains("doorCreak", Engine.soundsPlayed);
 			Assert.Equal(health, cc.gameManagerScript.health);
 			Assert.False(fun.butterFly.gameObject.activeSelf);
-			// the open path leads to the exit where level 6's first road lies: through the time card onto it
-			road exit = cc.shoppingCartScript.currentRoadBlockScript;
-			Assert.True(Drive(cc, exit.transform.TransformPoint(exit.nextRoadConnectionPoint).x, () => Time.timeScale == 0f, 10f));
+			// the player lets go: the open path's trees take the cart to its exit, where level 6's first road lies, through the
+			// time card onto that road and not off its side
+			Assert.True(RunUntil(() => Time.timeScale == 0f, 10f));
 			Assert.Equal(6, cc.gameManagerScript.GetPlayerLevel());
+			Assert.Equal(exitX, cc.shoppingCartScript.currentRoadBlockScript.previousRoadScript.nextRoadConnectionPoint.x, 3);
 			GameObject next = cc.shoppingCartScript.timeReportContainerScript.continueBtn.gameObject;
 			Assert.True(RunUntil(() => next.activeInHierarchy, 5f));
 			Host.Wait(0.5f);
 			Host.Tap(next, cc.CameraUI);
 			Assert.True(RunUntil(() => cc.shoppingCartScript.currentRoadBlockScript.levelRoadNum == 2, 8f));
-			Assert.Equal(6, cc.shoppingCartScript.currentRoadBlockScript.levelSettingsScript.levelNum);
+			road second = cc.shoppingCartScript.currentRoadBlockScript;
+			Assert.Equal(6, second.levelSettingsScript.levelNum);
 			Assert.False(cc.shoppingCartScript.isDead);
+			Assert.InRange(cc.shoppingCart.transform.position.y - second.transform.position.y, -1f, 1f);
 		}
 
 		[Fact]
