@@ -253,6 +253,7 @@ namespace RunawayBaby
 			road shaft = Shaft("road_00_div");
 			shaft.hasStaticObjs = true;
 			shaft.maxStaticObjs = 2;
+			shaft.hasPowerUps = true;
 			level.roads = new[] { shaft.gameObject, shaft.gameObject };
 
 			// debris falling down the shafts (static pool, layer 19), exploding where it hits other debris

@@ -404,6 +404,9 @@ namespace UnityEngine
 		{
 			bool da = ra != null && !ra.isKinematic, db = rb != null && !rb.isKinematic;
 			if (!da && !db) return;
+			// a body under a tenth of the other's mass gives way alone: the heavy one goes on as it went
+			if (da && db && ra.mass < rb.mass * 0.1f) db = false;
+			else if (da && db && rb.mass < ra.mass * 0.1f) da = false;
 			float push = Mathf.Max(0f, depth - contactSkin * 0.5f);
 			if (da && db) push *= 0.5f;
 			if (da)

@@ -111,8 +111,8 @@ namespace RunawayBaby.Tests
 		/// <summary>A level's own normal roads bring balloons, as the placeholder roads they replace do (level 1 past its tips).</summary>
 		[Theory]
 		[InlineData(1)]
-		[InlineData(8)]
-		[InlineData(13)]
+		[InlineData(10)]
+		[InlineData(17)]
 		public void ALevelsOwnRoadsBringBalloonsToPickUp(int level)
 		{
 			Play(level, pro: level > 7);
