@@ -84,10 +84,10 @@ namespace RunawayBaby
 		}
 
 		/// <summary>A trigger box across the road at z, this long (z) and wide (x), low on the road: the cart's body rolls
-		/// through it, its wall detector above passes over.</summary>
+		/// through it, its wall detector above passes over. On layer 2: the cart's alone.</summary>
 		static GameObject Trigger(string name, road r, float z, float length = 1f, float width = 12f)
 		{
-			GameObject go = Host.Obj(name, r.transform, new Vector3(0f, -0.2f, z));
+			GameObject go = Host.Obj(name, r.transform, new Vector3(0f, -0.2f, z), 2);
 			BoxCollider box = go.AddComponent<BoxCollider>();
 			box.isTrigger = true;
 			box.size = new Vector3(width, 1.4f, length);
@@ -308,7 +308,7 @@ namespace RunawayBaby
 			if (start.transform.Find("div_startTrigger") == null)
 			{
 				// the cart coming from level 16 drives off the road's end (the shaft's middle) over the shaft
-				GameObject edge = Host.Obj("div_startTrigger", start.transform, new Vector3(0f, 0.5f, 3.75f));
+				GameObject edge = Host.Obj("div_startTrigger", start.transform, new Vector3(0f, 0.5f, 3.75f), 2);
 				BoxCollider edgeBox = edge.AddComponent<BoxCollider>();
 				edgeBox.isTrigger = true;
 				edgeBox.size = new Vector3(10f, 2f, 3.5f);

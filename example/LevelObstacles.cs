@@ -176,7 +176,7 @@ namespace RunawayBaby
 				tc.crossingOnLight[i].SetActive(false);
 			}
 			// the tow truck beside the crossing pulls out as the cart goes by
-			GameObject truck = Host.Obj("towTruck", crossing.transform, new Vector3(8, 0, -10));
+			GameObject truck = Host.Obj("towTruck", crossing.transform, new Vector3(8, 0, -10), 2);
 			truck.AddComponent<MeshRenderer>();
 			Host.Anim(truck, 2f, "towTruckPullOut").clip = truck.animation.GetClip("towTruckPullOut");
 			BoxCollider truckTrigger = truck.AddComponent<BoxCollider>();
@@ -303,7 +303,7 @@ namespace RunawayBaby
 				Host.Audio(path, "doorCreak");
 				GameObject floor = Host.Obj("pathFloor", path.transform, new Vector3(0, -0.5f, exit.magnitude * 0.5f), 9);
 				floor.AddComponent<BoxCollider>().size = new Vector3(24, 1, exit.magnitude + 2);
-				GameObject door = Host.Obj("door", path.transform, new Vector3(0, 1.1f, 1));
+				GameObject door = Host.Obj("door", path.transform, new Vector3(0, 1.1f, 1), 2);
 				Host.Anim(door, 1f, "doorOpen").clip = door.animation.GetClip("doorOpen");
 				BoxCollider box = door.AddComponent<BoxCollider>();
 				box.isTrigger = true;
@@ -527,7 +527,7 @@ namespace RunawayBaby
 			open.roadScript = r;
 			open.egy_entranceScript = doors;
 			// a pile of bones in the cart's way
-			GameObject pile = Host.Obj("bonePile", go.transform, new Vector3(0, 0, 15));
+			GameObject pile = Host.Obj("bonePile", go.transform, new Vector3(0, 0, 15), 2);
 			BoxCollider pileBox = pile.AddComponent<BoxCollider>();
 			pileBox.isTrigger = true;
 			pileBox.center = new Vector3(0, 0.6f, 0);
@@ -719,10 +719,10 @@ namespace RunawayBaby
 
 		// ---------- shared pieces ----------
 
-		/// <summary>A trigger box across the road, clear of its floor.</summary>
+		/// <summary>A trigger box across the road, clear of its floor, on layer 2: the cart's alone.</summary>
 		internal static GameObject Trigger(string name, Transform parent, Vector3 localPosition, float depth = 1f)
 		{
-			GameObject go = Host.Obj(name, parent, localPosition);
+			GameObject go = Host.Obj(name, parent, localPosition, 2);
 			BoxCollider box = go.AddComponent<BoxCollider>();
 			box.isTrigger = true;
 			box.size = new Vector3(12, 2, depth);

@@ -102,7 +102,6 @@ namespace RunawayBaby
 		{
 			GameObject go = TrackRoad("road_00_trn_chase");
 			GameObject zone = LevelObstacles.Trigger("detour", go.transform, new Vector3(0, 1, 25));
-			zone.layer = 2;
 			zone.GetComponent<BoxCollider>().size = new Vector3(12, 2, 30);
 			zone.AddComponent<trn_detour>().roadScript = go.GetComponent<road>();
 			return go;
@@ -138,7 +137,7 @@ namespace RunawayBaby
 			if (isFlatCar)
 			{
 				// beside a flat car the cart jumps high enough to land on it
-				GameObject jumpZone = Host.Obj("flatCarJump", root.transform, new Vector3(-TrackX * 0.5f, 1, 0));
+				GameObject jumpZone = Host.Obj("flatCarJump", root.transform, new Vector3(-TrackX * 0.5f, 1, 0), 2);
 				BoxCollider box = jumpZone.AddComponent<BoxCollider>();
 				box.isTrigger = true;
 				box.size = new Vector3(-TrackX, 3, 6);
@@ -270,7 +269,6 @@ namespace RunawayBaby
 			mtn_detour drop = LevelObstacles.Trigger("drop", go.transform, new Vector3(0, 1, 15)).AddComponent<mtn_detour>();
 			drop.roadScript = r;
 			drop.myFunction = 0;
-			drop.gameObject.layer = 2; // the cart's alone
 			return go;
 		}
 
@@ -291,7 +289,6 @@ namespace RunawayBaby
 			mtn_detour jump = LevelObstacles.Trigger("detour", go.transform, new Vector3(0, 1, 58)).AddComponent<mtn_detour>();
 			jump.roadScript = r;
 			jump.myFunction = 1;
-			jump.gameObject.layer = 2;
 			return go;
 		}
 	}

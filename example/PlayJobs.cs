@@ -27,7 +27,9 @@ namespace RunawayBaby
 			c.center = new Vector3(0, -1, 0);
 			c.radius = 1f;
 			go.AddComponent<powerUp>();
+			// a body the tap's ray reads (level 15's mask takes layer 20)
 			if (swinging) go.AddComponent<Rigidbody>().useGravity = false;
+			else Host.KinematicBody(go);
 			go.SetActive(false);
 			return go;
 		}
@@ -45,7 +47,7 @@ namespace RunawayBaby
 		/// <summary>The trigger across the road that pops up tutorial panel <paramref name="index"/>.</summary>
 		public static GameObject TutorialTrigger(Transform road, float z, int index)
 		{
-			GameObject go = Host.Obj("instructionsTrigger", road, new Vector3(0, 1, z));
+			GameObject go = Host.Obj("instructionsTrigger", road, new Vector3(0, 1, z), 2);
 			BoxCollider c = go.AddComponent<BoxCollider>();
 			c.isTrigger = true;
 			c.size = new Vector3(12, 3, 1);
@@ -413,7 +415,7 @@ namespace RunawayBaby
 		/// <summary>A tow truck by the road whose trigger across the road starts its animation once.</summary>
 		public static GameObject TowTruck(Transform road, float z)
 		{
-			GameObject go = Host.Obj("towTruck", road, new Vector3(8, 1, z));
+			GameObject go = Host.Obj("towTruck", road, new Vector3(8, 1, z), 2);
 			BoxCollider c = go.AddComponent<BoxCollider>();
 			c.isTrigger = true;
 			c.center = new Vector3(-8, 0, 0);

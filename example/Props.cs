@@ -150,7 +150,6 @@ namespace RunawayBaby
 			for (int i = 0; i < 2; i++)
 			{
 				downHill d = LevelObstacles.Trigger(functions[i], road, new Vector3(0f, 1f, 10f + 24f * i), 16f).AddComponent<downHill>();
-				d.gameObject.layer = 2; // the cart's alone
 				d.roadScript = r;
 				d.myFunction = functions[i];
 			}

@@ -138,6 +138,7 @@ namespace RunawayBaby.Tests
 		public void Level4_AHoleRoadUsedAgainKeepsNoVehicleWithoutItsHole_TheMiddleLaneLeadsPastTheTrainsToLevel5()
 		{
 			commandCenter cc = Play(4);
+			int clanks = 0;
 			Assert.True(RunUntil(() =>
 			{
 				foreach (res_hole h in All<res_hole>().Where(h => h.gameObject.activeInHierarchy))
@@ -145,6 +146,13 @@ namespace RunawayBaby.Tests
 					Assert.True(h.holeObsticle[0].activeSelf || h.leftSideVehicles.All(v => !v.activeSelf));
 					Assert.True(h.holeObsticle[1].activeSelf || h.rightSideVehicles.All(v => !v.activeSelf));
 				}
+				// the camera ducks under a crossing's bar and its rails clank only as the cart itself goes by (not the traffic or the train)
+				float z = cc.shoppingCart.transform.position.z;
+				float[] crossings = All<res_trainCrossing>().Where(t => t.gameObject.activeInHierarchy).Select(t => t.transform.position.z).ToArray();
+				if (cc.cameraScript.cameraTarget.localPosition.y < 3.9f) Assert.Contains(crossings, c => Mathf.Abs(z - c) < 8f);
+				int n = Engine.soundsPlayed.Count(s => s == "metalHit1");
+				if (n > clanks) Assert.Contains(crossings, c => Mathf.Abs(z - c - 12f) < 3f);
+				clanks = n;
 				return cc.gameManagerScript.GetPlayerLevel() == 5;
 			}, 130f));
 			Assert.Contains("levelChange", Engine.soundsPlayed);

@@ -23,13 +23,31 @@ namespace RunawayBaby.Tests
 			Assert.False(person.myRigidbodies[0].isKinematic);
 			Assert.Equal(health - 1, gm.GetHealth());
 			Assert.Equal(1, Played("manScream0") + Played("manScream1") + Played("manScream2"));
-			GameObject thrown = null;
-			Assert.True(RunUntil(() => (thrown = Host.AllObjects().FirstOrDefault(o => o.name == "abandonedCar" && o.activeInHierarchy && o.rigidbody != null && !o.rigidbody.isKinematic)) != null, 8), "the explosion throws the cars left by the road");
-			// thrown up, the car comes down again beside the road, and the scared people it throws onto the road
-			float y = thrown.transform.position.y;
-			Assert.True(RunUntil(() => thrown.transform.position.y > y + 0.05f, 1), "thrown up");
+			// each people road's explosion goes off only as the cart reaches its trigger (not for a person placed in it or a ragdoll
+			// bone) and throws the cars left by that road
+			var armed = new System.Collections.Generic.HashSet<Transform>();
+			road exploded = null;
+			Assert.True(TrafficTests.Drive(cart.transform, -0.5f, () =>
+			{
+				foreach (road r in TrafficTests.Live<road>().Where(r => r.name == "road_00_dia_people"))
+				{
+					Transform trigger = r.transform.Find("diaRoadTrigger");
+					if (trigger.gameObject.activeSelf) armed.Add(trigger);
+					else if (armed.Remove(trigger))
+					{
+						Assert.InRange(cart.transform.position.z - trigger.position.z, -2, 0);
+						exploded = r;
+					}
+				}
+				return exploded != null;
+			}, 30), "the explosion goes off");
+			GameObject thrown = exploded.crossingSpawnedList.First();
+			Vector3 stood = thrown.transform.position;
+			Assert.True(RunUntil(() => !thrown.rigidbody.isKinematic, 2), "the explosion throws the cars left by the road");
+			// thrown up, the car comes down again where it stood beside the road, and the scared people it throws onto the road
+			Assert.True(RunUntil(() => thrown.transform.position.y > stood.y + 0.05f, 1), "thrown up");
 			Host.Wait(2);
-			Assert.Equal(y, thrown.transform.position.y, 1);
+			Assert.True(Vector3.Distance(stood, thrown.transform.position) < 0.1f);
 			Assert.All(TrafficTests.Live<peopleScare>().Where(p => Mathf.Abs(p.transform.position.z - cart.transform.position.z) < 30), p => Assert.InRange(p.transform.position.y, PlayScene.WorldY - 0.2f, PlayScene.WorldY));
 		}
 
