@@ -149,20 +149,19 @@ namespace RunawayBaby.Tests
 
 			// on until he is beaten (tapping him and the boxes falling by): the closing roads come, and the level's last road
 			// leaves the snow behind with the camera turned back round ahead of the cart
-			// a balloon the cart left behind stands in front of him: the tap meets it first
 			int balloonTaps = 0;
 			for (int i = 0; i < 3000 && !level.abominableIsDead && !cart.isDead; i++)
 			{
 				GameObject box = LateLevelTests2.OnScreen("dynamiteBox") ?? LateLevelTests2.OnScreen("healthBox");
-				GameObject balloon = System.Linq.Enumerable.FirstOrDefault(Host.AllObjects(), b => b.activeInHierarchy && b.GetComponent<powerUp>() != null
-					&& b.transform.position.z < cart.transform.position.z - 5f);
 				if (box != null) TapInWorld(box.transform.position);
-				else if (level.dynamiteLeft > 0 && i % 15 == 0 && balloon != null)
+				else if (level.dynamiteLeft > 0 && i % 15 == 0)
 				{
-					TapInWorld(balloon.transform.TransformPoint(0f, -1f, 0f));
-					balloonTaps++;
+					// a balloon the cart left behind stands in front of him: the tap meets it first
+					GameObject balloon = System.Linq.Enumerable.FirstOrDefault(Host.AllObjects(), b => b.activeInHierarchy && b.GetComponent<powerUp>() != null
+						&& b.transform.position.z < cart.transform.position.z - 5f);
+					if (balloon != null) balloonTaps++;
+					TapInWorld(balloon != null ? balloon.transform.TransformPoint(0f, -1f, 0f) : man.transform.TransformPoint(0f, 2f, 0f));
 				}
-				else if (level.dynamiteLeft > 0 && i % 15 == 0) TapInWorld(man.transform.TransformPoint(0f, 2f, 0f));
 				Engine.Step();
 			}
 			Assert.True(balloonTaps > 0);
