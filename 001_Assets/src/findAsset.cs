@@ -153,8 +153,13 @@ public class findAsset : MonoBehaviour
 			if(theChild.GetComponent<levelChangeTrigger>() != null)
 			{
 				bool findFlag = false;
+				Transform ancestor = theChild;
 				for(int j = 1; j <= 6; j ++)
 				{
+					ancestor = ancestor.parent;
+					if(ancestor == null){
+						break;
+					}
 					switch(j)
 					{
 						case(1):
@@ -165,35 +170,35 @@ public class findAsset : MonoBehaviour
 							}
 							break;
 						case(2):
-							if(theChild.parent.parent.GetComponent<road>() != null || theChild.parent.gameObject.layer == 12)
+							if(theChild.parent.parent.GetComponent<road>() != null || theChild.parent.parent.gameObject.layer == 12)
 							{
 								attachedRoadBlock = theChild.parent.parent.gameObject;
 								findFlag = true;
 							}
 							break;
 						case(3):
-							if(theChild.parent.parent.parent.GetComponent<road>() != null || theChild.parent.gameObject.layer == 12)
+							if(theChild.parent.parent.parent.GetComponent<road>() != null || theChild.parent.parent.parent.gameObject.layer == 12)
 							{
 								attachedRoadBlock = theChild.parent.parent.parent.gameObject;
 								findFlag = true;
 							}
 							break;
 						case(4):
-							if(theChild.parent.parent.parent.parent.GetComponent<road>() != null || theChild.parent.gameObject.layer == 12)
+							if(theChild.parent.parent.parent.parent.GetComponent<road>() != null || theChild.parent.parent.parent.parent.gameObject.layer == 12)
 							{
 								attachedRoadBlock = theChild.parent.parent.parent.parent.gameObject;
 								findFlag = true;
 							}
 							break;
 						case(5):
-							if(theChild.parent.parent.parent.parent.parent.GetComponent<road>() != null || theChild.parent.gameObject.layer == 12)
+							if(theChild.parent.parent.parent.parent.parent.GetComponent<road>() != null || theChild.parent.parent.parent.parent.parent.gameObject.layer == 12)
 							{
 								attachedRoadBlock = theChild.parent.parent.parent.parent.parent.gameObject;
 								findFlag = true;
 							}
 							break;
 						case(6):
-							if(theChild.parent.parent.parent.parent.parent.parent.GetComponent<road>() != null || theChild.parent.gameObject.layer == 12)
+							if(theChild.parent.parent.parent.parent.parent.parent.GetComponent<road>() != null || theChild.parent.parent.parent.parent.parent.parent.gameObject.layer == 12)
 							{
 								attachedRoadBlock = theChild.parent.parent.parent.parent.parent.parent.gameObject;
 								findFlag = true;
@@ -209,8 +214,13 @@ public class findAsset : MonoBehaviour
 			if(theChild.GetComponent<downHill>() != null)
 			{
 				bool findFlag = false;
+				Transform ancestor = theChild;
 				for(int j = 1; j <= 6; j ++)
 				{
+					ancestor = ancestor.parent;
+					if(ancestor == null){
+						break;
+					}
 					switch(j)
 					{
 						case(1):
@@ -221,35 +231,35 @@ public class findAsset : MonoBehaviour
 							}
 							break;
 						case(2):
-							if(theChild.parent.parent.GetComponent<road>() != null || theChild.parent.gameObject.layer == 12)
+							if(theChild.parent.parent.GetComponent<road>() != null || theChild.parent.parent.gameObject.layer == 12)
 							{
 								attachedRoadBlock = theChild.parent.parent.gameObject;
 								findFlag = true;
 							}
 							break;
 						case(3):
-							if(theChild.parent.parent.parent.GetComponent<road>() != null || theChild.parent.gameObject.layer == 12)
+							if(theChild.parent.parent.parent.GetComponent<road>() != null || theChild.parent.parent.parent.gameObject.layer == 12)
 							{
 								attachedRoadBlock = theChild.parent.parent.parent.gameObject;
 								findFlag = true;
 							}
 							break;
 						case(4):
-							if(theChild.parent.parent.parent.parent.GetComponent<road>() != null || theChild.parent.gameObject.layer == 12)
+							if(theChild.parent.parent.parent.parent.GetComponent<road>() != null || theChild.parent.parent.parent.parent.gameObject.layer == 12)
 							{
 								attachedRoadBlock = theChild.parent.parent.parent.parent.gameObject;
 								findFlag = true;
 							}
 							break;
 						case(5):
-							if(theChild.parent.parent.parent.parent.parent.GetComponent<road>() != null || theChild.parent.gameObject.layer == 12)
+							if(theChild.parent.parent.parent.parent.parent.GetComponent<road>() != null || theChild.parent.parent.parent.parent.parent.gameObject.layer == 12)
 							{
 								attachedRoadBlock = theChild.parent.parent.parent.parent.parent.gameObject;
 								findFlag = true;
 							}
 							break;
 						case(6):
-							if(theChild.parent.parent.parent.parent.parent.parent.GetComponent<road>() != null || theChild.parent.gameObject.layer == 12)
+							if(theChild.parent.parent.parent.parent.parent.parent.GetComponent<road>() != null || theChild.parent.parent.parent.parent.parent.parent.gameObject.layer == 12)
 							{
 								attachedRoadBlock = theChild.parent.parent.parent.parent.parent.parent.gameObject;
 								findFlag = true;
@@ -265,8 +275,13 @@ public class findAsset : MonoBehaviour
 			if(theChild.GetComponent<pathTargetTrigger>() != null)
 			{
 				bool findFlag = false;
+				Transform ancestor = theChild;
 				for(int j = 1; j <= 6; j ++)
 				{
+					ancestor = ancestor.parent;
+					if(ancestor == null){
+						break;
+					}
 					switch(j)
 					{
 						case(1):
@@ -277,35 +292,35 @@ public class findAsset : MonoBehaviour
 							}
 							break;
 						case(2):
-							if(theChild.parent.parent.GetComponent<road>() != null || theChild.parent.gameObject.layer == 12)
+							if(theChild.parent.parent.GetComponent<road>() != null || theChild.parent.parent.gameObject.layer == 12)
 							{
 								attachedRoadBlock = theChild.parent.parent.gameObject;
 								findFlag = true;
 							}
 							break;
 						case(3):
-							if(theChild.parent.parent.parent.GetComponent<road>() != null || theChild.parent.gameObject.layer == 12)
+							if(theChild.parent.parent.parent.GetComponent<road>() != null || theChild.parent.parent.parent.gameObject.layer == 12)
 							{
 								attachedRoadBlock = theChild.parent.parent.parent.gameObject;
 								findFlag = true;
 							}
 							break;
 						case(4):
-							if(theChild.parent.parent.parent.parent.GetComponent<road>() != null || theChild.parent.gameObject.layer == 12)
+							if(theChild.parent.parent.parent.parent.GetComponent<road>() != null || theChild.parent.parent.parent.parent.gameObject.layer == 12)
 							{
 								attachedRoadBlock = theChild.parent.parent.parent.parent.gameObject;
 								findFlag = true;
 							}
 							break;
 						case(5):
-							if(theChild.parent.parent.parent.parent.parent.GetComponent<road>() != null || theChild.parent.gameObject.layer == 12)
+							if(theChild.parent.parent.parent.parent.parent.GetComponent<road>() != null || theChild.parent.parent.parent.parent.parent.gameObject.layer == 12)
 							{
 								attachedRoadBlock = theChild.parent.parent.parent.parent.parent.gameObject;
 								findFlag = true;
 							}
 							break;
 						case(6):
-							if(theChild.parent.parent.parent.parent.parent.parent.GetComponent<road>() != null || theChild.parent.gameObject.layer == 12)
+							if(theChild.parent.parent.parent.parent.parent.parent.GetComponent<road>() != null || theChild.parent.parent.parent.parent.parent.parent.gameObject.layer == 12)
 							{
 								attachedRoadBlock = theChild.parent.parent.parent.parent.parent.parent.gameObject;
 								findFlag = true;

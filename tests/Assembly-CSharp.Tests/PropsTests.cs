@@ -177,6 +177,7 @@ namespace RunawayBaby.Tests
 				dbg.AddComponent<myPlayerPrefTest>();
 
 				GameObject container = Host.Obj("findContainer");
+				Host.Obj("trigger", container.transform).AddComponent<levelChangeTrigger>(); // on no road: the scan goes on past it
 				Host.Obj("a", container.transform, Vector3.zero, 12);
 				deep = Host.Obj("b", Host.Obj("group", container.transform, Vector3.zero, 3).transform, Vector3.zero, 12);
 				finder = Host.Obj("finder").AddComponent<findAsset>();

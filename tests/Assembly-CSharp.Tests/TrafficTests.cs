@@ -142,6 +142,19 @@ namespace RunawayBaby.Tests
 		}
 
 		[Fact]
+		public void ACrossingCarCountsOnlyTheCarsThatPassInFrontOfItsBumper()
+		{
+			Play(6);
+			// the level played on, the cart left going straight (it dies on a crossing car and the level starts again)
+			for (int i = 0; i < 60 * 40; i++)
+			{
+				Engine.Step();
+				foreach (obsticleCrossing c in Live<obsticleCrossing>().Where(c => !c.isDead))
+					Assert.True(c.carInFrontCount >= 0 && c.carIsInFront == (c.carInFrontCount > 0), "cars in front: " + c.carInFrontCount);
+			}
+		}
+
+		[Fact]
 		public void ACarComingOutOfTheRoundaboutLoopStraightOnDoesNotBrake()
 		{
 			Play(2, true);

@@ -385,6 +385,7 @@ public class commandCenter : MonoBehaviour {
 						balloonOnBabyScript[gameManagerScript.health].deathRotation = new Vector3(randomNumPoolScript.GetRandomRange(-2, 2), 0, randomNumPoolScript.GetRandomRange(-6, 6));
 						balloonOnBabyScript[gameManagerScript.health].targetPos = new Vector3(randomNumPoolScript.GetRandomRange(-3, 3), -2, -1);
 						balloonOnBabyScript[gameManagerScript.health].DisableBalloon(false, true);
+						balloonTypeNextActivationNum[balloonOnBabyScript[gameManagerScript.health].balloonType]--;
 						gameManagerScript.SetHealth(gameManagerScript.health-1, true);
 					}
 					PlaySoundEffects(powerUpSound[1], 1.0f);

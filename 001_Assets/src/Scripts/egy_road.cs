@@ -28,7 +28,7 @@ public class egy_road : MonoBehaviour
 					roadMesh[i].localPosition = Vector3.Lerp(roadMesh[i].localPosition, Vector3.zero, Time.deltaTime*moveSpeed);
 					
 					//move peoples
-					if(roadScript.peopleSpawnedList.Count != 0){
+					if(i == 0 && roadScript.peopleSpawnedList.Count != 0){
 						for(int a=0; a<roadScript.peopleSpawnedList.Count; a++){
 							roadScript.peopleSpawnedList[a].position += roadMesh[i].position - lastPos;
 						}

@@ -67,8 +67,10 @@ public class motherUFO : MonoBehaviour {
 			if (shoppingCartScript.isDead && !isGameEnd) {
 				isGameEnd = true;
 				targetRoadDistance = commandCenterScript.roadList.Count - 2;
+				targetRoadListIndex = targetRoadDistance;
 				targetRoadBlock = commandCenterScript.roadList[targetRoadDistance];
 				targetRoadBlockScript = targetRoadBlock.GetComponent<road>();
+				NewRandomTarget();
 			}
 			
 			if (commandCenterScript.roadList[targetRoadListIndex] != targetRoadBlock && !newTargetNeeded) {

@@ -124,7 +124,7 @@ public class specialCarPath : MonoBehaviour
 					carScript.moveDirection = (carScript.pathTargetWorldPos - carScript.myRigidbody.position).normalized;
 					carScript.CheckTurnAngle(backwardTarget[carScript.targetPoint+1].eulerAngles.y, backwardTarget[carScript.targetPoint].eulerAngles.y);
 				}
-				else if (carScript.targetPoint > -backwardEnterLoop.Length)
+				else if (carScript.targetPoint >= -backwardEnterLoop.Length)
 				{
 					carScript.pathTargetWorldPos = backwardEnterLoop[-carScript.targetPoint - 1].TransformPoint(-carScript.carOffset,0,0);
 					carScript.moveDistance = Vector3.Distance(carScript.pathTargetWorldPos, carScript.myRigidbody.position);

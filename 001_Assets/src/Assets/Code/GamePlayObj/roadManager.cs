@@ -1038,7 +1038,7 @@ public class roadManager : MonoBehaviour {
 										angles *= Quaternion.Euler(0f, randomNumPoolScript.GetRandomRange(-3, 3) * 10, 0f);
 									break;
 									case 2:
-										angles *= Quaternion.Euler(0, randomNumPoolScript.GetRandomRange(0, 1) * 360, 0);
+										angles *= Quaternion.Euler(0, randomNumPoolScript.GetRandomRange(0, 1) * 180, 0);
 									break;
 								}
 								roadBlockToActiveScript.deadVehicleSpawnedList.Add(objGO);

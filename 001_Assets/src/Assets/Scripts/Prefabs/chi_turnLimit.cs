@@ -8,8 +8,10 @@ public class chi_turnLimit : MonoBehaviour {
     private int originalHitWallLimit;
 
     void OnTriggerEnter(Collider other) {
-        originalTurnLimit = roadScript.levelSettingsScript.commandCenterScript.shoppingCartScript.turnLimit;
-        originalHitWallLimit = roadScript.levelSettingsScript.commandCenterScript.shoppingCartScript.hitWallLimit;
+        if (roadScript.levelSettingsScript.commandCenterScript.shoppingCartScript.turnLimit != 110) {
+            originalTurnLimit = roadScript.levelSettingsScript.commandCenterScript.shoppingCartScript.turnLimit;
+            originalHitWallLimit = roadScript.levelSettingsScript.commandCenterScript.shoppingCartScript.hitWallLimit;
+        }
 
         roadScript.levelSettingsScript.commandCenterScript.shoppingCartScript.turnLimit = 110;
         roadScript.levelSettingsScript.commandCenterScript.shoppingCartScript.hitWallLimit = 110;

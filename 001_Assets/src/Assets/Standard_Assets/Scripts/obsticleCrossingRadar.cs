@@ -33,10 +33,12 @@ public class obsticleCrossingRadar : MonoBehaviour {
 			case 13:
 				if(other.collider.rigidbody.drag != 4) {
 					if(other.collider.renderer.enabled) {
-						obsticleCrossingScript.carInFrontCount--;
-						
-						if(obsticleCrossingScript.carInFrontCount==0) {
-							obsticleCrossingScript.carIsInFront = false;
+						if(myTransform.InverseTransformPoint(other.collider.transform.position).z>obsticleCrossingScript.frontBumperDistance+0.5f) {
+							obsticleCrossingScript.carInFrontCount--;
+							
+							if(obsticleCrossingScript.carInFrontCount==0) {
+								obsticleCrossingScript.carIsInFront = false;
+							}
 						}
 					}
 				}

@@ -96,6 +96,7 @@ public class skiLift : MonoBehaviour
 		isDead = false;
 
 		rigidbody.isKinematic = true;
+		collider.isTrigger = true;
 		personOnLift [personOnLiftIndexChosen].gameObject.SetActive (false);
 		if (currentRoadBlockScript.levelSettingsScript.commandCenterScript.randomNumPoolScript.GetRandomRange (1, 10) == 1) 
 		{
@@ -113,6 +114,7 @@ public class skiLift : MonoBehaviour
 			personOnLiftIndexChosen = 0;
 		}
 
+		personOnLift [personOnLiftIndexChosen].parent = transform;
 		switch(personOnLiftIndexChosen)
 		{
 			case 1:

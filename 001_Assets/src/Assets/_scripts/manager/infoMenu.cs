@@ -216,7 +216,7 @@ public class infoMenu : MonoBehaviour {
 				//googlePlayGames
 				gameManagerScript.myGooglePlayGamesScript.signInPanelScript.onScreenSize = Vector3.one*1.8f;
 				gameManagerScript.myGooglePlayGamesScript.leaderBoardSelectScript.transform.localScale = Vector3.one * 0.93f;//leaderBoardPopUp
-				gameManagerScript.myGooglePlayGamesScript.wanningMessagePanelScript.onScreenSize = Vector3.one*0.93f;
+				gameManagerScript.myGooglePlayGamesScript.wanningMessagePanelScript.onScreenSize = Vector3.one*2.1f;
 			}
 		}
 

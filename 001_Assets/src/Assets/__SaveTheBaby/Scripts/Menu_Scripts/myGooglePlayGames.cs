@@ -63,6 +63,20 @@ public class myGooglePlayGames : MonoBehaviour {
 
 	void PostAllTime() {
 		bool postScoreSucessful = true;
+		// the update markers are cleared once every post is answered, each a success
+		int postsUnanswered = 1;
+		System.Action postAnswered = () => {
+			postsUnanswered--;
+			if (postsUnanswered == 0 && postScoreSucessful) {
+				gameManagerScript.saveTheBabyUpdate = "0000000000000000000";
+				PlayerPrefs.SetString("saveTheBabyUpdate", gameManagerScript.saveTheBabyUpdate);
+
+				gameManagerScript.endlessRunnerUpdate = "0000000000000000000";
+				PlayerPrefs.SetString("endlessRunnerUpdate", gameManagerScript.endlessRunnerUpdate);
+
+				PlayerPrefs.Save();
+			}
+		};
 		bool canPost = false;
 		int score = 13;
 
@@ -79,22 +93,26 @@ public class myGooglePlayGames : MonoBehaviour {
 					score = score + levelCompleteTime;
 					if (gameManagerScript.saveTheBabyUpdate.Substring(i, 1) == "1") {
 						canPost = true;
+						postsUnanswered++;
 						Social.ReportScore(levelCompleteTime, GetLeaderBoardId(i, false), 
 							(bool success) => {
 								if (success == true) {
 								} else {
 									postScoreSucessful = false;
 								}
+								postAnswered();
 							});
 					}
 
 					if (i == maxLevel && canPost && gameManagerScript.levelCompleteTime[maxLevel] != 0 && !gameManagerScript.hasSpecial) {
+						postsUnanswered++;
 						Social.ReportScore(score - 13, GetLeaderBoardId(0, false), 
 							(bool success) => {
 								if (success == true) {
 								} else {
 									postScoreSucessful = false;
 								}
+								postAnswered();
 							});
 					}
 				} else {
@@ -117,22 +135,26 @@ public class myGooglePlayGames : MonoBehaviour {
 					
 					if (gameManagerScript.endlessRunnerUpdate.Substring(i, 1) == "1") {
 						canPost = true;
+						postsUnanswered++;
 						Social.ReportScore(longestTime, GetLeaderBoardId(i, true), 
 							(bool success) => {
 								if (success == true) {
 								} else {
 									postScoreSucessful = false;
 								}
+								postAnswered();
 							});
 					}
 
 					if (i == maxLevel && canPost && !gameManagerScript.hasSpecial && gameManagerScript.GetLevelCompleteTime(maxLevel) != 0) {
+						postsUnanswered++;
 						Social.ReportScore(score - 13, GetLeaderBoardId(0, true), 
 							(bool success) => {
 								if (success == true) {
 								} else {
 									postScoreSucessful = false;
 								}
+								postAnswered();
 							});
 					}
 				} else {
@@ -143,15 +165,7 @@ public class myGooglePlayGames : MonoBehaviour {
 			}
 		}
 
-		if (postScoreSucessful) {
-			gameManagerScript.saveTheBabyUpdate = "0000000000000000000";
-			PlayerPrefs.SetString("saveTheBabyUpdate", gameManagerScript.saveTheBabyUpdate);
-
-			gameManagerScript.endlessRunnerUpdate = "0000000000000000000";
-			PlayerPrefs.SetString("endlessRunnerUpdate", gameManagerScript.endlessRunnerUpdate);
-
-			PlayerPrefs.Save();
-		}
+		postAnswered();
 	}
 
 	string GetLeaderBoardId(int theLevel, bool isEndlessRunner) {

@@ -176,7 +176,7 @@ public class abominableSnowman : MonoBehaviour {
 			scriptHandle.targetOffset = Mathf.Clamp(shoppingCartScript.randomNumPoolScript.GetRandomRange(-2, 2) + baydOffsetX, -15, 15);
 			scriptHandle.currentOffset = currentRoadBlockScript.pathTargets[targetMarkerNum].InverseTransformPoint(newSnowball.transform.position).x;
 			scriptHandle.currentSpeed = runSpeed * 2f;
-			scriptHandle.startingDistanceToBaby = snowball.transform.InverseTransformPoint(shoppingCart.position).z;
+			scriptHandle.startingDistanceToBaby = newSnowball.transform.InverseTransformPoint(shoppingCart.position).z;
 			scriptHandle.abominableSnowmanScript = this;
 			scriptHandle.Reboot();
 			mySnowball.gameObject.SetActive(false);
