@@ -169,7 +169,7 @@ namespace RunawayBaby
 			sl.personPos = new[] { new Vector3(-0.4f, -1f, 0f), new Vector3(0f, -1f, 0f), new Vector3(0.4f, -1f, 0f) };
 			for (int i = 0; i < 3; i++)
 			{
-				Transform rider = Host.Obj("rider" + i, lift.transform, sl.personPos[0]).transform;
+				Transform rider = Host.Obj("rider" + i, lift.transform, sl.personPos[i]).transform;
 				GameObject ragdoll = Host.Obj("ragdoll", rider);
 				sl.personOnLiftHip[i] = Host.Obj("hip", ragdoll.transform).AddComponent<Rigidbody>();
 				ragdoll.SetActive(false);

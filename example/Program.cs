@@ -36,6 +36,7 @@ namespace RunawayBaby
 					case "tap":
 					case "drag":
 					case "hold":
+						if (w.Length < (w[0] == "tap" ? 2 : w[0] == "drag" ? 4 : 3)) goto default; // a name, and the numbers a drag or hold takes
 						GameObject target = Host.AllObjects().FirstOrDefault(go => go.name == w[1] && go.activeInHierarchy) ?? Host.Find(w[1]);
 						if (target == null) { Console.WriteLine("  no object " + w[1]); break; }
 						Camera cam = OnScreen(target, Host.UICamera()) ? Host.UICamera() : Camera.main; // where the player sees it: the UI, else the world
@@ -43,9 +44,9 @@ namespace RunawayBaby
 						else if (w[0] == "drag") Host.Drag(target, new Vector2(F(w[2]), F(w[3])), cam);
 						else Host.Hold(target, F(w[2]), cam);
 						break;
-					case "wait": Host.Wait(F(w[1])); break;
-					case "frames": Engine.Frames(int.Parse(w[1])); break;
-					case "tilt": Input.acceleration = new Vector3(F(w[1]), F(w[2]), F(w[3])); Engine.Step(); break;
+					case "wait": if (w.Length < 2) goto default; Host.Wait(F(w[1])); break;
+					case "frames": if (w.Length < 2) goto default; Engine.Frames(int.Parse(w[1])); break;
+					case "tilt": if (w.Length < 4) goto default; Input.acceleration = new Vector3(F(w[1]), F(w[2]), F(w[3])); Engine.Step(); break;
 					case "show": shown.Clear(); break; // everything again
 					default: Console.WriteLine("  commands: tap NAME | drag NAME DX DY | hold NAME SECONDS | wait SECONDS | frames N | tilt X Y Z | show"); break;
 				}
