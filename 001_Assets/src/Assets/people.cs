@@ -33,10 +33,10 @@ public class people : MonoBehaviour {
 
 		isDisabled = false;
 		myRenderer.enabled = true;
+		isTurning = false;
 		SetTargetPointPos();
 
 		isDead = false;
-		isTurning = false;
 		isAnimating = false;
 		
 		walkingSpeed = shoppingCartScript.randomNumPoolScript.GetRandomNormalized(0.4f, 1.3f);

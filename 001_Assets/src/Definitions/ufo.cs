@@ -105,6 +105,7 @@ public class ufo : MonoBehaviour
 			{
 				isGameEnd = true;
 				
+				targetRoadListIndex = commandCenterScript.roadList.Count - 2;
 				targetRoadBlock = commandCenterScript.roadList[commandCenterScript.roadList.Count - 2];
 				targetRoadBlockScript = targetRoadBlock.GetComponent<road>();
 				

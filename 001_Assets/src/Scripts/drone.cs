@@ -30,14 +30,14 @@ public class drone : MonoBehaviour
 	
 	//activated by level settings
 	public void Setup(){
+		animationPlayed = false;
+		
 		RandomizeTargetPos();
 		startMovingTime = Time.time + 1f;
 		
 		//sample animation
 		droneMesh.gameObject.SampleAnimation(droneMesh.gameObject.animation.clip, 0f);
 		droneMesh.gameObject.animation.enabled = false;
-		
-		animationPlayed = false;
 		
 		isDisabled = false;
 	}

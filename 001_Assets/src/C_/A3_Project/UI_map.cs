@@ -364,7 +364,7 @@ public class UI_map : MonoBehaviour {
 		}
 		if ( currentLevel==9 ) {
 			ufoAnimatior.wrapMode= WrapMode.Loop;
-			if ( !animation.isPlaying ) {
+			if ( !ufoAnimatior.isPlaying ) {
 				ufoAnimatior.Play();
 			}
 		}

@@ -97,7 +97,7 @@ public class UI_ingame : MonoBehaviour {
 		}
 
 		timeCircleOnScreenPos = screenUpperLeft;
-		timeCirlceOffScreenpos = new Vector3(timeCircleOnScreenPos.x - timeCirclePosHelper.localPosition.x * newScale, timeCircleOnScreenPos.y - timeCirclePosHelper.localPosition.x * newScale, distanceFromCamera);
+		timeCirlceOffScreenpos = new Vector3(timeCircleOnScreenPos.x - timeCirclePosHelper.localPosition.x * newScale, timeCircleOnScreenPos.y - timeCirclePosHelper.localPosition.y * newScale, distanceFromCamera);
 		timeCircle.position = timeCirlceOffScreenpos;
 		timelineContainerOnScreenPos = timeCircleOnScreenPos + new Vector3(timeCirclePosHelper.localPosition.x * newScale, timeCirclePosHelper.localPosition.y * newScale, 0);
 		timelineContainerOffScreenPos = new Vector3(timelineContainerOnScreenPos.x, screenUpperLeft.y + (screenUpperLeft.y - timelineContainerOnScreenPos.y), distanceFromCamera);

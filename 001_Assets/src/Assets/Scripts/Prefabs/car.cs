@@ -90,9 +90,9 @@ public class carDetector : MonoBehaviour {
                     if (carScript.brakelights.Length > 0) {
                         carScript.SetBrakeLights(false);
                     }
-                }
 
-                StopBikeAnimation();
+                    StopBikeAnimation();
+                }
                 break;
             case 11:    //CN1
                 carScript.carIsInFront = true;

@@ -137,32 +137,32 @@ public class commandCenterEnding : MonoBehaviour
 			}
 			if(displayTime > lastDisplayTime){
 				string str = displayTime.ToString();
-				if(changingTime < 10){
+				if(displayTime < 10){
 					overallTimeTxt[0].text = str;
 				}
-				else if(changingTime < 100){
+				else if(displayTime < 100){
 					overallTimeTxt[0].text = str.Substring(1,1);
 					overallTimeTxt[1].text = str.Substring(0,1);
 				}
-				else if(changingTime < 1000){
+				else if(displayTime < 1000){
 					overallTimeTxt[0].text = str.Substring(2,1);
 					overallTimeTxt[1].text = str.Substring(1,1);
 					overallTimeTxt[2].text = str.Substring(0,1);
 				}
-				else if(changingTime < 10000){
+				else if(displayTime < 10000){
 					overallTimeTxt[0].text = str.Substring(3,1);
 					overallTimeTxt[1].text = str.Substring(2,1);
 					overallTimeTxt[2].text = str.Substring(1,1);
 					overallTimeTxt[3].text = str.Substring(0,1);
 				}
-				else if(changingTime < 100000){
+				else if(displayTime < 100000){
 					overallTimeTxt[0].text = str.Substring(4,1);
 					overallTimeTxt[1].text = str.Substring(3,1);
 					overallTimeTxt[2].text = str.Substring(2,1);
 					overallTimeTxt[3].text = str.Substring(1,1);
 					overallTimeTxt[4].text = str.Substring(0,1);
 				}
-				else if(changingTime < 1000000){
+				else if(displayTime < 1000000){
 					overallTimeTxt[0].text = str.Substring(5,1);
 					overallTimeTxt[1].text = str.Substring(4,1);
 					overallTimeTxt[2].text = str.Substring(3,1);

@@ -180,6 +180,7 @@ public class shoppingCart : MonoBehaviour {
 					// when completed animation go to null animation
 					if (babyAnimator.GetCurrentAnimatorStateInfo(4).IsName("null") && specialActionWeight>0.5f){
 						specialAction = 0;
+						specialActionWeight = 0;
 						babyAnimator.SetInteger("SpecialAction",0);
 						babyAnimator.SetLayerWeight(4, 0);
 						
@@ -761,6 +762,7 @@ public class shoppingCart : MonoBehaviour {
 			}
 			break;
 		case 1:
+			trailSnow.gameObject.SetActive(false);
 			break;
 		case 2:
 			break;
@@ -771,9 +773,9 @@ public class shoppingCart : MonoBehaviour {
 			for (int i=0; i<tireMarksTrail.Length; i++) {
 				tireMarksTrail[i].gameObject.SetActive(true);
 				if (isAirborne){
-					tireMarksTrail[i].enabled = true;
-				}else{
 					tireMarksTrail[i].enabled = false;
+				}else{
+					tireMarksTrail[i].enabled = true;
 				}
 			}
 			audio.clip = commandCenterScript.rollingClips[0];
