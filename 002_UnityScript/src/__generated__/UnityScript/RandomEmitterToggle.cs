@@ -1,5 +1,7 @@
+using UnityEngine;
+
 [global::System.Serializable]
-public partial class RandomEmitterToggle : UnityEngine.MonoBehaviour
+public partial class RandomEmitterToggle : MonoBehaviour
 {
     public RandomEmitterToggle()
     {
@@ -10,10 +12,10 @@ public partial class RandomEmitterToggle : UnityEngine.MonoBehaviour
     {
         isReallyOn = this.particleEmitter.emit;
         this.particleEmitter.emit = false;
-        spawnTime = UnityEngine.Time.time;
-        startTime = UnityEngine.Random.value * (startTimeMax - startTimeMin) + startTimeMin + UnityEngine.Time.time;
-        stopTime = UnityEngine.Random.value * (stopTimeMax - stopTimeMin) + stopTimeMin + UnityEngine.Time.time;
-        if (UnityEngine.Random.value > 0.5f)
+        spawnTime = Time.time;
+        startTime = Random.value * (startTimeMax - startTimeMin) + startTimeMin + Time.time;
+        stopTime = Random.value * (stopTimeMax - stopTimeMin) + stopTimeMin + Time.time;
+        if (Random.value > 0.5f)
             this.renderer.material = firstMaterial;
         else
             this.renderer.material = secondMaterial;
@@ -21,13 +23,9 @@ public partial class RandomEmitterToggle : UnityEngine.MonoBehaviour
 
     public void FixedUpdate()
     {
-        if (UnityEngine.Time.time > startTime)
+        if (Time.time > startTime)
             this.particleEmitter.emit = isReallyOn;
-        if (UnityEngine.Time.time > stopTime)
+        if (Time.time > stopTime)
             this.particleEmitter.emit = false;
-    }
-
-    public void Main()
-    {
     }
 }

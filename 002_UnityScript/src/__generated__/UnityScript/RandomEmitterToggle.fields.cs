@@ -1,11 +1,13 @@
-public partial class RandomEmitterToggle : UnityEngine.MonoBehaviour
+using UnityEngine;
+
+public partial class RandomEmitterToggle : MonoBehaviour
 {
     public float startTimeMin;
     public float startTimeMax;
     public float stopTimeMin;
     public float stopTimeMax;
-    public UnityEngine.Material firstMaterial;
-    public UnityEngine.Material secondMaterial;
+    public Material firstMaterial;
+    public Material secondMaterial;
     private bool isReallyOn;
     private float spawnTime;
     private float startTime;

@@ -1,4 +1,6 @@
-public partial class mainMenuFishEyeLerp : UnityEngine.MonoBehaviour
+using UnityEngine;
+
+public partial class mainMenuFishEyeLerp : MonoBehaviour
 {
     public FishEye fishEyeScript;
     private float startTime;
