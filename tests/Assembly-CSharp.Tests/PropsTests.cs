@@ -186,7 +186,7 @@ namespace RunawayBaby.Tests
 				path = Host.Obj("specialCarPath").AddComponent<specialCarPath>();
 				path.forwardTarget = new[] { Host.Obj("fwd00", path.transform, new Vector3(2f, 0f, 5f)).transform };
 				path.backwardTarget = new[] { Host.Obj("bwd00", path.transform, new Vector3(-3f, 0f, 1f)).transform };
-				Host.Obj("rrr").AddComponent<rrr>().specialCarPathScript = path;
+				Host.Obj("mirrorSpecialCarPath").AddComponent<mirrorSpecialCarPath>().specialCarPathScript = path;
 			});
 
 			Host.Wait(10.2f);

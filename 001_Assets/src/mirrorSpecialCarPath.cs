@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class rrr : MonoBehaviour {
+public class mirrorSpecialCarPath : MonoBehaviour {
 	
 	public specialCarPath specialCarPathScript;
 	
