@@ -158,8 +158,8 @@ public class UI_map : MonoBehaviour {
 		
 		if ( isMovingToAnotherLevel ) {
 			commandCenterMapScript.currentCameraAniPos= Mathf.Lerp( commandCenterMapScript.currentCameraAniPos, currentLevel, 5.0f*Time.deltaTime*distanceCompensator );
-			float compensator= Mathf.Abs( currentLevel -commandCenterMapScript.currentCameraAniPos );
-			if ( compensator<0.2f && status==0 && !uiIsIn ) {
+			float distanceLeft= Mathf.Abs( currentLevel -commandCenterMapScript.currentCameraAniPos );
+			if ( distanceLeft<0.2f && status==0 && !uiIsIn ) {
 				if ( offScreenPos.x>0 ) {
 					UIMapIn(false);
 				}
@@ -167,7 +167,7 @@ public class UI_map : MonoBehaviour {
 					UIMapIn(true);
 				}
 			}
-			if ( compensator>0.01f ) {
+			if ( distanceLeft>0.01f ) {
 				commandCenterMapScript.cameraMain.SampleAnimation( commandCenterMapScript.cameraMain.gameObject.animation.clip,
 																   commandCenterMapScript.currentCameraAniPos );
 			}

@@ -41,11 +41,11 @@ public class beachPeople : MonoBehaviour
 					{
 						if(shoppingCartScript.distanceOnRoadBlock>=lookAtDistance)
 						{
-							Quaternion tempQua=Quaternion.LookRotation(shoppingCartScript.transform.position-myHead.position, Vector3.up);
-							float tempFloat=Mathf.DeltaAngle(tempQua.eulerAngles.y,myRagdoll.transform.eulerAngles.y);
-							if(tempFloat<90&&tempFloat>-90)
+							Quaternion lookAtCartRot=Quaternion.LookRotation(shoppingCartScript.transform.position-myHead.position, Vector3.up);
+							float headTurnAngle=Mathf.DeltaAngle(lookAtCartRot.eulerAngles.y,myRagdoll.transform.eulerAngles.y);
+							if(headTurnAngle<90&&headTurnAngle>-90)
 							{
-								myHead.rotation=Quaternion.Lerp(myHead.rotation,tempQua,Time.deltaTime*10);
+								myHead.rotation=Quaternion.Lerp(myHead.rotation,lookAtCartRot,Time.deltaTime*10);
 							}
 						}
 					}

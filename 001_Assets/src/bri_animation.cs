@@ -359,11 +359,11 @@ public class bri_animation : MonoBehaviour
 	public void ExplosionSpray(Vector3 hitPos)
 	{
 		GameObject tempGO=null;
-		int tempInt = commandCenterScript.miscObjTypeVancant[0].Count;
-		if(tempInt>0)
+		int vacantCount = commandCenterScript.miscObjTypeVancant[0].Count;
+		if(vacantCount>0)
 		{
-			tempGO=commandCenterScript.miscTypeParent[0].GetChild(commandCenterScript.miscObjTypeVancant[0][tempInt-1]).gameObject;
-			commandCenterScript.miscObjTypeVancant[0].RemoveAt(tempInt-1);
+			tempGO=commandCenterScript.miscTypeParent[0].GetChild(commandCenterScript.miscObjTypeVancant[0][vacantCount-1]).gameObject;
+			commandCenterScript.miscObjTypeVancant[0].RemoveAt(vacantCount-1);
 		}
 		else
 		{

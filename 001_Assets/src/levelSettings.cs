@@ -736,12 +736,12 @@ public class levelSettings : MonoBehaviour {
     
     void GenerateTransitionRoad(int newSlope)
     {
-        int newType = 999;
+        int lastPoolIndex = 999;
 
         switch (commandCenterScript.currentSlope)
         {
             case 0:
-                newType = transFrom0TypeMax[newSlope] - 1;
+                lastPoolIndex = transFrom0TypeMax[newSlope] - 1;
 
                 if (!transFrom0TypeParent[newSlope].GetChild(transFrom0TypeNumToActivate[newSlope]).gameObject.activeSelf)
                 {
@@ -749,7 +749,7 @@ public class levelSettings : MonoBehaviour {
                     
                     transFrom0TypeNumToActivate[newSlope] += 1;
                     
-                    if (transFrom0TypeNumToActivate[newSlope] > newType)
+                    if (transFrom0TypeNumToActivate[newSlope] > lastPoolIndex)
                     {
                         transFrom0TypeNumToActivate[newSlope] = 0;
                     }
@@ -758,19 +758,19 @@ public class levelSettings : MonoBehaviour {
                 {
                     SpawnTransFrom0(newSlope);
                     
-                    newRoadBlock = transFrom0TypeParent[newSlope].GetChild(newType + 1).gameObject;
+                    newRoadBlock = transFrom0TypeParent[newSlope].GetChild(lastPoolIndex + 1).gameObject;
                     newRoadBlock.transform.SetSiblingIndex (transFrom0TypeNumToActivate[newSlope]);
 
                     transFrom0TypeNumToActivate[newSlope]++;
 
-                    if (transFrom0TypeNumToActivate[newSlope] > (newType + 1))
+                    if (transFrom0TypeNumToActivate[newSlope] > (lastPoolIndex + 1))
                     {
                         transFrom0TypeNumToActivate[newSlope] = 0;
                     }
                 }
                 break;
             case 10:
-                newType = transFrom10TypeMax[newSlope] - 1;
+                lastPoolIndex = transFrom10TypeMax[newSlope] - 1;
                 
                 if (!transFrom10TypeParent[newSlope].GetChild(transFrom10TypeNumToActivate[newSlope]).gameObject.activeSelf)
                 {
@@ -778,7 +778,7 @@ public class levelSettings : MonoBehaviour {
                     
                     transFrom10TypeNumToActivate[newSlope] += 1;
 
-                    if (transFrom10TypeNumToActivate[newSlope] > newType)
+                    if (transFrom10TypeNumToActivate[newSlope] > lastPoolIndex)
                     {
                         transFrom10TypeNumToActivate[newSlope] = 0;
                     }
@@ -787,26 +787,26 @@ public class levelSettings : MonoBehaviour {
                 {
                     SpawnTransFrom10(newSlope);
 
-                    newRoadBlock = transFrom10TypeParent[newSlope].GetChild(newType + 1).gameObject;
+                    newRoadBlock = transFrom10TypeParent[newSlope].GetChild(lastPoolIndex + 1).gameObject;
                     newRoadBlock.transform.SetSiblingIndex (transFrom10TypeNumToActivate[newSlope]);
 
                     transFrom10TypeNumToActivate[newSlope]++;
 
-                    if (transFrom10TypeNumToActivate[newSlope] > (newType + 1))
+                    if (transFrom10TypeNumToActivate[newSlope] > (lastPoolIndex + 1))
                     {
                         transFrom10TypeNumToActivate[newSlope] = 0;
                     }
                 }
                 break;
             case 20:
-                newType = transFrom20TypeMax[newSlope] - 1;
+                lastPoolIndex = transFrom20TypeMax[newSlope] - 1;
 
                 if (!transFrom20TypeParent[newSlope].GetChild(transFrom20TypeNumToActivate[newSlope]).gameObject.activeSelf)
                 {
                     newRoadBlock = transFrom20TypeParent[newSlope].GetChild(transFrom20TypeNumToActivate[newSlope]).gameObject;
                     transFrom20TypeNumToActivate[newSlope] += 1;
 
-                    if (transFrom20TypeNumToActivate[newSlope] > newType)
+                    if (transFrom20TypeNumToActivate[newSlope] > lastPoolIndex)
                     {
                         transFrom20TypeNumToActivate[newSlope] = 0;
                     }
@@ -815,12 +815,12 @@ public class levelSettings : MonoBehaviour {
                 {
                     SpawnTransFrom20(newSlope);
 
-                    newRoadBlock = transFrom20TypeParent[newSlope].GetChild(newType + 1).gameObject;
+                    newRoadBlock = transFrom20TypeParent[newSlope].GetChild(lastPoolIndex + 1).gameObject;
                     newRoadBlock.transform.SetSiblingIndex(transFrom20TypeNumToActivate[newSlope]);
 
                     transFrom20TypeNumToActivate[newSlope]++;
 
-                    if (transFrom20TypeNumToActivate[newSlope] > (newType + 1))
+                    if (transFrom20TypeNumToActivate[newSlope] > (lastPoolIndex + 1))
                     {
                         transFrom20TypeNumToActivate[newSlope] = 0;
                     }
@@ -991,7 +991,7 @@ public class levelSettings : MonoBehaviour {
     
     void FindInRoadsPool(int roadType)
     {
-        int newType = roadTypeMax[roadType] - 1;
+        int lastPoolIndex = roadTypeMax[roadType] - 1;
         
         if (!roadTypeParent[roadType].GetChild(roadTypeNumToActivate[roadType]).gameObject.activeSelf)
         {
@@ -999,7 +999,7 @@ public class levelSettings : MonoBehaviour {
             
             roadTypeNumToActivate[roadType] += 1;
             
-            if (roadTypeNumToActivate[roadType] > newType)
+            if (roadTypeNumToActivate[roadType] > lastPoolIndex)
             {
                 roadTypeNumToActivate[roadType] = 0;
             }
@@ -1008,12 +1008,12 @@ public class levelSettings : MonoBehaviour {
         {
             SpawnRoad(roadType);
             
-            newRoadBlock = roadTypeParent[roadType].GetChild(newType + 1).gameObject;
+            newRoadBlock = roadTypeParent[roadType].GetChild(lastPoolIndex + 1).gameObject;
             newRoadBlock.transform.SetSiblingIndex (roadTypeNumToActivate[roadType]);
 
             roadTypeNumToActivate[roadType]++;
 
-            if (roadTypeNumToActivate[roadType] > (newType + 1))
+            if (roadTypeNumToActivate[roadType] > (lastPoolIndex + 1))
             {
                 roadTypeNumToActivate[roadType] = 0;
             }

@@ -92,9 +92,9 @@ public class venusFlyTrap : MonoBehaviour {
         isDisabled = false;
         lookAtBaby = false;
         lookAtBabyWeight = 0;
-        float seed = shoppingCartScript.randomNumPoolScript.GetRandomNormalized(0, 1) * myAnimator["swing1Edit"].clip.length;
-        myAnimator["swing1Edit"].time = seed;
-        myMesh.gameObject.SampleAnimation(myAnimator["swing1Edit"].clip, seed);
+        float startTime = shoppingCartScript.randomNumPoolScript.GetRandomNormalized(0, 1) * myAnimator["swing1Edit"].clip.length;
+        myAnimator["swing1Edit"].time = startTime;
+        myMesh.gameObject.SampleAnimation(myAnimator["swing1Edit"].clip, startTime);
 
         myRenderer.enabled = true;
         myShadow.SetActive(true);

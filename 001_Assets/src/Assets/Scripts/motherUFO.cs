@@ -131,8 +131,8 @@ public class motherUFO : MonoBehaviour {
 				}
 			}
 			lifeDisplay.LookAt(mainCamera);
-			float temp = Mathf.Clamp(mainCamera.InverseTransformPoint(lifeDisplay.position).z*2, 50, 200);
-			lifeDisplay.localScale = Vector3.one * temp;
+			float lifeDisplayScale = Mathf.Clamp(mainCamera.InverseTransformPoint(lifeDisplay.position).z*2, 50, 200);
+			lifeDisplay.localScale = Vector3.one * lifeDisplayScale;
 		}
 		else {
 			if (!hasCrashed) {

@@ -211,22 +211,22 @@ public class train : MonoBehaviour {
 	}
 	
 	private Transform GetPathTargetTransform(int targetPointOffset){
-		int calculatedResult = targetPoint + targetPointOffset;
+		int pathTargetIndex = targetPoint + targetPointOffset;
 		
 		if(directionIsForward){
-			if(calculatedResult < 0){
-				return previousRoadBlockScript.pathTargets[previousRoadBlockScript.pathTargets.Length - 1 + calculatedResult];
+			if(pathTargetIndex < 0){
+				return previousRoadBlockScript.pathTargets[previousRoadBlockScript.pathTargets.Length - 1 + pathTargetIndex];
 			}
 			else{
-				return currentRoadBlockScript.pathTargets[calculatedResult];
+				return currentRoadBlockScript.pathTargets[pathTargetIndex];
 			}
 		}
 		else{
-			if(calculatedResult > currentRoadBlockScript.pathTargets.Length - 1){
-				return previousRoadBlockScript.pathTargets[calculatedResult - (currentRoadBlockScript.pathTargets.Length - 1)];
+			if(pathTargetIndex > currentRoadBlockScript.pathTargets.Length - 1){
+				return previousRoadBlockScript.pathTargets[pathTargetIndex - (currentRoadBlockScript.pathTargets.Length - 1)];
 			}
 			else{
-				return currentRoadBlockScript.pathTargets[calculatedResult];
+				return currentRoadBlockScript.pathTargets[pathTargetIndex];
 			}
 		}
 	}

@@ -59,10 +59,10 @@ public class UI_ingame : MonoBehaviour {
 
 		if (commandCenterScript.gameManagerScript.isLargeScreen) {
 
-			SphereCollider leftColl = leftRightBtnContainer.GetChild(0).GetComponent<SphereCollider>();
-			leftColl.radius = 0.1f;
-			leftColl = leftRightBtnContainer.GetChild(1).GetComponent<SphereCollider>();
-			leftColl.radius = 0.1f;
+			SphereCollider btnCollider = leftRightBtnContainer.GetChild(0).GetComponent<SphereCollider>();
+			btnCollider.radius = 0.1f;
+			btnCollider = leftRightBtnContainer.GetChild(1).GetComponent<SphereCollider>();
+			btnCollider.radius = 0.1f;
 
 			if (commandCenterScript.gameManagerScript.isWideScreen) {
 				shoppingCartScript.timeReportContainerScript.fullSize = 0.9f;

@@ -583,13 +583,13 @@ public class roadManager : MonoBehaviour {
 										objGO.GetComponent<car>().targetPoint = nextMovingObjSpawnPathTarget + 1;
 									}
 									else {
-										int halvePathTarget = nextMovingObjSpawnPathTarget * 2;
-										pos = roadBlockToActiveScript.specialCarPathScript.backwardTarget[halvePathTarget + 1].TransformPoint(-levelSettingsObjScript.carOffset[movingObjOffsetIndex], 0f, 0f);
-										angles = roadBlockToActiveScript.specialCarPathScript.backwardTarget[halvePathTarget + 1].rotation;
+										int doubledPathTarget = nextMovingObjSpawnPathTarget * 2;
+										pos = roadBlockToActiveScript.specialCarPathScript.backwardTarget[doubledPathTarget + 1].TransformPoint(-levelSettingsObjScript.carOffset[movingObjOffsetIndex], 0f, 0f);
+										angles = roadBlockToActiveScript.specialCarPathScript.backwardTarget[doubledPathTarget + 1].rotation;
 
 										objGO.GetComponent<car>().directionIsForward = false;
 
-										objGO.GetComponent<car>().targetPoint = halvePathTarget;
+										objGO.GetComponent<car>().targetPoint = doubledPathTarget;
 									}
 								}
 								else {

@@ -275,10 +275,10 @@ public class camera : MonoBehaviour {
 								jumpCounter = 999;
 								myTransform.position = Vector3.Lerp(myTransform.position, cameraTarget.position, Time.deltaTime * cameraFollowSpeed);
 							}else {
-								Vector3 temp = cameraTarget.position;
-								Vector3 tempOry = Vector3.Slerp(myTransform.position,temp,jumpCounter);
-								temp.y = tempOry.y;
-								myTransform.position = Vector3.Lerp(myTransform.position, temp, Time.deltaTime * cameraFollowSpeed);
+								Vector3 followPos = cameraTarget.position;
+								Vector3 slerpedPos = Vector3.Slerp(myTransform.position,followPos,jumpCounter);
+								followPos.y = slerpedPos.y;
+								myTransform.position = Vector3.Lerp(myTransform.position, followPos, Time.deltaTime * cameraFollowSpeed);
 								jumpCounter += 5 * Time.deltaTime;
 							}
 						}

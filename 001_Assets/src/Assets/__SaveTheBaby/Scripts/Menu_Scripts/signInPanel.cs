@@ -40,9 +40,9 @@ public class signInPanel : MonoBehaviour {
 			}
 			break;
 		case 2: // panel on
-			int     i = Input.touchCount;
+			int     touchCount = Input.touchCount;
 			bool foundTouch = false;
-			for (int j = 0; j < i; j++)
+			for (int j = 0; j < touchCount; j++)
 			{
 				touch = Input.GetTouch(j);
 				if (touch.phase == TouchPhase.Began)
