@@ -180,7 +180,7 @@ public class info_trafficLight : MonoBehaviour {
 			for (int i = 0; i < Input.touchCount; i ++){
 				touch = Input.GetTouch(i);
 				if (touch.phase == TouchPhase.Began){
-					ray = infoMenuScript.cameraUI.camera.ScreenPointToRay((Vector3)touch.position);
+					ray = infoMenuScript.cameraUI.camera.ScreenPointToRay(touch.position);
 					if (Physics.Raycast(ray, out hitInfo, 20.0f, layerMask)){
 						switch ((int)hitInfo.collider.rigidbody.drag){
 							case 0:
@@ -263,21 +263,21 @@ public class info_trafficLight : MonoBehaviour {
 		
 		infoMenuScript.UpdateSoundSensitivityControlMode();
 		
-		Vector3 x = controlModeBtnBg.localPosition;
-		Vector3 y = controlModeRedMark.localPosition;
+		Vector3 btnBgPos = controlModeBtnBg.localPosition;
+		Vector3 redMarkPos = controlModeRedMark.localPosition;
 		
 		if (infoMenuScript.gameManagerScript.controlMode == 0){ // tilt
-			x.x = -Mathf.Abs(x.x);
-			y.x = -Mathf.Abs(y.x);
+			btnBgPos.x = -Mathf.Abs(btnBgPos.x);
+			redMarkPos.x = -Mathf.Abs(redMarkPos.x);
 			controlModeTxt.text = "TILT";
 		}
 		else{ // button
-			x.x = Mathf.Abs(x.x);
-			y.x = Mathf.Abs(y.x);
+			btnBgPos.x = Mathf.Abs(btnBgPos.x);
+			redMarkPos.x = Mathf.Abs(redMarkPos.x);
 			controlModeTxt.text = "BUTTON";
 		}
 		
-		controlModeBtnBg.localPosition = x;
-		controlModeRedMark.localPosition = y;
+		controlModeBtnBg.localPosition = btnBgPos;
+		controlModeRedMark.localPosition = redMarkPos;
 	}
 }

@@ -100,8 +100,6 @@ public class shoppingCart : MonoBehaviour {
 
 	public float waterDeathYPos;
 
-	private static Dictionary<string, int> jd;
-
 
 	public void InitializeShoppingCart () {
 		myTransform = transform;
@@ -554,35 +552,35 @@ public class shoppingCart : MonoBehaviour {
 			deadBabyRigidbody[0].AddTorque (Vector3.left*4000);
 			switch (type){
 			case "hitObsticle":
-				deadBabyRigidbody[0].AddForce (myTransform.TransformDirection ((float) randomNumPoolScript.GetRandomRange (-3, 3)*0.1f, 3, 2)*2000);
+				deadBabyRigidbody[0].AddForce (myTransform.TransformDirection (randomNumPoolScript.GetRandomRange (-3, 3)*0.1f, 3, 2)*2000);
 				shoppingCartMesh.rigidbody.AddForce (myTransform.TransformDirection (0, 2, 0)*900);
 				shoppingCartMesh.rigidbody.AddRelativeTorque (Vector3.up*80000);
 				break;
 			case "fallingOffRoad":
-				deadBabyRigidbody[0].AddForce (myTransform.TransformDirection ((float) randomNumPoolScript.GetRandomRange (-3, 3)*0.1f, 2, 3)*3000);
+				deadBabyRigidbody[0].AddForce (myTransform.TransformDirection (randomNumPoolScript.GetRandomRange (-3, 3)*0.1f, 2, 3)*3000);
 				commandCenterScript.cameraScript.relativeCameraPosOnDeath = commandCenterScript.cameraScript.cameraTarget.position-deadBabyRigidbody[0].position;
 				shoppingCartMesh.rigidbody.AddForce ((myTransform.position-commandCenterScript.cameraScript.transform.position).normalized*100);
 				break;
 			case "hitWall":
-				deadBabyRigidbody[0].AddForce (myTransform.TransformDirection ((float) randomNumPoolScript.GetRandomRange (-3, 3)*0.1f, 3, 2)*2500);
+				deadBabyRigidbody[0].AddForce (myTransform.TransformDirection (randomNumPoolScript.GetRandomRange (-3, 3)*0.1f, 3, 2)*2500);
 				shoppingCartMesh.rigidbody.AddForce (0, 2320, 0);
 				break;
 			case "trialDone":
-				deadBabyRigidbody[0].AddForce (myTransform.TransformDirection ((float) randomNumPoolScript.GetRandomRange (-3, 3)*0.1f, 3, 2)*2500);
+				deadBabyRigidbody[0].AddForce (myTransform.TransformDirection (randomNumPoolScript.GetRandomRange (-3, 3)*0.1f, 3, 2)*2500);
 				shoppingCartMesh.rigidbody.AddForce (0, 2320, 0);
 				break;
 			case "hitPeople":
-				deadBabyRigidbody[0].AddForce (myTransform.TransformDirection ((float) randomNumPoolScript.GetRandomRange (-3, 3)*0.1f, 2, 3)*1500);
+				deadBabyRigidbody[0].AddForce (myTransform.TransformDirection (randomNumPoolScript.GetRandomRange (-3, 3)*0.1f, 2, 3)*1500);
 				shoppingCartMesh.rigidbody.AddForce (myTransform.TransformDirection (0, 1, 2)*500);
 				shoppingCartMesh.rigidbody.AddTorque (Vector3.left*2000);
 				break;
 			case "noEnergy":
-				deadBabyRigidbody[0].AddForce (myTransform.TransformDirection ((float) randomNumPoolScript.GetRandomRange (-3, 3)*0.1f, 2, 3)*2000);
+				deadBabyRigidbody[0].AddForce (myTransform.TransformDirection (randomNumPoolScript.GetRandomRange (-3, 3)*0.1f, 2, 3)*2000);
 				shoppingCartMesh.rigidbody.AddForce (myTransform.TransformDirection (0, 1, 2)*900);
 				shoppingCartMesh.rigidbody.AddTorque (Vector3.left*2000);
 				break; 
 			case "deadlyObsticle":
-				deadBabyRigidbody[0].AddForce (myTransform.TransformDirection ((float) randomNumPoolScript.GetRandomRange (-3, 3)*0.1f, 3, 2)*2500);
+				deadBabyRigidbody[0].AddForce (myTransform.TransformDirection (randomNumPoolScript.GetRandomRange (-3, 3)*0.1f, 3, 2)*2500);
 				shoppingCartMesh.rigidbody.AddForce (0, 2320, 0);
 				break;
 			case "worm":
@@ -634,7 +632,7 @@ public class shoppingCart : MonoBehaviour {
 		deadBabyRigidbody[5].drag =30;
 		deadBabyRigidbody[7].drag =10;
 		deadBabyRigidbody[9].drag =30;
-		deadBabyRigidbody[0].AddForce (myTransform.TransformDirection ((float) randomNumPoolScript.GetRandomRange (-3, 3)*0.1f, 2, 3)*3000);
+		deadBabyRigidbody[0].AddForce (myTransform.TransformDirection (randomNumPoolScript.GetRandomRange (-3, 3)*0.1f, 2, 3)*3000);
 	}
 	public void DeadShoppingCartInWater () {
 		rigidbody.drag = 10;

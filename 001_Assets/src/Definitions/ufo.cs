@@ -284,17 +284,17 @@ public class ufo : MonoBehaviour
 	{
 		if (levelChangeReached)
 		{
-			shootTargetPos = targetRoadBlockScript.pathTargets[randomNumPoolScript.GetRandomRange(2,9)].TransformPoint((float)randomNumPoolScript.GetRandomRange(-7,7),0f,0f);
+			shootTargetPos = targetRoadBlockScript.pathTargets[randomNumPoolScript.GetRandomRange(2,9)].TransformPoint(randomNumPoolScript.GetRandomRange(-7,7),0f,0f);
 		}
 		else
 		{
 			if (targetRoadListIndex == 1)
 			{
-				shootTargetPos = targetRoadBlockScript.pathTargets[randomNumPoolScript.GetRandomRange(2,targetRoadBlockScript.pathTargets.Length-1)].TransformPoint((float)randomNumPoolScript.GetRandomRange(-7,7),0f,0f);
+				shootTargetPos = targetRoadBlockScript.pathTargets[randomNumPoolScript.GetRandomRange(2,targetRoadBlockScript.pathTargets.Length-1)].TransformPoint(randomNumPoolScript.GetRandomRange(-7,7),0f,0f);
 			}
 			else
 			{
-				shootTargetPos = targetRoadBlockScript.pathTargets[randomNumPoolScript.GetRandomRange(1,targetRoadBlockScript.pathTargets.Length-2)].TransformPoint((float)randomNumPoolScript.GetRandomRange(-7,7),0f,0f);
+				shootTargetPos = targetRoadBlockScript.pathTargets[randomNumPoolScript.GetRandomRange(1,targetRoadBlockScript.pathTargets.Length-2)].TransformPoint(randomNumPoolScript.GetRandomRange(-7,7),0f,0f);
 			}
 		}
 		
@@ -333,7 +333,7 @@ public class ufo : MonoBehaviour
 
     private void SpawnDrone() {
         int markerNum = targetRoadBlockScript.pathTargets.Length - 1;
-        shootTargetPos = targetRoadBlockScript.pathTargets[markerNum].TransformPoint((float)randomNumPoolScript.GetRandomRange(-7,7),0f,0f);
+        shootTargetPos = targetRoadBlockScript.pathTargets[markerNum].TransformPoint(randomNumPoolScript.GetRandomRange(-7,7),0f,0f);
         nextShootTime = Time.time + randomNumPoolScript.GetRandomRange(2,5);
 
         GameObject spawnedObj = null;

@@ -493,21 +493,21 @@ public class wallDetector : MonoBehaviour
 					if (shoppingCartScript.currentRoadBlockScript.levelSettingsScript.levelNum == 16)
 					{
 						
-						level_chn whiteChildSand = (level_chn)shoppingCartScript.currentRoadBlockScript.levelSettingsScript.GetComponent<level_chn>();
+						level_chn level_chnScript = shoppingCartScript.currentRoadBlockScript.levelSettingsScript.GetComponent<level_chn>();
 											
 						// emit some snow
-						whiteChildSand.snowPuff.gameObject.transform.position = shoppingCart.TransformPoint(0,1.5f,0);
-						whiteChildSand.snowPuff.transform.rotation = shoppingCart.rotation;
-						whiteChildSand.snowPuff.Emit(40);
+						level_chnScript.snowPuff.gameObject.transform.position = shoppingCart.TransformPoint(0,1.5f,0);
+						level_chnScript.snowPuff.transform.rotation = shoppingCart.rotation;
+						level_chnScript.snowPuff.Emit(40);
 					}
 					else
 					{
-						level_vac whiteChildSand = (level_vac)shoppingCartScript.currentRoadBlockScript.levelSettingsScript.GetComponent<level_vac>();
+						level_vac level_vacScript = shoppingCartScript.currentRoadBlockScript.levelSettingsScript.GetComponent<level_vac>();
 						
 						// emit some snow
-						whiteChildSand.snowPuff.gameObject.transform.position = shoppingCart.TransformPoint(0,1.5f,0);
-						whiteChildSand.snowPuff.transform.rotation = shoppingCart.rotation;
-						whiteChildSand.snowPuff.Emit(40);
+						level_vacScript.snowPuff.gameObject.transform.position = shoppingCart.TransformPoint(0,1.5f,0);
+						level_vacScript.snowPuff.transform.rotation = shoppingCart.rotation;
+						level_vacScript.snowPuff.Emit(40);
 					}
 					
 			
@@ -561,37 +561,37 @@ public class wallDetector : MonoBehaviour
 		else if (other.collider.gameObject.layer == 22)
 		{	
 			
-			Rigidbody myRigidbody;
+			Rigidbody toyRigidbody;
 			if (other.rigidbody != null)
 			{
-				myRigidbody = other.rigidbody;
+				toyRigidbody = other.rigidbody;
 			}
 			
 			else if (other.transform.parent.rigidbody != null)
 			{
-				myRigidbody = other.transform.parent.rigidbody;
+				toyRigidbody = other.transform.parent.rigidbody;
 			}
 			
 			else
 			{
-				myRigidbody = other.transform.parent.parent.rigidbody;
+				toyRigidbody = other.transform.parent.parent.rigidbody;
 			}
 			
-			switch (((int)myRigidbody.drag))
+			switch (((int)toyRigidbody.drag))
 			{
 			case 1: // squirt gun in the dirtRoad level
-                myRigidbody.drag = 0;
-                myRigidbody.collider.isTrigger = false;
-                myRigidbody.isKinematic = false;
-                myRigidbody.AddExplosionForce(200,shoppingCart.position,10,.4f);	
+                toyRigidbody.drag = 0;
+                toyRigidbody.collider.isTrigger = false;
+                toyRigidbody.isKinematic = false;
+                toyRigidbody.AddExplosionForce(200,shoppingCart.position,10,.4f);	
                 shoppingCartScript.commandCenterScript.PlaySoundEffects(shoppingCartScript.commandCenterScript.deathSoundClip[1],randomNumPoolScript.GetRandomNormalized(.8f,1));
 
 				break;
 			
 			 case 2: // train car from kidWoods
-				myRigidbody.drag = 0;
-				myRigidbody.isKinematic = false;
-				myRigidbody.AddExplosionForce(200,shoppingCart.position,10,.1f);	
+				toyRigidbody.drag = 0;
+				toyRigidbody.isKinematic = false;
+				toyRigidbody.AddExplosionForce(200,shoppingCart.position,10,.1f);	
 				
 				if (!shoppingCartScript.isDead)
 				{		
@@ -603,7 +603,7 @@ public class wallDetector : MonoBehaviour
 				break;
 				
 				case 4: // car in in the parking lot stalefish ice rink
-				car_cutout car = myRigidbody.GetComponent<car_cutout>();
+				car_cutout car = toyRigidbody.GetComponent<car_cutout>();
 				
 				
 				shoppingCartScript.commandCenterScript.PlaySoundEffects(shoppingCartScript.commandCenterScript.deathSoundClip[1],randomNumPoolScript.GetRandomNormalized(.8f,1));
@@ -632,17 +632,17 @@ public class wallDetector : MonoBehaviour
 			case 5: //fireworking: go carts in the icey fireworks level
 				
 				
-				myRigidbody.drag = 0;
+				toyRigidbody.drag = 0;
 
 				other.animation.Stop();
-				myRigidbody.isKinematic = false;
-                myRigidbody.gameObject.layer = 16;
-				myRigidbody.collider.isTrigger = false;
+				toyRigidbody.isKinematic = false;
+                toyRigidbody.gameObject.layer = 16;
+				toyRigidbody.collider.isTrigger = false;
 				
 				
 				if (shoppingCartScript.currentRoadBlockScript.levelSettingsScript.levelNum != 4)
 				{
-					myRigidbody.AddExplosionForce(500,shoppingCart.TransformPoint(0,1,-2),40);
+					toyRigidbody.AddExplosionForce(500,shoppingCart.TransformPoint(0,1,-2),40);
 						
 					if (!shoppingCartScript.isDead)
 					{			
@@ -651,7 +651,7 @@ public class wallDetector : MonoBehaviour
 				}
 				else // the go carts are in dirtRoad where they have no hit effect on the user but they are flung!
 				{
-					myRigidbody.AddExplosionForce(500,shoppingCart.TransformPoint(0,1,-10),40);
+					toyRigidbody.AddExplosionForce(500,shoppingCart.TransformPoint(0,1,-10),40);
 				}
 				
 				
@@ -659,9 +659,9 @@ public class wallDetector : MonoBehaviour
 				break;	
 			
 			case 6: //snowfort: hit a stuck sock puppet
-				myRigidbody.isKinematic = false;
-				myRigidbody.drag = 0;
-				myRigidbody.AddExplosionForce(300,shoppingCart.position + Vector3.up,10,.4f);
+				toyRigidbody.isKinematic = false;
+				toyRigidbody.drag = 0;
+				toyRigidbody.AddExplosionForce(300,shoppingCart.position + Vector3.up,10,.4f);
 
                 shoppingCartScript.commandCenterScript.PlaySoundEffects(shoppingCartScript.commandCenterScript.deathSoundClip[1],randomNumPoolScript.GetRandomNormalized(.8f,1));
 				break;	
@@ -705,11 +705,11 @@ public class wallDetector : MonoBehaviour
 					other.animation.Stop();
 					
 					//blast the chap in between the wheels right in the mongolian devil teeth
-					Vector3 directionOfHit = shoppingCart.TransformPoint(0,1,-2);
+					Vector3 explosionPos = shoppingCart.TransformPoint(0,1,-2);
 					
 					
 						
-					other.rigidbody.AddExplosionForce(300,directionOfHit,40);	
+					other.rigidbody.AddExplosionForce(300,explosionPos,40);	
 					shoppingCartScript.SpawnDeathIcon(Camera.main.transform.InverseTransformPoint(transform.position.x,
 				                                                                              transform.position.y + 1,
 				                                                                              transform.position.z));
@@ -756,7 +756,7 @@ public class wallDetector : MonoBehaviour
 				case 13: //skatering snowballs: user has hit an large snowball falling from the sky
 				
 				
-				snowballFalling snowballScript = (snowballFalling)other.GetComponent<snowballFalling>();
+				snowballFalling snowballScript = other.GetComponent<snowballFalling>();
 				snowballScript.HitBaby();				
 				
 				if (!shoppingCartScript.isDead && Time.time > shoppingCartScript.commandCenterScript.nextDeductHealthTime)

@@ -11,7 +11,7 @@ public class candyCaneBell : MonoBehaviour
 	
 	void Start ()
 	{
-		roadScript = base.transform.parent.parent.parent.parent.transform.GetComponent<road>();
+		roadScript = transform.parent.parent.parent.parent.transform.GetComponent<road>();
 		myTransform = transform;
 		myRigidbody = rigidbody;
 	}

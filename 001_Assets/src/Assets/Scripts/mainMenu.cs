@@ -46,7 +46,7 @@ public class mainMenu : MonoBehaviour
 	void  Awake (){
 
 	//Don't Sleep
-	Screen.sleepTimeout = (int)SleepTimeout.NeverSleep;
+	Screen.sleepTimeout = SleepTimeout.NeverSleep;
 	// Try to clean up memory
 	System.GC.Collect ();
 	}
@@ -57,7 +57,7 @@ public class mainMenu : MonoBehaviour
 		GameObject gameManager =  GameObject.Find("_gameManager");
 		if (gameManager == null)
 		{
-			gameManager =(GameObject)Instantiate(gameManagerPrefab as GameObject);
+			gameManager =(GameObject)Instantiate(gameManagerPrefab);
 			gameManager.name = "_gameManager";
 		}
 		gameManagerScript = gameManager.transform.GetComponent<gameManager>();
@@ -66,7 +66,7 @@ public class mainMenu : MonoBehaviour
 		GameObject infoMenu =  GameObject.Find("infoMenu");
 		if (infoMenu == null)
 		{
-			infoMenu =(GameObject)Instantiate(infoMenuPrefab as GameObject);
+			infoMenu =(GameObject)Instantiate(infoMenuPrefab);
 			infoMenu.name = "infoMenu";
 		}
 		infoMenuScript = infoMenu.GetComponent<infoMenu>();

@@ -52,8 +52,8 @@ public class snowball : MonoBehaviour
 
 	private void Start()
 	{
-		myTransform = base.transform;
-		myRigidbody = base.rigidbody;
+		myTransform = transform;
+		myRigidbody = rigidbody;
 	}
 
 	private void FixedUpdate()
@@ -98,8 +98,8 @@ public class snowball : MonoBehaviour
 					}
 				}
 				snowballMesh.Rotate(10f, 0f, 0f);
-				float num = shoppingCart.InverseTransformPoint(myTransform.position).z;
-				if (num > 0f || (num <= 0f && !currentRoadBlockScript.gameObject.activeSelf))
+				float zRelativeToCart = shoppingCart.InverseTransformPoint(myTransform.position).z;
+				if (zRelativeToCart > 0f || (zRelativeToCart <= 0f && !currentRoadBlockScript.gameObject.activeSelf))
 				{
 					if (!snowballMesh.renderer.isVisible)
 					{
@@ -138,9 +138,9 @@ public class snowball : MonoBehaviour
 					}
 				}
 				pathTargetWorldPos.y = myRigidbody.position.y;
-				Quaternion b = Quaternion.LookRotation(pathTargetWorldPos - myTransform.position, Vector3.up);
-				myRigidbody.MoveRotation(Quaternion.Lerp(myTransform.rotation, b, Time.deltaTime));
-				myRigidbody.MovePosition(myTransform.TransformPoint(0f, (0f - Time.deltaTime) * currentSpeed * 0.5f, Time.deltaTime * currentSpeed));
+				Quaternion lookRot = Quaternion.LookRotation(pathTargetWorldPos - myTransform.position, Vector3.up);
+				myRigidbody.MoveRotation(Quaternion.Lerp(myTransform.rotation, lookRot, Time.deltaTime));
+				myRigidbody.MovePosition(myTransform.TransformPoint(0f, -Time.deltaTime * currentSpeed * 0.5f, Time.deltaTime * currentSpeed));
 			}
 		}
 		else
@@ -152,10 +152,10 @@ public class snowball : MonoBehaviour
 	public void Reboot()
 	{
 		isDisabled = false;
-		base.rigidbody.isKinematic = false;
+		rigidbody.isKinematic = false;
 		justHitSomething = false;
 		snowballMesh.gameObject.SetActive(true);
-		base.collider.enabled = true;
+		collider.enabled = true;
 		randomSnowballSpeed = currentSpeed * (currentRoadBlockScript.levelSettingsScript.commandCenterScript.randomNumPoolScript.GetRandomNormalized(1f, 1.3f) + 1f);
 		myBlobShadow.SetActive(true);
 		pathTargetWorldPos = currentRoadBlockScript.pathTargets[targetPoint].TransformPoint(targetOffset, 0f, 0f);
@@ -175,7 +175,7 @@ public class snowball : MonoBehaviour
 		{
 			snowPuff.gameObject.transform.position = myTransform.position;
 		}
-		base.collider.enabled = false;
+		collider.enabled = false;
 		myBlobShadow.SetActive(false);
 		snowPuff.Emit(30);
 	}
@@ -191,8 +191,8 @@ public class snowball : MonoBehaviour
 				myRigidbody.isKinematic = true;
 			}
 			isDisabled = true;
-			abominableSnowmanScript.currentRoadBlockScript.levelSettingsScript.commandCenterScript.movingObjTypeVancant[base.transform.parent.GetSiblingIndex()].Add(base.transform.GetSiblingIndex());
-			base.gameObject.SetActive(false);
+			abominableSnowmanScript.currentRoadBlockScript.levelSettingsScript.commandCenterScript.movingObjTypeVancant[transform.parent.GetSiblingIndex()].Add(transform.GetSiblingIndex());
+			gameObject.SetActive(false);
 		}
 	}
 }

@@ -28,7 +28,7 @@ public class snowballFalling : MonoBehaviour
 	{
 		if (!forceAdded)
 		{
-			base.rigidbody.AddForce(Vector3.up * 1000f);
+			rigidbody.AddForce(Vector3.up * 1000f);
 			forceAdded = true;
 		}
 		if (!hitBaby && shoppingCartScript.currentRoadBlockScript.roadBlock >= roadScript.roadBlock)
@@ -56,8 +56,8 @@ public class snowballFalling : MonoBehaviour
 		isDead = false;
 		isDisabled = false;
 		hitBaby = false;
-		base.collider.enabled = true;
-		base.rigidbody.isKinematic = false;
+		collider.enabled = true;
+		rigidbody.isKinematic = false;
 		forceAdded = false;
 		snowballMesh.SetActive(true);
 		myShadow.gameObject.SetActive(true);
@@ -66,11 +66,11 @@ public class snowballFalling : MonoBehaviour
 	public void HitBaby()
 	{
 		hitBaby = true;
-		base.rigidbody.isKinematic = true;
+		rigidbody.isKinematic = true;
 		snowballMesh.gameObject.SetActive(false);
 		snowPuff.gameObject.transform.position = shoppingCartScript.transform.position;
 		snowPuff.gameObject.transform.rotation = shoppingCartScript.transform.rotation;
-		base.collider.enabled = false;
+		collider.enabled = false;
 		myShadow.gameObject.SetActive(false);
 		snowPuff.Emit(30);
 		Invoke("DisableSnowballFalling", 1f);
@@ -81,10 +81,10 @@ public class snowballFalling : MonoBehaviour
 		if (!isDisabled)
 		{
 			isDisabled = true;
-			roadScript.levelSettingsScript.commandCenterScript.staticObjTypeVancant[base.transform.parent.GetSiblingIndex()].Add(base.transform.GetSiblingIndex());
-			base.rigidbody.isKinematic = true;
+			roadScript.levelSettingsScript.commandCenterScript.staticObjTypeVancant[transform.parent.GetSiblingIndex()].Add(transform.GetSiblingIndex());
+			rigidbody.isKinematic = true;
 			CancelInvoke();
-			base.gameObject.SetActive(false);
+			gameObject.SetActive(false);
 		}
 	}
 }

@@ -84,11 +84,11 @@ public class skybox : MonoBehaviour
 	private void Awake()
 	{
 		cameraMain = Camera.main.transform;
-		myTransform = base.transform;
+		myTransform = transform;
 		blendDuration = 1f / blendDuration;
 		if (Application.loadedLevelName != "map")
 		{
-			myTransform.Rotate(Vector3.up * (float)UnityEngine.Random.Range(0, 8) * 45f);
+			myTransform.Rotate(Vector3.up * UnityEngine.Random.Range(0, 8) * 45f);
 		}
 	}
 
@@ -125,10 +125,10 @@ public class skybox : MonoBehaviour
 						ToggleUV(groundUVChina, skyUVNormal);
 						break;
 					default:
-						for (int y = 0; y < 4; y++)
+						for (int i = 0; i < 4; i++)
 						{
-							groundNormal[y].sharedMaterial = blendMat;
-							skyNormal[y].sharedMaterial = skyBlendMat;
+							groundNormal[i].sharedMaterial = blendMat;
+							skyNormal[i].sharedMaterial = skyBlendMat;
 						}
 						ToggleUV(groundUVNormal, skyUVNormal);
 						break;
@@ -137,7 +137,7 @@ public class skybox : MonoBehaviour
 			}
 			else
 			{
-				blendWeight = (float)(shoppingCartScript.currentRoadBlockScript.roadBlock - blendStartRoadNum) + shoppingCartScript.percentOnRoadBlock - blendStartPercent;
+				blendWeight = (shoppingCartScript.currentRoadBlockScript.roadBlock - blendStartRoadNum) + shoppingCartScript.percentOnRoadBlock - blendStartPercent;
 				blendWeight *= blendRoadBlockTotal;
 				if (blendWeight < 1f)
 				{
@@ -159,16 +159,16 @@ public class skybox : MonoBehaviour
 				{
 				case 3:
 				{
-					Vector3 localPosition4 = Vector3.up * (blendWeight * 11f);
-					groundUVNormal.transform.localPosition = localPosition4;
-					skyUVNormal.transform.localPosition = localPosition4;
+					Vector3 uvPosition = Vector3.up * (blendWeight * 11f);
+					groundUVNormal.transform.localPosition = uvPosition;
+					skyUVNormal.transform.localPosition = uvPosition;
 					break;
 				}
 				case 4:
 				{
-					Vector3 localPosition3 = Vector3.up * ((1f - blendWeight) * 11f);
-					groundUVNormal.transform.localPosition = localPosition3;
-					skyUVNormal.transform.localPosition = localPosition3;
+					Vector3 uvPosition = Vector3.up * ((1f - blendWeight) * 11f);
+					groundUVNormal.transform.localPosition = uvPosition;
+					skyUVNormal.transform.localPosition = uvPosition;
 					break;
 				}
 				}
@@ -389,10 +389,10 @@ public class skybox : MonoBehaviour
 			switch (newLevelNum)
 			{
 			case 5:
-				for (int l = 0; l < 4; l++)
+				for (int i = 0; i < 4; i++)
 				{
-					groundForest[l].sharedMaterial = normalMat;
-					skyForest[l].sharedMaterial = skyNormalMat;
+					groundForest[i].sharedMaterial = normalMat;
+					skyForest[i].sharedMaterial = skyNormalMat;
 				}
 				ToggleUV(goundUVForest, skyUVForest);
 				break;

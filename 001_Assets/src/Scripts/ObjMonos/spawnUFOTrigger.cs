@@ -6,11 +6,11 @@ public class spawnUFOTrigger : MonoBehaviour
 
 	private void OnTriggerEnter(Collider other)
 	{
-		level_a51 component = roadScript.levelSettingsScript.gameObject.GetComponent<level_a51>();
-		for (int i = 1; i <= component.UFOinScene; i++)
+		level_a51 levelA51Script = roadScript.levelSettingsScript.gameObject.GetComponent<level_a51>();
+		for (int i = 1; i <= levelA51Script.UFOinScene; i++)
 		{
-			component.SpawnUFO();
+			levelA51Script.SpawnUFO();
 		}
-		base.gameObject.SetActive(false);
+		gameObject.SetActive(false);
 	}
 }

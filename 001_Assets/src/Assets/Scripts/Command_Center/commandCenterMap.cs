@@ -155,8 +155,8 @@ public class commandCenterMap : MonoBehaviour {
 		if (gameManagerScript.isFirstTimeOnMap) { startPowerUpLevel = 1; } else { startPowerUpLevel = gameManagerScript.highestLevel; }
 		for (int i = startPowerUpLevel; i < powerUpLevelPathTargetRef.Length; i++) 
 		{
-			int rand = i%powerUpPrefab.Length;
-			GameObject newPowerUp = (GameObject)Instantiate (powerUpPrefab [rand], shoppingCartPathTargets [powerUpLevelPathTargetRef [i]].TransformPoint(0f, 10f, 0f), Quaternion.identity);
+			int prefabIndex = i%powerUpPrefab.Length;
+			GameObject newPowerUp = (GameObject)Instantiate (powerUpPrefab [prefabIndex], shoppingCartPathTargets [powerUpLevelPathTargetRef [i]].TransformPoint(0f, 10f, 0f), Quaternion.identity);
 			newPowerUp.transform.parent = powerUpContainer;
 			newPowerUp.SetActive(true);
 			newPowerUp.AddComponent<powerUp>();
@@ -244,7 +244,7 @@ public class commandCenterMap : MonoBehaviour {
 				lerpPercent = (Time.time - cameraAniStartTime) / cameraAniDuration;
 				if(lerpPercent <= 1){ // if still animating camera
 					
-					currentCameraAniPos = Mathf.SmoothStep(cameraAniStartPos,(float)shoppingCartCurrentLevel,lerpPercent);
+					currentCameraAniPos = Mathf.SmoothStep(cameraAniStartPos,shoppingCartCurrentLevel,lerpPercent);
 					cameraMain.SampleAnimation(cameraMain.gameObject.animation.clip, currentCameraAniPos);
 
 					if(lerpPercent > 0.8f && !UI_mapScript.gameObject.activeSelf){ 

@@ -50,8 +50,8 @@ public class infoMenu : MonoBehaviour {
 		settingsPanelScript.offScreenPos = new Vector3 (0f, topOfScreenWorldPos.y - settingsPanelScript.offScreenHelper.localPosition.y * settingsPanelScript.transform.localScale.y, topOfScreenWorldPos.z);
 		settingsPanelScript.onScreenPos = new Vector3 (0f, 0f, topOfScreenWorldPos.z);
 	
-		settingsPanelScript.snapToTopPos = new Vector3 (0f, 0f - settingsPanelScript.topLimit.localPosition.y * settingsPanelScript.transform.localScale.y, topOfScreenWorldPos.z);
-		settingsPanelScript.snapToBottomPos = new Vector3 (0f, 0f - settingsPanelScript.bottomLimit.localPosition.y * settingsPanelScript.transform.localScale.y, topOfScreenWorldPos.z);
+		settingsPanelScript.snapToTopPos = new Vector3 (0f, -settingsPanelScript.topLimit.localPosition.y * settingsPanelScript.transform.localScale.y, topOfScreenWorldPos.z);
+		settingsPanelScript.snapToBottomPos = new Vector3 (0f, -settingsPanelScript.bottomLimit.localPosition.y * settingsPanelScript.transform.localScale.y, topOfScreenWorldPos.z);
 
 		settingsPanelScript.transform.position = settingsPanelScript.offScreenPos;
 		if(gameManagerScript.isProVersion){
@@ -72,8 +72,8 @@ public class infoMenu : MonoBehaviour {
 		info_helpPanelScript.offScreenPos = new Vector3 (0f, topOfScreenWorldPos.y - info_helpPanelScript.offScreenHelper.localPosition.y * info_helpPanelScript.transform.localScale.y, topOfScreenWorldPos.z);
 		info_helpPanelScript.onScreenPos = new Vector3 (0f, 0f, topOfScreenWorldPos.z);
 		
-		info_helpPanelScript.snapToTopPos = new Vector3 (0f, 0f - info_helpPanelScript.topLimit.localPosition.y * info_helpPanelScript.transform.localScale.y, topOfScreenWorldPos.z);
-		info_helpPanelScript.snapToBottomPos = new Vector3 (0f, 0f - info_helpPanelScript.bottomLimit.localPosition.y * info_helpPanelScript.transform.localScale.y, topOfScreenWorldPos.z);
+		info_helpPanelScript.snapToTopPos = new Vector3 (0f, -info_helpPanelScript.topLimit.localPosition.y * info_helpPanelScript.transform.localScale.y, topOfScreenWorldPos.z);
+		info_helpPanelScript.snapToBottomPos = new Vector3 (0f, -info_helpPanelScript.bottomLimit.localPosition.y * info_helpPanelScript.transform.localScale.y, topOfScreenWorldPos.z);
 
 		info_helpPanelScript.transform.position = info_helpPanelScript.offScreenPos;
 
